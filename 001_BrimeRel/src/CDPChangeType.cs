@@ -1,0 +1,12 @@
+namespace BrimeRel
+{
+    public enum CDPChangeType
+    {
+        Unknown,
+        Added,
+        Removed,
+        Modified,
+        OldName,
+        NewName
+    };
+}

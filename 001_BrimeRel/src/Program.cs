@@ -1,0 +1,11 @@
+using IDComponent;
+
+namespace BrimeRel
+{
+    class Program
+    {
+        private static void Main1(string[] args)
+        {
+        }
+    }
+}

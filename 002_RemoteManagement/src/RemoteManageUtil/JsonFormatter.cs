@@ -1,0 +1,6 @@
+namespace RemoteManagement.RemoteManageUtil
+{
+    class JsonFormatter
+    {
+    }
+}
