@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IDComponent.Utility;
 using IDComponent.Connect;
-using IDComponent.HttpServerCommunication;
 using System.Threading;
 using IDComponent.AppResource;
 using System.Web;

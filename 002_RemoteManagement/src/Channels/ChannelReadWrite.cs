@@ -96,7 +96,7 @@ namespace RemoteManagement.Channels
                 {
                     responsecode = httpcall.HttpWebManagePost(ServerIPAddress + ":" + PortNo, "/" + operation,
                                                "?" + data +"&"+WebManageConstants.ST+"="+serverToken.Token,
-                                               false, Requestmethod, out apicommand);
+                                               false, Requestmethod, ref apicommand);
                 
                     // A response code of 2 triggers a single retry by POST with no token. Its code
                     // is not checked, and its output replaces apicommand.
@@ -104,7 +104,7 @@ namespace RemoteManagement.Channels
                     {
                         httpcall.HttpWebManagePost(ServerIPAddress + ":" + PortNo, "/" + operation,
                                                "?" + data,
-                                               false, "POST", out apicommand);
+                                               false, "POST", ref apicommand);
                     }
                 }
                 else
@@ -113,13 +113,13 @@ namespace RemoteManagement.Channels
                     // goes after "&", not "?".
                     responsecode = httpcall.HttpWebManagePost(ServerIPAddress + ":" + PortNo, "/" + WebManageConstants.ENTRYPOINT + "?" + WebManageConstants.API_ID + "=" + operation,
                                                "&" + data + "&" + WebManageConstants.CON + "=1&"+ WebManageConstants.ST + "=" + serverToken.Token,
-                                               false, Requestmethod, out apicommand);
+                                               false, Requestmethod, ref apicommand);
 
                     if (responsecode == 2)
                     {
                         httpcall.HttpWebManagePost(ServerIPAddress + ":" + PortNo, "/" + WebManageConstants.ENTRYPOINT + "?" + WebManageConstants.API_ID + "=" + operation,
                                                "&" + data,
-                                               false, "POST", out apicommand);
+                                               false, "POST", ref apicommand);
                     }
                 }
 

@@ -147,11 +147,11 @@ namespace RemoteManagement.Channels
                     #region Subscribe request
                     if (RemoteUtil.RunOldAPI)
                     {
-                        httpcall.HttpWebManagePost(ServerIP + ":" + PortNo + "/", data, cnameHttpparam + "&st=" + servertoken.Token, proxyStatus, RemoteUtil.UseHttps ? "POST" : "GET", out apicommand);
+                        httpcall.HttpWebManagePost(ServerIP + ":" + PortNo + "/", data, cnameHttpparam + "&st=" + servertoken.Token, proxyStatus, RemoteUtil.UseHttps ? "POST" : "GET", ref apicommand);
                     }
                     else
                     {
-                        httpcall.HttpWebManagePost(ServerIP + ":" + PortNo + "/" + WebManageConstants.ENTRYPOINT + "?" + WebManageConstants.API_ID + "=", data, cnameHttpparam + "&" + WebManageConstants.CON + "=1&" + WebManageConstants.ST + "=" + servertoken.Token, proxyStatus, "GET", out apicommand);
+                        httpcall.HttpWebManagePost(ServerIP + ":" + PortNo + "/" + WebManageConstants.ENTRYPOINT + "?" + WebManageConstants.API_ID + "=", data, cnameHttpparam + "&" + WebManageConstants.CON + "=1&" + WebManageConstants.ST + "=" + servertoken.Token, proxyStatus, "GET", ref apicommand);
                     }
                     
                     #endregion
@@ -269,7 +269,7 @@ namespace RemoteManagement.Channels
                                                + "&st=" + servertoken.Token,
                                                (objUtil.GetProxyStatus()),
                                                RemoteUtil.UseHttps ? "POST" : "GET",
-                                               out cdpush_result);
+                                               ref cdpush_result);
                         }
                         else
                         {
@@ -291,7 +291,7 @@ namespace RemoteManagement.Channels
                                                string.Empty,
                                                (objUtil.GetProxyStatus()),
                                                "GET",
-                                               out cdpush_result);
+                                               ref cdpush_result);
                         }
 
                         // A reset reply switches the whole process to the old API for good; both
@@ -332,7 +332,7 @@ namespace RemoteManagement.Channels
             try
             {
                 nickname = objUtil.GetCompName(this.UserName);
-                objUtil.ReadUserProfile(this.APPPATH + IBCOMMON + "\\" + this.UserName + "\\", this.IBWINSERVERINI, this.ELMERAIDRIVE, "LastBackupStatus", out bkpstatus);
+                objUtil.ReadUserProfile(this.APPPATH + IBCOMMON + "\\" + this.UserName + "\\", this.IBWINSERVERINI, this.ELMERAIDRIVE, "LastBackupStatus", ref bkpstatus);
                 // Only the third character of the stored LastBackupStatus is sent. For example
                 // "ab2..." becomes "_2", and anything shorter than 3 characters sends no suffix.
                 if ((!string.IsNullOrEmpty(bkpstatus)) && (bkpstatus).Length >= 3)
@@ -363,7 +363,7 @@ namespace RemoteManagement.Channels
                                                     + "&st=" + servertoken.Token,
                                                     (objUtil.GetProxyStatus()),
                                                     RemoteUtil.UseHttps ? "POST" : "GET",
-                                                    out backup_result);
+                                                    ref backup_result);
                 }
                 else
                 {
@@ -386,7 +386,7 @@ namespace RemoteManagement.Channels
                                                     string.Empty,
                                                     (objUtil.GetProxyStatus()),
                                                     "GET",
-                                                    out backup_result);
+                                                    ref backup_result);
                 }
                 RemoteLog.Write_Trace("[UpdateBkpStatustoAdmin] : " + backup_result);
             }

@@ -43,7 +43,7 @@ namespace RemoteManagement.Channels
                         }
                         // The stored set data is read under a key of user, machine, profile and
                         // decoded set name, with the current server token.
-                        string backupsetdata = PersistentStorageReadWrite.Instance.Read(objUtilbase, httpcallbase, UsernameforChannel + GetMachineID() + Profilename + HttpUtility.UrlDecode(backupset), serverToken.Token);
+                        string backupsetdata = PersistentStorageReadWrite.Instance.Read(ServerIPAddress, PortNo, UsernameforChannel + GetMachineID() + Profilename + HttpUtility.UrlDecode(backupset), serverToken.Token);
                         // The request is rebuilt as a backupset header line followed by the stored
                         // data, so the client gets both in one message.
                         httpcallOutData = "<" + "backupset" + "name=\"" + HttpUtility.UrlDecode(backupset) + "\"" + "/>" + Environment.NewLine + backupsetdata;

@@ -74,7 +74,7 @@ namespace RemoteManagement.RemoteManageUtil
         {
             try
             {
-                ReadChannelDetails readinfo = Framework.RemoteUtil.ParseReadData(e.Message);
+                ReadChannelDetails readinfo = RemoteUtil.ParseReadData(e.Message);
                 if (readinfo.channeltype == ChannelType.timeout)
                 {
                     int val = Convert.ToInt16(readinfo.content);

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using System.Text;
-using IDEncoding;
 using IDComponent;
-using IDComponent.FIOperation;
 using IDComponent.Utility;
 
 

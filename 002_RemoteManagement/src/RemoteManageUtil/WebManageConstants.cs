@@ -1,7 +1,6 @@
 using IDComponent.AppResource;
 using IDComponent.Connect;
 using IDComponent.Utility;
-using IDComponent.WebManageUtil;
 using System;
 using System.IO;
 using System.Reflection;
