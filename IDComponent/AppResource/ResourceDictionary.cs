@@ -11,7 +11,7 @@ namespace IDComponent.AppResource
     /// </summary>
     public class ResourceDictionary
     {
-        public const string ResourceFileName = "AppResources.ini";
+        private const string ResourceFileName = "AppResources.ini";
 
         private static readonly ResourceDictionary resources = new ResourceDictionary();
         private Dictionary<string, string> values = new Dictionary<string, string>();

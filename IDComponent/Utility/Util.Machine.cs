@@ -22,7 +22,7 @@ namespace IDComponent.Utility
         /// The machine's id: the system's machine-id, else the machine name. The flag is kept
         /// for the callers; the machine has one id.
         /// </summary>
-        public string GetUUID(bool useStored)
+        public string GetUUID(bool flag)
         {
             try
             {

@@ -10,9 +10,7 @@ namespace IDComponent.Utility
     /// ending with a backslash) for one profile: the profile given, else the current one.
     /// </summary>
     public partial class Util
-    {
-        private readonly string appDataPath;
-        private readonly string exePath;
+    {        private readonly string appDataPath;
 
         public Util(string appPath, string exePath) : this(appPath, exePath, GetCurrentProfilename())
         {
@@ -21,7 +19,6 @@ namespace IDComponent.Utility
         public Util(string appPath, string exePath, string profileName)
         {
             appDataPath = appPath ?? string.Empty;
-            this.exePath = exePath ?? string.Empty;
             ProfileUser = profileName ?? string.Empty;
         }
 
