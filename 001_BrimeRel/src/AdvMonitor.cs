@@ -19,8 +19,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Net.Sockets;
 using System.Security.Cryptography;
-using IDrive.DiskImageBackup;
-using RemoteManagement.Hyperv.Model;
+using BriveDor.DiskImageBackup;
 using Microsoft.Win32;
 using System.Globalization;
 

@@ -144,14 +144,14 @@ namespace BrimeRel
                             return;
                         // The \\?\ prefix lets the check reach paths longer than MAX_PATH. For a
                         // directory, only renames and deletes are recorded.
-                        if (objUtil.IsDirectory(@"\\?\" + cp, true, out filesize) == true)
+                        if (objUtil.IsDirectory(@"\\?\" + cp, true, ref filesize) == true)
                             if (e.ChangeType != WatcherChangeTypes.Renamed && e.ChangeType != WatcherChangeTypes.Deleted)
                                 return;
 
                         string strBackupMethod = string.Empty;
                         // The backup method read from the user profile decides whether the size
                         // limit applies.
-                        objUtil.ReadUserProfile(_localPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", out strBackupMethod);
+                        objUtil.ReadUserProfile(_localPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", ref strBackupMethod);
                         // Dedup server users skip the size limit. For everyone else, a file over
                         // 500 MB is dropped.
                         if (UtilDedup.Instance.IsDedupServerUser(strBackupMethod) || filesize <= MAX_FILE_SIZE_WATCH)

@@ -433,7 +433,7 @@ namespace BrimeRel
                         return;
                     // A directory returns here whatever the change was, unlike CDPWatcher, which
                     // keeps directory renames and deletes.
-                    if (objUtil.IsDirectory(@"\\?\" + bksetdata, true, out filesize) == true)
+                    if (objUtil.IsDirectory(@"\\?\" + bksetdata, true, ref filesize) == true)
                         return;
                     if (filesize <= MAX_FILE_SIZE_WATCH)
                     {

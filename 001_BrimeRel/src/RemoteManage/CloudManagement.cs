@@ -151,7 +151,7 @@ namespace BrimeRel.RemoteManage
                 schema = JArray.FromObject(bkpContentStats);
 
                 var datadetails = new SendDataDetails();
-                datadetails.channeltype = profileChannelList[profileName].IsWebsock ? (backupsetName.ToLowerInvariant().Contains("default") ? ChannelType.WEBSOCK_BACKUPSET : ChannelType.WEBSOCK_LOCALBACKUPSET) : ChannelType.BACKUPSET;
+                datadetails.channeltype = profileChannelList[profileName].IsWebsock ? (backupsetName.ToLowerInvariant().Contains("default") ? ChannelType.defaultbackupset : ChannelType.localbackupset) : ChannelType.backupset;
                 datadetails.profilename = profileName;
                 datadetails.username = userName;
                 datadetails.datatosend = backupsetName;
@@ -409,7 +409,7 @@ namespace BrimeRel.RemoteManage
                         {
                             var datadetails = new SendDataDetails();
                             datadetails.profilename = e.Message.ProfileName;
-                            datadetails.channeltype = ChannelType.PROGRESS;
+                            datadetails.channeltype = ChannelType.progress;
                             if (profileChannelList[e.Message.ProfileName].IsWebsock)
                                 datadetails.JObjectContent = value;
                             else
@@ -426,7 +426,7 @@ namespace BrimeRel.RemoteManage
                     SendDataDetails webLogData = new SendDataDetails();
                     webLogData.profilename = result.ProfileName;
                     webLogData.username = result.UserName;
-                    webLogData.channeltype = ChannelType.LOGVIEW;
+                    webLogData.channeltype = ChannelType.log;
                     if (profileChannelList[e.Message.ProfileName].IsWebsock)
                     {
                         webLogData.JObjectContent = logview.ReadLatestJsonLogs(result.UserName, 30);
@@ -487,7 +487,7 @@ namespace BrimeRel.RemoteManage
                         {
                             var bkpdatadetails = new SendDataDetails();
                             bkpdatadetails.profilename = e.Message.ProfileName;
-                            bkpdatadetails.channeltype = ChannelType.BACKUPSTATUS;
+                            bkpdatadetails.channeltype = ChannelType.backupstatus;
                             if (profileChannelList[e.Message.ProfileName].IsWebsock)
                             {
                                 bkpdatadetails.JObjectContent = value;
@@ -533,7 +533,7 @@ namespace BrimeRel.RemoteManage
 
                         var completeddatadetails = new SendDataDetails();
                         completeddatadetails.profilename = e.Message.ProfileName;
-                        completeddatadetails.channeltype = ChannelType.PROGRESS;
+                        completeddatadetails.channeltype = ChannelType.progress;
                         if (profileChannelList[e.Message.ProfileName].IsWebsock)
                         {
                             completeddatadetails.JObjectContent = value;
@@ -570,7 +570,7 @@ namespace BrimeRel.RemoteManage
                 {
                     if (!profileChannelList[cmd.CurrentProfName].IsWebsock)
                     {
-                        var channels = new ChannelType[] { ChannelType.WEBSOCK_BACKUPSET, ChannelType.WEBSOCK_LOCALBACKUPSET, ChannelType.SCHEDULER, ChannelType.CONFIG };
+                        var channels = new ChannelType[] { ChannelType.defaultbackupset, ChannelType.localbackupset, ChannelType.scheduler, ChannelType.settings };
                         foreach (var channel in channels)
                         {
                             var content = profileChannelList[cmd.CurrentProfName].PersistantStorageRead(cmd.OldMachineProfile, cmd.OldMacID, channel);
@@ -578,7 +578,7 @@ namespace BrimeRel.RemoteManage
                             {
                                 RemoteLog.Write_Trace("[CONTENT] : " + content);
                                 var resultcontent = content;
-                                if (channel == ChannelType.WEBSOCK_BACKUPSET || channel == ChannelType.WEBSOCK_LOCALBACKUPSET)
+                                if (channel == ChannelType.defaultbackupset || channel == ChannelType.localbackupset)
                                 {
                                     bool isCompressed = Util.DecompressString(content, ref resultcontent);
                                     RemoteLog.Write_Trace("[AFTER-COMPRESSION] : " + resultcontent);
@@ -593,7 +593,7 @@ namespace BrimeRel.RemoteManage
                                     }
 
                                     var contents = new List<string>();
-                                    var bksetname = channel == ChannelType.WEBSOCK_BACKUPSET ? "Default BackupSet_" : "LocalBackupSet_";
+                                    var bksetname = channel == ChannelType.defaultbackupset ? "Default BackupSet_" : "LocalBackupSet_";
                                     bksetname += cmd.CurrentProfName;
                                     objUtil.GetBackupSetContent(bksetname, cmd.UserName, ref contents);
                                     contents.AddRange(resultcontent.Split(new string[] { Environment.NewLine }, StringSplitOptions.None));
@@ -615,7 +615,7 @@ namespace BrimeRel.RemoteManage
                                     }
                                     RemoteLog.Write_Trace("[AFTER-BKPSETPARSING] : " + resultcontent);
                                 }
-                                else if (channel == ChannelType.SCHEDULER)
+                                else if (channel == ChannelType.scheduler)
                                 {
                                     resultcontent = string.Empty;
                                     var xmlContent = content.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
@@ -644,7 +644,7 @@ namespace BrimeRel.RemoteManage
                                         }
                                     }
                                 }
-                                else if (channel == ChannelType.CONFIG)
+                                else if (channel == ChannelType.settings)
                                 {
                                     var oldMachineMPC = Util.GetAttributeValue("txt_mpc=\"", content);
                                     string replaceMPCPattern = "txt_mpc=\"" + oldMachineMPC + "\"";
@@ -658,7 +658,7 @@ namespace BrimeRel.RemoteManage
                                 var webDetails = new WebManageDataDetails();
                                 webDetails.Username = cmd.UserName;
                                 webDetails.ProfileName = cmd.CurrentProfName;
-                                webDetails.DataType = (channel == ChannelType.WEBSOCK_BACKUPSET || channel == ChannelType.WEBSOCK_LOCALBACKUPSET) ? ChannelType.BACKUPSET : channel;
+                                webDetails.DataType = (channel == ChannelType.defaultbackupset || channel == ChannelType.localbackupset) ? ChannelType.backupset : channel;
                                 webDetails.Data = resultcontent;
                                 connectedchannel_DataReceived(webDetails);
                             }
@@ -809,7 +809,7 @@ namespace BrimeRel.RemoteManage
                     var cmd = message as TCP.RemoteManageStatusCommand;
                     var datadetails = new SendDataDetails();
                     datadetails.profilename = (cmd as TCP.TCPMessage).ProfileName;
-                    datadetails.channeltype = ChannelType.STATUS;
+                    datadetails.channeltype = ChannelType.startstop;
                     if (profileChannelList[message.ProfileName].IsWebsock)
                     {
                         datadetails.JObjectContent = GetJsonstatusContent(cmd.UserName, (cmd as TCP.TCPMessage).ProfileName, true);
@@ -862,7 +862,7 @@ namespace BrimeRel.RemoteManage
                     var datadetails = new SendDataDetails();
 
                     datadetails.profilename = cmd.ProfileName;
-                    datadetails.channeltype = ChannelType.AUTOARCH;
+                    datadetails.channeltype = ChannelType.archivecleanup;
                     datadetails.datatosend = cmd.Contents;
                     datadetails.datatowrite = cmd.Contents;
                     if (profileChannelList[message.ProfileName].IsWebsock)
@@ -883,7 +883,7 @@ namespace BrimeRel.RemoteManage
                         {
                             var datadetails = new SendDataDetails();
                             datadetails.profilename = (cmd as TCP.TCPMessage).ProfileName;
-                            datadetails.channeltype = ChannelType.STATUS;
+                            datadetails.channeltype = ChannelType.startstop;
                             if (!profileChannelList[(cmd as TCP.TCPMessage).ProfileName].IsWebsock)
                             {
                                 datadetails.datatosend = (cmd as TCP.TCPMessage).Contents;
@@ -1048,7 +1048,7 @@ namespace BrimeRel.RemoteManage
 
                         var datadetails = new SendDataDetails();
                         datadetails.profilename = message.ProfileName;
-                        datadetails.channeltype = ChannelType.BACKUPSTATUS;
+                        datadetails.channeltype = ChannelType.backupstatus;
                         if (profileChannelList[message.ProfileName].IsWebsock)
                         {
                             datadetails.JObjectContent = statjson;
@@ -1121,7 +1121,7 @@ namespace BrimeRel.RemoteManage
             {
                 var cmd = message as RemoteManagBkpsetNameCommand;
                 var datadetails = new SendDataDetails();
-                datadetails.channeltype = ChannelType.BACKUPNAME;
+                datadetails.channeltype = ChannelType.bkpsetnames;
                 datadetails.profilename = cmd.ProfileName;
                 datadetails.username = cmd.UserName;
 
@@ -1144,7 +1144,7 @@ namespace BrimeRel.RemoteManage
                 var cmd = message as RemoteManageLogCommand;
                 var datadetails = new SendDataDetails();
                 var logview = new LogviewProcess(APPPATH, EXEPATH);
-                datadetails.channeltype = ChannelType.LOGVIEW;
+                datadetails.channeltype = ChannelType.log;
                 datadetails.profilename = cmd.ProfileName;
                 datadetails.username = cmd.UserName;
                 if (profileChannelList[message.ProfileName].IsWebsock)
@@ -1168,7 +1168,7 @@ namespace BrimeRel.RemoteManage
         {
             var datadetails = new SendDataDetails();
             var setrw = new SettingsReadWrite(APPPATH, EXEPATH);
-            datadetails.channeltype = ChannelType.CONFIG;
+            datadetails.channeltype = ChannelType.settings;
             datadetails.profilename = profilename;
             datadetails.username = username;
             if (profileChannelList[profilename].IsWebsock)
@@ -1212,7 +1212,7 @@ namespace BrimeRel.RemoteManage
                 RemoteLog.Write_Trace("value recieved, " + userName + "::" + profName + "::" + backupsetName);
                 List<string> contents = new List<string>();
                 var datadetails = new SendDataDetails();
-                datadetails.channeltype = profileChannelList[profName].IsWebsock ? (backupsetName.ToLowerInvariant().Contains("default") ? ChannelType.WEBSOCK_BACKUPSET : ChannelType.WEBSOCK_LOCALBACKUPSET) : ChannelType.BACKUPSET;
+                datadetails.channeltype = profileChannelList[profName].IsWebsock ? (backupsetName.ToLowerInvariant().Contains("default") ? ChannelType.defaultbackupset : ChannelType.localbackupset) : ChannelType.backupset;
                 datadetails.profilename = profName;
                 datadetails.username = userName;
                 objUtil.ReadBackupSetContent(backupsetName, userName, ref contents);
@@ -1246,7 +1246,7 @@ namespace BrimeRel.RemoteManage
                     return;
                 }
                 var datadetails = new SendDataDetails();
-                datadetails.channeltype = ChannelType.SCHEDULER;
+                datadetails.channeltype = ChannelType.scheduler;
                 datadetails.profilename = request.ProfileName;
                 datadetails.username = request.UserName;
                 var schData = request.SchContent;
@@ -1264,7 +1264,7 @@ namespace BrimeRel.RemoteManage
                 if (profileChannelList[message.ProfileName].IsWebsock && !string.IsNullOrEmpty(request.DeleteSchBkpset))
                 {
                     var SchDatadetails = new SendDataDetails();
-                    SchDatadetails.channeltype = ChannelType.DELETE_SCHEDULE;
+                    SchDatadetails.channeltype = ChannelType.schedulerdelete;
                     SchDatadetails.profilename = request.ProfileName;
                     SchDatadetails.username = request.UserName;
                     SchDatadetails.datatowrite = JArray.FromObject(new List<Dictionary<string, string>>() { new Dictionary<string, string>() { { "bksetname", request.DeleteSchBkpset } } });
@@ -1799,7 +1799,7 @@ namespace BrimeRel.RemoteManage
             }
         }
 
-        Dictionary<ChannelType, ServerWriteResponse> connectedchannel_UpdateServerRequest(string username, string profilename, bool forceupdate, bool IsWebSock, ChannelType channel = ChannelType.NONE)
+        Dictionary<ChannelType, ServerWriteResponse> connectedchannel_UpdateServerRequest(string username, string profilename, bool forceupdate, bool IsWebSock, ChannelType channel = ChannelType.all)
         {
             var servercontent = new Dictionary<ChannelType, ServerWriteResponse>();
             string accStatus = string.Empty;
@@ -1813,7 +1813,7 @@ namespace BrimeRel.RemoteManage
                     return servercontent;
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.BACKUPSTATUS)
+                if (channel == ChannelType.all || channel == ChannelType.backupstatus)
                 {
                     object bkpstatus = GetBackupStatus(username, profilename, forceupdate, IsWebSock);
                     if (bkpstatus != null)
@@ -1823,65 +1823,65 @@ namespace BrimeRel.RemoteManage
                             bkpstatus = JArray.FromObject(new List<Dictionary<string, string>> { new Dictionary<string, string>() { { "lbs", (string)bkpstatus } } });
                         }
                         if (IsWebSock || (!IsWebSock && !string.IsNullOrEmpty((bkpstatus).ToString())))
-                            servercontent.Add(ChannelType.BACKUPSTATUS, new ServerWriteResponse { BackupsetDetails = null, content = bkpstatus });
+                            servercontent.Add(ChannelType.backupstatus, new ServerWriteResponse { BackupsetDetails = null, content = bkpstatus });
                     }
                     
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.BACKUPSET)
+                if (channel == ChannelType.all || channel == ChannelType.backupset)
                 {
                     var bkpcontent = IsWebSock ? GetJsonBackupsetData(username, profilename, forceupdate) : GetBackupsetData(username, profilename, forceupdate);
                     if (bkpcontent.Count > 0 || forceupdate)
-                        servercontent.Add(ChannelType.BACKUPSET, new ServerWriteResponse { BackupsetDetails = bkpcontent, content = string.Empty });
+                        servercontent.Add(ChannelType.backupset, new ServerWriteResponse { BackupsetDetails = bkpcontent, content = string.Empty });
                 }
-                if (channel == ChannelType.NONE || channel == ChannelType.SCHEDULER)
+                if (channel == ChannelType.all || channel == ChannelType.scheduler)
                 {
                     var schcontent = IsWebSock ? GetJsonScheduleData(username, profilename, forceupdate) : (object)GetScheduleData(username, profilename, forceupdate);
                     if (schcontent != null || forceupdate)
                     {
                          if (IsWebSock || (!IsWebSock && !string.IsNullOrEmpty((schcontent).ToString())))
-                            servercontent.Add(ChannelType.SCHEDULER, new ServerWriteResponse { BackupsetDetails = null, content = schcontent });
+                            servercontent.Add(ChannelType.scheduler, new ServerWriteResponse { BackupsetDetails = null, content = schcontent });
                     }
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.CONFIG)
+                if (channel == ChannelType.all || channel == ChannelType.settings)
                 {
                     var setcontent = IsWebSock ? new JArray(GetJsonSettingsContent(username, profilename, forceupdate)) : (object)GetSettingsContent(username, profilename, forceupdate);
                     if (setcontent != null || forceupdate)
                     {
                         if (IsWebSock || (!IsWebSock && !string.IsNullOrEmpty((setcontent).ToString())))
-                            servercontent.Add(ChannelType.CONFIG, new ServerWriteResponse { BackupsetDetails = null, content = setcontent });
+                            servercontent.Add(ChannelType.settings, new ServerWriteResponse { BackupsetDetails = null, content = setcontent });
                     }
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.LOGVIEW)
+                if (channel == ChannelType.all || channel == ChannelType.log)
                 {
                     object logcontent = string.Empty;
                     var gotcontent = IsWebSock ? GetJsonLogContent(username, profilename, forceupdate, ref logcontent) : GetLogContent(username, profilename, forceupdate, ref logcontent);
                     if (gotcontent || forceupdate)
                     {
                         if (!IsWebSock && !string.IsNullOrEmpty((logcontent).ToString()))
-                            servercontent.Add(ChannelType.LOGVIEW, new ServerWriteResponse { BackupsetDetails = null, content = logcontent });
+                            servercontent.Add(ChannelType.log, new ServerWriteResponse { BackupsetDetails = null, content = logcontent });
                         else if (IsWebSock && logcontent != null)
                         {
                             var result = JArray.FromObject(new List<Dictionary<string, string>>() { new Dictionary<string, string>() { { "logdata", ((JArray)logcontent).ToString() } } });
-                            servercontent.Add(ChannelType.LOGVIEW, new ServerWriteResponse { BackupsetDetails = null, content = result });
+                            servercontent.Add(ChannelType.log, new ServerWriteResponse { BackupsetDetails = null, content = result });
                         }
                     }
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.BACKUPNAME )
+                if (channel == ChannelType.all || channel == ChannelType.bkpsetnames )
                 {
                     var bkpsets = GetBkpsetnames(username, profilename, forceupdate, IsWebSock);
                     if (!string.IsNullOrEmpty(bkpsets))
-                        servercontent.Add(ChannelType.BACKUPNAME, new ServerWriteResponse { BackupsetDetails = null, content = bkpsets });
+                        servercontent.Add(ChannelType.bkpsetnames, new ServerWriteResponse { BackupsetDetails = null, content = bkpsets });
                 }
 
-                if (channel == ChannelType.NONE || channel == ChannelType.AUTOARCH)
+                if (channel == ChannelType.all || channel == ChannelType.archivecleanup)
                 {
                     var cleanupContent = GetArchiveCleanupContent(username, profilename, forceupdate, IsWebSock);
                     if (forceupdate)
-                        servercontent.Add(ChannelType.AUTOARCH, new ServerWriteResponse { BackupsetDetails = null, content = IsWebSock ? new JArray(cleanupContent) : cleanupContent });
+                        servercontent.Add(ChannelType.archivecleanup, new ServerWriteResponse { BackupsetDetails = null, content = IsWebSock ? new JArray(cleanupContent) : cleanupContent });
                 }
             }
             catch (Exception)
@@ -1934,7 +1934,7 @@ namespace BrimeRel.RemoteManage
             string content = string.Empty;
             try
             {
-                if (requestcontent.channeltype == ChannelType.TREEVIEW)
+                if (requestcontent.channeltype == ChannelType.treeview)
                 {
                     string foldername = Util.GetAttributeValue("name=\"", requestcontent.request);
                     if (!string.IsNullOrEmpty(foldername))
@@ -1945,7 +1945,7 @@ namespace BrimeRel.RemoteManage
                             content = objUtil.GetRemoteTreeLocalBackupChilds(requestcontent.username, requestcontent.profilename, foldername);
                     }
                 }
-                else if (requestcontent.channeltype == ChannelType.LOGVIEW)
+                else if (requestcontent.channeltype == ChannelType.log)
                 {
                     var logview = new LogviewProcess(APPPATH, EXEPATH);
                     string noofdays = Util.GetAttributeValue("noofdays=\"", requestcontent.request);
@@ -1986,7 +1986,7 @@ namespace BrimeRel.RemoteManage
                         content = logview.ReadLogfile(requestcontent.request, requestcontent.profilename);
                     }
                 }
-                else if (requestcontent.channeltype == ChannelType.RESTORE)
+                else if (requestcontent.channeltype == ChannelType.restore)
                 {
                     var restoreproc = new RestoreProcess(APPPATH, EXEPATH);
                     content = restoreproc.ProcessRestoreRequest(requestcontent, profileChannelList[requestcontent.profilename].IsWebsock);
@@ -2066,7 +2066,7 @@ namespace BrimeRel.RemoteManage
             {
                 var request = new RequestProcess(APPPATH, EXEPATH, profileChannelList[datadetails.ProfileName].IsWebsock);
                 request.RemotemanageStatusChanged += new RequestProcess.RemoteManageStatusHandler(requestprocess_RemotemanageStatusChanged);
-                if (datadetails.DataType == ChannelType.STATUS)
+                if (datadetails.DataType == ChannelType.startstop)
                 {
                     string cmd = string.Empty;
                     if (profileChannelList[datadetails.ProfileName].IsWebsock)
@@ -2523,7 +2523,7 @@ namespace BrimeRel.RemoteManage
                         connectedChannel.WebsockPolicyPropagationDataReceived += new ConnectedChannels.websockpolicypropagationDataReceived(connectedchannel_WebsockPolicyPropagationDataReceived);
                         connectedChannel.ForceEnable = forceenable;
                         UpdatefromPropagationChannel(channelparams.Username, channelparams.ProfileName, connectedChannel);
-                        connectedChannel.UpdatePersistentStorage(true, ChannelType.NONE);
+                        connectedChannel.UpdatePersistentStorage(true, ChannelType.all);
 
                     }
                     return connectedChannel;
@@ -2650,7 +2650,7 @@ namespace BrimeRel.RemoteManage
                                 var webDetails = new WebManageDataDetails();
                                 webDetails.Username = username;
                                 webDetails.ProfileName = profilename;
-                                webDetails.DataType = ChannelType.BACKUPSET;
+                                webDetails.DataType = ChannelType.backupset;
 
                                 if (!IsPropData)
                                 {
@@ -2717,7 +2717,7 @@ namespace BrimeRel.RemoteManage
                         var webDetails = new WebManageDataDetails();
                         webDetails.Username = username;
                         webDetails.ProfileName = profilename;
-                        webDetails.DataType = ChannelType.SCHEDULER;
+                        webDetails.DataType = ChannelType.scheduler;
                         webDetails.content = sch;
                         webDetails.IsPropData = IsPropData;
 
@@ -2743,7 +2743,7 @@ namespace BrimeRel.RemoteManage
                                     var webDetails = new WebManageDataDetails();
                                     webDetails.Username = username;
                                     webDetails.ProfileName = profilename;
-                                    webDetails.DataType = ChannelType.CONFIG;
+                                    webDetails.DataType = ChannelType.settings;
                                     webDetails.content = item;
                                     webDetails.IsPropData = IsPropData;
                                     Task.Factory.StartNew(() =>
@@ -2759,7 +2759,7 @@ namespace BrimeRel.RemoteManage
                             var webDetails = new WebManageDataDetails();
                             webDetails.Username = username;
                             webDetails.ProfileName = profilename;
-                            webDetails.DataType = ChannelType.CONFIG;
+                            webDetails.DataType = ChannelType.settings;
                             webDetails.content = tableContent;
                             webDetails.IsPropData = IsPropData;
 
@@ -2779,7 +2779,7 @@ namespace BrimeRel.RemoteManage
                                 var webDetails = new WebManageDataDetails();
                                 webDetails.Username = username;
                                 webDetails.ProfileName = profilename;
-                                webDetails.DataType = ChannelType.AUTOARCH;
+                                webDetails.DataType = ChannelType.archivecleanup;
                                 webDetails.content = item;
                                 webDetails.IsPropData = IsPropData;
                                 Task.Factory.StartNew(() =>
@@ -2794,7 +2794,7 @@ namespace BrimeRel.RemoteManage
                             var webDetails = new WebManageDataDetails();
                             webDetails.Username = username;
                             webDetails.ProfileName = profilename;
-                            webDetails.DataType = ChannelType.AUTOARCH;
+                            webDetails.DataType = ChannelType.archivecleanup;
                             webDetails.content = tableContent;
                             webDetails.IsPropData = IsPropData;
 
@@ -2806,7 +2806,7 @@ namespace BrimeRel.RemoteManage
                             var lockwebDetails = new WebManageDataDetails();
                             lockwebDetails.Username = username;
                             lockwebDetails.ProfileName = profilename;
-                            lockwebDetails.DataType = ChannelType.TEST;
+                            lockwebDetails.DataType = ChannelType.lockinfo;
                             lockwebDetails.IsPropData = IsPropData;
 
                             Task.Factory.StartNew(() =>
@@ -2850,11 +2850,11 @@ namespace BrimeRel.RemoteManage
                 var logview = new LogviewProcess(APPPATH, EXEPATH);
                 switch (requestcontent.channeltype)
                 {
-                    case ChannelType.TREEVIEW:
+                    case ChannelType.treeview:
                         if (!string.IsNullOrEmpty(requestData["name"]))
-                            output = new KeyValuePair<ChannelType, object>(ChannelType.TREEVIEW, TreeviewProcess.GetChildren(requestData["name"], requestcontent.profilename));
+                            output = new KeyValuePair<ChannelType, object>(ChannelType.treeview, TreeviewProcess.GetChildren(requestData["name"], requestcontent.profilename));
                         break;
-                    case ChannelType.RESTORE:
+                    case ChannelType.restore:
                     case ChannelType.EXECUTE_TASK:
                     case ChannelType.TROUBLESHOOT:
                     case ChannelType.VIEW_BY_LOAD:
@@ -2862,61 +2862,61 @@ namespace BrimeRel.RemoteManage
                         var restoreproc = new RestoreProcess(APPPATH, EXEPATH);
                         output = new KeyValuePair<ChannelType, object>(requestcontent.channeltype, restoreproc.ProcessJsonRestoreRequest(requestcontent));
                         break;
-                    case ChannelType.GET_SETTINGS:
+                    case ChannelType.getsettings:
                         string setting = requestData["setting"].ToString();
                         if (!string.IsNullOrEmpty(setting))
                             output = new KeyValuePair<ChannelType, object>(requestcontent.channeltype, GetJsonBackupsettings(setting, requestcontent.profilename));
                         break;
-                    case ChannelType.GET_BACKUPSET:
+                    case ChannelType.getdefaultbkpset:
                         string defaultBkpset = string.Empty;
                         if (!string.IsNullOrEmpty(requestData["name"]))
                             defaultBkpset = requestData["name"];
                         else
                             defaultBkpset = "Default BackupSet_" + requestcontent.profilename;
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.WEBSOCK_BACKUPSET, GetJsonBackupsetDetails(requestcontent, defaultBkpset));
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.defaultbackupset, GetJsonBackupsetDetails(requestcontent, defaultBkpset));
                         break;
-                    case ChannelType.GET_LOCALBACKUPSET:
+                    case ChannelType.getlocalbkpset:
                         string localbkpset = string.Empty;
                         if (!string.IsNullOrEmpty(requestData["name"]))
                             localbkpset = requestData["name"];
                         else
                             localbkpset = "LocalBackupSet_" + requestcontent.profilename;
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.WEBSOCK_LOCALBACKUPSET, GetJsonBackupsetDetails(requestcontent, localbkpset));
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.localbackupset, GetJsonBackupsetDetails(requestcontent, localbkpset));
                         break;
-                    case ChannelType.GET_AUTOARCH:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.AUTOARCH, GetArchiveCleanupContent(requestcontent.username, requestcontent.profilename, true, profileChannelList[requestcontent.profilename].IsWebsock));
+                    case ChannelType.getarchivecleanup:
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.archivecleanup, GetArchiveCleanupContent(requestcontent.username, requestcontent.profilename, true, profileChannelList[requestcontent.profilename].IsWebsock));
                         break;
-                    case ChannelType.GET_SCHEDULER:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.SCHEDULER, GetJsonScheduleData(requestcontent.username, requestcontent.profilename, true));
+                    case ChannelType.getscheduler:
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.scheduler, GetJsonScheduleData(requestcontent.username, requestcontent.profilename, true));
                         break;
                     case ChannelType.GET_CONFIG:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.CONFIG, GetJsonSettingsContent(requestcontent.username, requestcontent.profilename, true));
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.settings, GetJsonSettingsContent(requestcontent.username, requestcontent.profilename, true));
                         break;
-                    case ChannelType.GET_LOGVIEW:
+                    case ChannelType.getlog:
                         object webLogcontent = null;
                         GetJsonLogContent(requestcontent.username, requestcontent.profilename, true, ref webLogcontent);
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.LOGVIEW, webLogcontent);
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.log, webLogcontent);
                         break;
-                    case ChannelType.READLOGVIEW:
+                    case ChannelType.logdetail:
                         var logcontent = logview.ReadJsonLogfile(requestcontent.JObjectContent, requestcontent.profilename);
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.READLOGVIEW, logcontent);
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.logdetail, logcontent);
                         break;
-                    case ChannelType.LOGDELETE:
+                    case ChannelType.logdelete:
                         var logdel = logview.LogJsonDelete(requestcontent.profilename, requestcontent.JObjectContent);
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.LOGDELETE, logdel);
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.logdelete, logdel);
                         break;
-                    case ChannelType.SENDERROUTPUT:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.SENDERROUTPUT, SendErrorReport(requestcontent.username, requestcontent.profilename, requestcontent.JObjectContent));
+                    case ChannelType.errorreport:
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.errorreport, SendErrorReport(requestcontent.username, requestcontent.profilename, requestcontent.JObjectContent));
                         break;
-                    case ChannelType.SENDLOCALDRIVE:
+                    case ChannelType.setdrive:
                         var details = RemoteUtil.ConvertFromJObject(requestcontent.JObjectContent);
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.SENDLOCALDRIVE, SetLocalBackupDrive(requestcontent.username, requestcontent.profilename, details["drive"]));
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.setdrive, SetLocalBackupDrive(requestcontent.username, requestcontent.profilename, details["drive"]));
                         break;
-                    case ChannelType.GETLOCALBACKUPSIZE:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.GETLOCALBACKUPSIZE, GetLocalBackupSize(requestcontent.username, requestcontent.profilename));
+                    case ChannelType.bkplocsize:
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.bkplocsize, GetLocalBackupSize(requestcontent.username, requestcontent.profilename));
                         break;
-                    case ChannelType.GET_SERVER_TIME:
-                        output = new KeyValuePair<ChannelType, object>(ChannelType.GET_SERVER_TIME, DateTime.Now);
+                    case ChannelType.systime:
+                        output = new KeyValuePair<ChannelType, object>(ChannelType.systime, DateTime.Now);
                         break;
                     default:
                         break;

@@ -1,8 +1,6 @@
 using IDComponent;
 using IDComponent.AppResource;
 using IDComponent.Log;
-using IDComponent.Security;
-using IDComponent.UserProfiles;
 using IDComponent.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -50,10 +50,10 @@ namespace BrimeRel.RemoteManage
             {
                 switch (requestdetails.DataType)
                 {
-                    case ChannelType.TYPE_SCHDATA:
+                    case ChannelType.scheduler:
                         ParseSchedulerData(requestdetails);
                         break;
-                    case ChannelType.TYPE_BKPSETDATA:
+                    case ChannelType.backupset:
                         if (IsWebSock)
                         {
                             ParseJsonBkpsetData(requestdetails);
@@ -63,41 +63,41 @@ namespace BrimeRel.RemoteManage
                             ParseBkpsetData(requestdetails);
                         }
                         break;
-                    case ChannelType.TYPE_SETDATA:
+                    case ChannelType.settings:
                         ParseSettingsData(requestdetails);
                         break;
-                    case ChannelType.TYPE_PROGDATA:
+                    case ChannelType.progress:
                     case ChannelType.TYPE_JSON_PROGRESS:
                         if (!IsWebSock)
                             ParseProgress(requestdetails);
                         else
                             ParseJsonProgress(requestdetails);
                         break;
-                    case ChannelType.TYPE_STATUS:
+                    case ChannelType.startstop:
                         if (IsWebSock)
                             ParseJsonStatus(requestdetails);
                         else
                             ParseStatus(requestdetails);
                         break;
-                    case ChannelType.TYPE_BKPSETNAMES:
+                    case ChannelType.bkpsetnames:
                         if (IsWebSock)
                             ParseJsonBackupsetNames(requestdetails);
                         else
                             ParseBackupsetNames(requestdetails);
                         break;
-                    case ChannelType.TYPE_ARCH_CLEANUP:
+                    case ChannelType.archivecleanup:
                         if (IsWebSock)
                             ParseJsonArchivecleanup(requestdetails.Username, requestdetails.ProfileName, requestdetails.content, requestdetails.IsPropData);
                         else
                             Parsearchivecleanup(requestdetails.Username, requestdetails.ProfileName, requestdetails.Data);
                         break;
-                    case ChannelType.TYPE_ADOPTION:
+                    case ChannelType.adoption:
                         Task.Factory.StartNew(() => 
                         {
                             ParseAdoptionData(requestdetails);
                         });
                         break;
-                    case ChannelType.TYPE_JSON_LOCK:
+                    case ChannelType.lockinfo:
                         ParseJsonLockData(requestdetails.Username, requestdetails.ProfileName, (JArray)requestdetails.content);
                         break;
                     case ChannelType.TYPE_TO_BASE:

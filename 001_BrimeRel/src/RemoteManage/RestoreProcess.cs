@@ -7,8 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using RemoteManagement.RemoteManageUtil;
-using IDComponent.CommException;
-using IDComponent.Config;
 
 namespace BrimeRel.RemoteManage
 {
@@ -130,12 +128,12 @@ namespace BrimeRel.RemoteManage
                 string path = string.Empty;
                 switch (requestdetails.channeltype)
                 {
-                    case ChannelType.GETPATH:
+                    case ChannelType.getpath:
                         objUtil.Read_File(APPPATH + IBCOMMON + "\\", "RestoreDestination.txt", ref path);
                         inputDictionary.Add("path", path);
                         returnMessage = JObject.FromObject(inputDictionary);
                         break;
-                    case ChannelType.SETPATH:
+                    case ChannelType.setpath:
                         inputDictionary = RemoteManagement.RemoteManageUtil.RemoteUtil.ConvertFromJObject(requestdetails.JObjectContent);
                         path = inputDictionary["path"];
                         if (!string.IsNullOrEmpty(path))
@@ -146,13 +144,13 @@ namespace BrimeRel.RemoteManage
 
                         IDComponent.TCPIP.Instance.SendMessage(new IDComponent.TCP.RemoteManageRestoreCommand(requestdetails.username, requestdetails.profilename, false, "restorecmd") { ProfileName = requestdetails.profilename, IsProfileSpecific = true });
                         break;
-                    case ChannelType.RESTORE:
-                    case ChannelType.BACKUPRESTORE:
+                    case ChannelType.restore:
+                    case ChannelType.localrestore:
                         returnMessage = "success";
-                        ParseRestoresetData(requestdetails, (requestdetails.channeltype == ChannelType.BACKUPRESTORE), true);
+                        ParseRestoresetData(requestdetails, (requestdetails.channeltype == ChannelType.localrestore), true);
                         IDComponent.TCPIP.Instance.SendMessage(new IDComponent.TCP.RemoteManageRestoreCommand(requestdetails.username, requestdetails.profilename, true, "restorecmd") { ProfileName = requestdetails.profilename, IsProfileSpecific = true });
                         break;
-                    case ChannelType.RESTORESTOP:
+                    case ChannelType.restorestop:
                         string runningBackupFile = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("scheduletermfile");
                         string runningrestoreFile = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("schedulerestoretermfile");
                         inputDictionary = RemoteManagement.RemoteManageUtil.RemoteUtil.ConvertFromJObject(requestdetails.JObjectContent);

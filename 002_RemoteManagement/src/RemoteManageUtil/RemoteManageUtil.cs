@@ -57,6 +57,10 @@ namespace RemoteManagement.RemoteManageUtil
         timeout,
         read,
         schedulerdelete,
+        // Request types of the service (001) that have no name above.
+        CLDUSRCONFIG, EXECUTE_TASK, TROUBLESHOOT, VIEW_BY_LOAD, ABORT, GET_CONFIG, SEARCH, TYPE_JSON_PROGRESS,
+        TYPE_TO_BASE, TYPE_TO_MAIN, TYPE_TO_MANAGER, TYPE_TO_TRAY, TYPE_TO_RUNNINGBACKUP, TYPE_TO_ALL,
+        TYPE_USRPRF, TYPE_RESTORE_DATA, TYPE_SCHEDULER_DATA, TYPE_REPORT,
     }
 
     /// <summary>

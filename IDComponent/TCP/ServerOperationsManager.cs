@@ -1,0 +1,22 @@
+using System;
+using IDComponent.LDB;
+using IDComponent.MFTEnumeration;
+
+namespace IDComponent.TCP
+{
+    /// <summary>The service's facade over the local database and the disk-image engine.</summary>
+    public class ServerOperationsManager
+    {
+        private static readonly ServerOperationsManager instance = new ServerOperationsManager();
+        public static ServerOperationsManager Instance { get { return instance; } }
+
+        public event Action<string, string, string, string> BackupSetTotalStatsReceived;
+
+        public void Instance_FileFound(FileFoundEventArgs e) { throw new NotImplementedException(); }
+        public void UpdateDB_RequestHandler(FileFoundEventArgs e) { throw new NotImplementedException(); }
+        public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
+        public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { throw new NotImplementedException(); }
+        public bool StartDiskImageBackup(string parameters, bool isSystemImage, string size, string userName) { throw new NotImplementedException(); }
+        public void UpdateMPCName(string userName, string mpcName) { throw new NotImplementedException(); }
+    }
+}

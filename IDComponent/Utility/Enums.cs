@@ -1,0 +1,60 @@
+namespace IDComponent.Utility
+{
+    /// <summary>
+    /// The kinds of backup set. The parts spell some kinds two ways; those names share one value,
+    /// which is what the backup-set files store.
+    /// </summary>
+    public enum BackupSetType
+    {
+        BACKUPSET = 0,
+        Cloud = BACKUPSET,
+        OnlineBackupSet = BACKUPSET,
+        LOCALBACKUPSET = 1,
+        Local = LOCALBACKUPSET,
+        DRIVEPATH = 2,
+        Archive = 3,
+        SQLServer = 4,
+        MsSql = SQLServer,
+        MSSQLServer = SQLServer,
+        MsSqlBackupSet = SQLServer,
+        Exchange = 5,
+        MsExchangeServer = Exchange,
+        ExchangeBrick = 6,
+        ExchBrick = ExchangeBrick,
+        EXCHANGE_BRICK_BACKUP = ExchangeBrick,
+        SharePoint = 7,
+        MsSharePoint = SharePoint,
+        Oracle = 8,
+        MsOracle = Oracle,
+        SystemState = 9,
+        HyperV = 10,
+        VMware = 11,
+        VMWare = VMware,
+        Office = 12,
+        AutoMatedBackupSet = 13,
+        AutoMatedBackupSetMT = 14,
+        BackupNowMenu = 15,
+        CaptureBackuptoguestDrive = 16,
+    }
+
+    /// <summary>The kind of a session-log line; 0 is the header.</summary>
+    public enum LogMessageType
+    {
+        Header = 0,
+        Errror = 1,
+        Info = 2,
+        Trace = 3,
+    }
+
+    public enum ErrorCodes
+    {
+        Success = 0,
+        Failed = 1,
+    }
+
+    public enum DriveConnectionType
+    {
+        LocalPath,
+        RemotePath,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IDComponent.Utility
+{
+    public partial class Util
+    {
+        public void StartEnumerationForAllBkpSets() { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the SQL Server backup wrapper (a host that can't be had here): a database backup
+// writes "<path>\<database>.bak" naming the server, database and backup type.
+using System;
+using System.IO;
+
+namespace SQLWrapperdll
+{
+    public class SQLDetails
+    {
+        public void SQLDBbackup(string server, string user, string password, string database, string path, string backupType, ref bool succeeded)
+        {
+            try
+            {
+                Directory.CreateDirectory(path);
+                File.WriteAllText(Path.Combine(path, database + ".bak"), server + "\n" + database + "\n" + backupType + "\n");
+                succeeded = true;
+            }
+            catch (Exception)
+            {
+                succeeded = false;
+            }
+        }
+    }
+}
