@@ -1,32 +1,278 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IDComponent.AppResource;
 using IDComponent.Utility;
 
 namespace IDComponent.Scheduler
 {
-    /// <summary>Reads the schedule file and starts the due backups.</summary>
+    /// <summary>
+    /// Reads and writes the schedule file and starts the due backups with the backup engine
+    /// (the BackgroundExe beside the service), one at a time.
+    /// </summary>
     public class SchBackup
     {
+        /// <summary>A schedule this much late counts as missed: it runs only when MISSEDBACKUP isn't "0".</summary>
+        private static readonly TimeSpan MissedAfter = TimeSpan.FromMinutes(10);
+        private static readonly object runLock = new object();
+
         public List<GlobalType.Scheduledval> m_schlist = new List<GlobalType.Scheduledval>();
+        private readonly string appPath, exePath, IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE;
+        private bool? networkAvailable;
+        private Timer scheduleTimer;
 
-        public SchBackup(string appPath, string exePath) { }
+        public SchBackup(string appPath, string exePath)
+        {
+            this.appPath = appPath;
+            this.exePath = exePath;
+            IBCOMMON = ResourceDictionary.Resources.GetResource("IBCOMMON");
+            IBWINIDRIVEINI = ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+            ELMERAIDRIVE = ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
+        }
 
-        public void LoadSchData(ref GlobalType.Scheduledval schVal, bool allUsers, bool b2, bool b3, ref int eventId) { throw new NotImplementedException(); }
-        public void CreateTimerObject() { throw new NotImplementedException(); }
-        public void ExecuteSchBackup(string caller, string profileName, string opName, int retryCount) { throw new NotImplementedException(); }
-        public void ExecuteCDPBackup(string caller, string userName, string opName, int retryCount, bool isCDP) { throw new NotImplementedException(); }
-        public void WriteSchData(GlobalType.Scheduledval schVal, string userName, bool delete, bool b2, bool b3) { throw new NotImplementedException(); }
-    }
+        /// <summary>
+        /// Loads the schedule records into m_schlist: every record when allRecords is set, else the
+        /// ones that can run (with an account, a frequency and a time). schVal becomes the earliest
+        /// due record. eventId becomes 2 when the network was lost since the last load, 3 when it
+        /// came back, else 0.
+        /// </summary>
+        public void LoadSchData(ref GlobalType.Scheduledval schVal, bool allRecords, bool b2, bool b3, ref int eventId)
+        {
+            m_schlist = ReadRecords().Where(record => allRecords || NextTime(record).HasValue).ToList();
+            List<GlobalType.Scheduledval> due = m_schlist.Where(record => NextTime(record) <= DateTime.Now).OrderBy(NextTime).ToList();
+            if (due.Count > 0)
+                schVal = due[0];
 
-    public class Scheduler
-    {
-        public Scheduler(string appPath) { }
-        public string DaysAdd(string frequency, DateTime date, DateTime time, bool b) { throw new NotImplementedException(); }
-    }
+            bool available = Utility.NetworkManager.NetworkManager.IsAvailable;
+            eventId = networkAvailable.HasValue && networkAvailable != available ? (available ? 3 : 2) : 0;
+            networkAvailable = available;
+        }
 
-    public class SchUtil
-    {
-        public SchUtil(string appPath) { }
-        public int GetNewSchRecordNo(string ibcommon) { throw new NotImplementedException(); }
+        /// <summary>Arms the timer that starts the next schedule of m_schlist on time, between two passes of the service.</summary>
+        public void CreateTimerObject()
+        {
+            List<GlobalType.Scheduledval> upcoming = m_schlist.Where(record => NextTime(record) > DateTime.Now).OrderBy(NextTime).ToList();
+            if (scheduleTimer != null)
+                scheduleTimer.Dispose();
+            scheduleTimer = null;
+            if (upcoming.Count == 0)
+                return;
+            string profile = upcoming[0].ProfileUser;
+            double wait = Math.Min((NextTime(upcoming[0]).Value - DateTime.Now).TotalMilliseconds, int.MaxValue);
+            scheduleTimer = new Timer(state => ExecuteSchBackup("Timer", profile, "backup", 100), null, (long)Math.Max(wait, 0), Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Runs the profile's due schedules through the engine, unless schedules are disabled or
+        /// paused, then moves each to its next run (an Immediate one is removed).
+        /// </summary>
+        public void ExecuteSchBackup(string caller, string profileName, string opName, int retryCount)
+        {
+            lock (runLock)
+            {
+                Util util = new Util(appPath, exePath, profileName);
+                try
+                {
+                    if (ReadSetting(util, "DisableAllSchdulers") == "1" || ReadSetting(util, "PAUSEBACKUP_SCH") == "1")
+                        return;
+                    foreach (GlobalType.Scheduledval record in ReadRecords())
+                    {
+                        DateTime? next = NextTime(record);
+                        if (!string.Equals(record.ProfileUser, profileName, StringComparison.OrdinalIgnoreCase) || !(next <= DateTime.Now))
+                            continue;
+                        if (DateTime.Now - next.Value > MissedAfter && ReadSetting(util, "MISSEDBACKUP") == "0")
+                            util.Write_Trace("[Schedule Backup]: " + record.BackupsetName + " missed at " + record.Nexttransfer + ", not started.");
+                        else
+                            RunEngine(util, caller, record, profileName, opName, retryCount, null);
+
+                        GlobalType.Scheduledval moved = record;
+                        bool immediate = string.Equals(record.ScheduledForDay, "Immediate", StringComparison.OrdinalIgnoreCase);
+                        if (!immediate)
+                            moved.Nexttransfer = new Scheduler(appPath).DaysAdd(record.ScheduledForDay, next.Value, next.Value, false);
+                        WriteSchData(moved, record.username, immediate, false, false);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    util.Write_Trace("[Schedule Backup]: error for " + profileName + ": " + ex.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Backs up the items that the CDP watcher listed for the profile's account: the list is
+        /// moved to the CDP list file and handed to the engine as the backup set's file.
+        /// </summary>
+        public void ExecuteCDPBackup(string caller, string userName, string opName, int retryCount, bool isCDP)
+        {
+            lock (runLock)
+            {
+                Util util = new Util(appPath, exePath, userName);
+                string account = ReadSetting(util, "UserName").Trim();
+                string folder = appPath + IBCOMMON + "\\" + account + "\\";
+                string pending = folder + ResourceDictionary.Resources.GetResource("TempCDPListFileName");
+                string list = folder + ResourceDictionary.Resources.GetResource("CDPListFileName");
+                try
+                {
+                    if (account.Length == 0 || !File.Exists(pending))
+                        return;
+                    File.Copy(pending, list, true);
+                    File.Delete(pending);
+                }
+                catch (Exception ex)
+                {
+                    util.Write_Trace("[CDP Backup]: the list of " + account + " can't be taken: " + ex.Message);
+                    return;
+                }
+                GlobalType.Scheduledval record = new GlobalType.Scheduledval
+                {
+                    username = account,
+                    BackupsetName = "Default BackupSet_" + userName,
+                    Mirroring = "1"
+                };
+                RunEngine(util, caller, record, userName, opName, retryCount, list);
+            }
+        }
+
+        /// <summary>Writes the record (found by its record number) into the schedule file, or removes it.</summary>
+        public void WriteSchData(GlobalType.Scheduledval schVal, string userName, bool delete, bool b2, bool b3)
+        {
+            if (string.IsNullOrEmpty(schVal.username))
+                schVal.username = userName;
+            foreach (string field in new[] { "Nexttransfer", "Actualtransfer" })
+            {
+                var member = typeof(GlobalType.Scheduledval).GetField(field);
+                DateTime? time = Util.ParseScheduleTime((string)member.GetValue(schVal));
+                object boxed = schVal;
+                if (time.HasValue)
+                    member.SetValue(boxed, time.Value.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture));
+                schVal = (GlobalType.Scheduledval)boxed;
+            }
+            string item = string.Empty;
+            Util.BuildRemoteManageXMLOutput(schVal, ref item);
+
+            lock (Util.ScheduleFileLock)
+            {
+                string folder = Util.ScheduleFolder(appPath, IBCOMMON);
+                List<string> lines = Util.ReadScheduleFile(folder);
+                int index = lines.FindIndex(1, line => SameRecord(line, schVal));
+                if (index > 0)
+                    lines.RemoveAt(index);
+                if (!delete)
+                    lines.Insert(index > 0 ? index : lines.Count, item);
+                Util.WriteScheduleFile(folder, lines);
+            }
+        }
+
+        private static bool SameRecord(string line, GlobalType.Scheduledval record)
+        {
+            GlobalType.Scheduledval other = new GlobalType.Scheduledval();
+            Util.LoadSchedulerStructure(line, ref other);
+            return string.IsNullOrEmpty(record.recordno)
+                ? string.Equals(other.username, record.username, StringComparison.OrdinalIgnoreCase) && string.Equals(other.BackupsetName, record.BackupsetName, StringComparison.OrdinalIgnoreCase)
+                : other.recordno == record.recordno;
+        }
+
+        private List<GlobalType.Scheduledval> ReadRecords()
+        {
+            List<GlobalType.Scheduledval> records = new List<GlobalType.Scheduledval>();
+            foreach (string line in Util.ReadScheduleFile(Util.ScheduleFolder(appPath, IBCOMMON)))
+            {
+                GlobalType.Scheduledval record = new GlobalType.Scheduledval();
+                if (Util.LoadSchedulerStructure(line, ref record) && !string.IsNullOrEmpty(record.BackupsetName))
+                    records.Add(record);
+            }
+            return records;
+        }
+
+        /// <summary>The record's next run, when it can run: it names an account and a frequency.</summary>
+        private static DateTime? NextTime(GlobalType.Scheduledval record)
+        {
+            return string.IsNullOrEmpty(record.username) || string.IsNullOrEmpty(record.ScheduledForDay) ? null : Util.ParseScheduleTime(record.Nexttransfer);
+        }
+
+        private string ReadSetting(Util util, string key)
+        {
+            string value = string.Empty;
+            util.ReadUserProfile(appPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, key, ref value);
+            return value ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Builds the run's parameters as a backup the web console starts (BackupProcess.StartBackup),
+        /// runs the engine with them and waits for it; the schedule file's tags show the running record.
+        /// </summary>
+        private void RunEngine(Util util, string caller, GlobalType.Scheduledval record, string profileName, string opName, int retryCount, string setFile)
+        {
+            GlobalType.StructParams run = new GlobalType.StructParams();
+            string user = record.username, portableFile = string.Empty, sessionFile = string.Empty, vssTemp = string.Empty;
+            bool local = record.BackupsetName.ToLowerInvariant().StartsWith("localbackupset_");
+            try
+            {
+                run.sUsername = user;
+                run.sProfileUser = profileName;
+                run.sBksetName = record.BackupsetName;
+                run.sOpType = "Backup";
+                run.OpName = opName;
+                run.IsDedupServer = UtilDedup.Instance.IsDedupServerUser(user);
+                if (run.IsDedupServer)
+                    run.deviceId = local ? util.GetDeviceInfo(user).ServerRoot : util.GetDeviceInfo(user).DeviceID;
+                run.sDestination = util.BuildBackupDestination(user, false, ref portableFile, util.GetCompName(user));
+                util.ReadEvsEncPswdPvtKey(user, false, ref run.sPassword, ref run.sPvtKey);
+                run.sArgsFile = "BackupArgs.txt";
+                run.sOutputFile = "OutputFile_Backup.txt";
+                run.sErrorFile = "ErrorFile_Backup.txt";
+                run.sPortNum = "443";
+                run.bProxy = util.GetProxyStatus();
+                string multiEngine = ReadSetting(util, "MULTIENGINE");
+                run.bMultiEngine = multiEngine.Length == 0 || multiEngine == "1";
+                run.bIsLocalBackup = local;
+                run.sCLUCloseFile = (local ? "Localbackup_term_" : "backup_term_") + user + ".txt";
+                run.sBWFile = (local ? "LocalBackup_BW_" : "Backup_BW_") + user + ".txt";
+                run.sCLUTempPath = profileName + (local ? "\\LocalBackupTemp" : "\\BackupTemp");
+                run.bNoMirrorTrf = record.Mirroring == "0";
+                if (run.bNoMirrorTrf)
+                    run.sNoMirrorPath = run.sDestination = record.destination;
+                util.WriteintoUTF8file(appPath, run.sCLUCloseFile, "0", true);
+                util.Read_File_Line(appPath + IBCOMMON + "\\" + user + "\\", ResourceDictionary.Resources.GetResource("openfilepath"), ref vssTemp);
+                run.sVSSTemp = string.IsNullOrEmpty(vssTemp) ? appPath : vssTemp;
+                Util.CreateTimeStampFile(ref sessionFile);
+                run.sSessionFile = sessionFile;
+                run.sSourcePath = "/";
+                run.sAppDataPath = appPath;
+                run.sExePath = exePath;
+                run.nAppID = short.Parse(Util.ConvertToType("int16", ResourceDictionary.Resources.GetResource("Id")));
+                run.sBksetFile = setFile ?? appPath + IBCOMMON + "\\" + user + "\\" + util.GetBackupsetFilename(record.BackupsetName, user, false) + ".txt";
+                run.sCuttoffTime = record.CuttOffTime ?? string.Empty;
+                run.sRestoreVersion = "0";
+                run.nRetryCnt = retryCount;
+
+                util.ChangeSchFileData("1", record.recordno ?? string.Empty);
+                util.Write_Trace("[Schedule Backup]: " + caller + " starts " + record.BackupsetName + " of " + user);
+                using (Process engine = Process.Start(new ProcessStartInfo(exePath + ResourceDictionary.Resources.GetResource("BackgroundExe"),
+                    new CommandBuilder(run).ToString()) { UseShellExecute = false }))
+                {
+                    engine.WaitForExit();
+                }
+                string output = string.Empty, errors = string.Empty, resultFolder = appPath + run.sCLUTempPath + "\\";
+                util.Read_File(resultFolder, run.sOutputFile, ref output);
+                util.Read_File(resultFolder, run.sErrorFile, ref errors);
+                util.Write_Trace("[Schedule Backup]: " + record.BackupsetName + " ended: " + output.Trim() + " " + errors.Trim());
+                if (errors.Trim().Length == 0)
+                    util.WriteUserProfile(appPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "LastBackupMonitor-" + user, DateTime.Now.ToString("M/d/yyyy/H/m/s", CultureInfo.InvariantCulture));
+            }
+            catch (Exception ex)
+            {
+                util.Write_Trace("[Schedule Backup]: " + record.BackupsetName + " failed to run: " + ex.Message);
+            }
+            finally
+            {
+                util.ChangeSchFileData("0", string.Empty);
+            }
+        }
     }
 }

@@ -1,0 +1,42 @@
+// Stand-in for the product's backup engine (BackgroundExe), an outside program that is not rebuilt.
+// It takes the command line that IDComponent.Utility.CommandBuilder makes (--name=value), records
+// its arguments, one a line, in <sAppDataPath><sCLUTempPath>\<sArgsFile>, and writes the result
+// files that the scheduler reads back in the same folder: <sOutputFile>, a line with the status
+// and the number of items of the backup set file (<sBksetFile>, one path a line) that exist, and
+// <sErrorFile>, the items that don't, one a line. It copies nothing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace BackupEngine
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            Dictionary<string, string> options = new Dictionary<string, string>();
+            foreach (string argument in args.Where(arg => arg.StartsWith("--") && arg.Contains("=")))
+                options[argument.Substring(2, argument.IndexOf('=') - 2)] = argument.Substring(argument.IndexOf('=') + 1);
+            string folder = Option(options, "sAppDataPath") + Option(options, "sCLUTempPath") + "\\";
+            Directory.CreateDirectory(folder);
+            File.WriteAllLines(folder + Option(options, "sArgsFile"), args);
+
+            string setFile = Option(options, "sBksetFile");
+            List<string> items = File.Exists(setFile) ? File.ReadAllLines(setFile).Select(line => line.Trim()).Where(line => line.Length > 0).ToList() : new List<string>();
+            List<string> missing = items.Where(item => !File.Exists(item) && !Directory.Exists(item)).ToList();
+            if (!File.Exists(setFile))
+                missing.Add("backup set file not found: " + setFile);
+            File.WriteAllText(folder + Option(options, "sOutputFile"), string.Format("<item status=\"{0}\" bksetname=\"{1}\" files=\"{2}\"/>",
+                missing.Count == 0 ? "Success" : "Failure", Option(options, "sBksetName"), items.Count - missing.Count));
+            File.WriteAllLines(folder + Option(options, "sErrorFile"), missing);
+            return missing.Count == 0 ? 0 : 1;
+        }
+
+        private static string Option(Dictionary<string, string> options, string name)
+        {
+            string value;
+            return options.TryGetValue(name, out value) ? value : string.Empty;
+        }
+    }
+}
