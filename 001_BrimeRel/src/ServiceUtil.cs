@@ -93,7 +93,8 @@ namespace BrimeRel
             }
             catch
             {
-                return buffer.ToString();
+                // kernel32 is not there off Windows: the program's own folder and name instead.
+                return AppDomain.CurrentDomain.BaseDirectory.Replace('/', '\\') + AppDomain.CurrentDomain.FriendlyName;
             }
         }
 

@@ -1,4 +1,4 @@
-using System;
+using IDComponent.Utility;
 
 namespace IDComponent.BackupRestore
 {
@@ -7,10 +7,26 @@ namespace IDComponent.BackupRestore
         public string Message { get; set; }
     }
 
-    /// <summary>The account's storage bucket on the server.</summary>
+    /// <summary>The account's storage bucket: its computer name is kept with the account's server settings.</summary>
     public class BucketManagement
     {
-        public BucketManagement(string profileName) { }
-        public bool UpdateMPCName(string userName, string mpcName, ref BucketCreationError error) { throw new NotImplementedException(); }
+        private readonly string profileName;
+
+        public BucketManagement(string profileName)
+        {
+            this.profileName = profileName;
+        }
+
+        /// <summary>Renames the account's bucket to the new computer name.</summary>
+        public bool UpdateMPCName(string userName, string mpcName, ref BucketCreationError error)
+        {
+            if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(mpcName))
+            {
+                error = new BucketCreationError { Message = "The account and the computer name are needed." };
+                return false;
+            }
+            new Util(Util.GetLocalPath(), string.Empty, profileName).WriteUserServerProfile("BucketName", mpcName, userName);
+            return true;
+        }
     }
 }

@@ -55,6 +55,15 @@ namespace IDComponent.LDB
     public static class DedupUtility
     {
         public enum DBOpType { Rename, Move }
-        public static string GetBkpSetID(string backupSetName) { throw new NotImplementedException(); }
+
+        /// <summary>The id of a backup set in the local database: the MD5 of its name, ignoring case.</summary>
+        public static string GetBkpSetID(string backupSetName)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes((backupSetName ?? string.Empty).ToLowerInvariant()));
+                return BitConverter.ToString(hash).Replace("-", string.Empty);
+            }
+        }
     }
 }

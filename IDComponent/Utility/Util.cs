@@ -10,7 +10,8 @@ namespace IDComponent.Utility
     /// ending with a backslash) for one profile: the profile given, else the current one.
     /// </summary>
     public partial class Util
-    {        private readonly string appDataPath;
+    {
+        private readonly string appDataPath;
 
         public Util(string appPath, string exePath) : this(appPath, exePath, GetCurrentProfilename())
         {

@@ -1,29 +1,52 @@
 using System;
+using System.Linq;
+using IDComponent.AppResource;
 
 namespace IDComponent.Utility
 {
-    /// <summary>Tells which accounts keep their backups on a dedup server.</summary>
+    /// <summary>
+    /// Tells which accounts keep their backups on a dedup server: those whose server settings
+    /// hold IsDedupServer=1.
+    /// </summary>
     public class UtilDedup
     {
         private static readonly UtilDedup instance = new UtilDedup();
         public static UtilDedup Instance { get { return instance; } }
-        public bool IsDedupServer { get { throw new NotImplementedException(); } }
-        public bool IsDedupServerUser(string userName) { throw new NotImplementedException(); }
+
+        /// <summary>Whether an account signed in on this machine is a dedup-server account.</summary>
+        public bool IsDedupServer
+        {
+            get
+            {
+                var util = new Util(Util.GetLocalPath(), string.Empty);
+                return util.GetLoggedInProfileUsers().Values.Distinct().Any(IsDedupServerUser);
+            }
+        }
+
+        public bool IsDedupServerUser(string userName)
+        {
+            if (string.IsNullOrEmpty(userName))
+                return false;
+            string value = string.Empty;
+            new Util(Util.GetLocalPath(), string.Empty).ReadUserProfile(Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + userName.Trim() + "\\",
+                ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "IsDedupServer", ref value);
+            return value.Trim() == "1";
+        }
     }
 
-    /// <summary>The user's exclusion rules.</summary>
-    public class ExcludedItems
-    {
-        private static readonly ExcludedItems instance = new ExcludedItems();
-        public static ExcludedItems Instance { get { return instance; } }
-        public bool IsExcluded(string path) { throw new NotImplementedException(); }
-    }
-
-    /// <summary>A portable drive as the settings name it.</summary>
+    /// <summary>A portable drive as the settings name it: PortableDrive, and PortableNameAndType ("name\btype").</summary>
     public class DriveDetails
     {
         public string Path { get; set; }
         public DriveConnectionType DriveConnectionType { get; set; }
-        public static DriveDetails ParseDriveString(string drive, string nameAndType) { throw new NotImplementedException(); }
+
+        public static DriveDetails ParseDriveString(string drive, string nameAndType)
+        {
+            string[] fields = (nameAndType ?? string.Empty).Split(new[] { '\b' }, StringSplitOptions.RemoveEmptyEntries);
+            string type = fields.Length > 1 ? fields[1] : string.Empty;
+            bool remote = (drive ?? string.Empty).StartsWith("\\\\") || type.IndexOf("network", StringComparison.OrdinalIgnoreCase) >= 0
+                || type.IndexOf("remote", StringComparison.OrdinalIgnoreCase) >= 0;
+            return new DriveDetails { Path = drive ?? string.Empty, DriveConnectionType = remote ? DriveConnectionType.RemotePath : DriveConnectionType.LocalPath };
+        }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the SQL Server backup wrapper (a host that can't be had here): a database backup
-// writes "<path>\<database>.bak" naming the server, database and backup type.
+// Stand-in for the SQL Server backup wrapper (a host that can't be had here): the databases of a
+// server are the names in SQLSERVER_DATABASES (comma-separated), and a database backup writes
+// "<path>\<database>.bak" naming the server, database and backup type.
 using System;
 using System.IO;
 
@@ -7,6 +8,14 @@ namespace SQLWrapperdll
 {
     public class SQLDetails
     {
+        public string[] ListDatabases(string server, string user, string password)
+        {
+            string names = Environment.GetEnvironmentVariable("SQLSERVER_DATABASES");
+            if (string.IsNullOrEmpty(names))
+                throw new InvalidOperationException("Cannot connect to " + server);
+            return names.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
         public void SQLDBbackup(string server, string user, string password, string database, string path, string backupType, ref bool succeeded)
         {
             try
