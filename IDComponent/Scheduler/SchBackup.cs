@@ -104,37 +104,36 @@ namespace IDComponent.Scheduler
         }
 
         /// <summary>
-        /// Backs up the items that the CDP watcher listed for the profile's account: the list is
-        /// moved to the CDP list file and handed to the engine as the backup set's file.
+        /// Backs up the items that the CDP watcher listed for the account (of the service's profile):
+        /// the list is moved to the CDP list file and handed to the engine as the backup set's file.
         /// </summary>
         public void ExecuteCDPBackup(string caller, string userName, string opName, int retryCount, bool isCDP)
         {
             lock (runLock)
             {
-                Util util = new Util(appPath, exePath, userName);
-                string account = ReadSetting(util, "UserName").Trim();
-                string folder = appPath + IBCOMMON + "\\" + account + "\\";
+                string profileName = Util.GetCurrentProfilename(), folder = appPath + IBCOMMON + "\\" + userName + "\\";
                 string pending = folder + ResourceDictionary.Resources.GetResource("TempCDPListFileName");
                 string list = folder + ResourceDictionary.Resources.GetResource("CDPListFileName");
+                Util util = new Util(appPath, exePath, profileName);
                 try
                 {
-                    if (account.Length == 0 || !File.Exists(pending))
+                    if (string.IsNullOrEmpty(userName) || !File.Exists(pending))
                         return;
                     File.Copy(pending, list, true);
                     File.Delete(pending);
                 }
                 catch (Exception ex)
                 {
-                    util.Write_Trace("[CDP Backup]: the list of " + account + " can't be taken: " + ex.Message);
+                    util.Write_Trace("[CDP Backup]: the list of " + userName + " can't be taken: " + ex.Message);
                     return;
                 }
                 GlobalType.Scheduledval record = new GlobalType.Scheduledval
                 {
-                    username = account,
-                    BackupsetName = "Default BackupSet_" + userName,
+                    username = userName,
+                    BackupsetName = "Default BackupSet_" + profileName,
                     Mirroring = "1"
                 };
-                RunEngine(util, caller, record, userName, opName, retryCount, list);
+                RunEngine(util, caller, record, profileName, opName, retryCount, list);
             }
         }
 

@@ -28,7 +28,7 @@ namespace BackupEngine
             if (!File.Exists(setFile))
                 missing.Add("backup set file not found: " + setFile);
             File.WriteAllText(folder + Option(options, "sOutputFile"), string.Format("<item status=\"{0}\" bksetname=\"{1}\" files=\"{2}\"/>",
-                missing.Count == 0 ? "Success" : "Failure", Option(options, "sBksetName"), items.Count - missing.Count));
+                missing.Count == 0 ? "Success" : "Failure", Option(options, "sBksetName"), items.Count(item => File.Exists(item) || Directory.Exists(item))));
             File.WriteAllLines(folder + Option(options, "sErrorFile"), missing);
             return missing.Count == 0 ? 0 : 1;
         }

@@ -18,7 +18,7 @@ namespace Tests.Scheduler
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         private readonly string appPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        private readonly string exePath = AppDomain.CurrentDomain.BaseDirectory;
+        private readonly string exePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + "\\";
         private readonly string common, profile = Util.GetCurrentProfilename();
 
         public ScheduledBackupTests()
@@ -76,13 +76,16 @@ namespace Tests.Scheduler
             launcherType.GetField("localPath", Any).SetValue(null, appPath);
             launcherType.GetField("ExePath", Any).SetValue(null, exePath);
             launcherType.GetField("objScheduler", Any).SetValue(null, new SchBackup(appPath, exePath));
-            new Util(appPath, exePath, profile).WriteProfileNames();
+            Util util = new Util(appPath, exePath, profile);
+            util.WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", "alice");
+            util.WriteProfileNames();
             Schedule("1", "Docs", profile, DateTime.Now.AddMinutes(-1));
 
             Thread loop = new Thread(() => launcherType.GetMethod("StartBackup", Any).Invoke(launcher, new object[] { "BrimeRel" })) { IsBackground = true };
             loop.Start();
             string args = RecordedArgs(profile, 120);
             loop.Abort();
+            loop.Join(5000);
 
             Assert.Contains("--sBksetName=Docs", args);
             Assert.Contains("--sUsername=alice", args);
@@ -105,6 +108,7 @@ namespace Tests.Scheduler
             loop.Start();
             string args = RecordedArgs(profile, 30);
             loop.Abort();
+            loop.Join(5000);
 
             Assert.Contains("--sBksetFile=" + common + "alice\\" + ResourceDictionary.Resources.GetResource("CDPListFileName"), args);
             Assert.Contains("--nRetryCnt=26", args);
