@@ -94,7 +94,7 @@ namespace BrimeRel
             catch
             {
                 // kernel32 is not there off Windows: the program's own folder and name instead.
-                return AppDomain.CurrentDomain.BaseDirectory.Replace('/', '\\') + AppDomain.CurrentDomain.FriendlyName;
+                return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.FriendlyName).Replace('/', '\\');
             }
         }
 

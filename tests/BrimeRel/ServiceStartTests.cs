@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using BrimeRel;
+using IDComponent.AppResource;
+using IDComponent.Utility;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests.BrimeRel
+{
+    /// <summary>The service as mono-service starts it: the paths it finds and the set-up OnStart does.</summary>
+    public class ServiceStartTests
+    {
+        private const string PolicyKey = @"SOFTWARE\Microsoft\PowerShell\1\ShellIds\Microsoft.PowerShell";
+        private static readonly string ExeFolder = AppDomain.CurrentDomain.BaseDirectory;
+
+        static ServiceStartTests()
+        {
+            ResourceDictionary.Resources.LoadResources(1);
+        }
+
+        private static string Common
+        {
+            get { return Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\"; }
+        }
+
+        private static string ReadCommonIni(string key)
+        {
+            string value = string.Empty;
+            new Util(Util.GetLocalPath(), ExeFolder).ReadUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
+                ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), key, ref value);
+            return value;
+        }
+
+        /// <summary>Starts BrimeRel.exe under mono-service and waits until OnStart has run its set-up.</summary>
+        private static void RunService(Func<bool> done)
+        {
+            string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-test-" + Guid.NewGuid().ToString("N") + ".lock");
+            var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process.Start(start).WaitForExit();
+            try
+            {
+                for (int i = 0; i < 200 && !done(); i++)
+                    Thread.Sleep(100);
+            }
+            finally
+            {
+                if (File.Exists(lockFile))
+                {
+                    try { Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim())).Kill(); }
+                    catch (ArgumentException) { }
+                    File.Delete(lockFile);
+                }
+            }
+        }
+
+        [Fact]
+        public void StartUpWritesTheDataPathBesideTheExeAndTheServiceTrace()
+        {
+            File.Delete(Path.Combine(ExeFolder, "IBLocalAppPath.txt"));
+            File.Delete(Path.Combine(ExeFolder, "IBLocalService.txt"));
+            Util.DeleteFileEx(Common + "ServiceTrace.txt");
+
+            RunService(() => File.Exists(Common + "ServiceTrace.txt") && File.Exists(Path.Combine(ExeFolder, "IBLocalService.txt")));
+
+            Assert.Equal(Util.GetLocalPath(), File.ReadAllText(Path.Combine(ExeFolder, "IBLocalAppPath.txt"), Encoding.Unicode));
+            Assert.Equal(Util.GetLocalPath(), File.ReadAllText(Path.Combine(ExeFolder, "IBLocalService.txt"), Encoding.ASCII));
+            Assert.Contains("Ser_started", File.ReadAllText(Common + "ServiceTrace.txt", Encoding.Unicode));
+        }
+
+        [Fact]
+        public void StartUpSetsTheExecutionPolicyAndTheCpuThrottleDefault()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(PolicyKey, false);
+            new Util(Util.GetLocalPath(), ExeFolder).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
+                ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), "CPUTHROTTLE", string.Empty);
+
+            RunService(() => ReadCommonIni("CPUTHROTTLE") == "100");
+
+            Assert.Equal("100", ReadCommonIni("CPUTHROTTLE"));
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(PolicyKey))
+                Assert.Equal("RemoteSigned", key.GetValue("ExecutionPolicy"));
+        }
+
+        [Fact]
+        public void TraceHousekeepingDeletesAProfilesTraceOver5000KBUnlessKeepTraceIsSet()
+        {
+            string profile = "tracehk";
+            var util = new Util(Util.GetLocalPath(), ExeFolder, profile);
+            string iniFile = ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+            string section = ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE");
+            util.WriteUserProfile(Common, iniFile, section, "UserName", "tracehk@example.com");
+            string trace = Common + profile + "\\Tracefile.txt";
+            var service = (IDBgLauncher)Activator.CreateInstance(typeof(IDBgLauncher), true);
+            typeof(IDBgLauncher).GetField("localPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Util.GetLocalPath());
+            MethodInfo monitor = typeof(IDBgLauncher).GetMethod("timer_TraceFileSizeMonitor_Elapsed", BindingFlags.NonPublic | BindingFlags.Instance);
+            var current = new Util(Util.GetLocalPath(), ExeFolder);
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(trace.Replace('\\', '/')));
+                File.WriteAllBytes(trace, new byte[5000 * 1024 + 1]);
+                current.WriteUserProfile(Common, iniFile, section, "KeepTrace", "1");
+                monitor.Invoke(service, new object[] { null });
+                Assert.True(File.Exists(trace));
+
+                current.WriteUserProfile(Common, iniFile, section, "KeepTrace", "0");
+                File.WriteAllBytes(trace, new byte[5000 * 1024]);
+                monitor.Invoke(service, new object[] { null });
+                Assert.True(File.Exists(trace));
+
+                File.WriteAllBytes(trace, new byte[5000 * 1024 + 1]);
+                monitor.Invoke(service, new object[] { null });
+                Assert.False(File.Exists(trace));
+            }
+            finally
+            {
+                util.WriteUserProfile(Common, iniFile, section, "UserName", string.Empty);
+                current.WriteUserProfile(Common, iniFile, section, "KeepTrace", string.Empty);
+                Util.DeleteFileEx(trace);
+            }
+        }
+    }
+}
