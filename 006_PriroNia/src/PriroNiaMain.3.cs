@@ -500,6 +500,9 @@ namespace PriroNia
             {
                 GlobalLogError.LogTheError("6 - Code Auto", ex, true);
             }
+
+            // Auto: the inventory is created and, with AutoRun, sent.
+            CreateInventoryFile();
         }
 
         private void btnManual_Click(object sender, EventArgs e)

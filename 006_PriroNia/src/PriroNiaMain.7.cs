@@ -36,11 +36,18 @@ namespace PriroNia
     {
         /// <summary>
         /// The user closing the window is cancelled. It hides to the tray while a wait is active
-        /// and exits otherwise. The checks below run for every close reason, not only the user's.
+        /// and exits otherwise. The checks below run for every close reason, not only the user's,
+        /// except the close that Application.Exit raises.
         /// </summary>
         private void FormIsClosing(object sender, FormClosingEventArgs e)
         {
             GlobalBugTracer.LogPoint("FormIsClosing(object sender, FormClosingEventArgs e)", false);
+
+            // Application.Exit below raises FormClosing again (Mono does): that close goes through.
+            if (e.CloseReason == CloseReason.ApplicationExitCall)
+            {
+                return;
+            }
             
             // If its a user closing, cancel it.
             if (e.CloseReason == CloseReason.UserClosing)

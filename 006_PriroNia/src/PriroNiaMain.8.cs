@@ -13,7 +13,6 @@ using Microsoft.VisualBasic.ApplicationServices;
 using Microsoft.VisualBasic.Devices;
 using Microsoft.VisualBasic.Logging;
 using IWshRuntimeLibrary;
-using Microsoft.Office.Interop.Outlook;
 
 
 namespace PriroNia
