@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data;
 
 namespace PriroNia
@@ -15,6 +16,9 @@ namespace PriroNia
         public static string packagesRan = "PackagesRan.ini";
         public static string inventoryFile = "", inventoryFilePath = "", inventoryFilePathRoot = "";
         public static string ftpCheckFile = "FTPCheck-LIVE.ini", commandsCheckFile = "FTPCheck-Commands-LIVE.ini";
+
+        // The web server WebGet fetches from: the WebGetBaseAddress setting of PriroNia.exe.config.
+        public static string webGetBaseAddress = ConfigurationManager.OpenExeConfiguration(typeof(Globals).Assembly.Location).AppSettings.Settings["WebGetBaseAddress"]?.Value;
 
         // Start flags (Program.Main) and run mode.
         public static bool flagSilent, flagScheduledTask, flagAuto, forceInventory, testMode, showControlManagerApp;

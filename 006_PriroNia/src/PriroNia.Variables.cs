@@ -450,7 +450,8 @@ namespace PriroNia
             GlobalBugTracer.LogPoint("codeOpenFolder()");
             try
             {
-                Process.Start("explorer.exe", Globals.commandCentralDir + "\\Inventory\\");
+                // Mono parses the arguments like a shell, where "\" escapes: give it this system's separator.
+                Process.Start("explorer.exe", (Globals.commandCentralDir + "\\Inventory\\").Replace('\\', Path.DirectorySeparatorChar));
             }
             catch (Exception exception)
             {
@@ -532,8 +533,9 @@ namespace PriroNia
             {
                 // Process the list of files found in the directory.
                 string[] fileEntries = Directory.GetFiles(targetDirectory);
+                // Mono lists "dir\/name": give ProcessFiles the folder as written, which it strips.
                 foreach (string fileName in fileEntries)
-                    ProcessFiles(fileName);
+                    ProcessFiles(targetDirectory + Path.GetFileName(fileName));
                 TimeSpan span = DateTime.Now - Globals.latestInventoryDate;
                 if (Globals.ChangeDateToPlus7ForTesting) { span = DateTime.Now.AddDays(7) - Globals.latestInventoryDate; }
                 if (span.Days < 6)
