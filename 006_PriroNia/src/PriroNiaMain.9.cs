@@ -30,7 +30,7 @@ namespace PriroNia
         private void StartTimer()
         {
             GlobalBugTracer.LogPoint("StartTimer()", false);
-            t = new System.Windows.Forms.Timer { Interval = 1000 };
+            t = new System.Windows.Forms.Timer(components) { Interval = 1000 };
             t.Tick += t_Tick;
             t.Enabled = true;
         }
