@@ -42,6 +42,8 @@ namespace Tests.PriroNia
             Directory.CreateDirectory(ccd + "/ini");
             File.WriteAllText(ccd + "/ini/UCC2.ucp", new string('k', 20000));
             File.WriteAllText(ccd + "/ini/UCC.ucp", "");
+            // The installed apps come from here: this machine's registry has no Uninstall key.
+            File.WriteAllLines(ccd + "/ini/AppInfo.ini", new[] { "Example Office,2026-01-05__09_30_00," });
             // The code also makes "C:\TorriTia_NS\Upload" in the current folder.
             Environment.CurrentDirectory = ccd;
             if (Assembly.GetEntryAssembly() == null)
@@ -195,7 +197,6 @@ namespace Tests.PriroNia
         [DisplayFact]
         public void CreatingTheInventoryWritesTheMachineItsDrivesAndItsAppsToTheInventoryFolder()
         {
-            File.WriteAllLines(ccd + "/ini/AppInfo.ini", new[] { "Example Office,2026-01-05__09_30_00," });
             Start("/control");
             Click("btnManual_Click");
             Click("btnCreateInventoryFile_Click");
