@@ -1,23 +1,36 @@
 using System;
 using System.Collections.Generic;
+using IDComponent.MFTEnumeration;
 
 namespace IDComponent.TCP
 {
     public enum MessageType { COMMAND, PROGRESS_RESPONSE, BACKUP_RESTORE_RESULT }
 
-    public enum OpType { BACKUP, SCHEDULED_BACKUP, RESTORE, ABORT }
+    public enum OpType { BACKUP, SCHEDULED_BACKUP, RESTORE, ABORT, Get, Set }
+
+    public enum PauseType { Backup, CDP, LocalPauseLbl, PauseLbl }
 
     public enum Commands
     {
         E_CONTROLCONNECTION, E_DISCONNECT, E_NETWORKCHANGE, EXECUTE_STATUS_AND_RESET, EXECUTE_BACKUPSET,
         EXECUTE_SCHBACKUP, IS_MASTER_ALIVE, INITIATED, VIEW_BY_LOAD,
+        CHANGEBKPSETNAME, NEW_REGISTERCLIENT, ClientInfo, CurrentLanguage, DisableAllJobs, EnableCdp, FlagScreen, FlipBriveDor,
+        LAUNCHDIALOG, Query, Register, SERVER_COMMAND_GET_IS_SYNCED, SERVER_COMMAND_RELOAD_ACCOUNT_SIZE, SYNC, ServiceTester,
+        WM_BKUP_POPUP_MSG, WM_CLOSEPROGRESS, WM_DISABLE_ALL_SCH, WM_INTERACTIVERUN, WM_LOGIN_CHANGE, WM_MIN_APP, WM_MNGALLSCH,
+        WM_MOVEDESKTOPTRAY, WM_PAUSERESTART, WM_PREF, WM_PREF_EXCL, WM_PREF_PROXY, WM_REFRESHSYNC, WM_REMOVESERVERCALL,
+        WM_RESTARTAPP, WM_RESTARTSYNC, WM_SCHEMPTY, WM_SCHJOBSTARTED, WM_SCH_PROG, WM_SEND_ERR_REP, WM_SHOWBKUP,
+        WM_SHOWQUOTALIMIT, WM_SYNCFOLDERCHANGED, WM_SYNCPASSWORDRESET,
     }
 
     public enum ApplicationCommands
     {
         ApplicationCommand_BeginBackupProcess = 0,
         STARTBACKUP = ApplicationCommand_BeginBackupProcess,
+        BkpReStorePath,
     }
+
+    /// <summary>The advanced-backup requests the screens send to the service, named in its answers.</summary>
+    public enum AdvanceCommands { GetHyperVListCommand, GetRestoreStatusCommand, SQLParseDMP, SQLRestore }
 
     public delegate void MessageReceivedEventHandler(object sender, TCPMessage message);
 
@@ -48,6 +61,7 @@ namespace IDComponent.TCP
         public ProgressResponse() { Type = MessageType.PROGRESS_RESPONSE; }
         public OpType OpType { get; set; }
         public IDictionary<string, string> JObjectContent { get; set; }
+        public string ClientID { get; set; }
     }
 
     public class BackupRestoreResult : TCPMessage
@@ -80,8 +94,14 @@ namespace IDComponent.TCP
         {
             UserName = userName; ProfileName = profileName; Key = key; Value = value; Contents = command;
         }
+        public RemoteManageSettingsCommand(string userName, string profileName, string key, string value, string command, bool isResponse)
+            : this(userName, profileName, key, value, command)
+        {
+            IsResponse = isResponse;
+        }
         public string Key { get; set; }
         public string Value { get; set; }
+        public bool IsResponse { get; set; }
     }
 
     public class RemoteManageAdoptionRequestCommand : TCPMessage
@@ -165,7 +185,14 @@ namespace IDComponent.TCP
         public bool Start { get; set; }
     }
 
-    public class RemoteManageLogCommand : TCPMessage { public RemoteManageLogCommand() { Type = MessageType.COMMAND; } }
+    public class RemoteManageLogCommand : TCPMessage
+    {
+        public RemoteManageLogCommand() { Type = MessageType.COMMAND; }
+        public RemoteManageLogCommand(string userName, string profileName, string command) : this()
+        {
+            UserName = userName; ProfileName = profileName; Contents = command;
+        }
+    }
 
     public class RemoteManageStopCommand : TCPMessage { public RemoteManageStopCommand() { Type = MessageType.COMMAND; } }
 
@@ -174,12 +201,94 @@ namespace IDComponent.TCP
     public class BackupSetChangedFromContextMenu : TCPMessage
     {
         public BackupSetChangedFromContextMenu() { Type = MessageType.COMMAND; }
+        public BackupSetChangedFromContextMenu(string backupSetName, List<string> paths, string windowsUserName, string userName) : this()
+        {
+            BackupSetName = backupSetName; Paths = paths; WindowsUserName = windowsUserName; UserName = userName;
+        }
         public string BackupSetName { get; set; }
+        public List<string> Paths { get; set; }
+        public string WindowsUserName { get; set; }
     }
 
-    public class LoginCommand : TCPMessage
+    public class LoginCommand : TCPCommand
     {
-        public LoginCommand() { Type = MessageType.COMMAND; }
         public string PreviousUser { get; set; }
+    }
+
+    public class PauseCommand : TCPMessage
+    {
+        public PauseCommand() { Type = MessageType.COMMAND; }
+        public PauseCommand(PauseType pauseType, string userName, string status) : this()
+        {
+            PauseType = pauseType; UserName = userName; Contents = status;
+        }
+        public PauseType PauseType { get; set; }
+    }
+
+    public class BkpRestStopCommand : TCPMessage
+    {
+        public BkpRestStopCommand() { Type = MessageType.COMMAND; }
+        public BkpRestStopCommand(string userName) : this() { UserName = userName; }
+        public string sToEndProcess { get; set; }
+    }
+
+    public class BackupSetContentChanged : TCPMessage
+    {
+        public BackupSetContentChanged() { Type = MessageType.COMMAND; }
+        public BackupSetContentChanged(string sUsername, string sBkpSetName, bool isNetworkPathExists, BackupSetChangeType enumChangeType,
+            List<string> outbkpSetData, string sProfileName, EnumRequestSource enumSource) : this()
+        {
+            UserName = sUsername; BackupSetName = sBkpSetName; IsNetworkPathExists = isNetworkPathExists; ChangeType = enumChangeType;
+            BackupSetData = outbkpSetData; ProfileName = sProfileName; RequestSource = enumSource;
+        }
+        public string BackupSetName { get; set; }
+        public bool IsNetworkPathExists { get; set; }
+        public BackupSetChangeType ChangeType { get; set; }
+        public List<string> BackupSetData { get; set; }
+        public EnumRequestSource RequestSource { get; set; }
+    }
+
+    /// <summary>The service's answer to an advanced-backup request; Response holds the request's data.</summary>
+    public class AdvanceBackupResponse : TCPMessage
+    {
+        public AdvanceBackupResponse() { Type = MessageType.COMMAND; }
+        public AdvanceCommands CommandType { get; set; }
+        public bool IsSuccess { get; set; }
+        public object Response { get; set; }
+        public string ErrorMessage { get; set; }
+        public string VMVersion { get; set; }
+    }
+
+    public class HyperVList : TCPMessage { public HyperVList() { Type = MessageType.COMMAND; } }
+
+    /// <summary>Asks the service to run the Hyper-V restore helper; Contents is its quoted command line.</summary>
+    public class HyperVRestoreCommand : TCPMessage
+    {
+        public HyperVRestoreCommand() { Type = MessageType.COMMAND; }
+        public HyperVRestoreCommand(string commandLine) : this() { Contents = commandLine; }
+    }
+
+    public class SQLParseDMP : TCPMessage
+    {
+        public SQLParseDMP() { Type = MessageType.COMMAND; }
+        public SQLParseDMP(string userName, string password, string serverName, string uncPath, string lookupUncPath) : this()
+        {
+            UserName = userName; Password = password; ServerName = serverName; UncPath = uncPath; LookupUncPath = lookupUncPath;
+        }
+        public string Password { get; set; }
+        public string ServerName { get; set; }
+        public string UncPath { get; set; }
+        public string LookupUncPath { get; set; }
+    }
+
+    public class SQLRestore : TCPMessage
+    {
+        public SQLRestore() { Type = MessageType.COMMAND; }
+        public SQLRestore(string dmpName, string restoreCommand, string originalUncPath) : this()
+        {
+            DMPName = dmpName; Contents = restoreCommand; OriginalUncPath = originalUncPath;
+        }
+        public string DMPName { get; set; }
+        public string OriginalUncPath { get; set; }
     }
 }
