@@ -21,7 +21,6 @@ namespace IDComponent.TCP
 
         private static readonly JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings
         {
-            TypeNameHandling = TypeNameHandling.Auto,
             SerializationBinder = new LibraryTypesBinder(),
         });
 

@@ -254,6 +254,7 @@ namespace IDComponent.TCP
         public AdvanceBackupResponse() { Type = MessageType.COMMAND; }
         public AdvanceCommands CommandType { get; set; }
         public bool IsSuccess { get; set; }
+        [Newtonsoft.Json.JsonProperty(TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto)]
         public object Response { get; set; }
         public string ErrorMessage { get; set; }
         public string VMVersion { get; set; }
