@@ -21,7 +21,7 @@ namespace IDComponent.TCP
         private readonly object sync = new object();
         private MessageConnection connection;
         private EventHandler<EventArgs> connectedHandlers;
-        private int listenGeneration;
+        private volatile int listenGeneration;
         private bool listening;
 
         public static TCPClientWrapper Instance
@@ -37,12 +37,14 @@ namespace IDComponent.TCP
         {
             add
             {
+                bool connected;
                 lock (sync)
                 {
                     connectedHandlers += value;
-                    if (connection != null)
-                        value(this, EventArgs.Empty);
+                    connected = connection != null;
                 }
+                if (connected)
+                    value(this, EventArgs.Empty);
             }
             remove
             {
@@ -94,19 +96,14 @@ namespace IDComponent.TCP
 
         private void KeepConnected(int generation)
         {
-            while (true)
+            while (generation == listenGeneration)
             {
-                lock (sync)
+                try
                 {
-                    if (generation != listenGeneration)
-                        return;
-                    try
-                    {
-                        Connect();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    Connect();
+                }
+                catch (Exception)
+                {
                 }
                 Thread.Sleep(RetryMilliseconds);
             }
@@ -115,18 +112,20 @@ namespace IDComponent.TCP
         /// <summary>The open connection, made now if there is none; throws when the service doesn't answer.</summary>
         private MessageConnection Connect()
         {
+            MessageConnection opened;
+            EventHandler<EventArgs> handlers;
             lock (sync)
             {
                 if (connection != null)
                     return connection;
                 TcpClient client = new TcpClient();
                 client.Connect(IPAddress.Loopback, MessageConnection.Port);
-                MessageConnection opened = new MessageConnection(client);
-                connection = opened;
-                new Thread(() => ReadMessages(opened)) { IsBackground = true }.Start();
-                connectedHandlers?.Invoke(this, EventArgs.Empty);
-                return opened;
+                opened = connection = new MessageConnection(client);
+                handlers = connectedHandlers;
             }
+            new Thread(() => ReadMessages(opened)) { IsBackground = true }.Start();
+            handlers?.Invoke(this, EventArgs.Empty);
+            return opened;
         }
 
         private void ReadMessages(MessageConnection opened)
