@@ -252,8 +252,9 @@ namespace IDComponent.Scheduler
 
                 util.ChangeSchFileData("1", record.recordno ?? string.Empty);
                 util.Write_Trace("[Schedule Backup]: " + caller + " starts " + record.BackupsetName + " of " + user);
-                using (Process engine = Process.Start(new ProcessStartInfo(exePath + ResourceDictionary.Resources.GetResource("BackgroundExe"),
-                    new CommandBuilder(run).ToString()) { UseShellExecute = false }))
+                // The service's folder is written with backslashes, as on Windows; starting a program maps none of them.
+                string engineFile = (exePath + ResourceDictionary.Resources.GetResource("BackgroundExe")).Replace('\\', Path.DirectorySeparatorChar);
+                using (Process engine = Process.Start(new ProcessStartInfo(engineFile, new CommandBuilder(run).ToString()) { UseShellExecute = false }))
                 {
                     engine.WaitForExit();
                 }

@@ -18,7 +18,7 @@ namespace Tests.Scheduler
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         private readonly string appPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        private readonly string exePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\') + "\\";
+        private readonly string exePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\').Replace('/', '\\') + "\\";
         private readonly string common, profile = Util.GetCurrentProfilename();
 
         public ScheduledBackupTests()
