@@ -62,8 +62,9 @@ namespace IDComponent.Scheduler
             if (upcoming.Count == 0)
                 return;
             string profile = upcoming[0].ProfileUser;
-            double wait = Math.Min((NextTime(upcoming[0]).Value - DateTime.Now).TotalMilliseconds, int.MaxValue);
-            scheduleTimer = new Timer(state => ExecuteSchBackup("Timer", profile, "backup", 100), null, (long)Math.Max(wait, 0), Timeout.Infinite);
+            // A second past the time, since a timer may fire a little early, when the schedule isn't due yet.
+            double wait = Math.Min((NextTime(upcoming[0]).Value - DateTime.Now).TotalMilliseconds + 1000, int.MaxValue);
+            scheduleTimer = new Timer(state => ExecuteSchBackup("Timer", profile, "backup", 100), null, (long)wait, Timeout.Infinite);
         }
 
         /// <summary>
