@@ -12,6 +12,12 @@ namespace IDComponent.TCP
 
         public event Action<string, string, string, string> BackupSetTotalStatsReceived;
 
+        /// <summary>A backup set's statistics file (file, account, set, profile) was written.</summary>
+        public void OnBackupSetTotalStats(string fileName, string userName, string backupSetName, string profileName)
+        {
+            BackupSetTotalStatsReceived?.Invoke(fileName, userName, backupSetName, profileName);
+        }
+
         public void Instance_FileFound(FileFoundEventArgs e) { throw new NotImplementedException(); }
         public void UpdateDB_RequestHandler(FileFoundEventArgs e) { throw new NotImplementedException(); }
         public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
