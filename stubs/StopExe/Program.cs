@@ -9,7 +9,9 @@ namespace StopExe
     {
         public static void Main(string[] args)
         {
-            File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StopExe_ran.txt"),
+            // The service starts it by a path joined with '\', which Mono keeps in the location.
+            string folder = Path.GetDirectoryName(typeof(Program).Assembly.Location.Replace('\\', Path.DirectorySeparatorChar));
+            File.AppendAllText(Path.Combine(folder, "StopExe_ran.txt"),
                 DateTime.Now.ToString("s") + " " + string.Join(" ", args) + Environment.NewLine);
         }
     }

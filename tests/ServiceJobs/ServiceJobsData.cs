@@ -1,0 +1,102 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using BrimeRel;
+using IDComponent.AppResource;
+using IDComponent.Utility;
+
+namespace Tests.ServiceJobs
+{
+    /// <summary>
+    /// The data the service's jobs run on: the product's data folder with this profile signed in
+    /// to the account "jobsuser", restored afterwards; the service as OnStart sets it up; the
+    /// upload-server stand-in on the port of the UtilityServer resource.
+    /// </summary>
+    public class ServiceJobsData : IDisposable
+    {
+        public const string User = "jobsuser";
+        public readonly string Local, Common, Account, ProfileFolder, Profile = Environment.UserName;
+        public readonly string ExePath = Path.GetDirectoryName(typeof(UtilityLogThumbBackup).Assembly.Location) + "\\";
+        public readonly string Work = Path.Combine(Path.GetTempPath(), "jobs" + Guid.NewGuid().ToString("N")) + "/";
+        private readonly string iniFile, iniBackup;
+        private Process server;
+
+        public ServiceJobsData()
+        {
+            ResourceDictionary.Resources.LoadResources(1);
+            Local = Util.GetLocalPath();
+            Common = Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\";
+            Account = Common + User + "\\";
+            ProfileFolder = Common + Profile + "\\";
+            iniFile = Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+            iniBackup = File.Exists(iniFile) ? File.ReadAllText(iniFile) : null;
+            Directory.CreateDirectory(Account);
+            Directory.CreateDirectory(Work);
+            new Util(Local, ExePath, Profile).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", User);
+        }
+
+        public string ServerFolder { get { return Path.GetTempPath() + "BriveDorUploadServer/"; } }
+
+        /// <summary>Starts the upload-server stand-in and has Mono trust its certificate.</summary>
+        public void StartServer()
+        {
+            string script = Path.GetFullPath(Path.Combine(ExePath.TrimEnd('\\'), "../../../stubs/UploadServer/upload_server.py"));
+            string port = ResourceDictionary.Resources.GetResource("UtilityServer").Split(':')[1];
+            server = Process.Start(new ProcessStartInfo("python3", script + " --port " + port + " --dir " + ServerFolder) { UseShellExecute = false, RedirectStandardOutput = true });
+            server.StandardOutput.ReadLine();
+            Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + ServerFolder + "cert.pem") { UseShellExecute = false }).WaitForExit();
+        }
+
+        /// <summary>Calls a method of the service (IDBgLauncher) with the paths OnStart gives it.</summary>
+        public void RunService(string method, params object[] args)
+        {
+            Type launcher = typeof(UtilityLogThumbBackup).Assembly.GetType("BrimeRel.IDBgLauncher");
+            launcher.GetField("ExePath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, ExePath);
+            launcher.GetField("localPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Local);
+            object service = Activator.CreateInstance(launcher, true);
+            launcher.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(service, args);
+        }
+
+        /// <summary>Runs one of the service's endless loops on a thread until the check holds or 30 s pass.</summary>
+        public static bool RunLoopUntil(ThreadStart loop, Func<bool> done)
+        {
+            Thread thread = new Thread(loop) { IsBackground = true };
+            thread.Start();
+            bool result = WaitFor(done);
+            thread.Abort();
+            return result;
+        }
+
+        public static bool WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+                Thread.Sleep(100);
+            return done();
+        }
+
+        public void Dispose()
+        {
+            if (server != null)
+            {
+                server.Kill();
+                server.WaitForExit();
+                foreach (string entry in Directory.GetFileSystemEntries(ServerFolder))
+                    if (Directory.Exists(entry))
+                        Directory.Delete(entry, true);
+                    else if (!entry.EndsWith(".pem"))
+                        File.Delete(entry);
+            }
+            if (iniBackup == null)
+                File.Delete(iniFile);
+            else
+                File.WriteAllText(iniFile, iniBackup);
+            foreach (string path in new[] { Account, Work, ProfileFolder + "Session", ProfileFolder + "LogUpload.txt", ProfileFolder + "ThumbUpload.txt" })
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+                else
+                    File.Delete(path);
+        }
+    }
+}
