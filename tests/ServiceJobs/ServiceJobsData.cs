@@ -37,6 +37,14 @@ namespace Tests.ServiceJobs
             new Util(Local, ExePath, Profile).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", User);
         }
 
+        /// <summary>A set of the account for this profile, with its paths, as the product's own writers keep it.</summary>
+        public void AddBackupSet(string name, BackupSetType type, params string[] paths)
+        {
+            Util util = new Util(Local, ExePath, Profile);
+            util.WriteBackupSetXML(name, User, Profile, type);
+            util.WriteBackupSetContent(name, User, string.Join("\r\n", paths));
+        }
+
         public string ServerFolder { get { return Path.GetTempPath() + "BriveDorUploadServer/"; } }
 
         /// <summary>Starts the upload-server stand-in and has Mono trust its certificate.</summary>

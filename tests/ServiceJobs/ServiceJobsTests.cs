@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 using BrimeRel;
 using IDComponent.AppResource;
 using IDComponent.Utility;
@@ -52,6 +55,58 @@ namespace Tests.ServiceJobs
         }
 
         [Fact]
+        public void ThumbnailLoopPostsASmallCopyOfEachImageOfTheBackupSets()
+        {
+            data.StartServer();
+            Directory.CreateDirectory(data.Work + "photos");
+            using (Bitmap photo = new Bitmap(640, 320))
+                photo.Save(data.Work + "photos/beach.png");
+            File.WriteAllText(data.Work + "photos/notes.txt", "not an image");
+            data.AddBackupSet("Photos", BackupSetType.BACKUPSET, data.Work + "photos\\");
+            string received = data.ServerFolder + "utility/thumbupload/" + ServiceJobsData.User + "/";
+
+            UtilityLogThumbBackup job = new UtilityLogThumbBackup(data.Local, data.ExePath);
+            Assert.True(ServiceJobsData.RunLoopUntil(() => job.StartThumbBackup("BrimeRel"), () => File.Exists(received + "beach.png")));
+            using (Image thumbnail = Image.FromFile(received + "beach.png"))
+                Assert.Equal(new Size(128, 64), thumbnail.Size);
+            Assert.False(File.Exists(received + "notes.txt"));
+        }
+
+        /// <summary>A local backup of kept.txt and of gone.txt, which is no longer on the computer; the service's cleanup thread runs on it.</summary>
+        private string RunArchiveCleanup(string percent, string logged)
+        {
+            string destination = data.Work + "usb/" + ServiceJobsData.User + "/" + new Util(data.Local, data.ExePath).GetCompName(ServiceJobsData.User) + "/";
+            Directory.CreateDirectory(data.Work + "docs");
+            File.WriteAllText(data.Work + "docs/kept.txt", "kept");
+            foreach (string file in new[] { "kept.txt", "gone.txt" })
+            {
+                Directory.CreateDirectory(destination + data.Work + "docs");
+                File.WriteAllText(destination + data.Work + "docs/" + file, "backed up");
+            }
+            Util util = new Util(data.Local, data.ExePath, data.Profile);
+            util.WriteUserProfile(data.Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "PortableDrive", data.Work + "usb");
+            foreach (var setting in new Dictionary<string, string> { { "AUTOSYNC", "1" }, { "AutoSyncDays", "7" }, { "AutoSyncPercent", percent } })
+                util.WriteUserServerProfile(setting.Key, setting.Value, ServiceJobsData.User);
+            string log = data.Account + "Log/AutoSync_Log.txt";
+
+            Assert.True(ServiceJobsData.RunLoopUntil(() => data.RunService("StartAutoCleanup", "BrimeRel"), () => File.Exists(log) && File.ReadAllText(log).Contains(logged)));
+            Assert.True(File.Exists(destination + data.Work + "docs/kept.txt"));
+            return destination + data.Work + "docs/gone.txt";
+        }
+
+        [Fact]
+        public void ArchiveCleanupDeletesFromTheLocalBackupTheFilesGoneFromTheComputer()
+        {
+            Assert.False(File.Exists(RunArchiveCleanup("50", "deleted 1 of 2")));
+        }
+
+        [Fact]
+        public void ArchiveCleanupDeletesNothingWhenMoreThanThePercentIsGone()
+        {
+            Assert.True(File.Exists(RunArchiveCleanup("40", "over 40%")));
+        }
+
+        [Fact]
         public void OpenFileSupportSnapshotsTheRequestedFolderInTheOpenFileFolder()
         {
             string source = data.Work + "docs/", vssTemp = data.Work + "vss/";
@@ -69,6 +124,59 @@ namespace Tests.ServiceJobs
             Assert.StartsWith(vssTemp, snapshot.Replace('\\', '/'));
             Assert.Equal("in use", File.ReadAllText(Path.Combine(snapshot, "sub/open.txt")));
             Assert.False(File.Exists(vssTemp + OpenFile.RequestFile));
+        }
+
+        [Fact]
+        public void StartUpEnumerationWritesTheStatisticsOfEveryBackupSet()
+        {
+            Directory.CreateDirectory(data.Work + "docs");
+            File.WriteAllText(data.Work + "docs/a.txt", "12345");
+            File.WriteAllText(data.Work + "docs/b.txt", "678");
+            data.AddBackupSet("Docs", BackupSetType.BACKUPSET, data.Work + "docs\\", data.Work + "missing.txt");
+            string stats = data.Account + "Docs_stats.xml";
+
+            data.RunService("StartEnumeration");
+
+            Assert.True(ServiceJobsData.WaitFor(() => File.Exists(stats)));
+            var items = XDocument.Load(stats).Root.Elements("item").ToDictionary(item => (string)item.Attribute("path"), item => (string)item.Attribute("size") + "/" + (string)item.Attribute("filecount"));
+            Assert.Equal("8/2", items[data.Work + "docs\\"]);
+            Assert.Equal("0/0", items[data.Work + "missing.txt"]);
+            Assert.Equal(items.Keys, File.ReadAllLines(data.Account + "Docs_stats.txt"));
+        }
+
+        [Fact]
+        public void StartUpSavesTheLastIndexOfTheDeviceToTheServerProfile()
+        {
+            data.StartServer();
+            Util util = new Util(data.Local, data.ExePath, data.Profile);
+            util.WriteUserServerProfile("DeviceId", "D42", ServiceJobsData.User);
+            Directory.CreateDirectory(data.ServerFolder + "lastindex");
+            File.WriteAllText(data.ServerFolder + "lastindex/D42.txt", "index=118\nprevindex=1765600000\n");
+
+            data.RunService("GetLastIndexAndSave");
+
+            string index = string.Empty, recreated = string.Empty;
+            util.ReadUserProfile(data.Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "FileIndexNumber", ref index);
+            util.ReadUserProfile(data.Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "ServerDBRecreationTime", ref recreated);
+            Assert.Equal("118", index);
+            Assert.Equal("1765600000", recreated);
+            File.Delete(data.Local + data.Profile + "/LastIndex_" + ServiceJobsData.User + ".txt");
+        }
+
+        [Fact]
+        public void StartUpVerifyDropsTheMissingPathsOfTheDefaultSetOfADedupAccount()
+        {
+            Directory.CreateDirectory(data.Work + "docs");
+            string set = "Default BackupSet_" + data.Profile;
+            data.AddBackupSet(set, BackupSetType.BACKUPSET, data.Work + "docs\\", data.Work + "gone.txt");
+            Util util = new Util(data.Local, data.ExePath, data.Profile);
+            util.WriteUserServerProfile("IsDedupServer", "1", ServiceJobsData.User);
+
+            data.RunService("VerifySelectionForAllUsersThreadProc");
+
+            List<string> content = new List<string>();
+            util.ReadBackupSetContent(set, ServiceJobsData.User, ref content);
+            Assert.Equal(new[] { data.Work + "docs\\" }, content);
         }
 
         [Fact]

@@ -75,7 +75,8 @@ namespace IDComponent.Utility.UtilityBackup
         /// <summary>A JPEG of the image, its longer side ThumbnailSize pixels at most.</summary>
         private static byte[] MakeThumbnail(string path)
         {
-            using (Image image = Image.FromFile(path))
+            using (FileStream file = File.OpenRead(path))
+            using (Image image = Image.FromStream(file))
             {
                 double scale = Math.Min(1.0, (double)ThumbnailSize / Math.Max(image.Width, image.Height));
                 using (Image thumbnail = image.GetThumbnailImage(Math.Max(1, (int)(image.Width * scale)), Math.Max(1, (int)(image.Height * scale)), null, IntPtr.Zero))
