@@ -547,7 +547,8 @@ namespace BrimeRel
             {
                 Process.Start(new ProcessStartInfo
                 {
-                    FileName = ExePath + AppResource.ResourceDictionary.Resources.GetResource("STOPEXE"),
+                    // Off Windows a program is started by a path with '/' separators.
+                    FileName = (ExePath + AppResource.ResourceDictionary.Resources.GetResource("STOPEXE")).Replace('\\', Path.DirectorySeparatorChar),
                     Arguments = AppResource.ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE") + " 1",
                     CreateNoWindow = true,
                     UseShellExecute = false,

@@ -8,10 +8,11 @@ database was made, kept in <dir>/lastindex/<deviceid>.txt. A GET serves the file
 (e.g. the setup a remote reinstall downloads).
 
     python3 upload_server.py --port 9443 --dir /tmp/uploads
-The certificate (<dir>/cert.pem, IP 127.0.0.1) is made on first start; Mono trusts it after
-    cert-sync --user <dir>/cert.pem
+The certificate (IP 127.0.0.1) is made on first start in <temp>/BriveDorUploadServer/cert.pem;
+Mono trusts it after
+    cert-sync --user /tmp/BriveDorUploadServer/cert.pem
 """
-import argparse, base64, os, ssl, subprocess, time, urllib.parse
+import argparse, base64, os, ssl, subprocess, tempfile, time, urllib.parse
 from http.server import HTTPServer, BaseHTTPRequestHandler
 
 
@@ -62,11 +63,13 @@ def main():
     parser.add_argument("--port", type=int, default=9443)
     parser.add_argument("--dir", default="/tmp/uploads")
     args = parser.parse_args()
+    certs = os.path.join(tempfile.gettempdir(), "BriveDorUploadServer")
     os.makedirs(args.dir, exist_ok=True)
-    cert, key = os.path.join(args.dir, "cert.pem"), os.path.join(args.dir, "key.pem")
+    os.makedirs(certs, exist_ok=True)
+    cert, key = os.path.join(certs, "cert.pem"), os.path.join(certs, "key.pem")
     if not os.path.exists(cert):
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
-                        "-keyout", key, "-out", cert, "-subj", "/CN=127.0.0.1",
+                        "-keyout", key, "-out", cert, "-subj", "/O=BriveDor Utility Server/CN=127.0.0.1",
                         "-addext", "subjectAltName=IP:127.0.0.1"], check=True, capture_output=True)
     server = HTTPServer(("127.0.0.1", args.port), Handler)
     server.root = args.dir

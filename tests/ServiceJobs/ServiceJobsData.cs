@@ -61,10 +61,15 @@ namespace Tests.ServiceJobs
         public void RunService(string method, params object[] args)
         {
             Type launcher = typeof(UtilityLogThumbBackup).Assembly.GetType("BrimeRel.IDBgLauncher");
-            launcher.GetField("ExePath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, ExePath);
-            launcher.GetField("localPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Local);
             object service = Activator.CreateInstance(launcher, true);
-            launcher.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(service, args);
+            foreach (string path in new[] { "ExePath", "localPath" })
+                launcher.GetField(path, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Call(service, path == "ExePath" ? "GetExePath" : "GetAppDataPath"));
+            Call(service, method, args);
+        }
+
+        private static object Call(object service, string method, params object[] args)
+        {
+            return service.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(service, args);
         }
 
         /// <summary>Runs one of the service's endless loops on a thread until the check holds or 30 s pass.</summary>
