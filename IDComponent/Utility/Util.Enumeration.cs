@@ -11,8 +11,8 @@ namespace IDComponent.Utility
             foreach (KeyValuePair<string, string> profile in GetLoggedInProfileUsers())
             {
                 List<string> backupSets = new List<string>();
-                ReadXMLBackupset(profile.Value, ref backupSets, 0);
-                ReadXMLBackupset(profile.Value, ref backupSets, 8);
+                ReadXMLBackupset(profile.Value, ref backupSets, (int)BackupSetType.BACKUPSET);
+                ReadXMLBackupset(profile.Value, ref backupSets, (int)BackupSetType.LOCALBACKUPSET);
                 foreach (string backupSet in backupSets)
                     FileEnumHandler.Instance.EnqueueRequest(new FileEnumRequest(backupSet, profile.Value, profile.Key, true, BackupSetChangeType.NONE,
                         new List<string>(), UtilDedup.Instance.IsDedupServerUser(profile.Value), EnumRequestSource.ACCOUNTPROFILE));

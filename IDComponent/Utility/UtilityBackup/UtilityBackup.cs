@@ -49,7 +49,7 @@ namespace IDComponent.Utility.UtilityBackup
             {
                 Util util = new Util(appPath, exePath, profile.Key);
                 List<string> backupSets = new List<string>();
-                util.ReadXMLBackupset(profile.Value, ref backupSets, 0);
+                util.ReadXMLBackupset(profile.Value, ref backupSets, (int)BackupSetType.BACKUPSET);
                 List<string> images = new List<string>();
                 foreach (string backupSet in backupSets)
                 {
