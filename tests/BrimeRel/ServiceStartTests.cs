@@ -17,7 +17,27 @@ namespace Tests.BrimeRel
     public class ServiceStartTests
     {
         private const string PolicyKey = @"SOFTWARE\Microsoft\PowerShell\1\ShellIds\Microsoft.PowerShell";
-        private static readonly string ExeFolder = AppDomain.CurrentDomain.BaseDirectory;
+        private static readonly string ExeFolder = CopyOfTheService();
+
+        /// <summary>
+        /// The service's files in a folder of their own, with a free TCP port in its resources,
+        /// as the other tests keep the port of the resources beside them.
+        /// </summary>
+        private static string CopyOfTheService()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "brimerel-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                if (file.EndsWith(".dll") || file.EndsWith(".exe") || file.EndsWith(".config") || file.EndsWith(".ini"))
+                    File.Copy(file, folder + Path.GetFileName(file));
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            File.WriteAllText(folder + "AppResources.ini", System.Text.RegularExpressions.Regex.Replace(
+                File.ReadAllText(folder + "AppResources.ini"), @"(?m)^TCPPort=\d+", "TCPPort=" + port));
+            return folder;
+        }
 
         static ServiceStartTests()
         {
