@@ -256,7 +256,7 @@ namespace IDComponent.Utility
         {
             var sets = new List<string>();
             ReadXMLBackupsetWithProfile(userName, ref sets, (int)BackupSetType.BACKUPSET, StripSpecialChars(profileName));
-            return sets.ToDictionary(s => s, s => GetBackupsetFilename(s, userName, false) + "_stats.json");
+            return sets.ToDictionary(s => s, s => GetBackupsetFilename(s, userName, false) + "_stats.xml");
         }
 
         /// <summary>The statistics file of each of the account's cloud and local sets.</summary>
@@ -265,7 +265,7 @@ namespace IDComponent.Utility
             var sets = new List<string>();
             ReadXMLBackupset(userName, ref sets, (int)BackupSetType.BACKUPSET);
             ReadXMLBackupset(userName, ref sets, (int)BackupSetType.LOCALBACKUPSET);
-            return sets.ToDictionary(s => s, s => GetBackupsetFilename(s, userName, false) + "_stats.json");
+            return sets.ToDictionary(s => s, s => GetBackupsetFilename(s, userName, false) + "_stats.xml");
         }
 
         /// <summary>
