@@ -15,8 +15,6 @@ using IDComponent.Localization;
 using System.Threading;
 using System.Text;
 using System.Linq;
-using IDComponent.Tree.TreeviewExControl;
-using IDComponent.DPA_Logger;
 
 namespace UserControls
 {

@@ -10,7 +10,6 @@ using System.Globalization;
 using IDComponent.Utility;
 using IDComponent;
 using IDComponent.Scheduler;
-using IDComponent.Macros;
 using Scheduledval = IDComponent.Utility.GlobalType.Scheduledval;
 using LocalizationUtility = UserControls.Utility.LocalizationUtility;
 
@@ -42,7 +41,7 @@ namespace UserControls
                 // panel is shown and no default record is created.
                 if (m_NoSchFlag == false)
                 {
-                    if (objUtil.ReadUserProfile(m_GlobalOp.sAppPath + "\\" + IBCOMMON + "\\" + m_GlobalOp.sUsername + "\\", IBWINSERVERINI, ELMERAIDRIVE, "FirstLogin", ref sFirstLoginFlag))
+                    if (objUtil.ReadUserProfile(m_GlobalOp.sAppPath + "\\" + IBCOMMON + "\\" + m_GlobalOp.sUsername + "\\", IBWINSERVERINI, ELMERAIDRIVE, "FirstLogin", ref sFirstLoginFlag) != null)
                     {
                         if ((!objUtil.CheckforMobileOnlyAcc(m_GlobalOp.sUsername)))
                         {

@@ -12,8 +12,6 @@ namespace UserControls
     using System.Windows.Forms;
     using IDComponent;
     using IDComponent.Utility;
-    using NTS;
-    using UserControls.GUIComponent;
     using UserControls.Utility;
 
     public partial class SchControl : System.Windows.Forms.UserControl
@@ -411,7 +409,7 @@ namespace UserControls
             if (_showlistview)
             {
                 flowLayoutPanel1.Size = this.Size;
-                flowLayoutPanel1.Height = this.schHeight;
+                flowLayoutPanel1.Height = schHeight;
                 flowLayoutPanel1.Width -= 2;
                 this.panelSch6.Show();
                 if (this.flowLayoutPanel1.Controls.Contains(this.panelSch5_schctrl)) this.flowLayoutPanel1.Controls.Remove(this.panelSch5_schctrl);

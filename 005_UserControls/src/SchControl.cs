@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Linq;
-using TreeViewControl;
 using IDComponent;
 using IDComponent.AppResource;
 using IDComponent.Scheduler;
 using IDComponent.Utility;
 using UserControls.Utility;
-using IDComponent.Utility.GlobalType;
+using static IDComponent.Utility.GlobalType;
 using System.Net.Mail;
 
 namespace UserControls

@@ -11,7 +11,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using TreeViewControl;
 using UserControls.Utility;
 
 #endregion Namespaces
@@ -582,7 +581,7 @@ namespace UserControls
                             }
                             else
                             {
-                                result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, ref error, ref Newpath1, "");
+                                result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, out error, ref Newpath1, "");
                             }
                             if (result == true)
                             {
@@ -675,7 +674,7 @@ namespace UserControls
                         }
                         else
                         {
-                            result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, ref error, ref Newpath2, "");
+                            result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, out error, ref Newpath2, "");
                         }
 
                         if (result == true)

@@ -13,6 +13,12 @@ namespace IDComponent.AppResource
     {
         private const string ResourceFileName = "AppResources.ini";
 
+        /// <summary>Image indices the tree models give their items.</summary>
+        public enum ItemImage
+        {
+            NewServer = 4
+        }
+
         private static readonly ResourceDictionary resources = new ResourceDictionary();
         private Dictionary<string, string> values = new Dictionary<string, string>();
 

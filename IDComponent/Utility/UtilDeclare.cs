@@ -14,7 +14,10 @@ namespace IDComponent.Utility
         public struct WIN32_FIND_DATA
         {
             public FileAttributes dwFileAttributes;
+            public uint nFileSizeHigh;
+            public uint nFileSizeLow;
             public string cFileName;
+            public string cAlternate;
         }
 
         public static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
@@ -27,11 +30,11 @@ namespace IDComponent.Utility
         {
             try
             {
-                string path = fileName.StartsWith(@"\\?\") ? fileName.Substring(4) : fileName;
+                string path = (fileName.StartsWith(@"\\?\") ? fileName.Substring(4) : fileName).TrimEnd('\0');
                 int cut = Math.Max(path.LastIndexOf('\\'), path.LastIndexOf('/'));
                 string dir = cut < 0 ? "." : path.Substring(0, cut + 1);
                 string pattern = cut < 0 ? path : path.Substring(cut + 1);
-                var entries = new Queue<FileSystemInfo>(new DirectoryInfo(dir).GetFileSystemInfos(pattern == "" ? "*" : pattern));
+                var entries = new Queue<FileSystemInfo>(new DirectoryInfo(dir).GetFileSystemInfos(pattern == "" ? "*" : pattern.EndsWith("*.*") ? pattern.Substring(0, pattern.Length - 2) : pattern));
                 if (entries.Count == 0)
                     return INVALID_HANDLE_VALUE;
                 long handle = Interlocked.Increment(ref lastHandle);
@@ -57,6 +60,9 @@ namespace IDComponent.Utility
                 FileSystemInfo entry = entries.Dequeue();
                 findData.cFileName = entry.Name;
                 findData.dwFileAttributes = entry.Attributes;
+                long length = entry is FileInfo ? ((FileInfo)entry).Length : 0;
+                findData.nFileSizeHigh = (uint)(length >> 32);
+                findData.nFileSizeLow = (uint)(length & 0xFFFFFFFF);
             }
             return true;
         }

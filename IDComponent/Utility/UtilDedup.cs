@@ -7,8 +7,16 @@ namespace IDComponent.Utility
     {
         private static readonly UtilDedup instance = new UtilDedup();
         public static UtilDedup Instance { get { return instance; } }
-        public bool IsDedupServer { get { throw new NotImplementedException(); } }
-        public bool IsDedupServerUser(string userName) { throw new NotImplementedException(); }
+        /// <summary>Whether the signed-in account keeps its backups on a dedup server.</summary>
+        public bool IsDedupServer { get; set; }
+        /// <summary>Whether the account's server INI marks it a dedup account (IsDedupServer=1).</summary>
+        public bool IsDedupServerUser(string userName)
+        {
+            string value = string.Empty;
+            new Util(Util.GetLocalPath(), string.Empty).ReadUserProfile(Util.GetLocalPath() + AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + userName + "\\",
+                AppResource.ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "IsDedupServer", ref value);
+            return value == "1";
+        }
     }
 
     /// <summary>The user's exclusion rules.</summary>
