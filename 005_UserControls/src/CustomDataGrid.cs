@@ -1158,12 +1158,12 @@ namespace UserControls
                 bool IsAnyWrkerBusy = bck_wrkers.Any(wrkr => (wrkr.IsBusy == true) && (wrkr.CancellationPending == false));
                 if (!IsAnyWrkerBusy)
                 {
+                    CalculateBackupsetSize();
                     string estsz = Util.FormatSize(EstBackupSetSize);
                     lblBkpsetSizeValue.Text = estsz;
                     // Binding a fresh copy of the list makes the grid re-read every row, so sizes
                     // written into the shared objects on worker threads appear on screen.
                     dataGridView1.DataSource = new List<FileDetails>(pathcollection);
-                    CalculateBackupsetSize();
                 }
             }
         }

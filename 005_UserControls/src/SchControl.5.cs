@@ -38,7 +38,6 @@ namespace UserControls
         public void ReadSchData(bool showCurrentSet, bool showList)
         {
             FillSchList(ReadFirstbit(SchFolder + SCHDATAFILE));
-            m_NoSchFlag = !_showlistview && !IsSchForCurrentUser(m_GlobalOp.sUsername) && ReadFirstbit(SchFolder + SCHDATAFILE) == "0";
             if (showList || _showlistview)
                 UpdateSchListView();
             if (!_showlistview && showCurrentSet && !DisplaySelectedItem(m_GlobalOp.sUsername, _currentBkpSet))
@@ -225,61 +224,71 @@ namespace UserControls
             ReadSchData(false, true);
         }
 
-        // The frequency choices exclude each other: daily (with its days), immediate, hourly and monthly.
-        private void chkDaily_schctrl_Click(object sender, EventArgs e)
-        {
-            foreach (CheckBox day in Panel_DaysCheckBox.Controls.OfType<CheckBox>())
-                day.Checked = chkDaily_schctrl.Checked;
-            SelectFrequency(chkDaily_schctrl);
-        }
+        // The frequency choices exclude each other: daily (with its days), immediate, hourly and
+        // monthly. Only the user's changes count: not a record being shown, nor these handlers' own.
+        private bool isSettingFrequency;
 
-        private void ChkBoxDay_Click(object sender, EventArgs e)
+        private void chkDaily_schctrl_CheckedChanged(object sender, EventArgs e)
         {
-            chkDaily_schctrl.Checked = Panel_DaysCheckBox.Controls.OfType<CheckBox>().Any(day => day.Checked);
-            SelectFrequency(chkDaily_schctrl);
-        }
-
-        private void chkImmediate_schctrl_Click(object sender, EventArgs e)
-        {
-            SelectFrequency(chkImmediate_schctrl);
-        }
-
-        private void optHourly_schctrl_Click(object sender, EventArgs e)
-        {
-            SelectFrequency(optHourly_schctrl);
-        }
-
-        private void optMonthly_Click(object sender, EventArgs e)
-        {
-            SelectFrequency(optMonthly);
-        }
-
-        private void SelectFrequency(CheckBox chosen)
-        {
-            if (chosen.Checked)
+            SelectFrequency(chkDaily_schctrl, () =>
             {
-                foreach (CheckBox other in new[] { chkDaily_schctrl, chkImmediate_schctrl, optHourly_schctrl, optMonthly })
-                    if (other != chosen)
-                        other.Checked = false;
-                if (chosen != chkDaily_schctrl)
-                    foreach (CheckBox day in Panel_DaysCheckBox.Controls.OfType<CheckBox>())
-                        day.Checked = false;
-            }
-            DTPMonthly.Enabled = optMonthly.Checked;
-            UpdateSchedulerLockSettings();
-            if (chkImmediate_schctrl.Checked || optHourly_schctrl.Checked)
-                DTPicker.Enabled = false;
+                foreach (CheckBox day in Panel_DaysCheckBox.Controls.OfType<CheckBox>())
+                    day.Checked = chkDaily_schctrl.Checked;
+            });
         }
 
-        private void chkCutoffTime_schctrl_Click(object sender, EventArgs e)
+        private void ChkBoxDay_CheckedChanged(object sender, EventArgs e)
         {
-            DTPCutoffTime.Enabled = chkCutoffTime_schctrl.Checked || chkCutoffTime_schctrl.Enabled;
+            SelectFrequency(chkDaily_schctrl, () => chkDaily_schctrl.Checked = Panel_DaysCheckBox.Controls.OfType<CheckBox>().Any(day => day.Checked));
+        }
+
+        private void Frequency_CheckedChanged(object sender, EventArgs e)
+        {
+            SelectFrequency((CheckBox)sender, null);
+        }
+
+        private void SelectFrequency(CheckBox chosen, Action change)
+        {
+            if (m_bIsShowMode || isSettingFrequency)
+                return;
+            isSettingFrequency = true;
+            try
+            {
+                if (change != null)
+                    change();
+                if (chosen.Checked)
+                {
+                    foreach (CheckBox other in new[] { chkDaily_schctrl, chkImmediate_schctrl, optHourly_schctrl, optMonthly })
+                        if (other != chosen)
+                            other.Checked = false;
+                    if (chosen != chkDaily_schctrl)
+                        foreach (CheckBox day in Panel_DaysCheckBox.Controls.OfType<CheckBox>())
+                            day.Checked = false;
+                }
+                DTPMonthly.Enabled = optMonthly.Checked;
+                if (m_GlobalOp != null)
+                    UpdateSchedulerLockSettings();
+                if (chkImmediate_schctrl.Checked || optHourly_schctrl.Checked)
+                    DTPicker.Enabled = false;
+            }
+            finally
+            {
+                isSettingFrequency = false;
+            }
+            ScheduleEdited(chosen, EventArgs.Empty);
+        }
+
+        /// <summary>Takes the user's edit into the shown record, so that saving the list keeps it.</summary>
+        private void ScheduleEdited(object sender, EventArgs e)
+        {
+            if (!m_bIsShowMode && !isSettingFrequency && m_GlobalOp != null)
+                Sch_Filldata(ref m_schstruct);
         }
 
         /// <summary>Ticking e-mail notification offers the two choices, "always" first.</summary>
-        private void ChkEmailNotification_schctrl_Click(object sender, EventArgs e)
+        private void ChkEmailNotification_schctrl_CheckedChanged(object sender, EventArgs e)
         {
-            if (!ChkEmailNotification_schctrl.Checked)
+            if (m_bIsShowMode || !ChkEmailNotification_schctrl.Checked)
                 return;
             rbnNotifyAlways_schctrl.Enabled = rbnNotifyFailure_schctrl.Enabled = txtEmailNotification.Enabled = true;
             if (!rbnNotifyFailure_schctrl.Checked)

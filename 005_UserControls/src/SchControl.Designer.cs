@@ -75,7 +75,7 @@ namespace UserControls
             flowPnlDays.EnabledChanged += flowPnlDays_EnabledChanged;
             flowPanelDailySchedule = Flow("flowPanelDailySchedule", FlowDirection.LeftToRight, new Size(560, 26));
             chkDaily_schctrl = Check("chkDaily_schctrl", "Daily Schedule", font);
-            chkDaily_schctrl.Click += chkDaily_schctrl_Click;
+            chkDaily_schctrl.CheckedChanged += chkDaily_schctrl_CheckedChanged;
             pictDailySchHelp = HelpIcon("pictDailySchHelp");
             pictSelDayHelp = HelpIcon("pictSelDayHelp");
             pictSchFreqDis = LockIcon("pictSchFreqDis");
@@ -92,15 +92,15 @@ namespace UserControls
             panel2 = new Panel { Name = "panel2", Size = new Size(560, 56), Margin = new Padding(0) };
             chkImmediate_schctrl = Check("chkImmediate_schctrl", "Start the backup immediately", font);
             chkImmediate_schctrl.Location = new Point(3, 3);
-            chkImmediate_schctrl.Click += chkImmediate_schctrl_Click;
+            chkImmediate_schctrl.CheckedChanged += Frequency_CheckedChanged;
             chkImmediate_schctrl.EnabledChanged += chkImmediate_schctrl_EnabledChanged;
             optHourly_schctrl = Check("optHourly_schctrl", "Hourly", font);
             optHourly_schctrl.Location = new Point(3, 29);
-            optHourly_schctrl.Click += optHourly_schctrl_Click;
+            optHourly_schctrl.CheckedChanged += Frequency_CheckedChanged;
             optHourly_schctrl.EnabledChanged += optHourly_schctrl_EnabledChanged;
             optMonthly = Check("optMonthly", "Monthly on", font);
             optMonthly.Location = new Point(230, 29);
-            optMonthly.Click += optMonthly_Click;
+            optMonthly.CheckedChanged += Frequency_CheckedChanged;
             DTPMonthly = Picker("DTPMonthly", "MM-dd-yyyy", false, font);
             DTPMonthly.Location = new Point(330, 27);
             DTPMonthly.Enabled = false;
@@ -110,8 +110,8 @@ namespace UserControls
             // Cutoff time.
             panelSch3_schctrl = Row("panelSch3_schctrl", FlowDirection.LeftToRight, 34, back);
             chkCutoffTime_schctrl = Check("chkCutoffTime_schctrl", "Stop the backup if it runs past", font);
-            chkCutoffTime_schctrl.Click += chkCutoffTime_schctrl_Click;
             DTPCutoffTime = Picker("DTPCutoffTime", "hh:mm tt", true, font);
+            chkCutoffTime_schctrl.CheckedChanged += ScheduleEdited;
             DTPCutoffTime.ValueChanged += DTPCutoffTime_ValueChanged;
             pictureBox2_ToHide = new PictureBox { Name = "pictureBox2_ToHide", Size = new Size(4, 20) };
             pictCutOffTimeHelp = HelpIcon("pictCutOffTimeHelp");
@@ -124,10 +124,13 @@ namespace UserControls
             flowPnlEmailNotification = Flow("flowPnlEmailNotification", FlowDirection.LeftToRight, new Size(560, 26));
             ChkEmailNotification_schctrl = Check("ChkEmailNotification_schctrl", "E-mail notification", font);
             ChkEmailNotification_schctrl.CheckedChanged += ChkEmailNotification_CheckedChanged;
-            ChkEmailNotification_schctrl.Click += ChkEmailNotification_schctrl_Click;
+            ChkEmailNotification_schctrl.CheckedChanged += ChkEmailNotification_schctrl_CheckedChanged;
+            ChkEmailNotification_schctrl.CheckedChanged += ScheduleEdited;
             pictEmailNotifyHelp = HelpIcon("pictEmailNotifyHelp");
             rbnNotifyAlways_schctrl = new RadioButton { Name = "rbnNotifyAlways_schctrl", Text = "Always", AutoSize = true, Font = font, Enabled = false };
             rbnNotifyFailure_schctrl = new RadioButton { Name = "rbnNotifyFailure_schctrl", Text = "On failure", AutoSize = true, Font = font, Enabled = false };
+            rbnNotifyAlways_schctrl.CheckedChanged += ScheduleEdited;
+            rbnNotifyFailure_schctrl.CheckedChanged += ScheduleEdited;
             pictEmailDis = LockIcon("pictEmailDis");
             flowPnlEmailNotification.Controls.AddRange(new Control[] { ChkEmailNotification_schctrl, pictEmailNotifyHelp, rbnNotifyAlways_schctrl, rbnNotifyFailure_schctrl, pictEmailDis });
             txtEmailNotification = new TextBox { Name = "txtEmailNotification", Width = 520, Font = font, ForeColor = Color.Gray, Enabled = false, Margin = new Padding(20, 3, 3, 3) };
@@ -135,6 +138,7 @@ namespace UserControls
             txtEmailNotification.Click += txtEmailNotification_Click;
             txtEmailNotification.KeyDown += txtEmailNotification_KeyDown;
             txtEmailNotification.Leave += txtEmailNotification_Leave;
+            txtEmailNotification.TextChanged += ScheduleEdited;
             pnlEmailNotification.Controls.AddRange(new Control[] { flowPnlEmailNotification, txtEmailNotification });
 
             // Missed backups and desktop notification (single mode only).
@@ -165,7 +169,7 @@ namespace UserControls
             panel1 = new Panel { Name = "panel1", Size = new Size(4, 4), Visible = false };
 
             // Save.
-            bufferedFlowLayoutPanel1 = Flow("bufferedFlowLayoutPanel1", FlowDirection.RightToLeft, new Size(600, 40));
+            bufferedFlowLayoutPanel1 = Flow("bufferedFlowLayoutPanel1", FlowDirection.LeftToRight, new Size(600, 40));
             cstbtnSaveChanges = new CustomButton { Name = "cstbtnSaveChanges", Text = "Save Changes", Size = new Size(120, 30), Font = font };
             cstbtnSaveChanges.CornerRadius.All = 4;
             cstbtnSaveChanges.CustomStyle.NormalColor = Color.FromArgb(22, 144, 196);
@@ -216,7 +220,7 @@ namespace UserControls
             CheckBox day = Check(name, text, font);
             day.Tag = tag;
             day.CheckedChanged += ChkBoxWeeks_CheckedChanged;
-            day.Click += ChkBoxDay_Click;
+            day.CheckedChanged += ChkBoxDay_CheckedChanged;
             day.EnabledChanged += SchedulerDaysEnabledChanged;
             return day;
         }
