@@ -294,7 +294,9 @@ namespace UserControls
                             // 3 folder, 4 file.
                             int image = (info.DriveType == DriveType.Network ? 2 : 1);
 
-                            TreeNode root = new TreeNode(info.Name, image, image)
+                            // The Unix root is shown as "/." so that the "\" the tree puts after
+                            // it does not form "//", which Mono reads as a network path.
+                            TreeNode root = new TreeNode(info.Name == "/" ? "/." : info.Name, image, image)
                             {
                                 Nodes = { "Folder" }
                             };

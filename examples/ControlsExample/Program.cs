@@ -76,7 +76,7 @@ namespace ControlsExample
             {
                 using (LocalFolderBrowseDialog dialog = new LocalFolderBrowseDialog { Caption = "Add a folder" })
                     if (dialog.ShowDialog(this) == DialogResult.OK)
-                        grid.Items.Add(dialog.SelectedFolder.TrimEnd('\\', '/') + "\\");
+                        grid.Items.AddRange(new List<string> { dialog.SelectedFolder.TrimEnd('\\', '/') + "\\" });
             }));
             buttons.Controls.Add(Button("btnAddFiles", "Add files...", (s, e) =>
             {
