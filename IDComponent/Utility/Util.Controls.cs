@@ -206,6 +206,16 @@ namespace IDComponent.Utility
             }
         }
 
+        /// <summary>Adds the paths the set does not hold yet and returns the set's whole content.</summary>
+        public List<string> AddToBackupSet(List<string> items, string backupSetName, string userName, bool b)
+        {
+            List<string> content = new List<string>();
+            ReadBackupSetContent(backupSetName, userName, ref content);
+            content.AddRange(items.Where(item => !content.Contains(item, StringComparer.OrdinalIgnoreCase)).Distinct());
+            WriteBackupSetContent(backupSetName, userName, string.Join(Environment.NewLine, content));
+            return content;
+        }
+
         /// <summary>Reads a key of a plain INI section, one that no profile owns.</summary>
         public void ReadFromIni(string folder, string iniFile, string section, string key, ref string value)
         {
