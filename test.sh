@@ -11,7 +11,9 @@ export MONO_IOMAP=all
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 results=tests/bin/results.xml
 rm -f "$results"
-mono "$runner" tests/bin/Debug/Tests.dll -noshadow -xml "$results"
+# The control tests need a display: without one, they run on a virtual X server.
+display=(); [ -z "${DISPLAY:-}" ] && display=(xvfb-run -a)
+"${display[@]}" mono "$runner" tests/bin/Debug/Tests.dll -noshadow -xml "$results"
 rc=$?
 passed=$(grep -o 'passed="[0-9]*"' "$results" 2>/dev/null | head -1 | tr -dc 0-9)
 failed=$(grep -o ' failed="[0-9]*"' "$results" 2>/dev/null | head -1 | tr -dc 0-9)
