@@ -29,8 +29,6 @@ namespace IDComponent.Utility
             public string Status { get; private set; }
         }
 
-        private static readonly string[] sizeUnits = { "B", "KB", "MB", "GB", "TB", "PB" };
-
         /// <summary>The UNC path of the network share last connected to.</summary>
         public string newPathUNC { get; set; }
 
@@ -55,13 +53,7 @@ namespace IDComponent.Utility
         /// <summary>The bytes a size text such as "1.5 GB", "3MB" or "120" stands for; 0 when it is no size.</summary>
         public static long GetSizeinBytes(string size)
         {
-            Match match = Regex.Match(size ?? string.Empty, @"^\s*([0-9]+(?:[.,][0-9]+)?)\s*([KMGTP]?B|BYTES)?\s*$", RegexOptions.IgnoreCase);
-            if (!match.Success)
-                return 0;
-            double value = double.Parse(match.Groups[1].Value.Replace(',', '.'), CultureInfo.InvariantCulture);
-            string unit = match.Groups[2].Value.ToUpperInvariant();
-            int power = unit.Length == 2 ? Array.IndexOf(sizeUnits, unit) : 0;
-            return (long)Math.Round(value * Math.Pow(1024, Math.Max(power, 0)));
+            return ConvertSizeToBytes(size);
         }
 
         /// <summary>The total size of the files below a folder, found by walking it.</summary>

@@ -37,14 +37,20 @@ namespace Tests.UserControls
             Directory.Delete(common + account, true);
         }
 
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
+
         protected static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+            for (Type type = owner.GetType(); ; type = type.BaseType)
+                if (type.GetField(name, Members) != null)
+                    return (T)type.GetField(name, Members).GetValue(owner);
         }
 
         protected static object Call(object owner, string name, params object[] args)
         {
-            return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
+            for (Type type = owner.GetType(); ; type = type.BaseType)
+                if (type.GetMethod(name, Members) != null)
+                    return type.GetMethod(name, Members).Invoke(owner, args);
         }
 
         /// <summary>Shows the control in a form, so that it has its handles and lays out.</summary>
