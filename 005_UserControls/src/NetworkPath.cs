@@ -52,25 +52,29 @@ namespace UserControls
         public static string strPassword = string.Empty;
 
         private readonly string serverName;
-        private readonly TextBox txtUserName = new TextBox { Name = "txtUserName", Location = new Point(110, 40), Width = 220 };
-        private readonly TextBox txtPassword = new TextBox { Name = "txtPassword", Location = new Point(110, 72), Width = 220, UseSystemPasswordChar = true };
+        protected readonly TextBox txtUserName = new TextBox { Name = "txtUserName", Location = new Point(110, 70), Width = 240 };
+        protected readonly TextBox txtPassword = new TextBox { Name = "txtPassword", Location = new Point(110, 102), Width = 240, UseSystemPasswordChar = true };
 
-        public CredentialsForNetworkPath(string serverName)
+        public CredentialsForNetworkPath(string serverName) : this(serverName, "Enter the credentials of " + serverName + ".")
         {
             this.serverName = serverName;
-            Name = "CredentialsForNetworkPath";
-            Text = serverName;
+        }
+
+        protected CredentialsForNetworkPath(string title, string prompt)
+        {
+            Name = GetType().Name;
+            Text = title;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MaximizeBox = MinimizeBox = false;
-            ClientSize = new Size(350, 150);
-            Controls.Add(new Label { Text = "Enter the credentials of " + serverName, Location = new Point(12, 12), AutoSize = true });
-            Controls.Add(new Label { Text = "User name:", Location = new Point(12, 43), AutoSize = true });
-            Controls.Add(new Label { Text = "Password:", Location = new Point(12, 75), AutoSize = true });
+            ClientSize = new Size(370, 180);
+            Controls.Add(new Label { Text = prompt, Location = new Point(12, 12), Size = new Size(346, 48) });
+            Controls.Add(new Label { Text = "User name:", Location = new Point(12, 73), AutoSize = true });
+            Controls.Add(new Label { Text = "Password:", Location = new Point(12, 105), AutoSize = true });
             Controls.Add(txtUserName);
             Controls.Add(txtPassword);
-            CustomButton btnOK = new CustomButton { Name = "btnOK", Text = "OK", Location = new Point(160, 110), Size = new Size(80, 28) };
-            CustomButton btnCancel = new CustomButton { Name = "btnCancel", Text = "Cancel", Location = new Point(250, 110), Size = new Size(80, 28), DialogResult = DialogResult.Cancel };
+            CustomButton btnOK = new CustomButton { Name = "btnOK", Text = "OK", Location = new Point(180, 140), Size = new Size(80, 28) };
+            CustomButton btnCancel = new CustomButton { Name = "btnCancel", Text = "Cancel", Location = new Point(270, 140), Size = new Size(80, 28), DialogResult = DialogResult.Cancel };
             btnOK.CustomStyle.NormalColor = btnCancel.CustomStyle.NormalColor = Color.FromArgb(22, 144, 196);
             btnOK.Click += btnOK_Click;
             Controls.Add(btnOK);
@@ -79,19 +83,25 @@ namespace UserControls
             CancelButton = btnCancel;
         }
 
-        private void btnOK_Click(object sender, EventArgs e)
+        /// <summary>Connects with the credentials typed; error tells why not.</summary>
+        protected virtual bool Connect(out string error)
         {
-            string error;
             string unc = @"\\" + serverName.TrimStart('\\');
             if (!NetApi.UseConnection(unc, txtUserName.Text, txtPassword.Text, out error))
-            {
-                MessageBoxForm.Show(error);
-                return;
-            }
+                return false;
             strNewUNC = unc;
             strUsername = txtUserName.Text;
             strPassword = txtPassword.Text;
-            DialogResult = DialogResult.OK;
+            return true;
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            string error;
+            if (Connect(out error))
+                DialogResult = DialogResult.OK;
+            else
+                MessageBoxForm.Show(error);
         }
     }
 }

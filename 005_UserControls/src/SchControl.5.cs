@@ -194,7 +194,7 @@ namespace UserControls
         {
             Scheduledval? selected = SelectedRecord();
             string termFile = selected.HasValue && selected.Value.BackupsetName == RESTORE_SET ? SCH_RESTORE_TERM_FILE : SCH_TERM_FILE;
-            File.WriteAllText(SchFolder + termFile, "3", new UTF8Encoding(false));
+            new Util(m_GlobalOp.sAppPath, m_GlobalOp.sEXEPath).WriteintoUTF8file(m_GlobalOp.sAppPath, termFile, "3", true);
             Write_Trace("Stop requested for the scheduled job: " + termFile);
             lbl_SchStop_schctrl.Visible = false;
         }

@@ -120,7 +120,7 @@ namespace Tests.UserControls
             // Stop asks the service to end the running one through the term file.
             list.Items.Cast<ListViewItem>().Single(row => row.SubItems[3].Text == "SetB").Selected = true;
             Call(control, "mnu_Stop_Click", null, EventArgs.Empty);
-            Assert.Equal("3", File.ReadAllText(SchFolder + ResourceDictionary.Resources.GetResource("scheduletermfile")));
+            Assert.Equal("3", File.ReadAllText(AppPath + ResourceDictionary.Resources.GetResource("scheduletermfile")));
 
             // Delete removes the selected one from the file and the list.
             list.SelectedItems.Clear();
