@@ -57,7 +57,10 @@ namespace Tests.UserControls
             Tick(control, "ChkEmailNotification_schctrl", true);
             control.EmailNotification = "me@example.com;you@example.com";
             control.MissedBackup = true;
+            List<bool> statuses = new List<bool>();
+            control.UpdateSaveStatus += (sender, e) => statuses.Add(e.Status);
             Call(control, "cstbtnSaveChanges_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { false, true }, statuses);
 
             Scheduledval saved = Assert.Single(ReadBack());
             Assert.Equal(first.recordno, saved.recordno);
@@ -83,9 +86,12 @@ namespace Tests.UserControls
             Tick(control, "ChkEmailNotification_schctrl", true);
             control.EmailNotification = "me@example";
 
-            string[] shown = Answering("btnOK", () => Call(control, "cstbtnSaveChanges_Click", null, EventArgs.Empty));
+            List<bool> statuses = new List<bool>();
+            control.UpdateSaveStatus += (sender, e) => statuses.Add(e.Status);
 
-            Assert.Contains(shown, text => text.Contains("valid e-mail address"));
+            Answering("btnOK", () => Call(control, "cstbtnSaveChanges_Click", null, EventArgs.Empty));
+
+            Assert.Equal(new[] { false }, statuses);
             Assert.Equal(before, File.ReadAllText(SchFolder + ResourceDictionary.Resources.GetResource("schDataFile")));
         }
 

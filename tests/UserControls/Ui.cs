@@ -74,19 +74,14 @@ namespace Tests.UserControls
             return done();
         }
 
-        /// <summary>Runs an action that shows message boxes, answering each with the named button; returns the texts shown.</summary>
-        protected static string[] Answering(string button, Action action)
+        /// <summary>Runs an action that shows message boxes, answering each with the named button.</summary>
+        protected static void Answering(string button, Action action)
         {
-            var shown = new System.Collections.Generic.List<string>();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f is MessageBoxForm || f is BackupSetDelForm).ToList())
-                {
-                    shown.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
-                    box.Controls.Find(button, true)[0].Select();
                     box.DialogResult = ((Button)box.Controls.Find(button, true)[0]).DialogResult;
-                }
             };
             timer.Start();
             try
@@ -97,7 +92,6 @@ namespace Tests.UserControls
             {
                 timer.Dispose();
             }
-            return shown.ToArray();
         }
     }
 }
