@@ -3,13 +3,16 @@ using System.IO;
 
 namespace BriveDor.BrabeRix.CommonCode
 {
-    /// <summary>One entry of a folder: its name, its full path (folder, "\", name) and attributes.</summary>
+    /// <summary>
+    /// One entry of a folder: its name, its full path (folder, "\", name; under the Unix root,
+    /// "/" or "/.", "/" and the name) and attributes.
+    /// </summary>
     public class FileData
     {
         public FileData(string folder, FileSystemInfo info)
         {
             Name = info.Name;
-            Path = folder.TrimEnd('\\') + "\\" + info.Name;
+            Path = (folder == "/" || folder == "/." ? "/" : folder.TrimEnd('\\') + "\\") + info.Name;
             Attributes = info.Attributes;
         }
 

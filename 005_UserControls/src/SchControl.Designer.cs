@@ -89,23 +89,20 @@ namespace UserControls
             ChkBox_Thursday_schctrl = Day("ChkBox_Thursday_schctrl", "Thu", "5", font);
             ChkBox_Friday_schctrl = Day("ChkBox_Friday_schctrl", "Fri", "6", font);
             ChkBox_Saturday_schctrl = Day("ChkBox_Saturday_schctrl", "Sat", "7", font);
-            panel2 = new Panel { Name = "panel2", Size = new Size(560, 56), Margin = new Padding(0) };
             chkImmediate_schctrl = Check("chkImmediate_schctrl", "Start the backup immediately", font);
-            chkImmediate_schctrl.Location = new Point(3, 3);
             chkImmediate_schctrl.CheckedChanged += Frequency_CheckedChanged;
             chkImmediate_schctrl.EnabledChanged += chkImmediate_schctrl_EnabledChanged;
+            flowLayoutPanel3 = Flow("flowLayoutPanel3", FlowDirection.LeftToRight, new Size(560, 28));
             optHourly_schctrl = Check("optHourly_schctrl", "Hourly", font);
-            optHourly_schctrl.Location = new Point(3, 29);
             optHourly_schctrl.CheckedChanged += Frequency_CheckedChanged;
             optHourly_schctrl.EnabledChanged += optHourly_schctrl_EnabledChanged;
             optMonthly = Check("optMonthly", "Monthly on", font);
-            optMonthly.Location = new Point(230, 29);
+            optMonthly.Margin = new Padding(150, 5, 3, 0);
             optMonthly.CheckedChanged += Frequency_CheckedChanged;
             DTPMonthly = Picker("DTPMonthly", "MM-dd-yyyy", false, font);
-            DTPMonthly.Location = new Point(330, 27);
             DTPMonthly.Enabled = false;
-            panel2.Controls.AddRange(new Control[] { chkImmediate_schctrl, optHourly_schctrl, optMonthly, DTPMonthly });
-            flowPnlDays.Controls.AddRange(new Control[] { flowPanelDailySchedule, Panel_DaysCheckBox, panel2 });
+            flowLayoutPanel3.Controls.AddRange(new Control[] { optHourly_schctrl, optMonthly, DTPMonthly });
+            flowPnlDays.Controls.AddRange(new Control[] { flowPanelDailySchedule, Panel_DaysCheckBox, chkImmediate_schctrl, flowLayoutPanel3 });
 
             // Cutoff time.
             panelSch3_schctrl = Row("panelSch3_schctrl", FlowDirection.LeftToRight, 34, back);
@@ -159,14 +156,14 @@ namespace UserControls
             chkMissedBackup_schctrl.EnabledChanged += chkMissedBackup_schctrl_EnabledChanged;
             pictMissedSchDis = LockIcon("pictMissedSchDis");
             flowPnlStartMissedBkp.Controls.AddRange(new Control[] { chkMissedBackup_schctrl, pictMissedSchDis });
-            flowLayoutPanel3 = Flow("flowLayoutPanel3", FlowDirection.LeftToRight, new Size(560, 2));
-            flowLayoutPanel4.Controls.AddRange(new Control[] { flowPnlStartMissedBkp, flowLayoutPanel3 });
+            flowLayoutPanel4.Controls.Add(flowPnlStartMissedBkp);
 
             flowLayoutPanel1.Controls.AddRange(new Control[] { panelSch1, flowPnlDays, panelSch3_schctrl, pnlEmailNotification, flowLayoutPanel4, panelSch5_schctrl });
 
             lbl_ManageAllSch_schctrl = LinkText("lbl_ManageAllSch_schctrl", "Manage all schedules", font);
             pictureBox1_ToHide = new PictureBox { Name = "pictureBox1_ToHide", Size = new Size(4, 4), Visible = false };
             panel1 = new Panel { Name = "panel1", Size = new Size(4, 4), Visible = false };
+            panel2 = new Panel { Name = "panel2", Size = new Size(4, 4), Visible = false };
 
             // Save.
             bufferedFlowLayoutPanel1 = Flow("bufferedFlowLayoutPanel1", FlowDirection.LeftToRight, new Size(600, 40));
@@ -186,7 +183,7 @@ namespace UserControls
             BackColor = Color.White;
             Font = font;
             Size = new Size(606, 480);
-            Controls.AddRange(new Control[] { panelSch6, lbl_ManageAllSch_schctrl, flowLayoutPanel1, bufferedFlowLayoutPanel1, pictureBox1_ToHide, panel1 });
+            Controls.AddRange(new Control[] { panelSch6, lbl_ManageAllSch_schctrl, flowLayoutPanel1, bufferedFlowLayoutPanel1, pictureBox1_ToHide, panel1, panel2 });
             pnl_SchOperations_schctrl.Location = new Point(390, 0);
             Controls.Add(pnl_SchOperations_schctrl);
             pnl_SchOperations_schctrl.BringToFront();

@@ -134,7 +134,7 @@ namespace Tests.UserControls
                 Model model = new Model("My Computer", false, "Docs", account);
                 RootItem root = (RootItem)model.GetChildren(new TreePath()).Cast<object>().Single();
                 List<BaseItem> top = model.GetChildren(new TreePath(root)).Cast<BaseItem>().ToList();
-                Assert.Contains(top, item => item is DirectoryItem && item.ItemPath == "/");
+                Assert.Contains(top, item => item is DirectoryItem && item.Name == "/");
 
                 FolderItem folder = new FolderItem(data, null);
                 List<BaseItem> children = model.GetChildren(new TreePath(root, folder)).Cast<BaseItem>().ToList();

@@ -57,19 +57,27 @@ namespace UserControls.Custom
         }
     }
 
-    /// <summary>A drive at the top of the tree.</summary>
+    /// <summary>
+    /// A drive at the top of the tree. The Unix root "/" is kept as "/.", so that the "\" the
+    /// models put after a drive does not form "//", which Mono reads as a network path.
+    /// </summary>
     public class DirectoryItem : BaseItem
     {
-        public DirectoryItem(string path, BaseItem parent) : base(path, parent, 1)
+        public DirectoryItem(string path, BaseItem parent) : base(path == "/" ? "/." : path, parent, 1)
         {
         }
 
-        public DirectoryItem(string path, BaseItem parent, int imageIndex) : base(path, parent, imageIndex)
+        public DirectoryItem(string path, BaseItem parent, int imageIndex) : base(path == "/" ? "/." : path, parent, imageIndex)
         {
         }
 
         public DirectoryItem(string path, BaseItem parent, ResourceDictionary.ItemImage image) : base(path, parent, (int)image)
         {
+        }
+
+        public override string Name
+        {
+            get { return ItemPath == "/." ? "/" : base.Name; }
         }
     }
 
