@@ -11,7 +11,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using TreeViewControl;
 using UserControls.Utility;
 
 #endregion Namespaces
@@ -295,7 +294,9 @@ namespace UserControls
                             // 3 folder, 4 file.
                             int image = (info.DriveType == DriveType.Network ? 2 : 1);
 
-                            TreeNode root = new TreeNode(info.Name, image, image)
+                            // The Unix root is shown as "/." so that the "\" the tree puts after
+                            // it does not form "//", which Mono reads as a network path.
+                            TreeNode root = new TreeNode(info.Name == "/" ? "/." : info.Name, image, image)
                             {
                                 Nodes = { "Folder" }
                             };
@@ -582,7 +583,7 @@ namespace UserControls
                             }
                             else
                             {
-                                result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, ref error, ref Newpath1, "");
+                                result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, out error, ref Newpath1, "");
                             }
                             if (result == true)
                             {
@@ -675,7 +676,7 @@ namespace UserControls
                         }
                         else
                         {
-                            result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, ref error, ref Newpath2, "");
+                            result = objUtil.CheckNetUseCommand(serverName, usrNme, paswrd, out error, ref Newpath2, "");
                         }
 
                         if (result == true)
