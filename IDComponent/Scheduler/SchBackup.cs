@@ -105,14 +105,17 @@ namespace IDComponent.Scheduler
         }
 
         /// <summary>
-        /// Backs up the items that the CDP watcher listed for the account (of the service's profile):
+        /// Backs up the items that the CDP watcher listed for the account of the profile:
         /// the list is moved to the CDP list file and handed to the engine as the backup set's file.
         /// </summary>
-        public void ExecuteCDPBackup(string caller, string userName, string opName, int retryCount, bool isCDP)
+        public void ExecuteCDPBackup(string caller, string profileName, string opName, int retryCount, bool isCDP)
         {
             lock (runLock)
             {
-                string profileName = Util.GetCurrentProfilename(), folder = appPath + IBCOMMON + "\\" + userName + "\\";
+                // The service hands in the profile in use (Util.CurrentUser); its account holds the CDP list.
+                string userName = string.Empty;
+                new Util(appPath, exePath, profileName).ReadUserProfile(appPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", ref userName);
+                string folder = appPath + IBCOMMON + "\\" + userName + "\\";
                 string pending = folder + ResourceDictionary.Resources.GetResource("TempCDPListFileName");
                 string list = folder + ResourceDictionary.Resources.GetResource("CDPListFileName");
                 Util util = new Util(appPath, exePath, profileName);

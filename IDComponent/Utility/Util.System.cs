@@ -174,14 +174,17 @@ namespace IDComponent.Utility
             return path.StartsWith(home) ? Path.Combine(Path.GetDirectoryName(home), profileName) + path.Substring(home.Length) : path;
         }
 
-        /// <summary>The account the current profile is signed in with.</summary>
+        /// <summary>
+        /// The profile whose desktop program is in use (AppProfileUser, which the tray writes);
+        /// this program's own profile when none is set.
+        /// </summary>
         public static string CurrentUser(string localPath)
         {
             var util = new Util(localPath, string.Empty);
-            string user = string.Empty;
+            string profile = string.Empty;
             util.ReadUserProfile(localPath + IBCOMMON + "\\", ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
-                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", ref user);
-            return user;
+                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "AppProfileUser", ref profile);
+            return string.IsNullOrEmpty(profile) ? StripSpecialChars(GetCurrentProfilename()) : profile;
         }
 
         public static string GetAppDataPath()
