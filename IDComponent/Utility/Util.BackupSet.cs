@@ -73,10 +73,28 @@ namespace IDComponent.Utility
                     xmlCharConversion(e.Name, true), (int)e.Type, xmlCharConversion(e.Profile, true), Environment.NewLine))), new UTF8Encoding(false));
         }
 
-        /// <summary>The name of a set's files (without extension): the set name without the characters a file name can't hold.</summary>
+        /// <summary>
+        /// The name of a set's files (without extension): the set name without the characters a
+        /// file name can't hold. Set names ignore case, as the parts spell some two ways
+        /// ("Default BackupSet_", "Default Backupset_"): a file already there under another case is the set's.
+        /// </summary>
         public string GetBackupsetFilename(string backupSetName, string userName, bool withExtension)
         {
             string name = StripSpecialChars(backupSetName ?? string.Empty);
+            try
+            {
+                string folder = ConvertToUnixPath(AccountFolder(userName));
+                if (Directory.Exists(folder))
+                {
+                    string existing = Directory.GetFiles(folder, "*.txt").Select(Path.GetFileNameWithoutExtension)
+                        .FirstOrDefault(f => string.Equals(f, name, StringComparison.OrdinalIgnoreCase));
+                    if (existing != null)
+                        name = existing;
+                }
+            }
+            catch (Exception)
+            {
+            }
             return withExtension ? name + ".txt" : name;
         }
 
