@@ -146,15 +146,8 @@ namespace IDComponent.Scheduler
         {
             if (string.IsNullOrEmpty(schVal.username))
                 schVal.username = userName;
-            foreach (string field in new[] { "Nexttransfer", "Actualtransfer" })
-            {
-                var member = typeof(GlobalType.Scheduledval).GetField(field);
-                DateTime? time = Util.ParseScheduleTime((string)member.GetValue(schVal));
-                object boxed = schVal;
-                if (time.HasValue)
-                    member.SetValue(boxed, time.Value.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture));
-                schVal = (GlobalType.Scheduledval)boxed;
-            }
+            schVal.Nexttransfer = InFileFormat(schVal.Nexttransfer);
+            schVal.Actualtransfer = InFileFormat(schVal.Actualtransfer);
             string item = string.Empty;
             Util.BuildRemoteManageXMLOutput(schVal, ref item);
 
@@ -169,6 +162,13 @@ namespace IDComponent.Scheduler
                     lines.Insert(index > 0 ? index : lines.Count, item);
                 Util.WriteScheduleFile(folder, lines);
             }
+        }
+
+        /// <summary>A time in the schedule file's format; text that is no time stays as it is.</summary>
+        private static string InFileFormat(string time)
+        {
+            DateTime? parsed = Util.ParseScheduleTime(time);
+            return parsed.HasValue ? parsed.Value.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture) : time;
         }
 
         private static bool SameRecord(string line, GlobalType.Scheduledval record)

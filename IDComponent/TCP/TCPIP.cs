@@ -121,7 +121,7 @@ namespace IDComponent
 
         /// <summary>
         /// Answers the requests meant for the service itself: the tray's liveness check and the
-        /// advanced-backup requests. False for every other message.
+        /// Hyper-V restore. False for every other message.
         /// </summary>
         private bool AnswerServiceRequest(MessageConnection client, TCPMessage message)
         {
@@ -135,11 +135,6 @@ namespace IDComponent
             {
                 client.Send(RunHyperVRestore(message.Contents));
                 return true;
-            }
-            if (message is HyperVList || message is SQLParseDMP || message is SQLRestore)
-            {
-                // The advanced-backup issue answers these through the Hyper-V and SQL Server stand-ins.
-                throw new NotImplementedException();
             }
             return false;
         }

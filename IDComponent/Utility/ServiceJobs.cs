@@ -93,10 +93,9 @@ namespace IDComponent.Utility
             util.WriteUserProfile(folder, IBWINSERVERINI, ELMERAIDRIVE, "AutoSyncLastRun", DateTime.Now.ToString("s"));
         }
 
-        private static void Log(string accountFolder, string message)
+        private void Log(string accountFolder, string message)
         {
-            Directory.CreateDirectory(accountFolder + "Log");
-            File.AppendAllText(accountFolder + "Log\\AutoSync_Log.txt", "[" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss") + "] " + message + Environment.NewLine, Encoding.Unicode);
+            new Util(appPath, exePath).WriteFile_Append(accountFolder + "Log\\", "AutoSync_Log.txt", "[" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss") + "] " + message, Encoding.Unicode);
         }
     }
 
@@ -208,12 +207,8 @@ namespace IDComponent.Utility
     /// </summary>
     public static class ThrottleCPUUsage
     {
-        /// <summary>The last limit applied, in percent.</summary>
-        public static int CPULimit { get; private set; } = 100;
-
         public static void ThrottleProcessCPU(int percent, string processName)
         {
-            CPULimit = percent;
             ProcessPriorityClass priority = percent >= 100 ? ProcessPriorityClass.Normal : percent >= 50 ? ProcessPriorityClass.BelowNormal : ProcessPriorityClass.Idle;
             foreach (Process process in string.IsNullOrEmpty(processName) ? new[] { Process.GetCurrentProcess() } : Process.GetProcessesByName(processName))
                 process.PriorityClass = priority;

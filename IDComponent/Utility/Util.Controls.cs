@@ -178,8 +178,7 @@ namespace IDComponent.Utility
         /// <summary>Whether the account may only back up mobile devices (MOBILEONLY=1 in its server INI).</summary>
         public bool CheckforMobileOnlyAcc(string userName)
         {
-            return ReadIniValue(appDataPath + IBCOMMON + "\\" + userName + "\\" + ResourceDictionary.Resources.GetResource("IBWINSERVERINI"),
-                ProfileUser + ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "MOBILEONLY") == "1";
+            return ReadUserServerProfile("MOBILEONLY", userName) == "1";
         }
 
         /// <summary>The text of the first &lt;tag&gt;value&lt;/tag&gt; in a file, else empty.</summary>
@@ -201,10 +200,9 @@ namespace IDComponent.Utility
         /// <summary>Adds the paths the set does not hold yet and returns the set's whole content.</summary>
         public List<string> AddToBackupSet(List<string> items, string backupSetName, string userName, bool b)
         {
+            UpdateBackupSet(backupSetName, userName, ProfileUser, items, null);
             List<string> content = new List<string>();
             ReadBackupSetContent(backupSetName, userName, ref content);
-            content.AddRange(items.Where(item => !content.Contains(item, StringComparer.OrdinalIgnoreCase)).Distinct());
-            WriteBackupSetContent(backupSetName, userName, string.Join(Environment.NewLine, content));
             return content;
         }
 

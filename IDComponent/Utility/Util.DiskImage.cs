@@ -37,10 +37,7 @@ namespace IDComponent.Utility
         /// <summary>The size of everything in a VM's backup folder.</summary>
         public long GetVMBackupLocalSize(string folder)
         {
-            folder = StripLongPathPrefix(folder);
-            if (!Directory.Exists(folder))
-                return 0;
-            return new DirectoryInfo(folder).GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
+            return GetWSHFolderSize(StripLongPathPrefix(folder));
         }
 
         /// <summary>Deletes a session (&lt;item filename="" operation=""/&gt;): its summary and its log.</summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 
 namespace IDComponent.Utility
 {
@@ -84,8 +83,7 @@ namespace IDComponent.Utility
             string[] names = winPath.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string pattern in util.ReadActiveExclusions("ExcludeWldFld.txt").Concat(util.ReadActiveExclusions("ExcludeWldFile.txt")))
             {
-                var regex = new Regex("^.*" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + ".*$", RegexOptions.IgnoreCase);
-                if (names.Any(n => regex.IsMatch(n)))
+                if (names.Any(n => util.IsItemMatchingWithRegEx("*" + pattern + "*", n)))
                     return true;
             }
             return false;
