@@ -1755,7 +1755,8 @@ namespace BrimeRel
                         {
                             try
                             {
-                                System.Diagnostics.Process hypervProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName, cmdline)
+                                // Off Windows a program is started by a path with '/' separators.
+                                System.Diagnostics.Process hypervProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName.Replace('\\', Path.DirectorySeparatorChar), cmdline)
                                 {
                                     UseShellExecute = false,
                                     ErrorDialog = false,
@@ -2394,7 +2395,8 @@ namespace BrimeRel
                     }
    
                 }
-                System.Diagnostics.Process disk455 = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName, cmdline)
+                // Off Windows a program is started by a path with '/' separators.
+                System.Diagnostics.Process disk455 = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName.Replace('\\', Path.DirectorySeparatorChar), cmdline)
                 {
                     UseShellExecute = false,
                     ErrorDialog = false,

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using IDComponent.LDB;
 using IDComponent.MFTEnumeration;
 
@@ -22,7 +24,26 @@ namespace IDComponent.TCP
         public void UpdateDB_RequestHandler(FileFoundEventArgs e) { throw new NotImplementedException(); }
         public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
         public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { throw new NotImplementedException(); }
-        public bool StartDiskImageBackup(string parameters, bool isSystemImage, string size, string userName) { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// Makes a disk image. The parameters are lines: "DiskBackup", the imaging program (quoted),
+        /// its command line, the source, the image file and the free space it needs. The program
+        /// writes the image and its status (Backup.ini); true when it ends without an error.
+        /// </summary>
+        public bool StartDiskImageBackup(string parameters, bool isSystemImage, string size, string userName)
+        {
+            string[] lines = parameters.Split(new[] { "\r\n" }, StringSplitOptions.None);
+            if (lines.Length < 3 || lines[0] != "DiskBackup")
+                return false;
+            // Off Windows a program is started by a path with '/' separators.
+            var start = new ProcessStartInfo(lines[1].Trim('"').Replace('\\', Path.DirectorySeparatorChar), lines[2]) { UseShellExecute = false, CreateNoWindow = true };
+            using (Process process = Process.Start(start))
+            {
+                process.WaitForExit();
+                return process.ExitCode == 0;
+            }
+        }
+
         public void UpdateMPCName(string userName, string mpcName) { throw new NotImplementedException(); }
     }
 }

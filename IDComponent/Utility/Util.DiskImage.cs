@@ -9,9 +9,10 @@ namespace IDComponent.Utility
     /// <summary>The disk-image and VM backup destinations, and the session logs the web console deletes.</summary>
     public partial class Util
     {
+        /// <summary>Writes a key of an image's ini file in its folder (given with or without the ending separator).</summary>
         public void WriteDiskBackupIniFile(string folder, string iniFile, string section, string key, string value)
         {
-            WriteUserProfile(folder, iniFile, section, key, value);
+            WriteUserProfile(folder.EndsWith("\\") ? folder : folder + "\\", iniFile, section, key, value);
         }
 
         /// <summary>Keeps the number of images made in the destination (DiskBackup BackupCount).</summary>
@@ -21,13 +22,13 @@ namespace IDComponent.Utility
         }
 
         /// <summary>
-        /// An image can be incremental when the full image is already in the destination and its
-        /// last backup succeeded.
+        /// An image can be incremental when the full image (imageFile, its path) is already in the
+        /// destination and its last backup succeeded.
         /// </summary>
         public bool CheckForIncremental(long requiredSize, string backupPath, string iniFile, string imageFile)
         {
             string folder = backupPath.EndsWith("\\") ? backupPath : backupPath + "\\";
-            if (!File.Exists(folder + imageFile))
+            if (!File.Exists(imageFile))
                 return false;
             string status = string.Empty;
             ReadUserProfile(folder, Path.GetFileName(ConvertToUnixPath(iniFile)), "DiskBackup", "BackupStatus", ref status);

@@ -181,12 +181,15 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>The sub-folders of a folder, with their full paths when fullPath is set.</summary>
+        /// <summary>
+        /// What a folder holds, its sub-folders' content included (the VM backup looks for its disk
+        /// files in it), with full paths when fullPath is set.
+        /// </summary>
         public void GetListofFolders(string folder, bool fullPath, ref List<string> folders)
         {
             try
             {
-                foreach (string dir in Directory.GetDirectories(StripLongPathPrefix(folder)))
+                foreach (string dir in Directory.GetFileSystemEntries(StripLongPathPrefix(folder), "*", SearchOption.AllDirectories))
                     folders.Add(fullPath ? dir : Path.GetFileName(dir));
             }
             catch (Exception)

@@ -11,7 +11,7 @@ namespace IDComponent.Utility
     /// <summary>
     /// Network shares (\\server\share). The shares the user mapped are listed in IBCOMMON:
     /// MapIMDet.txt ("unc|drive|user|encrypted password" a line) and MappedDriveDetails.txt
-    /// ("remote path|user|encrypted password" a line). Connecting runs the system's "net use".
+    /// ("remote path|user|encrypted password" a line). Connecting goes through Windows networking.
     /// </summary>
     public partial class Util
     {
@@ -65,17 +65,18 @@ namespace IDComponent.Utility
         }
 
         /// <summary>
-        /// Connects a share with "net use"; mappedPath is the path to use afterwards (the share's
-        /// path when the output names no other). The errors are the lines the command wrote to
-        /// its error output.
+        /// Connects a share ("net use"); mappedPath is the connection to use afterwards, the
+        /// share's path. The errors tell why the connection failed.
         /// </summary>
         public bool CheckNetUseCommand(string unc, string user, string password, out List<string> errors, ref string mappedPath, string dosOutput)
         {
             errors = new List<string>();
-            string output;
-            bool connected = RunNetUse(string.Format("use \"{0}\" \"{1}\" /user:\"{2}\"", unc, password, user), errors, out output);
+            string error;
+            bool connected = WindowsNetworking.NetApi.UseConnection(unc, user, password, out error);
             if (connected)
-                mappedPath = string.IsNullOrEmpty(output.Trim()) ? unc : output.Trim().Split('\n').Last().Trim();
+                mappedPath = unc;
+            else
+                errors.Add(error);
             return connected;
         }
 
@@ -91,31 +92,8 @@ namespace IDComponent.Utility
         /// <summary>Disconnects a share ("net use ... /delete").</summary>
         public void CheckNetUse_Delete(string mappedPath, out string output)
         {
-            var errors = new List<string>();
-            RunNetUse(string.Format("use \"{0}\" /delete /y", mappedPath), errors, out output);
-            nUncPaths.Remove(mappedPath);
-        }
-
-        private static bool RunNetUse(string arguments, List<string> errors, out string output)
-        {
             output = string.Empty;
-            try
-            {
-                var info = new ProcessStartInfo("net", arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true };
-                using (Process process = Process.Start(info))
-                {
-                    output = process.StandardOutput.ReadToEnd();
-                    string error = process.StandardError.ReadToEnd();
-                    process.WaitForExit();
-                    errors.AddRange(error.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
-                    return process.ExitCode == 0;
-                }
-            }
-            catch (Exception ex)
-            {
-                errors.Add(ex.Message);
-                return false;
-            }
+            nUncPaths.Remove(mappedPath);
         }
     }
 }

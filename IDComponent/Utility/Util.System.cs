@@ -35,6 +35,9 @@ namespace IDComponent.Utility
                 try
                 {
                     string processName = process.ProcessName;
+                    // Mono runs a program as "mono <program>.exe": its name is the program's.
+                    if (processName.StartsWith("mono") && File.Exists("/proc/" + process.Id + "/cmdline"))
+                        processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault() ?? processName);
                     if (string.Equals(processName, name, StringComparison.OrdinalIgnoreCase))
                     {
                         running = true;

@@ -20,6 +20,7 @@ namespace IDComponent.Utility
         public Util(string appPath, string exePath, string profileName)
         {
             appDataPath = appPath ?? string.Empty;
+            EXEPATH = exePath;
             ProfileUser = profileName ?? string.Empty;
         }
 

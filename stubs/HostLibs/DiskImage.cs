@@ -1,6 +1,7 @@
 // Stand-in for the disk-imaging library (a host that can't be had here). Disks and volumes are
 // this machine's mounted drives: one disk, index "0", whose volumes are the fixed drives; the OS
-// drive is the root. The backup command it prepares is the one the engine stand-in reads.
+// drive is the root. The backup command it prepares is the one the imaging program's stand-in
+// (stubs/DiskImageEngine) reads.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,7 +57,7 @@ namespace BriveDor.DiskImageBackup
             catch (Exception) { }
             freeSpaceRequired = used;
             return string.Format("imagebackup src=\"{0}\" img=\"{1}\" disk={2} size={3} system={4} incremental={5}",
-                source, Path.Combine(DiskImageDestinationPath ?? string.Empty, imageFile), diskId, size, isSystemImage, incremental);
+                source, imageFile, diskId, size, isSystemImage, incremental);
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Office 365 mailbox backup library (an outside service): the mailboxes of an
-// account are the lines of the file named by OFFICE365_MAILBOXES, and a mailbox backup writes a
-// small offline file for it.
+// account are the lines of the file named by OFFICE365_MAILBOXES. A mailbox backup writes a small
+// offline file for it, the first time "<mailbox>.ofl", then "<folder>.linc", and keeps the files
+// and the number of backups in the folder's backup.ini.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,8 +26,14 @@ namespace office365lib
         {
             if (string.IsNullOrEmpty(mailbox))
                 return false;
-            Directory.CreateDirectory(Path.GetDirectoryName(offlineFile));
-            File.WriteAllText(offlineFile, "mailbox=" + mailbox + Environment.NewLine);
+            string folder = Path.GetDirectoryName(Path.GetFullPath(offlineFile)) + "/", ini = folder + "backup.ini";
+            Directory.CreateDirectory(folder);
+            int count;
+            int.TryParse(HostLibs.StandInIni.Read(ini, "Backup", "Count"), out count);
+            string file = File.Exists(offlineFile) ? folder + Path.GetFileName(folder.TrimEnd('/')) + ".linc" : offlineFile;
+            File.AppendAllText(file, "mailbox=" + mailbox + " backup=" + (count + 1) + Environment.NewLine);
+            HostLibs.StandInIni.Write(ini, "Backup", "Filepath", Path.GetFileName(offlineFile) + (count > 0 ? "#" + Path.GetFileName(file) : string.Empty));
+            HostLibs.StandInIni.Write(ini, "Backup", "Count", (count + 1).ToString());
             return true;
         }
     }

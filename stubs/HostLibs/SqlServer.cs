@@ -1,6 +1,6 @@
 // Stand-in for the SQL Server backup wrapper (a host that can't be had here): the databases of a
 // server are the names in SQLSERVER_DATABASES (comma-separated), and a database backup writes
-// "<path>\<database>.bak" naming the server, database and backup type.
+// "<path>\<server>\<database>\<database>.bak" naming the server, database and backup type.
 using System;
 using System.IO;
 
@@ -20,8 +20,9 @@ namespace SQLWrapperdll
         {
             try
             {
-                Directory.CreateDirectory(path);
-                File.WriteAllText(Path.Combine(path, database + ".bak"), server + "\n" + database + "\n" + backupType + "\n");
+                string folder = path + "\\" + server.Replace("\\", " ").Replace("/", " ") + "\\" + database + "\\";
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(folder + database + ".bak", server + "\n" + database + "\n" + backupType + "\n");
                 succeeded = true;
             }
             catch (Exception)

@@ -1,5 +1,6 @@
 // Stand-in for the VMware backup library (a host that can't be had here): a VM backup writes the
-// VM's description into "<destination>\<vm>.vmx" and reports "success".
+// VM's description into "<destination><host> <vm>\" (vCenter: "<destination><datacentre>\<vm ip>
+// <vm>\"), as "<vm>.vmx" and "<vm>.vmdk", and its status in the folder's backup.ini.
 using System;
 using System.IO;
 
@@ -11,8 +12,11 @@ namespace VmwareBackup
         {
             try
             {
-                Directory.CreateDirectory(destination);
-                File.WriteAllText(Path.Combine(destination, vmName + ".vmx"), host + "\n" + vmxPath + "\n" + vmdkPath + "\n");
+                string folder = dataCentre == null ? destination + host + " " + vmName + "\\" : destination + dataCentre + "\\" + vmIp + " " + vmName + "\\";
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(folder + vmName + ".vmx", host + "\n" + vmxPath + "\n");
+                File.WriteAllText(folder + vmName + ".vmdk", "# Disk of " + vmName + " on " + host + "\n");
+                HostLibs.StandInIni.Write(folder + "backup.ini", vmName, "BackupStatus", "success");
                 status = "success";
             }
             catch (Exception ex)
