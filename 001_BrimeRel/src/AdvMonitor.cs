@@ -2084,7 +2084,7 @@ namespace BrimeRel
                         }
                         continue;
                     }
-                    string strBackupFolderPath = string.Empty;
+                    string strBackupFolderPath = this.ConstructVMwareBackupFolderPath(sDestPath, sDataCentre, sVmIP, vmname);
                     bool isIncrementalBackup = IsIncrementalBackup(sDestPath, sDataCentre, sVmIP, vmname);
 
                     if (isIncrementalBackup)

@@ -121,15 +121,18 @@ namespace Tests.BrimeRel
         }
 
         [Fact]
-        public void VMwareBacksUpEachVmOfTheSetAndFindsItsDisk()
+        public void VMwareBacksUpEachVmOfTheSetThatFitsInTheFreeSpace()
         {
             util.WriteFile(common + User + "\\", "vmw_bkpdata.txt", "Server=10.0.0.5\r\nPort=443\r\nUsername=root\r\nPassword=\"" + Util.EncryptPwd("pw") +
-                "\"\r\nLoginType=esx\r\nvmcount=1\r\nvm1_datacentre=\r\nvm1_ip=10.0.0.5\r\nvm1_name=web01\r\nvm1_vmxpath=[ds1] web01/web01.vmx\r\nvm1_size=1 MB", Encoding.Unicode);
+                "\"\r\nLoginType=esx\r\nvm1_datacentre=\r\nvm1_ip=10.0.0.5\r\nvm1_name=web01\r\nvm1_vmxpath=[ds1] web01/web01.vmx\r\nvm1_size=1 MB" +
+                "\r\nvmcount=2\r\nvm2_ip=10.0.0.5\r\nvm2_name=big01\r\nvm2_vmxpath=[ds1] big01/big01.vmx\r\nvm2_size=900 TB", Encoding.Unicode);
 
             Assert.Equal("1", Run("vmware.exe", work + "vmw\b" + common + User + "\\vmw_bkpdata.txt\bx\b" + work + "\bpw", "IBCOMMON\\term.txt", "VMware", "vmw.txt"));
 
             Assert.True(File.Exists(work + "vmw/10.0.0.5 web01/web01.vmdk"));
             Assert.Contains("Completed VMware backup of VM Name: web01", SessionLog("vmw.txt"));
+            Assert.Contains("NoFreeSpace=true", File.ReadAllText(work + "vmw/10.0.0.5 big01/backup.ini"));
+            Assert.False(File.Exists(work + "vmw/10.0.0.5 big01/big01.vmdk"));
         }
 
         [Fact]
