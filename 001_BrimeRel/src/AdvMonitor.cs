@@ -991,6 +991,11 @@ namespace BrimeRel
                 }
                 return true;
             }
+            catch (PlatformNotSupportedException)
+            {
+                // Off Windows a file has no access rules: the read-only check stands.
+                return true;
+            }
             catch
             {
                 return false;

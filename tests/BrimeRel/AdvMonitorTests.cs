@@ -149,7 +149,7 @@ namespace Tests.BrimeRel
         }
 
         [Fact]
-        public void DiskImageOfADiskToAMappedShareIsMadeByTheImagingProgram()
+        public void DiskImageOfADiskToAMappedShareIsMadeByTheImagingProgramThenAddedTo()
         {
             string unc = MapShare();
 
@@ -159,6 +159,10 @@ namespace Tests.BrimeRel
             Assert.StartsWith("source=Disk 0 size=1048576", File.ReadAllText(folder + "DiskImage_GPT[Disk 0].img"));
             Assert.Contains("BackupStatus=success", File.ReadAllText(folder + "Backup.ini"));
             Assert.Contains("Completed disk image backup of Disk 0", SessionLog("disk.txt"));
+
+            Assert.Equal("1", Run("diskimage", unc + "\bDisk 0\b0\b1048576", "IBCOMMON\\term.txt", "DiskImage", "disk.txt"));
+            Assert.Equal(2, File.ReadAllLines(folder + "DiskImage_GPT[Disk 0].img").Length);
+            Assert.Contains("Started disk image incremental backup of Disk 0", SessionLog("disk.txt"));
         }
 
         [Fact]
