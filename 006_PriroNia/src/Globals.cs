@@ -17,15 +17,17 @@ namespace PriroNia
         public static string inventoryFile = "", inventoryFilePath = "", inventoryFilePathRoot = "";
         public static string ftpCheckFile = "FTPCheck-LIVE.ini", commandsCheckFile = "FTPCheck-Commands-LIVE.ini";
 
-        // The web server WebGet fetches from: the WebGetBaseAddress setting of PriroNia.exe.config.
-        public static string webGetBaseAddress = ConfigurationManager.OpenExeConfiguration(typeof(Globals).Assembly.Location).AppSettings.Settings["WebGetBaseAddress"]?.Value;
+        // The settings of PriroNia.exe.config; the web server WebGet fetches from is WebGetBaseAddress.
+        private static readonly KeyValueConfigurationCollection settings = ConfigurationManager.OpenExeConfiguration(typeof(Globals).Assembly.Location).AppSettings.Settings;
+        public static string webGetBaseAddress = settings["WebGetBaseAddress"]?.Value;
 
         // Start flags (Program.Main) and run mode.
         public static bool flagSilent, flagScheduledTask, flagAuto, forceInventory, testMode, showControlManagerApp;
         public static bool AutoRun, showBrandingBanner, ChangeDateToPlus7ForTesting;
 
-        // SFTP.
-        public static string sFtpHost = "127.0.0.1", sFtpUser = "", sFtpPassword = "";
+        // SFTP: the server and user are settings, the password comes from ini\UCC2.ucp (GetsFTPInfo).
+        public static string sFtpHost = settings["sFtpHost"]?.Value, sFtpUser = settings["sFtpUser"]?.Value, sFtpPassword = "";
+        public static int sFtpPort = int.Parse(settings["sFtpPort"]?.Value ?? "22");
         public static bool sFTPIsAvailable, sFTPFileDownloadConnected;
         public static int sFTPDownload_NumberOfDownloads, sFTPCommandsDownload_NumberOfDownloads, sFTPUpload_NumberOfUploads;
 
@@ -37,6 +39,8 @@ namespace PriroNia
 
         // Window state: operator type ("USER" or "IT"), selected tab, password entry, bug trace.
         public static string operatorType = "USER", passwordEntered = "";
+        // The keypad password of the IT tabs: the AppPassword setting.
+        public static string appPassword = settings["AppPassword"]?.Value;
         public static int passwordAttempts;
         public static bool myTab1 = true, myTab2, myTab3, myTab4, myTab5, myTab6, bugTraceActive;
 

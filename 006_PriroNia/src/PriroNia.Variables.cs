@@ -483,7 +483,6 @@ namespace PriroNia
                 string fileToUploadPath = Globals.commandCentralDir + "\\Inventory\\";
                 string fileToUploadToFTPServer = "Head/LogUploads/Inventory/";
                 string inventoryFileOnly = Globals.inventoryFile;
-                    SetWait(true, "UPLOADS", "Please wait while we process your request!", "Uploading File(s) Now! . . . . . . . . . . . . . . . . . . .");
                 Globals.sFTPUpload_NumberOfUploads++;
                 sFTP_Upload.sFTPFileUploadFile(fileToUploadPath,
                                                       fileToUploadToFTPServer,

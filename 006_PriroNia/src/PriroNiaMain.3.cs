@@ -289,8 +289,6 @@ namespace PriroNia
                 }
                 var TestpasswordTempSignature = strFtpFile.Substring(33, 1) + strFtpFile.Substring(1338, 1) + strFtpFile.Substring(2167, 1) + strFtpFile.Substring(3096, 1) + strFtpFile.Substring(4237, 1) + strFtpFile.Substring(5278, 1) + strFtpFile.Substring(6395, 1) + strFtpFile.Substring(7488, 1) + strFtpFile.Substring(8109, 1) + strFtpFile.Substring(9566, 1) + strFtpFile.Substring(9731, 1) + strFtpFile.Substring(11036, 1) + strFtpFile.Substring(11865, 1) + strFtpFile.Substring(12926, 1) + strFtpFile.Substring(15131, 1) + strFtpFile.Substring(17500, 1) + strFtpFile.Substring(18873, 1) + strFtpFile.Substring(19966, 1);
 
-                Globals.sFtpHost = "203.0.113.10";
-                Globals.sFtpUser = "ftpadmin";
                 Globals.sFtpPassword = TestpasswordTempSignature;
             }
             else
@@ -318,8 +316,6 @@ namespace PriroNia
                     }
                     var TestpasswordTempSignature = strFtpFile.Substring(33, 1) + strFtpFile.Substring(1338, 1) + strFtpFile.Substring(2167, 1) + strFtpFile.Substring(3096, 1) + strFtpFile.Substring(4237, 1) + strFtpFile.Substring(5278, 1) + strFtpFile.Substring(6395, 1) + strFtpFile.Substring(7488, 1) + strFtpFile.Substring(8109, 1) + strFtpFile.Substring(9566, 1) + strFtpFile.Substring(9731, 1) + strFtpFile.Substring(11036, 1) + strFtpFile.Substring(11865, 1) + strFtpFile.Substring(12926, 1) + strFtpFile.Substring(15131, 1) + strFtpFile.Substring(17500, 1) + strFtpFile.Substring(18873, 1) + strFtpFile.Substring(19966, 1);
 
-                    Globals.sFtpHost = "203.0.113.10";
-                    Globals.sFtpUser = "ftpadmin";
                     Globals.sFtpPassword = TestpasswordTempSignature;
                 }
             }

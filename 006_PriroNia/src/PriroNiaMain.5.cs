@@ -78,9 +78,9 @@ namespace PriroNia
                 SW_.WriteLine("\"" + Globals.PasswordManagerInstallexe + "\""); //Runs .exe
 
                 //Do on done .bat to trigger next part of program. 
-                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).Substring(0, 2));
+                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).TrimEnd('\\'));
                 SW_.WriteLine("cd \\"); //jump to second disk  --- so now one can cd to temp directory
-                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(3) + "\\"); //jump to UC folder
+                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(Path.GetPathRoot(Globals.commandCentralDir).Length) + "\\"); //jump to UC folder
                 SW_.WriteLine("dir > done.jjc"); //DONE file created - so that the system know that the batch is complete - begin to go back.
                 SW_.WriteLine("exit"); //End
 
@@ -134,9 +134,9 @@ namespace PriroNia
                 SW_.WriteLine("\"" + Globals.HeavyBidInstallexe + "\""); //Runs .exe
 
                 //Do on done .bat to trigger next part of program. 
-                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).Substring(0, 2));
+                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).TrimEnd('\\'));
                 SW_.WriteLine("cd \\"); //jump to second disk  --- so now one can cd to temp directory
-                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(3) + "\\"); //jump to UC folder
+                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(Path.GetPathRoot(Globals.commandCentralDir).Length) + "\\"); //jump to UC folder
                 SW_.WriteLine("dir > done.jjc"); //DONE file created - so that the system know that the batch is complete - begin to go back.
                 SW_.WriteLine("exit"); //End
             }
@@ -190,9 +190,9 @@ namespace PriroNia
                 SW_.WriteLine("\"" + Globals.HeavyJobInstallexe + "\""); //Runs .exe
 
                 //Do on done .bat to trigger next part of program. 
-                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).Substring(0, 2));
+                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).TrimEnd('\\'));
                 SW_.WriteLine("cd \\"); //jump to second disk  --- so now one can cd to temp directory
-                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(3) + "\\"); //jump to UC folder
+                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(Path.GetPathRoot(Globals.commandCentralDir).Length) + "\\"); //jump to UC folder
                 SW_.WriteLine("dir > done.jjc"); //DONE file created - so that the system know that the batch is complete - begin to go back.
                 SW_.WriteLine("exit"); //End
             }
@@ -249,9 +249,9 @@ namespace PriroNia
                 SW_.WriteLine("\"" + Globals.ComputerEaseInstallexe + "\""); //Runs .exe
 
                 //Do on done .bat to trigger next part of program. 
-                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).Substring(0, 2));
+                SW_.WriteLine(Path.GetPathRoot(Globals.commandCentralDir).TrimEnd('\\'));
                 SW_.WriteLine("cd \\"); //jump to second disk  --- so now one can cd to temp directory
-                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(3) + "\\"); //jump to UC folder
+                SW_.WriteLine("cd \\" + Globals.commandCentralDir.Substring(Path.GetPathRoot(Globals.commandCentralDir).Length) + "\\"); //jump to UC folder
                 SW_.WriteLine("dir > done.jjc"); //DONE file created - so that the system know that the batch is complete - begin to go back.
                 SW_.WriteLine("exit"); //End
             }

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 
 namespace PriroNia
 {
@@ -134,15 +135,85 @@ namespace PriroNia
             dGV_Call(DGV, DGV_Command, null);
         }
 
-        // The package install step of the IT-Software tab and its upload are written with the SFTP issue.
+        /// <summary>
+        /// The install step of the IT-Software tab: each package of the DOWNLOADSFILES grid that is in
+        /// ftpDownloadsTempFilePath is moved to its Location; one whose action holds "run" is then
+        /// started (its manifest's [Launch] in that folder, else the file, with [Parameters] and
+        /// [RunAs]). Each is added to ini\packagesRan: ID,Location,File_Name,Version,RunAs,Other,Action,Date_Ran.
+        /// </summary>
         private void moveAndRunDownloads()
         {
             GlobalBugTracer.LogPoint("moveAndRunDownloads()", false);
+            foreach (DataGridViewRow row in dataGridViewDownloadsFiles.Rows)
+            {
+                string[] cells = row.Cells.Cast<DataGridViewCell>().Select(cell => cell.Value?.ToString() ?? "").ToArray();
+                if (row.IsNewRow || !File.Exists(Globals.ftpDownloadsTempFilePath + cells[3]))
+                {
+                    continue;
+                }
+                try
+                {
+                    DataGridViewRow entry = dataGridViewDownloads.Rows.Cast<DataGridViewRow>().First(download => !download.IsNewRow && download.Cells[0].Value.ToString() == cells[0]);
+                    string launch = entry.Cells[10].Value.ToString(), runAs = entry.Cells[13].Value.ToString();
+                    Directory.CreateDirectory(cells[2]);
+                    File.Copy(Globals.ftpDownloadsTempFilePath + cells[3], cells[2] + cells[3], true);
+                    File.Delete(Globals.ftpDownloadsTempFilePath + cells[3]);
+                    if (cells[8].ToLower().Contains("run"))
+                    {
+                        LaunchInstallProcess(cells[2] + (launch == "" ? cells[3] : launch), cells[3], true, entry.Cells[11].Value.ToString(), cells[2], runAs == "Admin", false, false);
+                    }
+                    row.Cells[1].Value = "YES";
+                    File.AppendAllText(Globals.commandCentralDir + @"\ini\" + Globals.packagesRan, string.Join(",", cells[0], cells[2], cells[3], cells[4], runAs, cells[7], cells[8], DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) + Environment.NewLine);
+                }
+                catch (Exception ex)
+                {
+                    GlobalLogError.LogTheError("moveAndRunDownloads - " + cells[3], ex, true);
+                }
+            }
         }
 
+        /// <summary>Sends ini\packagesRan to Head/LogUploads/Installs/ as "computer_" + its name.</summary>
         private void uploadInstalled()
         {
             GlobalBugTracer.LogPoint("uploadInstalled()", false);
+            if (File.Exists(Globals.commandCentralDir + @"\ini\" + Globals.packagesRan))
+            {
+                sFTP_Upload.sFTPFileUploadFile(Globals.commandCentralDir + @"\ini\", "Head/LogUploads/Installs/", Globals.packagesRan, SystemInformation.ComputerName + "_" + Globals.packagesRan);
+            }
+        }
+
+        /// <summary>A keypad key: its character is added to the entry, which the box shows masked.</summary>
+        private void btnPassword_Click(object sender, EventArgs e)
+        {
+            Globals.passwordEntered += ((Button)sender).Text;
+            txtPasswordEntered.Text = Globals.passwordEntered;
+        }
+
+        private void btnPasswordClear_Click(object sender, EventArgs e)
+        {
+            Globals.passwordEntered = string.Empty;
+            txtPasswordEntered.Text = "";
+        }
+
+        /// <summary>
+        /// ENTER: the AppPassword setting opens the IT tab; a wrong entry marks the next of the four
+        /// failed-attempt panels, and the fourth sends the operator back to the Apps tab.
+        /// </summary>
+        private void btnPasswordEnter_Click(object sender, EventArgs e)
+        {
+            GlobalBugTracer.LogPoint("btnPasswordEnter_Click(object sender, EventArgs e)", false);
+            if (Globals.passwordEntered == Globals.appPassword)
+            {
+                pnlAppPassword.Visible = false;
+                return;
+            }
+            Globals.passwordAttempts++;
+            new[] { pnlPasswordTryFail1, pnlPasswordTryFail2, pnlPasswordTryFail3, pnlPasswordTryFail4 }[Math.Min(Globals.passwordAttempts, 4) - 1].BackColor = Color.Red;
+            btnPasswordClear_Click(sender, e);
+            if (Globals.passwordAttempts >= 4)
+            {
+                tabControl1.SelectedTab = tabApps;
+            }
         }
     }
 }
