@@ -564,7 +564,7 @@ namespace PriroNia
             //Run
             try
             {
-                process.Start();
+                WindowsLogon.Logon.Start(process);
                 LogInstalls(lblRunAsFile.Text.Substring(3).Replace(@"\", "__SD__") + "____ D_" + localDomain + " U_" + localUser + " ___ "); //Indication that the Install was run.
             }
             catch
