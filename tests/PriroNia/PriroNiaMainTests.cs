@@ -27,7 +27,7 @@ namespace Tests.PriroNia
     /// The IT tool's jobs, each through the main window as Program.Main starts it, on a data
     /// folder of its own. Globals are static, so these tests run one after another.
     /// </summary>
-    public class PriroNiaMainTests : IDisposable
+    public partial class PriroNiaMainTests : IDisposable
     {
         private readonly string ccd = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly string currentDir = Environment.CurrentDirectory;
