@@ -21,6 +21,9 @@ namespace Tests.PriroNia
             Globals.sFtpHost = "127.0.0.1";
             Globals.sFtpPort = server.Port;
             Globals.sFtpUser = SftpServer.User;
+            // The wait screen shows a window from a thread of its own (its test is PleaseWaitShows...):
+            // these tests leave it out, as every extra window thread is one more for Mono's X11 to juggle.
+            Globals.DisableWaitSplash = true;
             return server;
         }
 
@@ -60,25 +63,31 @@ namespace Tests.PriroNia
             InstallsIni("[APPS][INSTALLS]===[ZyWALL SecuExtender VPN]===" + ccd + "/,APPS/,SecuExtenderSetup.exe,User",
                 @"[APPS][INSTALLS]===[HeavyBid]===net use m: \\apps-server.ad.corp.example\HeavyBid,,wsinst.msi,Admin");
             Environment.SetEnvironmentVariable("BRIVEDOR_NETWORK_ROOT", ccd + "/network");
-            using (SftpServer server = Server())
+            try
             {
-                // The installer: a program that records its start beside itself.
-                File.Copy(testBin + "/BriveDorStop.exe", server.Home + "/Head/Files/SecuExtenderSetup.exe");
-                Start("/control");
+                using (SftpServer server = Server())
+                {
+                    // The installer: a program that records its start beside itself.
+                    File.Copy(testBin + "/BriveDorStop.exe", server.Home + "/Head/Files/SecuExtenderSetup.exe");
+                    Start("/control");
 
-                Click("btnInstallSecuExtender_Click");
-                Assert.True(WaitFor(() => File.Exists(ccd + "/APPS/StopExe_ran.txt")));
+                    Click("btnInstallSecuExtender_Click");
+                    Assert.True(WaitFor(() => File.Exists(ccd + "/APPS/StopExe_ran.txt")));
 
-                Click("btnInstallHeavyBid_Click");
-                Assert.Equal(share, File.ReadAllText(ccd + "/heavybid").Trim());
-                Assert.False(File.Exists(ccd + "/inst.bat") || File.Exists(ccd + "/done.jjc"));
+                    Click("btnInstallHeavyBid_Click");
+                    Assert.Equal(share, File.ReadAllText(ccd + "/heavybid").Trim());
+                    Assert.False(File.Exists(ccd + "/inst.bat") || File.Exists(ccd + "/done.jjc"));
 
-                string[] logs = Directory.GetFiles(server.Home + "/Head/LogUploads/Installs/Manual").Select(Path.GetFileName).OrderBy(name => name).ToArray();
-                Assert.Equal(2, logs.Length);
-                Assert.Contains("____Heavy Bid", logs[0]);
-                Assert.Contains("____SecuExtender", logs[1]);
+                    string[] logs = Directory.GetFiles(server.Home + "/Head/LogUploads/Installs/Manual").Select(Path.GetFileName).OrderBy(name => name).ToArray();
+                    Assert.Equal(2, logs.Length);
+                    Assert.Contains("____Heavy Bid", logs[0]);
+                    Assert.Contains("____SecuExtender", logs[1]);
+                }
             }
-            Environment.SetEnvironmentVariable("BRIVEDOR_NETWORK_ROOT", null);
+            finally
+            {
+                Environment.SetEnvironmentVariable("BRIVEDOR_NETWORK_ROOT", null);
+            }
         }
 
         [DisplayFact]
