@@ -196,13 +196,13 @@ namespace PriroNia
         }
 
         /// <summary>
-        /// ENTER: the AppPassword setting opens the IT tab; a wrong entry marks the next of the four
+        /// ENTER: the AppPassword setting, once the IT department has set one, opens the IT tab; a wrong entry marks the next of the four
         /// failed-attempt panels, and the fourth sends the operator back to the Apps tab.
         /// </summary>
         private void btnPasswordEnter_Click(object sender, EventArgs e)
         {
             GlobalBugTracer.LogPoint("btnPasswordEnter_Click(object sender, EventArgs e)", false);
-            if (Globals.passwordEntered == Globals.appPassword)
+            if (!string.IsNullOrEmpty(Globals.appPassword) && Globals.passwordEntered == Globals.appPassword)
             {
                 pnlAppPassword.Visible = false;
                 return;
