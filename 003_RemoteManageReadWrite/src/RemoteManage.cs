@@ -9,6 +9,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using IDComponent;
+using AppResource = IDComponent.AppResource;
 using IDComponent.Connect;
 using IDComponent.Localization;
 using IDComponent.MFTEnumeration;
@@ -118,7 +119,10 @@ namespace RemoteManageReadWrite
                 GetModuleFileName(IntPtr.Zero, sb, sb.Capacity);
             }
             catch
-            { }
+            {
+                // kernel32 is not there off Windows: this program's own path instead.
+                return typeof(RemoteManage).Assembly.Location.Replace('/', '\\');
+            }
             return sb.ToString();
         }
 
@@ -657,7 +661,7 @@ namespace RemoteManageReadWrite
                         {
                             // strCurLanguageCode is never assigned after the constructor, so the
                             // {0} slot in HomeLink is filled with an empty string.
-                            Process.Start(string.Format(AppResource.ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode)); // Ticket #1523
+                            Util.OpenLink(string.Format(AppResource.ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode)); // Ticket #1523
                             return;
                         }
                     }
@@ -697,22 +701,22 @@ namespace RemoteManageReadWrite
                             if (AppResource.ResourceDictionary.Resources.GetResource("SuccessLink").Length > 0)
                             {
                                 if (APPID == "4")
-                                    Process.Start("https://" + strServerAddress + (AppResource.ResourceDictionary.Resources.GetResource("SuccessLink")) + strServerResponse);
+                                    Util.OpenLink("https://" + strServerAddress + (AppResource.ResourceDictionary.Resources.GetResource("SuccessLink")) + strServerResponse);
                                 else if (APPID == "1")
-                                    Process.Start((AppResource.ResourceDictionary.Resources.GetResource("SuccessLink")) + strServerResponse);
+                                    Util.OpenLink((AppResource.ResourceDictionary.Resources.GetResource("SuccessLink")) + strServerResponse);
                             }
                         }
                         else
                         {
                             if (AppResource.ResourceDictionary.Resources.GetResource("SuccessLinkrsync").Length > 0)
-                                Process.Start((AppResource.ResourceDictionary.Resources.GetResource("SuccessLinkrsync")) + strServerResponse);
+                                Util.OpenLink((AppResource.ResourceDictionary.Resources.GetResource("SuccessLinkrsync")) + strServerResponse);
                         }
                     }
                 }
                 else
                 {//Loading the signup page if any error from the port.
                     if (AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink").Length > 0)
-                        Process.Start(AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
+                        Util.OpenLink(AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
                 }
             }
             catch (Exception ex)

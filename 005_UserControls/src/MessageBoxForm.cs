@@ -80,6 +80,7 @@ namespace UserControls
             button.Text = text;
             button.DialogResult = result;
             button.Size = new Size(80, 28);
+            button.BackColor = Color.SteelBlue;
             button.CornerRadius.All = 4;
             pnlButtons.Controls.Add(button);
             return button;

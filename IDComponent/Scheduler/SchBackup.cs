@@ -32,6 +32,81 @@ namespace IDComponent.Scheduler
             IBCOMMON = ResourceDictionary.Resources.GetResource("IBCOMMON");
             IBWINIDRIVEINI = ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
             ELMERAIDRIVE = ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
+            BackupsetName = ResourceDictionary.Resources.GetResource("BackupsetName");
+        }
+
+        /// <summary>The set whose schedule the profile's settings keep (the default set; the caller adds the profile).</summary>
+        public string BackupsetName { get; set; }
+
+        /// <summary>While set, that schedule is the one of the account's Backup Now set (from Explorer's context menu).</summary>
+        public bool IsContextMenuBkpset { get; set; }
+
+        // The profile's settings that keep a set's schedule, and the field of the record each holds.
+        private static readonly string[,] SettingFields =
+        {
+            { "Frequency", "ScheduledForDay" }, { "NTT", "Nexttransfer" }, { "Cutoff", "CuttOffTime" },
+            { "MailNoti", "mailnoti" }, { "Email", "Mailto" }, { "Mirror", "Mirroring" }
+        };
+
+        /// <summary>
+        /// Keeps a schedule in the profile's settings, in the order of SettingFields; runNow "1"
+        /// makes it Immediate, from now.
+        /// </summary>
+        public void WriteWebMgmtSchINI(string runNow, string frequency, string nextTime, string cutoff, string mailNotify, string email, string mirror)
+        {
+            if (runNow == "1")
+            {
+                frequency = "Immediate";
+                nextTime = DateTime.Now.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture);
+            }
+            string[] values = { frequency, nextTime, cutoff, mailNotify, email, mirror };
+            Util util = new Util(appPath, exePath);
+            for (int i = 0; i < values.Length; i++)
+                util.WriteUserProfile(appPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, SettingFields[i, 0], values[i] ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Writes the schedule the profile's settings keep into the schedule file, as the record of
+        /// the set (BackupsetName, or the Backup Now set); false when the settings hold none.
+        /// </summary>
+        public bool WriteDefaultBkupSch(string userName)
+        {
+            Util util = new Util(appPath, exePath);
+            string set = ScheduleSet(util, userName);
+            object record = ReadRecords().FirstOrDefault(r => IsRecordOf(r, userName, set));
+            for (int i = 0; i < SettingFields.GetLength(0); i++)
+                typeof(GlobalType.Scheduledval).GetField(SettingFields[i, 1]).SetValue(record, ReadSetting(util, SettingFields[i, 0]));
+            GlobalType.Scheduledval schedule = (GlobalType.Scheduledval)record;
+            if (string.IsNullOrEmpty(set) || string.IsNullOrEmpty(schedule.ScheduledForDay) || Util.ParseScheduleTime(schedule.Nexttransfer) == null)
+                return false;
+            schedule.recordno = schedule.recordno ?? new SchUtil(appPath).GetNewSchRecordNo(IBCOMMON).ToString();
+            schedule.BackupsetName = set;
+            schedule.username = userName;
+            schedule.ProfileUser = util.ProfileUser;
+            WriteSchData(schedule, userName, false, false, false);
+            return true;
+        }
+
+        /// <summary>Copies the set's record of the schedule file into the profile's settings (empty when it has none).</summary>
+        public void LoadDefaultSchData(string userName)
+        {
+            Util util = new Util(appPath, exePath);
+            string set = ScheduleSet(util, userName);
+            GlobalType.Scheduledval schedule = ReadRecords().FirstOrDefault(r => IsRecordOf(r, userName, set));
+            WriteWebMgmtSchINI("0", schedule.ScheduledForDay, schedule.Nexttransfer, schedule.CuttOffTime, schedule.mailnoti, schedule.Mailto, schedule.Mirroring);
+        }
+
+        private string ScheduleSet(Util util, string userName)
+        {
+            List<string> sets = new List<string>();
+            if (IsContextMenuBkpset)
+                util.ReadXMLBackupsetWithProfile(userName, ref sets, (int)BackupSetType.BackupNowMenu, util.ProfileUser);
+            return IsContextMenuBkpset ? sets.FirstOrDefault() : BackupsetName;
+        }
+
+        private static bool IsRecordOf(GlobalType.Scheduledval record, string userName, string set)
+        {
+            return string.Equals(record.username, userName, StringComparison.OrdinalIgnoreCase) && string.Equals(record.BackupsetName, set, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>

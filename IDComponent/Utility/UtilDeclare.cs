@@ -125,5 +125,15 @@ namespace IDComponent.Utility
         {
             return true;
         }
+
+        /// <summary>A key of an INI file section (Util's INI format), else the default; returns the length copied.</summary>
+        public static uint GetPrivateProfileString(string section, string key, string defaultValue, System.Text.StringBuilder returned, int size, string fileName)
+        {
+            string value = Util.ReadIniValue(fileName, section, key);
+            value = value.Length > 0 ? value : defaultValue ?? string.Empty;
+            value = value.Length < size ? value : value.Substring(0, size - 1);
+            returned.Clear().Append(value);
+            return (uint)value.Length;
+        }
     }
 }
