@@ -39,11 +39,11 @@ namespace UserControls
             lblMessage.Name = "lblMessage";
             lblMessage.Text = text;
             lblMessage.Location = new Point(15, 15);
-            lblMessage.MaximumSize = new Size(370, 0);
-            lblMessage.AutoSize = true;
+            // Wrapped at 370 pixels: Mono's Label does not wrap an AutoSize text at its MaximumSize.
+            lblMessage.Size = TextRenderer.MeasureText(text, Font, new Size(370, 0), TextFormatFlags.WordBreak);
             Controls.Add(lblMessage);
 
-            int top = lblMessage.PreferredSize.Height + 25;
+            int top = lblMessage.Height + 25;
             if (!string.IsNullOrEmpty(linkText))
             {
                 lnkAction.Name = "lnkAction";

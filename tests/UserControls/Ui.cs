@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -74,14 +75,18 @@ namespace Tests.UserControls
             return done();
         }
 
-        /// <summary>Runs an action that shows message boxes, answering each with the named button.</summary>
-        protected static void Answering(string button, Action action)
+        /// <summary>Runs an action that shows message boxes, answering each with the named button; returns the messages shown.</summary>
+        protected static List<string> Answering(string button, Action action)
         {
+            var shown = new List<string>();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f is MessageBoxForm || f is BackupSetDelForm).ToList())
+                {
+                    shown.AddRange(box.Controls.Find("lblMessage", true).Select(label => label.Text));
                     box.DialogResult = ((Button)box.Controls.Find(button, true)[0]).DialogResult;
+                }
             };
             timer.Start();
             try
@@ -92,6 +97,7 @@ namespace Tests.UserControls
             {
                 timer.Dispose();
             }
+            return shown;
         }
     }
 }
