@@ -9,12 +9,15 @@ unpaid plan, as this stand-in takes no payment and grants no paid state. GET /si
 sign-up page. Every request is appended to <dir>/received.log.
 
     python3 upgrade_server.py --port 443 --dir /tmp/upgrades
-The certificate (IP 127.0.0.1) is made on first start in <temp>/BriveDorUpgradeServer/cert.pem;
-Mono trusts it after
+It serves through the utility server's stand-in (../UploadServer). The certificate (IP 127.0.0.1)
+is made on first start in <temp>/BriveDorUpgradeServer/cert.pem; Mono trusts it after
     cert-sync --user /tmp/BriveDorUpgradeServer/cert.pem
 """
-import argparse, os, secrets, ssl, subprocess, tempfile, urllib.parse
-from http.server import HTTPServer, BaseHTTPRequestHandler
+import argparse, os, secrets, sys, urllib.parse
+from http.server import BaseHTTPRequestHandler
+
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "UploadServer"))
+from upload_server import serve_https
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -69,21 +72,8 @@ def main():
     parser.add_argument("--port", type=int, default=443)
     parser.add_argument("--dir", default="/tmp/upgrades")
     args = parser.parse_args()
-    certs = os.path.join(tempfile.gettempdir(), "BriveDorUpgradeServer")
     os.makedirs(args.dir, exist_ok=True)
-    os.makedirs(certs, exist_ok=True)
-    cert, key = os.path.join(certs, "cert.pem"), os.path.join(certs, "key.pem")
-    if not os.path.exists(cert):
-        subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
-                        "-keyout", key, "-out", cert, "-subj", "/O=BriveDor Upgrade Server/CN=127.0.0.1",
-                        "-addext", "subjectAltName=IP:127.0.0.1"], check=True, capture_output=True)
-    server = HTTPServer(("127.0.0.1", args.port), Handler)
-    server.root, server.sessions = args.dir, {}
-    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
-    context.load_cert_chain(cert, key)
-    server.socket = context.wrap_socket(server.socket, server_side=True)
-    print("listening", flush=True)
-    server.serve_forever()
+    serve_https(Handler, args.port, "BriveDorUpgradeServer", "BriveDor Upgrade Server", root=args.dir, sessions={})
 
 
 if __name__ == "__main__":

@@ -58,26 +58,32 @@ class Handler(BaseHTTPRequestHandler):
             return f.read()
 
 
-def main():
-    parser = argparse.ArgumentParser()
-    parser.add_argument("--port", type=int, default=9443)
-    parser.add_argument("--dir", default="/tmp/uploads")
-    args = parser.parse_args()
-    certs = os.path.join(tempfile.gettempdir(), "BriveDorUploadServer")
-    os.makedirs(args.dir, exist_ok=True)
+def serve_https(handler, port, folder, organization, **attributes):
+    """Serves the handler over HTTPS on 127.0.0.1:port, the server holding the attributes given. Its
+    certificate (IP 127.0.0.1, of the organization named) is made on first start in <temp>/<folder>/cert.pem."""
+    certs = os.path.join(tempfile.gettempdir(), folder)
     os.makedirs(certs, exist_ok=True)
     cert, key = os.path.join(certs, "cert.pem"), os.path.join(certs, "key.pem")
     if not os.path.exists(cert):
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
-                        "-keyout", key, "-out", cert, "-subj", "/O=BriveDor Utility Server/CN=127.0.0.1",
+                        "-keyout", key, "-out", cert, "-subj", "/O=%s/CN=127.0.0.1" % organization,
                         "-addext", "subjectAltName=IP:127.0.0.1"], check=True, capture_output=True)
-    server = HTTPServer(("127.0.0.1", args.port), Handler)
-    server.root = args.dir
+    server = HTTPServer(("127.0.0.1", port), handler)
+    server.__dict__.update(attributes)
     context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
     context.load_cert_chain(cert, key)
     server.socket = context.wrap_socket(server.socket, server_side=True)
     print("listening", flush=True)
     server.serve_forever()
+
+
+def main():
+    parser = argparse.ArgumentParser()
+    parser.add_argument("--port", type=int, default=9443)
+    parser.add_argument("--dir", default="/tmp/uploads")
+    args = parser.parse_args()
+    os.makedirs(args.dir, exist_ok=True)
+    serve_https(Handler, args.port, "BriveDorUploadServer", "BriveDor Utility Server", root=args.dir)
 
 
 if __name__ == "__main__":
