@@ -5,7 +5,14 @@ namespace BrimeRel
     /// <summary>One change a CDP watcher saw.</summary>
     public class CDPNotificationInfo
     {
-        public string FileName { get; set; }
+        private string fileName;
+
+        /// <summary>The changed path with '\' separators, the form of the backup-set entries it is matched with.</summary>
+        public string FileName
+        {
+            get { return fileName; }
+            set { fileName = IDComponent.Utility.Util.ConvertToWinPath(value); }
+        }
         public CDPChangeType Action { get; set; }
 
         /// <summary>The form Global.listbackup keeps: "path>>change type number".</summary>

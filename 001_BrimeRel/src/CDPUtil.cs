@@ -661,9 +661,10 @@ namespace BrimeRel
                                                     }
                                                 }
 
-                                                // For users not on a dedup server, only rename
-                                                // events go on to the dump file.
-                                                if (!UtilDedup.Instance.IsDedupServerUser(curUserName) && objTmpString.Action != CDPChangeType.OldName && objTmpString.Action != CDPChangeType.NewName)
+                                                // For dedup-server users, whose other changes go
+                                                // to the local database, only rename events go on
+                                                // to the dump file.
+                                                if (UtilDedup.Instance.IsDedupServerUser(curUserName) && objTmpString.Action != CDPChangeType.OldName && objTmpString.Action != CDPChangeType.NewName)
                                                 {
                                                     continue;
                                                 }

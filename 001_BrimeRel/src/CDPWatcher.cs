@@ -85,7 +85,8 @@ namespace BrimeRel
                 watcher.IncludeSubdirectories = true;
                 watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.CreationTime | NotifyFilters.Security;
                 
-                watcher.Path = watch_dir;
+                // Mono's watcher hands the path to the system as it is, past MONO_IOMAP.
+                watcher.Path = Util.ConvertToUnixPath(watch_dir);
                 
                 // 65536 × 40 = 2621440 bytes (2.5 MB), so bursts of changes are less likely to
                 // overflow the buffer and raise OnError.

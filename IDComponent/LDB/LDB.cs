@@ -1,5 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using IDComponent.AppResource;
+using IDComponent.MFTEnumeration;
+using IDComponent.Utility;
 
 namespace IDComponent.LDB
 {
@@ -63,6 +69,80 @@ namespace IDComponent.LDB
             {
                 byte[] hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes((backupSetName ?? string.Empty).ToLowerInvariant()));
                 return BitConverter.ToString(hash).Replace("-", string.Empty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The local database of a dedup-server account: one XML file a backup set,
+    /// IBCOMMON\&lt;account&gt;\LDB\&lt;set id&gt;.xml, &lt;ldb set mpc&gt; holding one
+    /// &lt;record path size lastwrite dir/&gt; a file or folder (paths with '/', a folder's ending with '/').
+    /// </summary>
+    internal static class LocalDatabase
+    {
+        private static readonly object fileLock = new object();
+
+        /// <summary>Adds the records, replacing those of the same path.</summary>
+        internal static void Write(FileFoundEventArgs e)
+        {
+            Change(e.UserName, e.BackupSetName, e.MPCName, db =>
+            {
+                foreach (RecordDetails record in e.ListFiles)
+                {
+                    db.Elements("record").Where(r => (string)r.Attribute("path") == record.FilePath).Remove();
+                    db.Add(new XElement("record", new XAttribute("path", record.FilePath), new XAttribute("size", record.Size),
+                        new XAttribute("lastwrite", record.LastWriteTime.ToString("s")), new XAttribute("dir", record.IsDirectory ? 1 : 0)));
+                }
+            });
+        }
+
+        /// <summary>Removes the records of the paths and of everything under them, or the set's whole file.</summary>
+        internal static void Delete(DeleteDatabaseRequestArgs e)
+        {
+            DeletionData data = e.DeletionInfo;
+            if (data.IsFullDBDelete)
+            {
+                lock (fileLock)
+                    Util.DeleteFileEx(FileOf(data.UserName, data.BackupSetName));
+                return;
+            }
+            Change(data.UserName, data.BackupSetName, null, db =>
+                db.Elements("record").Where(r => e.FolderPathList.Any(path => IsUnder((string)r.Attribute("path"), path))).Remove());
+        }
+
+        /// <summary>Moves the records of the old path, and of everything under it, to the new path.</summary>
+        internal static void Rename(DBRename rename)
+        {
+            string oldName = rename.OldName.TrimEnd('/'), newName = rename.NewName.TrimEnd('/');
+            Change(rename.UserName, rename.BackupSetName, rename.MPCName, db =>
+            {
+                foreach (XElement record in db.Elements("record").Where(r => IsUnder((string)r.Attribute("path"), oldName)))
+                    record.SetAttributeValue("path", newName + ((string)record.Attribute("path")).Substring(oldName.Length));
+            });
+        }
+
+        private static bool IsUnder(string recordPath, string path)
+        {
+            return recordPath.TrimEnd('/') == path.TrimEnd('/') || recordPath.StartsWith(path.TrimEnd('/') + "/");
+        }
+
+        private static string FileOf(string userName, string backupSetName)
+        {
+            return Util.ConvertToUnixPath(Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + userName.Trim() + "\\LDB\\"
+                + DedupUtility.GetBkpSetID(backupSetName) + ".xml");
+        }
+
+        private static void Change(string userName, string backupSetName, string mpcName, Action<XElement> change)
+        {
+            string file = FileOf(userName, backupSetName);
+            lock (fileLock)
+            {
+                XElement db = File.Exists(file) ? XElement.Load(file) : new XElement("ldb", new XAttribute("set", backupSetName));
+                if (!string.IsNullOrEmpty(mpcName))
+                    db.SetAttributeValue("mpc", mpcName);
+                change(db);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                db.Save(file);
             }
         }
     }

@@ -18,10 +18,10 @@ namespace IDComponent.TCP
             BackupSetTotalStatsReceived?.Invoke(fileName, userName, backupSetName, profileName);
         }
 
-        public void Instance_FileFound(FileFoundEventArgs e) { throw new NotImplementedException(); }
-        public void UpdateDB_RequestHandler(FileFoundEventArgs e) { throw new NotImplementedException(); }
-        public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
-        public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { throw new NotImplementedException(); }
+        public void Instance_FileFound(FileFoundEventArgs e) { LocalDatabase.Write(e); }
+        public void UpdateDB_RequestHandler(FileFoundEventArgs e) { LocalDatabase.Write(e); }
+        public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { LocalDatabase.Delete(e); }
+        public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { LocalDatabase.Rename(e.RenameInfoObject); }
         public bool StartDiskImageBackup(string parameters, bool isSystemImage, string size, string userName) { throw new NotImplementedException(); }
         public void UpdateMPCName(string userName, string mpcName) { throw new NotImplementedException(); }
     }

@@ -95,7 +95,7 @@ namespace IDComponent.Utility
 
         private void Log(string accountFolder, string message)
         {
-            new Util(appPath, exePath).WriteFile_Append(accountFolder + "Log\\", "AutoSync_Log.txt", "[" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss") + "] " + message, Encoding.Unicode);
+            new Util(appPath, exePath).WriteFile_Append(accountFolder + "Log\\", "AutoSync_Log.txt", "[" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss") + "] " + message + Environment.NewLine, Encoding.Unicode);
         }
     }
 

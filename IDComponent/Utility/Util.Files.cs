@@ -208,10 +208,10 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>Appends one line to a file.</summary>
+        /// <summary>Appends the text to a file as it is: its callers end their own lines.</summary>
         public void WriteFile_Append(string folder, string fileName, string text, Encoding encoding)
         {
-            File_WriteAppend(folder, fileName, text, true, true, 0, encoding);
+            File_WriteAppend(folder, fileName, text, true, false, 0, encoding);
         }
 
         /// <summary>Writes (or appends) text, ended by a line break when newLine is set; retries a busy file.</summary>

@@ -27,7 +27,7 @@ namespace Tests.BrimeRel
                 CDPBkpsetUtil.Instance.RefreshCDPDictionary();
 
                 List<BackupSetInformation> sets = CDPBkpsetUtil.Instance.dictProfileUserAccountBkupSet[profile];
-                Assert.Equal(new[] { "/srv/docs\\", "/srv/notes.txt" }, Assert.Single(sets).BackupSetContent);
+                Assert.Equal(new[] { "\\srv\\docs\\", "\\srv\\notes.txt" }, Assert.Single(sets).BackupSetContent);
             }
             finally
             {

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace IDComponent.Utility.CDP
 {
     /// <summary>
     /// The backup sets CDP watches: for each profile signed in, its default backup set
-    /// ("Default BackupSet_&lt;profile&gt;") with the paths it holds.
+    /// ("Default BackupSet_&lt;profile&gt;") with the paths it holds, joined with '\' as the
+    /// watchers' notifications are.
     /// </summary>
     public class CDPBkpsetUtil
     {
@@ -29,7 +31,7 @@ namespace IDComponent.Utility.CDP
                 util.ReadBackupSetContent(setName, profileUser.Value, ref content);
                 sets[profileUser.Key] = new List<BackupSetInformation>
                 {
-                    new BackupSetInformation { BackupSetName = setName, UserAccount = profileUser.Value, BackupSetContent = content }
+                    new BackupSetInformation { BackupSetName = setName, UserAccount = profileUser.Value, BackupSetContent = content.Select(Util.ConvertToWinPath).ToList() }
                 };
             }
             lock (dictProfileUserAccountBkupSet)
