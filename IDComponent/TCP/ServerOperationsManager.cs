@@ -20,10 +20,10 @@ namespace IDComponent.TCP
             BackupSetTotalStatsReceived?.Invoke(fileName, userName, backupSetName, profileName);
         }
 
-        public void Instance_FileFound(FileFoundEventArgs e) { throw new NotImplementedException(); }
-        public void UpdateDB_RequestHandler(FileFoundEventArgs e) { throw new NotImplementedException(); }
-        public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
-        public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { throw new NotImplementedException(); }
+        public void Instance_FileFound(FileFoundEventArgs e) { LocalDatabase.Write(e); }
+        public void UpdateDB_RequestHandler(FileFoundEventArgs e) { LocalDatabase.Write(e); }
+        public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { LocalDatabase.Delete(e); }
+        public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { LocalDatabase.Rename(e.RenameInfoObject); }
 
         /// <summary>
         /// Makes a disk image. The parameters are lines: "DiskBackup", the imaging program (quoted),
