@@ -137,8 +137,9 @@ namespace Tests.ServiceJobs
 
             data.RunService("StartEnumeration");
 
-            Assert.True(ServiceJobsData.WaitFor(() => File.Exists(stats)));
-            var items = XDocument.Load(stats).Root.Elements("item").ToDictionary(item => (string)item.Attribute("path"), item => (string)item.Attribute("size") + "/" + (string)item.Attribute("filecount"));
+            XDocument written = null;
+            Assert.True(ServiceJobsData.WaitFor(() => { try { written = XDocument.Load(stats); return true; } catch (Exception) { return false; } }));
+            var items = written.Root.Elements("item").ToDictionary(item => (string)item.Attribute("path"), item => (string)item.Attribute("size") + "/" + (string)item.Attribute("filecount"));
             Assert.Equal("8/2", items[data.Work + "docs\\"]);
             Assert.Equal("0/0", items[data.Work + "missing.txt"]);
             Assert.Equal(items.Keys, File.ReadAllLines(data.Account + "Docs_stats.txt"));
