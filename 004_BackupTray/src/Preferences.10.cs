@@ -5,20 +5,14 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Security.Principal;
 using Microsoft.Win32;
-using BriveDor;
-using GarviNix;
-using GarviNix.Utility;
+using IDComponent;
+using IDComponent.Utility;
 using UserControls;
-using BriveDor.GIT;
-using BriveDor.Service;
-using GarviNix.AppResource ;
-using GarviNix.Enum;
+using IDComponent.AppResource ;
 using Sync;
 
-using BriveDor.GIT.WSSearch;
 using System.Xml.XPath;
 using System.Net.Security;
-using BriveDor.Utilities.Terms_Of_Service;
 
 namespace BackupTray
 {

@@ -8,11 +8,10 @@
   using System.Security.AccessControl;
   using System.Media;
   using UserControls;
-  using UserControls.Theming;
-  using GarviNix.Utility;
-  using GarviNix.Localization;
-  using AppResource = GarviNix.AppResource;
-  using TCP = GarviNix.TCP;
+  using IDComponent.Utility;
+  using IDComponent.Localization;
+  using AppResource = IDComponent.AppResource;
+  using TCP = IDComponent.TCP;
   using Utility = UserControls.Utility;
 
   namespace BackupTray
@@ -78,7 +77,7 @@
             // The restart prompt is built while the UI culture is en-US. The culture is then set
             // back to the language that is still active, whatever the user answers.
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
-            DialogResult promptForRestartResult = MessageBoxForm.Show(string.Format(Utility.LocalizationUtility.GetLocalizationString("MSG_RESTART_APP"), selectedItem.Value, Util.ProductName), "", MessageBoxFormButtons.YesNo);
+            DialogResult promptForRestartResult = MessageBoxForm.Show(string.Format(UserControls.Utility.LocalizationUtility.GetLocalizationString("MSG_RESTART_APP"), selectedItem.Value, Util.ProductName), "", MessageBoxFormButtons.YesNo);
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(LocalizationResourceManager.Instance.UserChosenLanguage);
             if (promptForRestartResult == DialogResult.Yes)
             {
@@ -128,7 +127,7 @@
 
       private void RerenderWindow()
       {
-        Utility.LocalizationUtility.RenderControls(this);
+        UserControls.Utility.LocalizationUtility.RenderControls(this);
         this.RefreshContextMenuStrips();
         this.AlignControlsByApplication();
         this.AlignCommonControls();
@@ -140,11 +139,11 @@
         if (this.frm_ManageSch != null) { this.frm_ManageSch.RerenderWindow(); }
         if (this.frmSendReport != null) { this.frmSendReport.RerenderWindow(); }
         if ((object)this.frmViewLogs != null) { this.frmViewLogs.RerenderWindow(); }
-        if (this.frmStatusNotify != null) { Utility.LocalizationUtility.RenderControls(this.frmStatusNotify); }
-        if (this.frmNotifyBackupStatus != null) { Utility.LocalizationUtility.RenderControls(this.frmNotifyBackupStatus); }
-        if (this.frmNotifyArea != null) { Utility.LocalizationUtility.RenderControls(this.frmNotifyArea); }
+        if (this.frmStatusNotify != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmStatusNotify); }
+        if (this.frmNotifyBackupStatus != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmNotifyBackupStatus); }
+        if (this.frmNotifyArea != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmNotifyArea); }
         if (this.frmProgress != null) { this.frmProgress.RerenderWindow(); }
-        this.mnuLaunchBriveDor.Text = string.Format(Utility.LocalizationUtility.GetLocalizedMessage("MSG_START"), strPortable);
+        this.mnuLaunchBriveDor.Text = string.Format(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_START"), strPortable);
       }
 
       private void AlignUpdateControls()

@@ -10,23 +10,6 @@ namespace BackupTray
         public static string strData = "";
 
         /// <summary>
-        /// Disables the animation timer before setting the icon, so a pending tick cannot swap the
-        /// static icon back to an animation frame.
-        /// </summary>
-        void ResetTrayIcon()
-        {
-            this.iconAnimator.Enabled = false;
-            // The disabled icon is used only when both bNoSchEvent and bEmptySch are set; either
-            // one alone keeps the normal icon.
-            if (this.bNoSchEvent && this.bEmptySch)
-            {
-                this.notifyIconTray.Icon = Properties.Resources.tray_icon_dis;
-                return;
-            }
-            this.notifyIconTray.Icon = Properties.Resources.tray_icon;
-        }
-
-        /// <summary>
         /// Same steps as ResetTrayIcon.
         /// </summary>
         void ResetTrayIconOnComplete()

@@ -19,8 +19,6 @@ using Microsoft.Win32;
 using System.Text;
 using Sync;
 using IDComponent.TCP;
-using IDComponent.API.Sync;
-using IDComponent.Restore;
 using BackupTray.Utility;
 
 namespace BackupTray
@@ -71,8 +69,8 @@ namespace BackupTray
             optype = Convert.ToInt16(str[0]);
             strData = str[1];
 
-            Parser parser = new Parser();
-            AttributeDetails detObj = new AttributeDetails();
+            Util.Parser parser = new Util.Parser();
+            GlobalType.AttributeDetails detObj = new GlobalType.AttributeDetails();
             string stype = string.Empty;
 
             // Get and Set replies carry no progress. They only record that an interactive session
@@ -216,8 +214,8 @@ namespace BackupTray
             string[] str = message.Split(new string[] { "::" }, StringSplitOptions.None);
             strData = str[0];
 
-            Parser parser = new Parser();
-            AttributeDetails detObj = new AttributeDetails();
+            Util.Parser parser = new Util.Parser();
+            GlobalType.AttributeDetails detObj = new GlobalType.AttributeDetails();
             string stype = string.Empty;
 
             try

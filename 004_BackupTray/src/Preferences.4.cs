@@ -11,7 +11,6 @@ using IDComponent;
 using IDComponent.TCP;
 using IDComponent.Utility;
 using System.Web;
-using IDComponent.Enums;
 using Sync;
 using UserControls;
 using UserControls.Utility;
@@ -291,8 +290,8 @@ namespace BackupTray
                  {
                      CallBriveDorWebLinks("upgrade", sUserName);
                  }
-                 else if (AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink").Length > 0)
-                     Process.Start(AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
+                 else if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink").Length > 0)
+                     Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
              }
              catch (Exception ex)
              {
@@ -376,7 +375,7 @@ namespace BackupTray
              {
                  if (e.Button == MouseButtons.Right)
                  {
-                     toolTip1.SetToolTip(pic_Close, AppResource.ToolTips.GetLocalizationString("TT_MINTOTRAY"));
+                     toolTip1.SetToolTip(pic_Close, IDComponent.AppResource.ToolTips.GetLocalizationString("TT_MINTOTRAY"));
                  }
                  else
                  {

@@ -8,8 +8,6 @@ using System.Globalization;
 using System.Reflection;
 using IDComponent;
 using Sync;
-using BackupApplication;
-using IDComponent.Constants;
 using UserControls.Utility;
 
 //This form class is a kind of main class for the application that handles mostly items 

@@ -9,7 +9,6 @@ using IDComponent.Utility;
 using IDComponent.AppResource;
 using UserControls;
 using UserControls.Utility;
-using Sync.SyncServices;
 using Microsoft.Win32;
 #pragma warning disable 1591
 
@@ -872,7 +871,7 @@ namespace BackupTray
             try
             {
 
-                Scheduler.Scheduler objScheduler = new Scheduler.Scheduler(LOCALPATH);
+                IDComponent.Scheduler.Scheduler objScheduler = new IDComponent.Scheduler.Scheduler(LOCALPATH);
                 objScheduler.GetImmediateSchedulerData(strSchUserName, objUtil, IBCOMMON, ref sSchedulerDateTime, ref sSmallDate, ref sBackupsetname, ref sDesktopName, ref IsExecuted);
             }
             catch (Exception ex)

@@ -668,12 +668,12 @@ namespace BackupTray
                 // that is empty too, nothing is done.
                 if (String.IsNullOrEmpty(sUserName))
                 {
-                    objUtil.ReadUserProfile(Preferences.LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", ref sUserName);
+                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", ref sUserName);
                 }
                 
                 if (!string.IsNullOrEmpty(sUserName))
                 {
-                    objUtil.ReadUserProfile(Preferences.LOCALPATH + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, "Sync", "SyncEnabled", ref strIsSyncEnabled);
+                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, "Sync", "SyncEnabled", ref strIsSyncEnabled);
                     bSyncEnabled = string.Compare(strIsSyncEnabled, "1") == 0;
                     // Only an exact "1" continues. Any other value also leaves bSyncEnabled false.
                     if (strIsSyncEnabled != "1")
@@ -704,7 +704,7 @@ namespace BackupTray
 
                 string strDLLPath = Application.StartupPath + "\\" + strSyncIntIconDll;
                 FileVersionInfo info = FileVersionInfo.GetVersionInfo(strDLLPath);
-                objUtil.ReadUserProfile(Preferences.LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "Sync", "IDSYNCDLLVER", ref strCurrentDLLVersion);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "Sync", "IDSYNCDLLVER", ref strCurrentDLLVersion);
                 // A missing recorded version is treated as changed, so the first run after install
                 // always restarts Explorer.
                 if (string.IsNullOrEmpty(strCurrentDLLVersion) || strCurrentDLLVersion.Trim() != info.FileVersion)
@@ -714,7 +714,7 @@ namespace BackupTray
                     Thread.Sleep(10);
                     // The version is recorded right after the restart is requested, so the next
                     // call skips the restart even if Explorer is slow to return.
-                    objUtil.WriteUserProfile(Preferences.LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "Sync", "IDSYNCDLLVER", info.FileVersion);
+                    objUtil.WriteUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "Sync", "IDSYNCDLLVER", info.FileVersion);
 
                     List<string> lstProcOwners = null;
                     // Polls every 100 ms until an Explorer process owned by the current user
@@ -726,7 +726,7 @@ namespace BackupTray
                         Application.DoEvents();
                         lstProcOwners = Util.GetProcessOwners("explorer");
                     } 
-                    while (lstProcOwners == null || !(lstProcOwners.Contains(Util.CurrentUser(Preferences.LOCALPATH))));
+                    while (lstProcOwners == null || !(lstProcOwners.Contains(Util.CurrentUser(LOCALPATH))));
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace IDComponent.Localization
@@ -27,6 +28,15 @@ namespace IDComponent.Localization
 
         /// <summary>The culture name whose texts are shown.</summary>
         public string UserChosenLanguage { get; set; } = DefaultLanguage;
+
+        /// <summary>The language chosen before the last change.</summary>
+        public string UserChosenPrevLanguage { get; set; } = string.Empty;
+
+        /// <summary>The cultures the message file has texts for.</summary>
+        public IEnumerable<string> Languages
+        {
+            get { return Sections.Keys.Where(name => name != ToolTipSection && name != "TextMessages"); }
+        }
 
         /// <summary>
         /// Falls back to English when the chosen language has no section in the message file.
@@ -89,6 +99,15 @@ namespace IDComponent.Localization
                     current[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
             }
             return loaded;
+        }
+    }
+
+    /// <summary>The languages offered to the user: culture name, and the language's own name.</summary>
+    public static class LocalizationLanguages
+    {
+        public static Dictionary<string, string> dictLanguages
+        {
+            get { return LocalizationResourceManager.Instance.Languages.ToDictionary(name => name, name => new System.Globalization.CultureInfo(name).NativeName); }
         }
     }
 }

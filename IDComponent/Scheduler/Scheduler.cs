@@ -37,5 +37,31 @@ namespace IDComponent.Scheduler
             return inCurrentCulture ? next.ToString(format.ShortDatePattern + " " + format.LongTimePattern, CultureInfo.CurrentCulture)
                 : next.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The account's next scheduled run: its time in the schedule file's format, a twelve-digit
+        /// key (yyyyMMddHHmm; "000000010000" for an Immediate schedule, "000000000000" for none), its
+        /// backup set and its computer, and whether it is Immediate.
+        /// </summary>
+        public void GetImmediateSchedulerData(string userName, Util util, string ibcommon, ref string nextRun, ref string smallDate,
+            ref string backupSetName, ref string desktopName, ref bool isImmediate)
+        {
+            DateTime? next = null;
+            nextRun = string.Empty;
+            smallDate = "000000000000";
+            foreach (string line in Util.ReadScheduleFile(Util.ScheduleFolder(util.APPDATA_PATH, ibcommon)))
+            {
+                GlobalType.Scheduledval schedule = new GlobalType.Scheduledval();
+                DateTime? time = Util.LoadSchedulerStructure(line, ref schedule) ? Util.ParseScheduleTime(schedule.Nexttransfer) : null;
+                if (!time.HasValue || !string.Equals(schedule.username, userName, StringComparison.OrdinalIgnoreCase) || (next.HasValue && time >= next))
+                    continue;
+                next = time;
+                isImmediate = string.Equals(schedule.ScheduledForDay, "Immediate", StringComparison.OrdinalIgnoreCase);
+                nextRun = time.Value.ToString(Util.ScheduleTimeFormat, CultureInfo.InvariantCulture);
+                smallDate = isImmediate ? "000000010000" : time.Value.ToString("yyyyMMddHHmm", CultureInfo.InvariantCulture);
+                backupSetName = schedule.BackupsetName ?? string.Empty;
+                desktopName = schedule.hostname ?? string.Empty;
+            }
+        }
     }
 }

@@ -1,10 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using IDComponent.Utility;
 
 namespace Sync
 {
-    public enum ConfigurationKey { SyncDirectoryPath }
+    public enum ConfigurationKey
+    {
+        SyncDirectoryPath, AccessKey, BaseFolder, ConfigUserCurrentProfileNameKey, CustomInstalledLocation, EncryptionKey,
+        HasSyncedAccountLoggedIn, IS_SYNCING, IsPaused, Linked, LocalDirectory, LocalSyncFolder, OldSyncFolder, PauseSync, Paused,
+        ProxyPassword, ProxyPort, ProxyServer, ProxyType, ProxyUserName, Quit, QuotaLimit, QuotaUsed, SHOWTRAY, SyncPasswordReset,
+        SyncUndergoingNeedsUpdate, UserId
+    }
+
+    /// <summary>The values of ConfigurationKey.ProxyType, stored by name.</summary>
+    public enum ConfigurationValue { ProxyTypeNone, ProxyTypeAuto, ProxyTypeManual }
 
     /// <summary>Where the sync engine keeps an account's settings: IBCOMMON\&lt;account&gt;\SyncConfig.ini.</summary>
     public static class PathEngine
@@ -12,6 +23,14 @@ namespace Sync
         public static string GetSyncConfigFullFilePath(string userName)
         {
             return Util.GetLocalPath() + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + userName + "\\SyncConfig.ini";
+        }
+
+        /// <summary>The account's sync folder when its configuration names none: the base folder, else &lt;home&gt;\&lt;product&gt; Sync.</summary>
+        public static string GetBriveDorSyncExplorerPath(string configFile, string userName)
+        {
+            string baseFolder = UserSettingsReaderWriter.GetConfigurationValue(configFile, ConfigurationKey.BaseFolder);
+            return baseFolder.Length > 0 ? baseFolder
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), Util.ProductName + " Sync");
         }
     }
 
@@ -29,6 +48,19 @@ namespace Sync
                     return line.Substring(equals + 1).Trim();
             }
             return string.Empty;
+        }
+
+        /// <summary>Sets one key of the configuration file, adding the key (and the file) when absent.</summary>
+        public static void SetConfigurationValue(string file, ConfigurationKey key, string value)
+        {
+            List<string> lines = File.Exists(file) ? File.ReadAllLines(file).ToList() : new List<string>();
+            int index = lines.FindIndex(line => line.IndexOf('=') > 0 && line.Substring(0, line.IndexOf('=')).Trim().Equals(key.ToString(), StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
+                lines.Add(key + "=" + value);
+            else
+                lines[index] = key + "=" + value;
+            Directory.CreateDirectory(Path.GetDirectoryName(Util.ConvertToUnixPath(file)));
+            File.WriteAllLines(file, lines);
         }
     }
 }

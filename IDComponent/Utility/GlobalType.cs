@@ -77,5 +77,15 @@ namespace IDComponent.Utility
             public int nRetryCnt;
             public short nAppID;
         }
+
+        /// <summary>One progress report of a running job (the attributes of the progress XML).</summary>
+        public struct AttributeDetails
+        {
+            public string fBkupstart;
+            public string fDesc;
+            public string fName;
+            public string fTotpercentage;
+            public string fUserName;
+        }
     }
 }

@@ -125,5 +125,24 @@ namespace IDComponent.Utility
         {
             return true;
         }
+
+        public struct RECT
+        {
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
+        }
+
+        /// <summary>The screen bounds of one of the program's own windows; false for any other window.</summary>
+        public static bool GetWindowRect(System.Runtime.InteropServices.HandleRef hWnd, ref RECT rect)
+        {
+            System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd.Handle);
+            if (control == null)
+                return false;
+            System.Drawing.Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+            rect = new RECT { Left = bounds.Left, Top = bounds.Top, Right = bounds.Right, Bottom = bounds.Bottom };
+            return true;
+        }
     }
 }

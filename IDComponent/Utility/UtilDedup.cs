@@ -13,14 +13,25 @@ namespace IDComponent.Utility
         private static readonly UtilDedup instance = new UtilDedup();
         public static UtilDedup Instance { get { return instance; } }
 
-        /// <summary>Whether an account signed in on this machine is a dedup-server account.</summary>
+        private bool? isDedupServer;
+
+        /// <summary>Whether an account signed in on this machine is a dedup-server account, unless a program set it for its account.</summary>
         public bool IsDedupServer
         {
             get
             {
+                if (isDedupServer.HasValue)
+                    return isDedupServer.Value;
                 var util = new Util(Util.GetLocalPath(), string.Empty);
                 return util.GetLoggedInProfileUsers().Values.Distinct().Any(IsDedupServerUser);
             }
+            set { isDedupServer = value; }
+        }
+
+        /// <summary>After a login change: the accounts' settings are read again.</summary>
+        public void UpdateUsersInfo()
+        {
+            isDedupServer = null;
         }
 
         public bool IsDedupServerUser(string userName)
