@@ -187,15 +187,18 @@ namespace BackupTray {
 
                 // The private "text" field is written through reflection because the public
                 // NotifyIcon.Text setter rejects strings of 64 characters or more. This depends on
-                // the private member names "text", "added" and "UpdateIcon". If any is absent, the
-                // exception is traced and the tooltip stays unchanged.
+                // the private member names "text", "added" and "UpdateIcon" (Mono's: "text" and
+                // "UpdateSystray"). If any is absent, the exception is traced and the tooltip stays
+                // unchanged.
                 Type t = typeof(NotifyIcon);
                 BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
 
                 t.GetField("text", hidden).SetValue(notifyIconTray, text);
                 // UpdateIcon is pushed only when the icon is already added to the shell. Before
                 // that, the stored text is used once the icon is added.
-                if ((bool)t.GetField("added", hidden).GetValue(notifyIconTray))
+                if (t.GetField("added", hidden) == null)
+                    t.GetMethod("UpdateSystray", hidden).Invoke(notifyIconTray, null);
+                else if ((bool)t.GetField("added", hidden).GetValue(notifyIconTray))
                     t.GetMethod("UpdateIcon", hidden).Invoke(notifyIconTray, new object[] { true });
             }
             catch (Exception ex)

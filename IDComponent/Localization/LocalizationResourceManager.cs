@@ -96,7 +96,7 @@ namespace IDComponent.Localization
                 }
                 int separator = line.IndexOf('=');
                 if (current != null && separator > 0)
-                    current[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim().Replace("\\n", "\n");
+                    current[line.Substring(0, separator).Trim()] = rawLine.Substring(rawLine.IndexOf('=') + 1).Replace("\\n", "\n");
             }
             return loaded;
         }

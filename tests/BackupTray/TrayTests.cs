@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BackupTray;
+using IDComponent;
+using IDComponent.AppResource;
+using IDComponent.Localization;
+using IDComponent.TCP;
+using IDComponent.Utility;
+using UserControls;
+using Xunit;
+
+namespace Tests.BackupTray
+{
+    /// <summary>
+    /// The tray as its Program starts it, linked to the service's own server (TCPIP) in this
+    /// process: an account signed in, its settings in the product's data folder (put back
+    /// afterwards). The tray's one-second notify loop never ends, so it is not started here.
+    /// </summary>
+    public class TrayTests : global::Tests.UserControls.Ui
+    {
+        private readonly string data;
+        private readonly Dictionary<string, byte[]> filesBefore;
+        private readonly BlockingCollection<TCPMessage> toService = new BlockingCollection<TCPMessage>();
+        private readonly Util util;
+        private Preferences tray;
+
+        public TrayTests()
+        {
+            data = Util.GetLocalPath();
+            filesBefore = Files().ToDictionary(file => file, File.ReadAllBytes);
+            util = new Util(data, AppDomain.CurrentDomain.BaseDirectory);
+            TCPIP.Instance.Start();
+            TCPIP.Instance.MessageReceived += ToService;
+        }
+
+        public override void Dispose()
+        {
+            TCPIP.Instance.MessageReceived -= ToService;
+            if (tray != null)
+            {
+                foreach (string timer in new[] { "servicetestertimer", "waittimer", "quotatimer" })
+                    Get<System.Timers.Timer>(timer).Stop();
+                TCPClientWrapper client = TCPClientWrapper.Instance;
+                client.clientConnected -= Handler<EventHandler<EventArgs>>("client_clientConnected");
+                client.clientDisconnected -= Handler<EventHandler<EventArgs>>("Instance_clientDisconnected");
+                client.ServerStopped -= Handler<EventHandler<EventArgs>>("Instance_ServerStopped");
+                client.CloseApp -= Handler<EventHandler<EventArgs>>("Instance_CloseApp");
+                client.MessageReceived -= Handler<MessageReceivedEventHandler>("client_MessageReceived");
+                Get<NotifyIcon>("notifyIconTray").Dispose();
+                tray.Dispose();
+            }
+            LocalizationResourceManager.Instance.UserChosenLanguage = LocalizationResourceManager.DefaultLanguage;
+            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(LocalizationResourceManager.DefaultLanguage);
+            base.Dispose();
+            foreach (string file in Files().Except(filesBefore.Keys))
+                File.Delete(file);
+            foreach (KeyValuePair<string, byte[]> file in filesBefore)
+                File.WriteAllBytes(file.Key, file.Value);
+        }
+
+        /// <summary>The files the tray writes: those of the data folder and of IBCOMMON (the traces below are left).</summary>
+        private IEnumerable<string> Files()
+        {
+            Directory.CreateDirectory(Util.ConvertToUnixPath(common));
+            return Directory.GetFiles(Util.ConvertToUnixPath(data)).Concat(Directory.GetFiles(Util.ConvertToUnixPath(common)));
+        }
+
+        private void ToService(object sender, TCPMessage message)
+        {
+            toService.Add(message);
+        }
+
+        private T Get<T>(string name)
+        {
+            return Field<T>(tray, name);
+        }
+
+        private void Set(string name, object value)
+        {
+            typeof(Preferences).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tray, value);
+        }
+
+        private object Call(string name, params object[] args)
+        {
+            return Call(tray, name, args);
+        }
+
+        private T Handler<T>(string method) where T : class
+        {
+            return Delegate.CreateDelegate(typeof(T), tray, method) as T;
+        }
+
+        private string Setting(string key)
+        {
+            string value = string.Empty;
+            util.ReadUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, ref value);
+            return value;
+        }
+
+        private void SetSetting(string key, string value)
+        {
+            util.WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, value);
+        }
+
+        /// <summary>Starts the tray for the signed-in account, as Program.Main does with this option.</summary>
+        private Preferences Start(string option)
+        {
+            SetSetting("UserName", account);
+            tray = new Preferences(option, new Mutex(true));
+            Set("bLoadCalled", true);
+            return tray;
+        }
+
+        /// <summary>The next message of the tray to the service that matches (the tray's messages pumped meanwhile).</summary>
+        private T Sent<T>(Func<T, bool> match) where T : TCPMessage
+        {
+            TCPMessage message = null;
+            bool found = false;
+            Pump(() => found = found || (toService.TryTake(out message) && message is T && match((T)message)));
+            Assert.True(found, "the service got no such message");
+            return (T)message;
+        }
+
+        [Fact]
+        public void StartUpTakesTheLanguageOfTheSettingsWritesTheDefaultsAndPlacesTheWindowByTheTaskbar()
+        {
+            SetSetting("CurrentLanguage", "de-DE");
+            Start("min");
+
+            Assert.Equal("de-DE", Thread.CurrentThread.CurrentUICulture.Name);
+            Assert.NotEqual(string.Empty, Setting("COMP"));
+            Assert.False(tray.Visible);
+
+            tray.Show();
+            Call("OpenSelectedTab", 3);
+            Assert.True(Pump(() => Get<ToolStripMenuItem>("mnuLaunchBriveDor").Text == "BriveDor starten"));
+            Rectangle area = Screen.PrimaryScreen.WorkingArea;
+            Assert.Equal(area.Right - 5, tray.Right);
+            Assert.Equal(area.Bottom - 5, tray.Bottom);
+        }
+
+        [Fact]
+        public void TheTrayRegistersWithTheServiceAndItsPingIsAnswered()
+        {
+            Start("min");
+
+            Assert.Equal("TRAY", Sent<TCPCommand>(c => c.Command == Commands.Register).Contents);
+            Assert.Equal(account, Sent<TCPCommand>(c => c.Command == Commands.Query).Contents);
+
+            var answers = new BlockingCollection<string>();
+            MessageReceivedEventHandler answered = (sender, message) =>
+            {
+                if ((message as TCPCommand)?.Command == Commands.WM_REMOVESERVERCALL)
+                    answers.Add(message.Contents);
+            };
+            TCPClientWrapper.Instance.MessageReceived += answered;
+            try
+            {
+                Call("servicetestertimer_Elapsed", null, null);
+                string ping = null;
+                Assert.True(Pump(() => ping != null || answers.TryTake(out ping)));
+                Assert.Equal(DateTime.Parse(ping).ToLongTimeString(), ping);
+                Assert.True(Pump(() => Get<List<string>>("serveractivecalls").Count == 0 && !Get<System.Timers.Timer>("waittimer").Enabled));
+            }
+            finally
+            {
+                TCPClientWrapper.Instance.MessageReceived -= answered;
+            }
+        }
+
+        [Fact]
+        public void WhenTheServerStopsTheRunningJobsAreToldToEnd()
+        {
+            Start("min");
+
+            Call("Instance_ServerStopped", null, EventArgs.Empty);
+
+            Assert.True(Get<bool>("ServiceStopped"));
+            Assert.Equal("3", File.ReadAllText(data + ResourceDictionary.Resources.GetResource("scheduletermfile")));
+            Assert.Equal("3", File.ReadAllText(data + "backup_term_" + account + ".txt"));
+            Assert.Equal("31", Setting("AbortReason_schbackup"));
+        }
+
+        [Fact]
+        public void CommandsFromTheServiceReachTheTray()
+        {
+            Start("min");
+            tray.Show();
+
+            TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_DISABLE_ALL_SCH, "1"));
+            TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_SHOWQUOTALIMIT, "1\u0003" + account));
+            TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_BKUP_POPUP_MSG, "MSG_START:the backup"));
+
+            NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
+            Assert.True(Pump(() => icon.BalloonTipText == "Start the backup"));
+            Assert.True(Get<bool>("bNoSchEvent"));
+            Assert.True(Get<System.Timers.Timer>("quotatimer").Enabled);
+
+            TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_MIN_APP, string.Empty));
+            Assert.True(Pump(() => !tray.Visible));
+        }
+
+        [Fact]
+        public void TheTooltipPutsTheStoppedServiceFirstThenTheQuotaAndTheIconBlinksForTheQuota()
+        {
+            Start("min");
+            NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
+
+            Set("ServiceStopped", true);
+            Get<Dictionary<string, string>>("IniParams")["QUOTALIMIT"] = "1";
+            Call("notifyIconTray_MouseMove", null, null);
+            Assert.StartsWith("BriveDor Background Service is not running. To restart", icon.Text);
+            Assert.True(icon.Text.Length >= 64);
+
+            Set("ServiceStopped", false);
+            Call("notifyIconTray_MouseMove", null, null);
+            Assert.Equal("Your account is over its storage quota.", icon.Text);
+
+            Get<Dictionary<string, string>>("IniParams")["DisableAllSchdulers"] = "1";
+            Call("quotatimer_Elapsed", null, EventArgs.Empty);
+            Assert.Equal(Get<System.Drawing.Icon>("trayIcon_dis").Size, icon.Icon.Size);
+            Assert.True(Get<bool>("bOverQuotaIcon"));
+            Call("quotatimer_Elapsed", null, EventArgs.Empty);
+            Assert.False(Get<bool>("bOverQuotaIcon"));
+        }
+
+        [Fact]
+        public void TheTrayMenuPausesDisablesAndStopsTheScheduleAndStartsTheGui()
+        {
+            string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location);
+            string startedLog = Path.Combine(bin, "started.log");
+            File.Delete(startedLog);
+            SetSetting("PAUSEBACKUP_SCH", "1");
+            util.ChangeSchFileData("1", "1");
+            Start("min");
+            Set("FILEPATHNAME", bin + Path.DirectorySeparatorChar);
+
+            Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+            ToolStripMenuItem pause = Get<ToolStripMenuItem>("mnuPauseBackup");
+            Assert.Equal("Resume scheduled backup", pause.Text);
+            pause.PerformClick();
+            Assert.Equal("0", Setting("PAUSEBACKUP_SCH"));
+            Assert.Equal("0", Sent<PauseCommand>(c => c.UserName == account).Contents);
+
+            Get<ToolStripMenuItem>("mnuStopSchBackup").PerformClick();
+            Assert.Equal("3", File.ReadAllText(data + ResourceDictionary.Resources.GetResource("schedulerestoretermfile")));
+            Assert.Equal("0", util.CustomXMLReadTagValue(common, ResourceDictionary.Resources.GetResource("schDataFile"), "status"));
+
+            Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+            Get<ToolStripMenuItem>("mnuDisableBackupSch").PerformClick();
+            Assert.Equal("1", Sent<TCPCommand>(c => c.Command == Commands.DisableAllJobs).Contents);
+            Assert.Equal("1", Setting("DisableAllSchdulers"));
+
+            Get<ToolStripMenuItem>("mnuScheduler").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Edit scheduler").PerformClick();
+            Assert.True(Pump(() => File.Exists(startedLog)));
+            Assert.True(Pump(() => File.ReadAllText(startedLog).Contains("BriveDor schtab")));
+            File.Delete(startedLog);
+        }
+
+        [Fact]
+        public void TheProxyPanelSavesTheSettingsAndTheSyncConfiguration()
+        {
+            Start("min");
+            string sync = Sync.PathEngine.GetSyncConfigFullFilePath(account);
+
+            Get<RadioButton>("rbManual").Checked = true;
+            Get<TextBox>("txtProxyServer").Text = "proxy.example";
+            Get<TextBox>("txtProxyPort").Text = "3128";
+            Get<CheckBox>("chkProxyAuthenticate").Checked = true;
+            Get<TextBox>("txtProxyUsername").Text = "proxyuser";
+            Get<TextBox>("txtProxyPassword").Text = "secret";
+
+            string proxyType = string.Empty, proxyName = string.Empty, password = string.Empty;
+            util.ReadUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), "Proxy", "ProxyType", ref proxyType);
+            util.ReadUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), "Proxy", "ProxyName", ref proxyName);
+            Assert.Equal("Manual", proxyType);
+            Assert.Equal("proxy.example", proxyName);
+            util.Read_File(common, "ibpwtemptxt", ref password);
+            Assert.Equal("secret", Util.DecryptPwd(password.TrimStart('\uFEFF')));
+            Assert.Equal("proxy.example", Sync.UserSettingsReaderWriter.GetConfigurationValue(sync, Sync.ConfigurationKey.ProxyServer));
+            Assert.Equal("ProxyTypeManual", Sync.UserSettingsReaderWriter.GetConfigurationValue(sync, Sync.ConfigurationKey.ProxyType));
+            Assert.Equal("secret", Sync.UserSettingsReaderWriter.GetConfigurationValue(sync, Sync.ConfigurationKey.ProxyPassword));
+
+            Get<RadioButton>("rbNoProxy").Checked = true;
+            util.ReadUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), "Proxy", "ProxyType", ref proxyType);
+            Assert.Equal("No Proxy", proxyType);
+            Assert.Equal(string.Empty, Get<TextBox>("txtProxyServer").Text);
+            Assert.False(File.Exists(Util.ConvertToUnixPath(common + "ibpwtemptxt")));
+        }
+
+        [Fact]
+        public void ChoosingALanguageKeepsItAndTellsTheService()
+        {
+            Start("min");
+            tray.Show();
+            ComboBox languages = Get<ComboBox>("cmbChooseLanguages");
+            Assert.True(Pump(() => languages.Items.Count > 1));
+
+            Answering("btnNo", () => languages.SelectedValue = "de-DE");
+            Assert.Equal("en-US", (string)languages.SelectedValue);
+            Assert.Equal(string.Empty, Setting("CurrentLanguage"));
+
+            Call("ChangeApplicationLanguage", "de-DE", false);
+            Assert.Equal("de-DE", Setting("CurrentLanguage"));
+            Assert.Equal("de-DE", Sent<TCPCommand>(c => c.Command == Commands.CurrentLanguage).Contents);
+        }
+    }
+}
