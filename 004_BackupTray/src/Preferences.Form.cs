@@ -144,7 +144,7 @@ namespace BackupTray
             lblChangePswd = new Label { Location = new Point(560, 22), AutoSize = true, Text = "Change Password", ForeColor = Color.White, BackColor = Color.FromArgb(0, 90, 160) };
             lblChangePswd.Click += lblChangePswd_Click;
             lblChangePswd.MouseMove += lblChangePswd_MouseMove;
-            btnUpgrade = new UserControls.CustomButton { Location = new Point(662, 17), Size = new Size(45, 25), Text = "Upgrade" };
+            btnUpgrade = new UserControls.CustomButton { Location = new Point(662, 17), Size = new Size(70, 25), Text = "Upgrade" };
             btnUpgrade.Click += btnUpgrade_Click;
             btnUpgrade.MouseHover += btnUpgrade_MouseHover;
             pictHelp = new PictureBox { Location = new Point(751, 40), Size = new Size(16, 16), Image = Properties.Resources.ide_ico_help_nor };
@@ -197,13 +197,13 @@ namespace BackupTray
             // The language and version panel.
             cmbChooseLanguages = new ComboBox { Location = new Point(540, 110), Width = 200, DropDownStyle = ComboBoxStyle.DropDownList };
             cmbChooseLanguages.SelectedIndexChanged += cmbChooseLanguages_SelectedIndexChanged;
-            pict_Logo = new PictureBox { Location = new Point(560, 250), Size = new Size(160, 60), SizeMode = PictureBoxSizeMode.Zoom };
-            lbl_Version_Pref = new Label { Location = new Point(560, 330), AutoSize = true };
+            pict_Logo = new PictureBox { Size = new Size(160, 60), SizeMode = PictureBoxSizeMode.Zoom };
+            lbl_Version_Pref = new Label { AutoSize = true };
             btnCheckUpdate = new UserControls.CustomButton { Size = new Size(140, 28), Text = "Check for updates" };
             btnCheckUpdate.Click += btnCheckUpdate_Click;
             btnCheckUpdate.MouseHover += btnCheckUpdate_MouseHover;
-            updateFlowPanel = new FlowLayoutPanel { Location = new Point(520, 350), Size = new Size(240, 40) };
-            updateFlowPanel.Controls.Add(btnCheckUpdate);
+            updateFlowPanel = new FlowLayoutPanel { Location = new Point(520, 220), Size = new Size(240, 150), FlowDirection = FlowDirection.TopDown };
+            updateFlowPanel.Controls.AddRange(new Control[] { pict_Logo, lbl_Version_Pref, btnCheckUpdate });
 
             SuspendLayout();
             ClientSize = new Size(793, 420);
@@ -214,7 +214,7 @@ namespace BackupTray
             Controls.AddRange(new Control[] { pnl_TopRight, lblAppUsername, pic_TopSeparator, lblChangePswd, btnUpgrade, pictHelp,
                 lbl_BlueStrip, lbl_TabControlPatch, lblTitleProxySettings, lblProxyDetails, pictProxy, rbNoProxy, rbAuto, rbManual,
                 lblServer, txtProxyServer, lblPort, txtProxyPort, chkProxyAuthenticate, lblProxyUsername, txtProxyUsername,
-                lblProxyPassword, txtProxyPassword, cmbChooseLanguages, pict_Logo, lbl_Version_Pref, updateFlowPanel });
+                lblProxyPassword, txtProxyPassword, cmbChooseLanguages, updateFlowPanel });
             Load += Preferences_Load;
             Shown += Preferences_Shown;
             Resize += Preferences_Resize;
