@@ -232,12 +232,13 @@ namespace Tests.BackupTray
         }
 
         [Fact]
-        public void TheTrayMenuPausesDisablesAndStopsTheScheduleAndStartsTheGui()
+        public void TheTrayMenuPausesDisablesAndStopsTheScheduleStartsTheGuiAndSwitchesWebManagementAndCdp()
         {
             string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location);
             string startedLog = Path.Combine(bin, "started.log");
             File.Delete(startedLog);
             SetSetting("PAUSEBACKUP_SCH", "1");
+            SetSetting("DisableAllSchdulers", "0");
             util.ChangeSchFileData("1", "1");
             Start("min");
             Set("FILEPATHNAME", bin + Path.DirectorySeparatorChar);
@@ -262,6 +263,17 @@ namespace Tests.BackupTray
             Assert.True(Pump(() => File.Exists(startedLog)));
             Assert.True(Pump(() => File.ReadAllText(startedLog).Contains("BriveDor schtab")));
             File.Delete(startedLog);
+
+            // Signed in with a password, web management (on until turned off) and continuous protection can be switched.
+            util.WriteFile(common + account + "\\", account + ".txt", Util.EncryptPwd("secret"), System.Text.Encoding.Unicode);
+            Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+            Assert.True(Get<ToolStripMenuItem>("mnuWebManagement").Checked);
+            Answering("btnYes", () => Get<ToolStripMenuItem>("mnuWebManagement").PerformClick());
+            Assert.Equal("1", Sent<RemoteManageStatusCommand>(c => c.UserName == account).Contents);
+            Assert.False(Get<ToolStripMenuItem>("mnuWebManagement").Checked);
+            Answering("btnYes", () => Call("mnuCDP_Click", null, EventArgs.Empty));
+            Assert.Equal("1", Sent<TCPCommand>(c => c.Command == Commands.EnableCdp).Contents);
+            Assert.Equal("1", Setting("CDPCHECKED"));
         }
 
         [Fact]
