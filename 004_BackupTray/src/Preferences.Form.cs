@@ -290,7 +290,7 @@ namespace BackupTray
                         catch (Exception ex)
                         {
                             objUtil.Write_Trace("Error in sync pipe listener: " + ex.Message);
-                            Thread.Sleep(1000);
+                            return;
                         }
                     }
                 }) { IsBackground = true };

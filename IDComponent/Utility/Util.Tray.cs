@@ -187,12 +187,12 @@ namespace IDComponent.Utility
             LoadSchedulerStructure(content, ref schedule);
         }
 
-        /// <summary>The account's state from its server settings (key AccountStatus): "C" cancelled, "E" expired, else empty.</summary>
+        /// <summary>The account's state from its server settings (key ACCSTATUS, as the service keeps it): "C" cancelled, "E" expired.</summary>
         public void CheckForCancelAccount(string userName, string password, ref string status)
         {
             status = string.Empty;
             ReadUserProfile(appDataPath + IBCOMMON + "\\" + userName + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"),
-                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "AccountStatus", ref status);
+                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "ACCSTATUS", ref status);
         }
 
         /// <summary>The backup set of the scheduled job that runs now (the cur_rec record of the schedule file).</summary>
@@ -209,12 +209,12 @@ namespace IDComponent.Utility
             return string.Empty;
         }
 
-        /// <summary>The CPU limit the service applies (key CPUThrottle of the profile's settings; 100 when unset).</summary>
+        /// <summary>The CPU limit the service applies (key CPUTHROTTLE of the common settings; 100 when unset).</summary>
         public int GetCPUThrottleValue()
         {
             string value = string.Empty;
             ReadUserProfile(appDataPath + IBCOMMON + "\\", ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
-                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "CPUThrottle", ref value);
+                ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), "CPUTHROTTLE", ref value);
             int throttle;
             return int.TryParse(value, out throttle) ? throttle : 100;
         }
