@@ -485,7 +485,7 @@ namespace BackupTray
                 if (Uri.TryCreate(strBtnClkLink, UriKind.Absolute, out linkUri)
                     && (linkUri.Scheme == Uri.UriSchemeHttp || linkUri.Scheme == Uri.UriSchemeHttps))
                 {
-                    System.Diagnostics.Process.Start(linkUri.AbsoluteUri);
+                    IDComponent.Utility.Util.OpenLink(linkUri.AbsoluteUri);
                 }
             }
             catch 

@@ -137,7 +137,7 @@ namespace BackupTray
                     // code. Nothing opens if that resource is empty.
                     if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
                     {
-                        Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                        IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                     }
                 }
             }

@@ -291,7 +291,7 @@ namespace BackupTray
                      CallBriveDorWebLinks("upgrade", sUserName);
                  }
                  else if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink").Length > 0)
-                     Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
+                     IDComponent.Utility.Util.OpenLink(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
              }
              catch (Exception ex)
              {

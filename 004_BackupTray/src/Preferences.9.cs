@@ -609,7 +609,7 @@ namespace BackupTray
                 {
                     if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
                     {
-                        Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                        IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                         return;
                     }
                 }
@@ -653,7 +653,7 @@ namespace BackupTray
                     {
                         if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
                         {
-                            Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                            IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                             return;
                         }
 
@@ -698,10 +698,10 @@ namespace BackupTray
                             if (ResourceDictionary.Resources.GetResource("SuccessLink").Length > 0)
                             {
                                 if (IDRIVEAPPLICATION == 3 || IDRIVEAPPLICATION == 4)
-                                    System.Diagnostics.Process.Start("https://" + host + ResourceDictionary.Resources.GetResource("SuccessLink") + via);
+                                    IDComponent.Utility.Util.OpenLink("https://" + host + ResourceDictionary.Resources.GetResource("SuccessLink") + via);
 
                                 else if (IDRIVEAPPLICATION == 1 || IDRIVEAPPLICATION == 2)
-                                    System.Diagnostics.Process.Start(string.Format(ResourceDictionary.Resources.GetResource("SuccessLink"), via, IDComponent.Localization.
+                                    IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("SuccessLink"), via, IDComponent.Localization.
                                               LocalizationResourceManager.Instance.UserChosenLanguage.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries)[0]));
                             }
 
@@ -709,19 +709,19 @@ namespace BackupTray
                         else if (!String.IsNullOrEmpty(sAccType) && sAccType.ToUpper() == "IBWIN")
                         {
                             if (ResourceDictionary.Resources.GetResource("SuccessLinkrsync").Length > 0)
-                                System.Diagnostics.Process.Start(ResourceDictionary.Resources.GetResource("SuccessLinkrsync") + via);
+                                IDComponent.Utility.Util.OpenLink(ResourceDictionary.Resources.GetResource("SuccessLinkrsync") + via);
                         }
                     }
                     else
                     {
                         if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
-                            System.Diagnostics.Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                            IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                     }
                 }
                 else
                 {
                     if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
-                        Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                        IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                 }
 
             }
@@ -749,7 +749,7 @@ namespace BackupTray
                 else
                 {
                     if (ResourceDictionary.Resources.GetResource("HomeLink").Length > 0)
-                        Process.Start(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
+                        IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                 }
             }
             catch (Exception)

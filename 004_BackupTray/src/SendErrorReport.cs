@@ -1222,7 +1222,7 @@ namespace BackupTray {
                 // The help page opens only when both the help link resource and the help base URL
                 // are non-empty. The URL is the two joined as they stand.
                 if ((!string.IsNullOrEmpty(ResourceDictionary.Resources.GetResource("SendErrorReportHelpLink"))) && (!string.IsNullOrEmpty(IDComponent.Utility.Util.HelpURL))) {
-                    System.Diagnostics.Process.Start(IDComponent.Utility.Util.HelpURL + ResourceDictionary.Resources.GetResource("SendErrorReportHelpLink"));
+                    IDComponent.Utility.Util.OpenLink(IDComponent.Utility.Util.HelpURL + ResourceDictionary.Resources.GetResource("SendErrorReportHelpLink"));
                 }
             }
             catch (System.Exception ex) {

@@ -161,7 +161,7 @@ namespace BackupTray {
                 System.Windows.Forms.Application.DoEvents();
                 
                 if (!String.IsNullOrEmpty(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink")) && !String.IsNullOrEmpty(IDComponent.Utility.Util.HelpURL)) {
-                    System.Diagnostics.Process.Start(IDComponent.Utility.Util.HelpURL + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink"));
+                    IDComponent.Utility.Util.OpenLink(IDComponent.Utility.Util.HelpURL + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink"));
                 }
             } catch {
             }
@@ -190,7 +190,7 @@ namespace BackupTray {
                     CallBriveDorWebLinks("referral", sUserName);
                     return;
                 } else if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink").Length > 0) {
-                    System.Diagnostics.Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink"));
+                    IDComponent.Utility.Util.OpenLink(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("HelpDefaultLink"));
                 }
             }
             catch (System.Exception ex) {
@@ -285,7 +285,7 @@ namespace BackupTray {
             try {
                 if (!String.IsNullOrEmpty(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("Networklink"))
                     && !String.IsNullOrEmpty(IDComponent.Utility.Util.HelpURL)) {
-                    System.Diagnostics.Process.Start(IDComponent.Utility.Util.HelpURL + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("Networklink"));
+                    IDComponent.Utility.Util.OpenLink(IDComponent.Utility.Util.HelpURL + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("Networklink"));
                 }
             } catch (System.Exception ex) {
                 objUtil.Write_Trace("Error in Preferences.pictHelp_Click: " + ex.Message);
@@ -527,23 +527,23 @@ namespace BackupTray {
                 if (UserControls.MessageBoxForm.Show(IDComponent.Utility.Util.GetMsg(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_UPGRADETOLATEST"), strPortable), "", UserControls.MessageBoxFormButtons.YesNo) == System.Windows.Forms.DialogResult.Yes) {
                     if (IDComponent.Utility.Util.IsCoBrandProduct) {
                         if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLinkCoBrand").Length > 0) {
-                            System.Diagnostics.Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLinkCoBrand") + strSetupName);
+                            IDComponent.Utility.Util.OpenLink(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLinkCoBrand") + strSetupName);
                         }
                     } else {
                         if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink").Length > 0) {
                             bool bIsCustom = IDComponent.Utility.Util.IsCustomBuildSetup;
                             if (sAppName.ToLowerInvariant() == "idriveforwinevs") {
-                                System.Diagnostics.Process.Start(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "BriveDorWin"));
+                                IDComponent.Utility.Util.OpenLink(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "BriveDorWin"));
                             } else if (sAppName.ToLowerInvariant() == "ibwin") {
                                 if (bIsCustom) {
-                                    System.Diagnostics.Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLinkCustom"));
+                                    IDComponent.Utility.Util.OpenLink(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLinkCustom"));
                                 } else {
-                                    System.Diagnostics.Process.Start(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "ElmeRa"));
+                                    IDComponent.Utility.Util.OpenLink(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "ElmeRa"));
                                 }
                             } else if (sAppName.ToLowerInvariant() == "idriveexpresswin") {
-                                System.Diagnostics.Process.Start(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "BriveDorExpress"));
+                                IDComponent.Utility.Util.OpenLink(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), "BriveDorExpress"));
                             } else {
-                                System.Diagnostics.Process.Start(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), sAppName));
+                                IDComponent.Utility.Util.OpenLink(String.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("CheckForUpdateLink"), sAppName));
                             }
                         }
                     }
@@ -663,7 +663,7 @@ namespace BackupTray {
                     return;
                 } else {                    
                     if (IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink").Length > 0) {
-                        System.Diagnostics.Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
+                        IDComponent.Utility.Util.OpenLink(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("UpgradeLink"));
                     }
                 }
             }

@@ -274,6 +274,22 @@ namespace Tests.BackupTray
             Answering("btnYes", () => Call("mnuCDP_Click", null, EventArgs.Empty));
             Assert.Equal("1", Sent<TCPCommand>(c => c.Command == Commands.EnableCdp).Contents);
             Assert.Equal("1", Setting("CDPCHECKED"));
+
+            // Help opens the help page in the browser (the stand-in of stubs/Browser).
+            string path = Environment.GetEnvironmentVariable("PATH"), browserLog = Path.Combine(bin, "browser.log");
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(bin, "../../../stubs/Browser")) + ":" + path);
+            Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", browserLog);
+            try
+            {
+                Get<ToolStripMenuItem>("mnuHelp").PerformClick();
+                Assert.True(Pump(() => File.Exists(browserLog) && File.ReadAllText(browserLog).Contains("opened: " + Util.HelpURL + "help/")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", null);
+                File.Delete(browserLog);
+            }
         }
 
         [Fact]
