@@ -83,7 +83,14 @@ namespace Tests.BrimeRel
         private List<string> Records()
         {
             string file = Util.ConvertToUnixPath(common + Account + "\\LDB\\" + DedupUtility.GetBkpSetID("Default BackupSet_" + profile) + ".xml");
-            return File.Exists(file) ? XElement.Load(file).Elements("record").Select(r => (string)r.Attribute("path")).ToList() : new List<string>();
+            try
+            {
+                return XElement.Load(file).Elements("record").Select(r => (string)r.Attribute("path")).ToList();
+            }
+            catch (Exception ex) when (ex is IOException || ex is System.Xml.XmlException)
+            {
+                return new List<string>(); // not written yet, or being written
+            }
         }
 
         [Fact]
