@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 using System.Resources;
 using System.Security.Cryptography;
-using BackupLibCS;
 using System.Net.Security;
 using System.ServiceProcess;
 using System.Drawing.Imaging;
@@ -34,5 +33,13 @@ namespace AdvanceBackup
         VMWareRestore,
         Office365Backup,
         Office365Restore,
+        SqlBackup = SQLBackup,
+        SqlRestore = SQLRestore,
+        ExchangeBrickBackup = ExchBrickBackup,
+        ExchangeBrickRestore = ExchBrickRestore,
+        SysStateBackup = SystemStateBackup,
+        SysStateRestore = SystemStateRestore,
+        VMwareBackup = VMWareBackup,
+        VMwareRestore = VMWareRestore,
     }
 }

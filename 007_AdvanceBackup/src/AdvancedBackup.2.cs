@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using IDComponent.AppResource;
 using IDComponent.Utility;
-using IDComponent.Server;
 using UserControls.Utility;
 #endregion
 

@@ -292,4 +292,18 @@ namespace IDComponent.TCP
         public string DMPName { get; set; }
         public string OriginalUncPath { get; set; }
     }
+
+    /// <summary>Asks the service to log in to a VMware host and list its VMs.</summary>
+    public class VMwareLoginCommand : TCPMessage
+    {
+        public VMwareLoginCommand() { Type = MessageType.COMMAND; }
+        public VMwareLoginCommand(string ip, string port, string userName, string password, Utility.Util.VMwareHostType hostType) : this()
+        {
+            IP = ip; Port = port; UserName = userName; Password = password; HostType = hostType;
+        }
+        public string IP { get; set; }
+        public string Port { get; set; }
+        public string Password { get; set; }
+        public Utility.Util.VMwareHostType HostType { get; set; }
+    }
 }

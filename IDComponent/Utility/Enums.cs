@@ -32,6 +32,7 @@ namespace IDComponent.Utility
         VMware = 11,
         VMWare = VMware,
         Office = 12,
+        Office365 = Office,
         AutoMatedBackupSet = 13,
         AutoMatedBackupSetMT = 14,
         BackupNowMenu = 15,
@@ -58,4 +59,7 @@ namespace IDComponent.Utility
         LocalPath,
         RemotePath,
     }
+
+    /// <summary>What a progress window shows.</summary>
+    public enum ProgressType { BackupProgress, SyncProgress, BriveDorSync, DownloadProgress }
 }

@@ -35,6 +35,7 @@ namespace IDComponent.Utility
             public string Username { get; set; }
             public string Password { get; set; }
             public string LoginType { get; set; }
+            public string BackupPath { get; set; }
         }
 
         private class BackupSetEntry

@@ -134,8 +134,8 @@ namespace IDComponent.Utility
                 return subKey == null ? null : subKey.GetValue(name);
         }
 
-        /// <summary>Writes a registry value; kind is "string", "dword" or "qword".</summary>
-        public static void WriteIntoRegistry(string hive, string key, string name, string value, string kind)
+        /// <summary>Writes a registry value; kind is "string", "dword" or "qword". True when written.</summary>
+        public static bool WriteIntoRegistry(string hive, string key, string name, string value, string kind)
         {
             using (RegistryKey subKey = GetHive(hive).CreateSubKey(key))
             {
@@ -146,6 +146,7 @@ namespace IDComponent.Utility
                     default: subKey.SetValue(name, value, RegistryValueKind.String); break;
                 }
             }
+            return true;
         }
 
         /// <summary>Keeps the machine id in the common settings (key UUID).</summary>

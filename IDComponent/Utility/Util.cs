@@ -72,16 +72,18 @@ namespace IDComponent.Utility
 
         private static readonly object traceLock = new object();
 
-        /// <summary>Reads a whole text file; the content stays empty when the file can't be read.</summary>
-        public void Read_File(string folder, string fileName, ref string content)
+        /// <summary>Reads a whole text file; false, and the content empty, when it can't be read.</summary>
+        public bool Read_File(string folder, string fileName, ref string content)
         {
             try
             {
                 content = File.ReadAllText(folder + fileName);
+                return true;
             }
             catch (Exception)
             {
                 content = string.Empty;
+                return false;
             }
         }
     }

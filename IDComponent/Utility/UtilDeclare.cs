@@ -73,6 +73,8 @@ namespace IDComponent.Utility
                 return searches.Remove(findFile.ToInt64());
         }
 
+        public const int INVALID_FILE_ATTRIBUTES = -1;
+
         /// <summary>The attributes of a file or folder, or -1 when there is none.</summary>
         public static int GetFileAttributes(string fileName)
         {

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace Hyperv
 {
-    public class vmbackup
+    public partial class vmbackup
     {
         public static string get_VmConfigurationVersion(string vmId, ref string error)
         {

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace office365lib
 {
-    public class office365bkp
+    public partial class office365bkp
     {
         public List<string> ListMailboxSMTP(string adminUser, string userName, string password, out string error)
         {

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace VmwareBackup
 {
-    public class Vmware
+    public partial class Vmware
     {
         public void Vm_backup(string host, string user, string password, string port, string vmName, string vmxPath, string vmdkPath, string destination, string unused, out string status, string dataCentre, string vmIp)
         {

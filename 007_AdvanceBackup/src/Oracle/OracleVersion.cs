@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Net.Security;
 using System.Resources;
 using System.Xml.XPath;
-using BackupLibCS;
 namespace AdvanceBackup.Oracle
 {
     /// <summary>

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Linq;
 using IDComponent.TCP;
 using IDComponent.Utility;
-using IDComponent.AdvanceBackup.SQLUserDefinedTypes;
+using static IDComponent.AdvanceBackup.SQLUserDefinedTypes;
 using AppResource = IDComponent.AppResource.ResourceDictionary;
 using UserControlUtility = UserControls.Utility.LocalizationUtility;
 using UserControls;

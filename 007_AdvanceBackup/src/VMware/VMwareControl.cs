@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Diagnostics;
 using System.Threading;
 using VmwareBackup;
-using AdvancedBackup;
 using AdvanceBackup.VMware;
 using UserControls;
 using IDComponent;

@@ -10,7 +10,7 @@ namespace IDComponent.AdvanceBackup.HyperV
     /// host stand-in keeps each VM's files in &lt;HYPERV_VM_ROOT&gt;/&lt;vm id&gt;/, whatever the
     /// namespace asked.
     /// </summary>
-    public static class HyperVUtil
+    public static partial class HyperVUtil
     {
         public static List<string> GetVMMachines_Path(string wmiNamespace, string vmId)
         {

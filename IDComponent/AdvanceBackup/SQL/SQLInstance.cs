@@ -7,11 +7,12 @@ using IDComponent.Utility;
 
 namespace IDComponent.AdvanceBackup
 {
-    public class SQLUserDefinedTypes
+    public partial class SQLUserDefinedTypes
     {
         public class DatabaseDetail
         {
             public string Name { get; set; }
+            public string Size { get; set; }
         }
     }
 }

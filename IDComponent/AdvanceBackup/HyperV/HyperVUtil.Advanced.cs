@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace IDComponent.AdvanceBackup.HyperV
+{
+    /// <summary>The members the Hyper-V page (007) calls.</summary>
+    public static partial class HyperVUtil
+    {
+        public static string strAppDataPath;
+        public static string strExePath;
+
+        /// <summary>Hyper-V is there when its VM folder (the host stand-in's HYPERV_VM_ROOT) is.</summary>
+        public static bool CheckIsHyperVInstalled(string wmiNamespace)
+        {
+            string root = System.Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
+            return !string.IsNullOrEmpty(root) && Directory.Exists(root);
+        }
+
+        /// <summary>The VMs of a Hyper-V backup folder: its HyperVMetadata.xml, one &lt;VM Name VMID VHDFile MetaDataFile/&gt; each.</summary>
+        public static List<VMBackupInfo> ParseHyperVData(string folder)
+        {
+            string file = Path.Combine(folder, "HyperVMetadata.xml");
+            if (!File.Exists(file))
+                return new List<VMBackupInfo>();
+            return XDocument.Load(file).Descendants("VM").Select(vm => new VMBackupInfo
+            {
+                Name = (string)vm.Attribute("Name"), VMID = (string)vm.Attribute("VMID"),
+                VHDFile = (string)vm.Attribute("VHDFile"), MetaDataFile = (string)vm.Attribute("MetaDataFile")
+            }).ToList();
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using IDComponent.TCP;
+
+namespace IDComponent.Utility
+{
+    /// <summary>The members only the advanced-backup screens (007) use.</summary>
+    public partial class Util
+    {
+        /// <summary>ESX is a host the login names before its kind is known; Esx is ESXi.</summary>
+        public enum VMwareHostType { ESX, ESXi, Esx = ESXi, vCenter }
+
+        /// <summary>The separator of the fields the advanced screens join in one string.</summary>
+        public static char chSep = (char)8;
+
+        public static bool Is64BitOperatingSystem => Environment.Is64BitOperatingSystem;
+
+        /// <summary>The service is stopped when nothing answers on its local port.</summary>
+        public static bool IsServiceStopped()
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                    client.Connect(IPAddress.Loopback, MessageConnection.Port);
+                return false;
+            }
+            catch (Exception)
+            {
+                return true;
+            }
+        }
+
+        /// <summary>Whether the drive (root) of a path is there.</summary>
+        public static bool IsDriveReady(string path)
+        {
+            try
+            {
+                return !string.IsNullOrEmpty(path) && Directory.Exists(Path.GetPathRoot(path));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static string StringEndFolder(string text, string separator)
+        {
+            return text.EndsWith(separator) ? text : text + separator;
+        }
+
+        /// <summary>The network share a mapped drive letter stands for; the letter itself when it is not mapped.</summary>
+        public string LetterToUNCPath(string driveLetter)
+        {
+            return GetUNCPath(driveLetter.TrimEnd('\\', ':') + ":\\").TrimEnd('\\');
+        }
+
+        /// <summary>The mapped-drive form of a network path; the path itself when no drive maps its share.</summary>
+        public string UNCPathToMappedDrive(string uncPath)
+        {
+            foreach (KeyValuePair<string, string> drive in NetworkDrives)
+                if (drive.Value.Length > 0 && uncPath.StartsWith(drive.Value.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                    return drive.Key.TrimEnd('\\') + "\\" + uncPath.Substring(drive.Value.TrimEnd('\\').Length).TrimStart('\\');
+            return uncPath;
+        }
+
+        public void Read_File_ASCII(string folder, string fileName, ref string content)
+        {
+            try
+            {
+                content = File.ReadAllText(folder + fileName, Encoding.ASCII);
+            }
+            catch (Exception)
+            {
+                content = string.Empty;
+            }
+        }
+
+        public bool RemoveBackupSet(string backupSetName, BackupSetType type, string userName)
+        {
+            return RemoveBackupSet(backupSetName, type, userName, ProfileUser);
+        }
+
+        /// <summary>Removes the account's schedules of a set from the schedule file.</summary>
+        public void RemoveBackupJob(string backupSetName, BackupSetType type, string userName)
+        {
+            lock (ScheduleFileLock)
+            {
+                string folder = ScheduleFolder(APPDATA_PATH, IBCOMMON);
+                List<string> lines = ReadScheduleFile(folder);
+                lines.RemoveAll(line => string.Equals(GetAttributeValue("bksetname=\"", line), backupSetName, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(GetAttributeValue("uname=\"", line), userName, StringComparison.OrdinalIgnoreCase));
+                WriteScheduleFile(folder, lines);
+            }
+        }
+
+        /// <summary>The VMware logins kept for the login dialog: IBCOMMON\&lt;profile&gt;\VMCredential.txt.</summary>
+        private string VMCredentialFile => APPDATA_PATH + IBCOMMON + "\\" + ProfileUser + "\\VMCredential.txt";
+
+        public string Read_VMCredential()
+        {
+            return File.Exists(VMCredentialFile) ? DecryptPwd(File.ReadAllText(VMCredentialFile)) : string.Empty;
+        }
+
+        public void Write_VMCredential(string loginDetails, bool clear)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(VMCredentialFile));
+            File.WriteAllText(VMCredentialFile, clear ? string.Empty : EncryptPwd(loginDetails));
+        }
+
+        /// <summary>The size of a VM's backup folder.</summary>
+        public long GetVMLocalSize(string vmPath)
+        {
+            return Directory.Exists(vmPath) ? Directory.GetFiles(vmPath, "*", SearchOption.AllDirectories).Sum(f => new FileInfo(f).Length) : 0;
+        }
+
+        /// <summary>The virtual disks of a VM's backup folder.</summary>
+        public void GetUpdatedVmdkDetailsList(string vmPath, ref List<string> vmdkFiles)
+        {
+            if (Directory.Exists(vmPath))
+                foreach (string file in Directory.GetFiles(vmPath, "*.vmdk"))
+                    if (!vmdkFiles.Contains(file))
+                        vmdkFiles.Add(file);
+        }
+    }
+}
