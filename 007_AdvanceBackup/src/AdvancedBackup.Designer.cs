@@ -96,7 +96,7 @@ namespace AdvanceBackup
 
         private Label Description(Panel panel, string name, int top)
         {
-            Label label = new Label { Name = name, Location = new Point(28, top), Width = 200, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
+            Label label = new Label { Name = name, Location = new Point(28, top), Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
             label.MouseHover += lblDesc_MouseHover;
             panel.Controls.Add(label);
             return label;

@@ -14,7 +14,7 @@ namespace ControlsExample
     /// <summary>
     /// Hosts the library's screens for one account: its schedule, all schedules, the default
     /// backup set in the grid (with the two browse dialogs to add to it) and the file-system tree
-    /// model. Usage: ControlsExample.exe [account [schedule|schedules|grid|tree]]
+    /// model, and the advanced-backup screens. Usage: ControlsExample.exe [account [schedule|schedules|grid|tree|advanced]]
     /// </summary>
     public static class Program
     {
@@ -27,7 +27,7 @@ namespace ControlsExample
         }
     }
 
-    public class ExampleForm : Form
+    public partial class ExampleForm : Form
     {
         private readonly string account;
         private readonly string backupSet = "Default Backupset_" + Util.StripSpecialChars(Util.GetCurrentProfilename());
@@ -45,6 +45,7 @@ namespace ControlsExample
             tabs.TabPages.Add(SchedulePage("schedules", "All schedules", true));
             tabs.TabPages.Add(GridPage());
             tabs.TabPages.Add(TreePage());
+            tabs.TabPages.Add(AdvancedPage(tabs));
             Controls.Add(tabs);
             tabs.SelectedTab = tabs.TabPages[page];
         }
@@ -53,6 +54,7 @@ namespace ControlsExample
         {
             TabPage tab = new TabPage(text) { Name = name, AutoScroll = true };
             SchControl schedule = new SchControl { Location = new System.Drawing.Point(5, 5), Width = 780, ShowSchListview = listMode };
+            if (listMode) allSchedules = schedule; else oneSchedule = schedule;
             schedule.SetUserDetails(account, Util.GetLocalPath(), Application.StartupPath);
             schedule.CurrentBackupsetName = backupSet;
             schedule.ReadSchData(!listMode, listMode);
