@@ -17,8 +17,8 @@ namespace ControlsExample
         private SchControl oneSchedule, allSchedules;
         internal AdvancedBackup Advanced { get; private set; }
         internal Label AdvancedHeader { get; } = new Label { Name = "lblAdvHeader", AutoSize = true, Font = new Font("Arial", 14f, GraphicsUnit.Pixel), Location = new Point(5, 8) };
-        internal Label AdvancedStatus { get; } = new Label { Name = "lblAdvStatus", AutoSize = true, Location = new Point(400, 10) };
-        internal LinkLabel AdvancedBack { get; } = new LinkLabel { Name = "lnkAdvBack", Text = "< Back", AutoSize = true, Visible = false, Location = new Point(320, 10) };
+        internal Label AdvancedStatus { get; } = new Label { Name = "lblAdvStatus", AutoSize = true, Location = new Point(530, 10) };
+        internal LinkLabel AdvancedBack { get; } = new LinkLabel { Name = "lnkAdvBack", Text = "< Back", AutoSize = true, Visible = false, Location = new Point(460, 10) };
 
         private TabPage AdvancedPage(TabControl tabs)
         {

@@ -1177,7 +1177,7 @@ namespace AdvanceBackup.Office365
                     foldserLoc.Caption = "Select Office 365 mailbox folder from '"+IBIDOFFICE365BACKUP+"' for restore.";
                     if (foldserLoc.ShowDialog() == DialogResult.OK)
                     {
-                        sOflSelectedPath = foldserLoc.SelectedFolder.TrimEnd('\\').Trim();
+                        sOflSelectedPath = foldserLoc.SelectedFolder.Replace('/', '\\').TrimEnd('\\').Trim();
                         // The length checks stop the trimming at a drive root such as "E:\". For
                         // example, "E:\Root\BKP\ann" is checked as "E:\Root".
                         if (sOflSelectedPath.Length > 3)

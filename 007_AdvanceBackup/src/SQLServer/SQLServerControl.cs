@@ -552,7 +552,7 @@ namespace AdvanceBackup.SQLServer
                             folderBrowserDialog1.Refresh();
                             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
                             {
-                                sPath = folderBrowserDialog1.SelectedFolder.Trim();
+                                sPath = folderBrowserDialog1.SelectedFolder.Replace('/', '\\').Trim();
                                 if (!sPath.EndsWith(Constants.SQL_BKP_FOLDER))
                                 {
                                     MessageBoxForm.Show(string.Format(UserControlUtility.GetLocalizedMessage("MSG_SQL_SEL_BKP_DIR"), Constants.SQL_BKP_FOLDER));
