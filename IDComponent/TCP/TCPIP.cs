@@ -15,7 +15,7 @@ namespace IDComponent
     /// message the service sends or hands on goes to every program, or for a profile-specific
     /// message to the programs of that profile, and is raised as ServerMessageSent.
     /// </summary>
-    public class TCPIP
+    public partial class TCPIP
     {
         private static readonly TCPIP instance = new TCPIP();
         public static TCPIP Instance { get { return instance; } }
@@ -121,7 +121,7 @@ namespace IDComponent
 
         /// <summary>
         /// Answers the requests meant for the service itself: the tray's liveness check and the
-        /// Hyper-V restore. False for every other message.
+        /// Hyper-V and SQL Server dump requests. False for every other message.
         /// </summary>
         private bool AnswerServiceRequest(MessageConnection client, TCPMessage message)
         {
@@ -134,6 +134,11 @@ namespace IDComponent
             if (message is HyperVRestoreCommand)
             {
                 client.Send(RunHyperVRestore(message.Contents));
+                return true;
+            }
+            if (message is SQLParseDMP || message is SQLRestore)
+            {
+                client.Send(message is SQLRestore ? RestoreSQLDump((SQLRestore)message) : ParseSQLDump((SQLParseDMP)message));
                 return true;
             }
             return false;

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace SQLWrapperdll
 {
-    public class SQLDetails
+    public partial class SQLDetails
     {
         public string[] ListDatabases(string server, string user, string password)
         {
