@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using AdvanceBackup;
+using IDComponent;
+using IDComponent.Utility;
+using Ionic.Zip;
+using Tests.UserControls;
+using UserControls;
+using Xunit;
+
+namespace Tests.AdvanceBackup
+{
+    /// <summary>
+    /// The advanced-backup screen as its host joins it: tiles clicked with the service listening,
+    /// the sign-in and browse dialogs answered as they open, the pages' files and requests checked.
+    /// </summary>
+    public class AdvancedBackupTests : Ui
+    {
+        private readonly AdvancedBackup hub;
+        private readonly List<string> components = new List<string>();
+        private readonly List<string> messages = new List<string>();
+        private readonly List<NavigationEventArgs> navigated = new List<NavigationEventArgs>();
+        private readonly List<ScheduleEventArgs> scheduled = new List<ScheduleEventArgs>();
+        private string[] signIn;
+        private string browseTo;
+
+        public AdvancedBackupTests()
+        {
+            TCPIP.Instance.Start();
+            foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll" })
+                if (!File.Exists(Path.Combine(Application.StartupPath, name)))
+                {
+                    File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
+                    components.Add(Path.Combine(Application.StartupPath, name));
+                }
+            Environment.SetEnvironmentVariable("SQLSERVER_DATABASES", "master,tempdb,Sales,Stock");
+            Environment.SetEnvironmentVariable("SQLSERVER_DATA", work + "/data");
+            File.WriteAllLines(work + "/mailboxes.txt", new[] { "bob@example.com", "alice@example.com" });
+            Environment.SetEnvironmentVariable("OFFICE365_MAILBOXES", work + "/mailboxes.txt");
+            hub = Show(new AdvancedBackup { Size = new System.Drawing.Size(780, 520) });
+            hub.ApplicationDetails = new AppDetails { AppDataPath = Util.GetLocalPath(), ExePath = Application.StartupPath + "\\", UserName = account };
+            hub.Navigated += e => navigated.Add(e);
+            hub.LaunchSchedulerScreen += e => scheduled.Add(e);
+        }
+
+        public override void Dispose()
+        {
+            hub.ResetControls();
+            components.ForEach(File.Delete);
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES" })
+                Environment.SetEnvironmentVariable(name, null);
+            base.Dispose();
+        }
+
+        /// <summary>Hovers a tile and clicks one of its buttons, answering the dialogs it opens.</summary>
+        private void Click(string panel, string button)
+        {
+            Call(hub, "AllPanelsMouseOvr", panel);
+            Assert.True(Field<CustomButton>(hub, button).Visible);
+            WithDialogs(() => Field<CustomButton>(hub, button).PerformClick());
+        }
+
+        private void WithDialogs(Action action)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form is LoginDialog login && login.Visible && signIn != null)
+                    {
+                        login.Controls.OfType<TextBox>().Select((box, i) => box.Text = signIn[i]).ToList();
+                        login.SignIn();
+                    }
+                    else if (form is LocalFolderBrowseDialog browse && browse.Visible && browseTo != null)
+                    {
+                        typeof(SystemBrowseDialog).GetField("folder", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(browse, new DirectoryInfo(browseTo));
+                        browse.DialogResult = DialogResult.OK;
+                    }
+                    else if (form is MessageBoxForm box && box.Visible)
+                    {
+                        messages.Add(Field<Label>(box, "lblMessage").Text);
+                        box.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private string BackupSetData(string set)
+        {
+            return File.ReadAllText(common + account + "/" + set + "_bkpdata.txt", Encoding.Unicode);
+        }
+
+        [Fact]
+        public void ATileOpensItsPageWithItsHeaderAndBackReturnsHomeUnlessARestoreRuns()
+        {
+            bool? versionInfo = null;
+            hub.VersionInfoVisibleChanged += (s, e) => versionInfo = e.Visible;
+            signIn = new[] { "admin@example.com", "secret" };
+            Click("pnlOffice365", "btnOffice365Backup_AdvBkpfrm");
+            Assert.Equal(AdvanceScreen.Office365Backup, hub.CurrentScreen);
+            Assert.False(hub.IsHomeScreenVisible);
+            Assert.True(navigated.Last().FromHomeScreen);
+            Assert.Equal("Office 365 Exchange Mailbox - Backup / Restore", navigated.Last().HeaderText);
+            Assert.False(versionInfo);
+
+            // A running restore keeps the screen; the host's back link asks first.
+            Field<Control>(hub, "office365Control1").GetType().GetProperty("IsRestoreInProgress").SetValue(Field<Control>(hub, "office365Control1"), true);
+            WithDialogs(() => Assert.True(hub.IsRestoreInProgress));
+            Assert.Contains("The Office 365 restore is in progress.", messages.Last());
+            Field<Control>(hub, "office365Control1").GetType().GetProperty("IsRestoreInProgress").SetValue(Field<Control>(hub, "office365Control1"), false);
+            hub.ResetControls();
+            Assert.True(hub.IsHomeScreenVisible);
+            Assert.False(navigated.Last().FromHomeScreen);
+        }
+
+        [Fact]
+        public void TheSQLServerBackupSetListsTheServersDatabasesAndSavesTheChosenOnesForTheService()
+        {
+            signIn = new[] { "sqlhost\\SQLEXPRESS", "sa", "secret" };
+            Click("pnlSQLServer", "btnSQLBackup_AdvBkpfrm");
+            Control page = Field<Control>(hub, "sqlServerControl");
+            ListView databases = Field<ListViewControl>(page, "lvwBkpDatabases").m_ListViewControl;
+            Assert.Equal(new[] { "master", "Sales", "Stock" }, databases.Items.Cast<ListViewItem>().Select(i => i.Text));
+            databases.Items[1].Checked = databases.Items[2].Checked = true;
+            Field<TextBox>(page, "txtBackupDest").Text = work;
+            WithDialogs(() => Call(page, "btnSqlBkpSchNow_Click", null, EventArgs.Empty));
+
+            Assert.Equal("SQLServer(sqlhost##SQLEXPRESS)", scheduled.Single().BackupSet);
+            Assert.Equal(BackupSetType.SQLServer, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("SQLServer(sqlhost##SQLEXPRESS)", account));
+            var details = new Util(Util.GetLocalPath(), string.Empty).GetSQLBackupsetContent(account, "SQLServer(sqlhost##SQLEXPRESS)");
+            Assert.Equal("sqlhost\\SQLEXPRESS", details["Server"]);
+            Assert.Equal("secret", details["Password"]);
+            Assert.Equal(work, details["LocalPath"]);
+            Assert.Equal(new[] { "Sales", "Stock" }, (List<string>)details["Databases"]);
+        }
+
+        [Fact]
+        public void TheSQLServerRestoreHasTheServiceParseEachDumpAndRestoreItsDatabase()
+        {
+            Directory.CreateDirectory(work + "/SQLBackup");
+            File.WriteAllText(work + "/SQLBackup/[Sales].dmp", "sqlhost\nSales\ndiff\n");
+            Directory.CreateDirectory(work + "/data");
+            signIn = new[] { "sqlhost", "sa", "secret" };
+            browseTo = work + "/SQLBackup";
+            Click("pnlSQLServer", "btnSQLRestore_AdvBkpfrm");
+            Control page = Field<Control>(hub, "sqlServerControl");
+            ListView dumps = Field<ListViewControl>(page, "lvwRstDatabases").m_ListViewControl;
+            Assert.True(Pump(() => dumps.Items.Count == 1));
+            Assert.Equal("Sales", Field<TextBox>(page, "txtDatabaseName").Text);
+            Assert.Equal(work + "/data\\Sales.mdf", Field<TextBox>(page, "txtDataFileName").Text);
+
+            WithDialogs(() =>
+            {
+                Call(page, "btnRestore_Click", null, EventArgs.Empty);
+                Assert.True(Pump(() => dumps.Items[0].SubItems[3].Text == "Completed"));
+            });
+            Assert.Equal("sqlhost\nSales\ndiff\n", File.ReadAllText(work + "/data/Sales.mdf"));
+        }
+
+        [Fact]
+        public void TheOffice365BackupSetSavesTheChosenMailboxesForTheService()
+        {
+            signIn = new[] { "admin@example.com", "secret" };
+            Click("pnlOffice365", "btnOffice365Backup_AdvBkpfrm");
+            Control page = Field<Control>(hub, "office365Control1");
+            ListView mailboxes = Field<ListViewControl>(page, "lvwBkpDatabases").m_ListViewControl;
+            Assert.Equal(new[] { "alice@example.com", "bob@example.com" }, mailboxes.Items.Cast<ListViewItem>().Select(i => i.Text));
+            mailboxes.Items[1].Checked = true;
+            Field<TextBox>(page, "txtBackupDest").Text = work;
+            WithDialogs(() => Call(page, "btnOffice365BkpSchNow_Click", null, EventArgs.Empty));
+
+            Assert.Equal("Office365", scheduled.Single().BackupSet);
+            Assert.Equal(BackupSetType.Office365, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("Office365", account));
+            string data = BackupSetData("Office365");
+            Assert.Contains("Username=admin@example.com", data);
+            Assert.Contains("Password=" + Util.EncryptPwd("secret"), data);
+            Assert.EndsWith("SelectAll=selectall=false\r\nbob@example.com", data);
+        }
+
+        [Fact]
+        public void TheOffice365RestoreUnpacksTheMailboxLocallyOrSendsItBackToItsMailbox()
+        {
+            string mailbox = work + "/Office365Backup/admin/alice";
+            Directory.CreateDirectory(mailbox);
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddEntry("Inbox/hello.eml", "Subject: hello");
+                zip.Save(mailbox + "/Inbox.ofl");
+            }
+            signIn = new[] { "admin@example.com", "secret" };
+            Click("pnlOffice365", "btnOffice365Restore_AdvBkpfrm");
+            Control page = Field<Control>(hub, "office365Control1");
+            browseTo = mailbox;
+            WithDialogs(() => Call(page, "btnBrowseOflFile_Click", null, EventArgs.Empty));
+
+            Field<RadioButton>(page, "rbRestoreLocal").Checked = true;
+            Field<TextBox>(page, "txtRestoreLocalPath").Text = work + "\\";
+            WithDialogs(() =>
+            {
+                Call(page, "btnRestore_Click", null, EventArgs.Empty);
+                Assert.True(Pump(() => messages.Contains("Office 365 restore completed.")));
+            });
+            Assert.Equal("Subject: hello", File.ReadAllText(work + "/Office365Restore/alice/Inbox/hello.eml"));
+
+            Field<RadioButton>(page, "rbRestoreOffice365").Checked = true;
+            Field<ListViewControl>(page, "lvwRstDatabases").m_ListViewControl.Items[0].Selected = true;
+            messages.Clear();
+            WithDialogs(() =>
+            {
+                Call(page, "btnRestore_Click", null, EventArgs.Empty);
+                Assert.True(Pump(() => messages.Contains("Office 365 restore completed.")));
+            });
+            Assert.True(File.Exists(work + "/restored/alice@example.com/Inbox.ofl"));
+        }
+    }
+}
