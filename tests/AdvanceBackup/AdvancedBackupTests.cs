@@ -167,7 +167,8 @@ namespace Tests.AdvanceBackup
             WithDialogs(() =>
             {
                 Call(page, "btnRestore_Click", null, EventArgs.Empty);
-                Assert.True(Pump(() => dumps.Items[0].SubItems[3].Text == "Completed"));
+                Pump(() => dumps.Items[0].SubItems[3].Text.Length > 0);
+                Assert.Equal("Completed", dumps.Items[0].SubItems[3].Text);
             });
             Assert.Equal("sqlhost\nSales\ndiff\n", File.ReadAllText(work + "/data/Sales.mdf"));
         }
