@@ -62,13 +62,17 @@ namespace AdvanceBackup
             hyperVControl1 = new HyperVControl { Name = "hyperVControl1" };
             vMwareControl1 = new VMwareControl { Name = "vMwareControl1" };
             office365Control1 = new Office365Control { Name = "office365Control1" };
-            foreach (UserControl page in new UserControl[] { sqlServerControl, exchangeServerControl, oracleServerControl1, exchBrickControl1, sharePointControl1,
-                systemStateControl1, hyperVControl1, vMwareControl1, office365Control1 })
+            UserControl[] pages = { sqlServerControl, exchangeServerControl, oracleServerControl1, exchBrickControl1, sharePointControl1,
+                systemStateControl1, hyperVControl1, vMwareControl1, office365Control1 };
+            foreach (UserControl page in pages)
             {
                 page.Dock = DockStyle.Fill;
                 page.Visible = false;
                 Controls.Add(page);
             }
+            // The pages start hidden, and their loaders fill them from worker threads through
+            // Invoke, which needs their handles.
+            HandleCreated += (s, e) => Array.ForEach(pages, page => page.Handle.ToInt64());
             Controls.Add(pnlHomeScreen);
             Name = "AdvancedBackup";
             Size = new Size(780, 520);

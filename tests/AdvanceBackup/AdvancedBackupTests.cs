@@ -9,6 +9,7 @@ using AdvanceBackup;
 using IDComponent;
 using IDComponent.Utility;
 using Ionic.Zip;
+using Microsoft.Win32;
 using Tests.UserControls;
 using UserControls;
 using Xunit;
@@ -32,7 +33,8 @@ namespace Tests.AdvanceBackup
         public AdvancedBackupTests()
         {
             TCPIP.Instance.Start();
-            foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll" })
+            foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
+                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe" })
                 if (!File.Exists(Path.Combine(Application.StartupPath, name)))
                 {
                     File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
@@ -52,7 +54,7 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }
@@ -171,6 +173,36 @@ namespace Tests.AdvanceBackup
                 Assert.Equal("Completed", dumps.Items[0].SubItems[3].Text);
             });
             Assert.Equal("sqlhost\nSales\ndiff\n", File.ReadAllText(work + "/data/Sales.mdf"));
+        }
+
+        [Fact]
+        public void TheExchangeMailboxPageFindsExchangeByItsBackupClientAndListsTheServersMailboxes()
+        {
+            // Exchange 2013 as its setup registers it: the backup client library, by its file version.
+            const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
+            string created = null;
+            for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
+                created = path;
+            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
+                dllPaths.SetValue("esebcli2", Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "esebcli2.dll"));
+            File.WriteAllLines(work + "/exchange.txt", new[] { "EXCH01\\DB01\\alice", "EXCH01\\DB01\\bob" });
+            Environment.SetEnvironmentVariable("EXCHANGE_MAILBOXES", work + "/exchange.txt");
+            try
+            {
+                Click("pnlExchBrick", "btnExchBrickBackup_AdvBkpfrm");
+                Assert.Equal(AdvanceScreen.ExchBrickBackup, hub.CurrentScreen);
+                TreeView tree = Field<TreeView>(Field<Control>(hub, "exchBrickControl1"), "tvExchBrick");
+                Assert.Equal("EXCH01", tree.Nodes[0].Text);
+                Assert.Equal(new[] { "alice", "bob" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+            finally
+            {
+                if (created != null)
+                    Registry.LocalMachine.DeleteSubKeyTree(created);
+                else
+                    using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(key, true))
+                        dllPaths.DeleteValue("esebcli2");
+            }
         }
 
         [Fact]
