@@ -48,6 +48,7 @@ namespace Tests.AdvanceBackup
             hub.ApplicationDetails = new AppDetails { AppDataPath = Util.GetLocalPath(), ExePath = Application.StartupPath + "\\", UserName = account };
             hub.Navigated += e => navigated.Add(e);
             hub.LaunchSchedulerScreen += e => scheduled.Add(e);
+            hub.HandleServiceStopped += (s, e) => messages.Add("service stopped");
         }
 
         public override void Dispose()
@@ -65,6 +66,7 @@ namespace Tests.AdvanceBackup
             Call(hub, "AllPanelsMouseOvr", panel);
             Assert.True(Field<CustomButton>(hub, button).Visible);
             WithDialogs(() => Field<CustomButton>(hub, button).PerformClick());
+            Assert.False(hub.IsHomeScreenVisible, string.Join(" | ", messages));
         }
 
         private void WithDialogs(Action action)
