@@ -112,6 +112,12 @@ namespace Tests.AdvanceBackup
         [Fact]
         public void ATileOpensItsPageWithItsHeaderAndBackReturnsHomeUnlessARestoreRuns()
         {
+            // A workload whose helper files are not beside the program opens nothing.
+            Call(hub, "AllPanelsMouseOvr", "pnlExchServer");
+            WithDialogs(() => Field<CustomButton>(hub, "btnExchBackup_AdvBkpfrm").PerformClick());
+            Assert.Equal("The component 'ExchangeAPI.dll' is missing. Reinstall the application.", messages.Single());
+            Assert.True(hub.IsHomeScreenVisible);
+
             bool? versionInfo = null;
             hub.VersionInfoVisibleChanged += (s, e) => versionInfo = e.Visible;
             signIn = new[] { "admin@example.com", "secret" };
