@@ -32,6 +32,13 @@ namespace Tests.AdvanceBackup
 
         public AdvancedBackupTests()
         {
+            // A window test before may leave quit requests queued, which would end the next modal loops (the sign-in dialogs) at once.
+            for (int i = 0; i < 3; i++)
+                using (Form drain = new Form { ShowInTaskbar = false })
+                {
+                    drain.Shown += (s, e) => drain.Close();
+                    drain.ShowDialog();
+                }
             TCPIP.Instance.Start();
             foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
                 "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe" })
