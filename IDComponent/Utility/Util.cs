@@ -73,7 +73,7 @@ namespace IDComponent.Utility
 
         private static readonly object traceLock = new object();
 
-        /// <summary>Reads a whole text file; the content stays empty when the file can't be read.</summary>
+        /// <summary>Reads a whole text file; false, and the content empty, when it can't be read.</summary>
         public bool Read_File(string folder, string fileName, ref string content)
         {
             try

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Linq;
 using IDComponent.TCP;
 using IDComponent.Utility;
-using IDComponent.AdvanceBackup.SQLUserDefinedTypes;
+using static IDComponent.AdvanceBackup.SQLUserDefinedTypes;
 using AppResource = IDComponent.AppResource.ResourceDictionary;
 using UserControlUtility = UserControls.Utility.LocalizationUtility;
 using UserControls;
@@ -552,7 +552,7 @@ namespace AdvanceBackup.SQLServer
                             folderBrowserDialog1.Refresh();
                             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
                             {
-                                sPath = folderBrowserDialog1.SelectedFolder.Trim();
+                                sPath = folderBrowserDialog1.SelectedFolder.Replace('/', '\\').Trim();
                                 if (!sPath.EndsWith(Constants.SQL_BKP_FOLDER))
                                 {
                                     MessageBoxForm.Show(string.Format(UserControlUtility.GetLocalizedMessage("MSG_SQL_SEL_BKP_DIR"), Constants.SQL_BKP_FOLDER));
