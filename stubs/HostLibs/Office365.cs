@@ -1,10 +1,12 @@
 // Stand-in for the Office 365 mailbox backup library (an outside service): the mailboxes of an
 // account are the lines of the file named by OFFICE365_MAILBOXES. A mailbox backup writes a small
-// offline file for it, the first time "<mailbox>.ofl", then "<folder>.linc", and keeps the files
+// offline file for it, a zip archive (which 007's restore unpacks) holding one message a backup, the
+// first time "<mailbox>.ofl", then "<folder>.linc", and keeps the files
 // and the number of backups in the folder's backup.ini.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 
 namespace office365lib
 {
@@ -31,7 +33,9 @@ namespace office365lib
             int count;
             int.TryParse(HostLibs.StandInIni.Read(ini, "Backup", "Count"), out count);
             string file = File.Exists(offlineFile) ? folder + Path.GetFileName(folder.TrimEnd('/')) + ".linc" : offlineFile;
-            File.AppendAllText(file, "mailbox=" + mailbox + " backup=" + (count + 1) + Environment.NewLine);
+            using (ZipArchive zip = new ZipArchive(File.Open(file, FileMode.OpenOrCreate), ZipArchiveMode.Update))
+            using (StreamWriter message = new StreamWriter(zip.CreateEntry("Inbox/backup" + (count + 1) + ".eml").Open()))
+                message.Write("To: " + mailbox + "\r\nSubject: backup " + (count + 1) + "\r\n\r\n");
             HostLibs.StandInIni.Write(ini, "Backup", "Filepath", Path.GetFileName(offlineFile) + (count > 0 ? "#" + Path.GetFileName(file) : string.Empty));
             HostLibs.StandInIni.Write(ini, "Backup", "Count", (count + 1).ToString());
             return true;

@@ -1,6 +1,7 @@
 // Stand-in for the SQL Server backup wrapper (a host that can't be had here): the databases of a
 // server are the names in SQLSERVER_DATABASES (comma-separated), and a database backup writes
-// "<path>\<server>\<database>\<database>.bak" naming the server, database and backup type.
+// "<path>\<server>\<database>\[<database>].dmp" (the dump 007's restore page looks for there)
+// naming the server, database and backup type.
 using System;
 using System.IO;
 
@@ -22,7 +23,7 @@ namespace SQLWrapperdll
             {
                 string folder = path + "\\" + server.Replace("\\", " ").Replace("/", " ") + "\\" + database + "\\";
                 Directory.CreateDirectory(folder);
-                File.WriteAllText(folder + database + ".bak", server + "\n" + database + "\n" + backupType + "\n");
+                File.WriteAllText(folder + "[" + database + "].dmp", server + "\n" + database + "\n" + backupType + "\n");
                 succeeded = true;
             }
             catch (Exception)

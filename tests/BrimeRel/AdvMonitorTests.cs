@@ -115,7 +115,7 @@ namespace Tests.BrimeRel
 
             string folder = "/tmp/" + share + "/sql/DBHOST/";
             Assert.Equal(new[] { "master", "sales" }, Directory.GetDirectories(folder).Select(Path.GetFileName).OrderBy(n => n));
-            Assert.True(File.Exists(folder + "sales/sales.bak"));
+            Assert.True(File.Exists(folder + "sales/[sales].dmp"));
             Assert.Contains("BackupStatus=Success", File.ReadAllText(folder + "sales/Sqldb.ini"));
             Assert.Equal(new[] { "master", "sales" }, (System.Collections.Generic.List<string>)util.GetSQLBackupsetContent(User, set)["Databases"]);
         }
@@ -173,7 +173,9 @@ namespace Tests.BrimeRel
 
             foreach (string name in new[] { "ann", "bob" })
             {
-                Assert.Equal("mailbox=" + name + "@contoso.example backup=1", File.ReadAllText(work + "o365/contoso.example/" + name + "/" + name + ".ofl").Trim());
+                using (Ionic.Zip.ZipFile offline = Ionic.Zip.ZipFile.Read(work + "o365/contoso.example/" + name + "/" + name + ".ofl"))
+                using (StreamReader message = new StreamReader(offline["Inbox/backup1.eml"].OpenReader()))
+                    Assert.StartsWith("To: " + name + "@contoso.example", message.ReadToEnd());
                 Assert.Contains("Success=true", File.ReadAllText(work + "o365/contoso.example/" + name + "/backup.ini"));
             }
         }
