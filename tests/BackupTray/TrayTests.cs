@@ -214,6 +214,8 @@ namespace Tests.BackupTray
             NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
 
             Set("ServiceStopped", true);
+            // In the account's settings too, as the tray reloads them when it (re)connects.
+            util.WriteUserServerProfile("QUOTALIMIT", "1", account);
             Get<Dictionary<string, string>>("IniParams")["QUOTALIMIT"] = "1";
             Call("notifyIconTray_MouseMove", null, null);
             Assert.StartsWith("BriveDor Background Service is not running. To restart", icon.Text);
@@ -229,6 +231,7 @@ namespace Tests.BackupTray
             Assert.True(Get<bool>("bOverQuotaIcon"));
             Call("quotatimer_Elapsed", null, EventArgs.Empty);
             Assert.False(Get<bool>("bOverQuotaIcon"));
+            util.WriteUserServerProfile("QUOTALIMIT", string.Empty, account);
         }
 
         [Fact]

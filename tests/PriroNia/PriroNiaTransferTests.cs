@@ -49,6 +49,7 @@ namespace Tests.PriroNia
                 Assert.Equal(File.ReadAllText(InventoryFiles().Single()), File.ReadAllText(Directory.GetFiles(uploads).Single()));
                 Assert.True(Control<Panel>("pnlThanks").Visible);
 
+                System.Threading.Thread.Sleep(1100); // the inventory file is named by the second
                 Click("btnAuto_Click");
                 Assert.Equal(2, Directory.GetFiles(uploads).Length);
             }
