@@ -192,7 +192,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.reply({"type": "ok", "seq": f.get("seq", "1")})
         if path == "/cdpush":
             with LOCK:
-                MACHINES[cname + "/" + f.get("mid", "") + "/" + f.get("pname", "")] = f
+                MACHINES.setdefault(cname + "/" + f.get("mid", "") + "/" + f.get("pname", ""), {}).update(f)
             return self.reply({"type": "ok"})
         if path == "/cbpush":
             return self.reply(cbpush(f))

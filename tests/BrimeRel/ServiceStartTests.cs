@@ -23,7 +23,7 @@ namespace Tests.BrimeRel
         /// The service's files in a folder of their own, with a free TCP port in its resources,
         /// as the other tests keep the port of the resources beside them.
         /// </summary>
-        private static string CopyOfTheService()
+        internal static string CopyOfTheService()
         {
             string folder = Path.Combine(Path.GetTempPath(), "brimerel-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(folder);

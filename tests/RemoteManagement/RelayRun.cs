@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using IDComponent.AppResource;
+using IDComponent.Utility;
+using Newtonsoft.Json.Linq;
+
+namespace Tests.RemoteManagement
+{
+    /// <summary>
+    /// The service (001 with 002's channels) against the relay stand-in on 127.0.0.1:443: this
+    /// profile signed in to the account "rmuser", the relay's address in the account's settings, the
+    /// service under mono-service. The test acts as the browser through the relay's /browser/ calls.
+    /// Dispose stops the service and the relay and restores the data.
+    /// </summary>
+    public class RelayRun : IDisposable
+    {
+        public const string User = "rmuser";
+        public readonly string Local, Common, Account, Profile = Environment.UserName;
+        public readonly string ExeFolder = Tests.BrimeRel.ServiceStartTests.CopyOfTheService();
+        public readonly string Uuid;
+        private readonly string iniFile, iniBackup, relayFolder = Path.GetTempPath() + "BriveDorRelay/";
+        private readonly string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-rm-" + Guid.NewGuid().ToString("N") + ".lock");
+        private Process relay;
+        private int requests;
+
+        public RelayRun()
+        {
+            ResourceDictionary.Resources.LoadResources(1);
+            Local = Util.GetLocalPath();
+            Common = Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\";
+            Account = Common + User + "\\";
+            iniFile = Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+            iniBackup = File.Exists(iniFile) ? File.ReadAllText(iniFile) : null;
+            Uuid = new Util(Local, ExeFolder).GetUUID(true);
+            Directory.CreateDirectory(Account);
+            new Util(Local, ExeFolder, Profile).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", User);
+            File.WriteAllText(Account + User + ".txt", Util.EncryptPwd("secret"), Encoding.Unicode);
+            ServerIni("NOTIFYSERVERIP_RM_HTTPS", "127.0.0.1");
+        }
+
+        /// <summary>A value of the account's server settings (IBWINSERVER.ini), as the service reads them.</summary>
+        public void ServerIni(string key, string value)
+        {
+            new Util(Local, ExeFolder).WriteUserProfile(Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, value);
+        }
+
+        public string ReadServerIni(string key)
+        {
+            string value = string.Empty;
+            new Util(Local, ExeFolder).ReadUserProfile(Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, ref value);
+            return value;
+        }
+
+        /// <summary>Starts the relay, has Mono trust its certificate, then starts the service in the mode given.</summary>
+        public void Start(bool webSock)
+        {
+            ServerIni("WSSENABLED", webSock ? "1" : "0");
+            string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Relay/relay.py"));
+            relay = Process.Start(new ProcessStartInfo("python3", script + " --port 443 --dir " + relayFolder) { UseShellExecute = false, RedirectStandardOutput = true });
+            relay.StandardOutput.ReadLine();
+            Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "cert.pem") { UseShellExecute = false }).WaitForExit();
+            var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process.Start(start).WaitForExit();
+        }
+
+        /// <summary>The name of one of this machine's channels on the relay.</summary>
+        public string Channel(string suffix)
+        {
+            return User + Uuid + Profile + suffix;
+        }
+
+        /// <summary>A call of the browser to the relay (/browser/op), with the fields given as name, value, ...</summary>
+        public JToken Browser(string op, params string[] fields)
+        {
+            var values = new NameValueCollection();
+            for (int i = 0; i < fields.Length; i += 2)
+                values.Add(fields[i], fields[i + 1]);
+            using (var client = new WebClient())
+                return JToken.Parse(Encoding.UTF8.GetString(client.UploadValues("https://127.0.0.1/browser/" + op, values)));
+        }
+
+        /// <summary>The browser shows this machine's page: it is listed on the account's browser channel, now.</summary>
+        public void OpenBrowser(string bid)
+        {
+            Browser("cbpush", "cname", User + "_browser", "bid", bid, "stage", Uuid + Profile, "time", Util.DatetimeToLong(DateTime.Now).ToString());
+        }
+
+        /// <summary>What the service pushed next on a channel for the browser (decrypted unless told); null when nothing came in 40 s.</summary>
+        public string Read(string channel, bool encrypted = true)
+        {
+            string content = null;
+            WaitFor(() =>
+            {
+                JToken reply = Browser("sub", "cname", channel);
+                content = (string)reply["type"] != "data" ? null : encrypted ? Util.DecryptContent((string)reply["content"]) : (string)reply["content"];
+                return content != null;
+            }, 40);
+            return content;
+        }
+
+        /// <summary>Long-poll mode: a request on the browser's websock channel and the service's answer.</summary>
+        public string Ask(string bid, string request)
+        {
+            Browser("push", "cname", Channel(bid + "_websock"), "content", Util.EncryptContent(request));
+            return Read(Channel(bid + "_websock"));
+        }
+
+        /// <summary>WebSocket mode: a frame of the browser to the machine's session and the answer that names its browser id.</summary>
+        public JObject AskWebSock(string channelType, object content)
+        {
+            string bid = "req" + (++requests);
+            Browser("send", "frame", new JObject { { "channeltype", channelType }, { "content", JToken.FromObject(content) }, { "bid", bid } }.ToString());
+            JObject answer = null;
+            WaitFor(() =>
+            {
+                foreach (JObject frame in Browser("recv"))
+                    if ((string)frame["bid"] == bid)
+                        answer = frame;
+                return answer != null;
+            }, 20);
+            return answer;
+        }
+
+        /// <summary>WebSocket mode: the service's session is open and a browser joined it.</summary>
+        public void OpenWebSockBrowser()
+        {
+            Assert(WaitFor(() => Browser("state")["sessions"].HasValues, 40), "the service opened no session");
+            Browser("send", "frame", "{\"channeltype\":\"connected\",\"content\":[{\"gid\":\"gid_web\",\"path\":\"b1\"}],\"bid\":\"b1\"}");
+        }
+
+        private static void Assert(bool condition, string message)
+        {
+            Xunit.Assert.True(condition, message);
+        }
+
+        public static bool WaitFor(Func<bool> done, int seconds)
+        {
+            for (int i = 0; i < seconds * 10; i++)
+            {
+                if (done())
+                    return true;
+                Thread.Sleep(100);
+            }
+            return done();
+        }
+
+        public void Dispose()
+        {
+            if (File.Exists(lockFile))
+            {
+                try { Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim())).Kill(); }
+                catch (ArgumentException) { }
+                File.Delete(lockFile);
+            }
+            if (relay != null)
+            {
+                relay.Kill();
+                relay.WaitForExit();
+            }
+            if (iniBackup == null)
+                File.Delete(iniFile);
+            else
+                File.WriteAllText(iniFile, iniBackup);
+            Directory.Delete(Account, true);
+            Directory.Delete(ExeFolder, true);
+        }
+    }
+}

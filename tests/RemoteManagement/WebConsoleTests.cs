@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using IDComponent.Utility;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.RemoteManagement
+{
+    /// <summary>
+    /// The service's web-console jobs (001 CloudManagement over 002's channels) driven from the relay
+    /// stand-in as a browser would, in the long-poll mode (WSSENABLED 0) and the WebSocket mode (1).
+    /// </summary>
+    public class WebConsoleTests : IDisposable
+    {
+        private readonly RelayRun run = new RelayRun();
+
+        public void Dispose()
+        {
+            run.Dispose();
+        }
+
+        private static long Now
+        {
+            get { return Util.DatetimeToLong(DateTime.Now); }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheMachineRegistersWithATokenOfTheServersClock(bool webSock)
+        {
+            run.Start(webSock);
+            string key = RelayRun.User + "/" + run.Uuid + "/" + run.Profile;
+            JToken machine = null;
+            Assert.True(RelayRun.WaitFor(() => (machine = webSock ? run.Browser("state")["db"][key]?["userinformation"]?[0] : run.Browser("state")["machines"][key]) != null && (webSock || machine["at"] != null), 40), "not registered");
+
+            Assert.Equal(Environment.MachineName.ToUpper(), (string)machine["hname"]);
+            Assert.Equal(webSock ? "evs006" : "evs004", (string)machine["ver"]);
+            if (!webSock)
+            {
+                // The alive time the service reports is its server clock, which began at the token's time.
+                Assert.InRange(long.Parse(((string)machine["at"]).Split('_')[0]), Now - 120, Now + 5);
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ABrowserOnTheMachinesPageIsAnsweredOnItsOwnChannels(bool webSock)
+        {
+            run.Start(webSock);
+            if (webSock)
+            {
+                run.OpenWebSockBrowser();
+                JObject answer = run.AskWebSock("systime", new JObject());
+                Assert.NotNull(answer);
+                Assert.Equal("systime", (string)answer["channeltype"]);
+                Assert.InRange(DateTime.Parse((string)answer["content"]), DateTime.Now.AddMinutes(-1), DateTime.Now);
+                return;
+            }
+            run.OpenBrowser("b1");
+            // The channel's first push is a plain item.
+            Assert.Equal("<item desc=\"?fullstop\"/>", run.Read(run.Channel("b1_progress"), false));
+            Assert.StartsWith("<item systime=\"", run.Ask("b1", "<item channel=\"log\" cmd=\"getsystime\"/>"));
+            Assert.StartsWith("<item alivetime=\"", run.Read(run.Channel("_sysalive")));
+        }
+    }
+}
