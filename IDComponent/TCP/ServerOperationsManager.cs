@@ -1,6 +1,10 @@
 using System;
+using System.IO;
+using System.Xml.Linq;
+using IDComponent.AppResource;
 using IDComponent.LDB;
 using IDComponent.MFTEnumeration;
+using IDComponent.Utility;
 
 namespace IDComponent.TCP
 {
@@ -23,6 +27,27 @@ namespace IDComponent.TCP
         public void Instance_DatabaseDeleteRequested(object sender, DeleteDatabaseRequestArgs e) { throw new NotImplementedException(); }
         public void Instance_DatabaseRenameRequested(object sender, RenameDatabaseRequestArgs e) { throw new NotImplementedException(); }
         public bool StartDiskImageBackup(string parameters, bool isSystemImage, string size, string userName) { throw new NotImplementedException(); }
-        public void UpdateMPCName(string userName, string mpcName) { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// Renames the computer in the local databases of the profile's account: the mpc of the
+        /// &lt;ldb&gt; file of each set in IBCOMMON\&lt;account&gt;\LDB\.
+        /// </summary>
+        public void UpdateMPCName(string profileName, string mpcName)
+        {
+            string userName;
+            if (!new Util(Util.GetLocalPath(), string.Empty).GetLoggedInProfileUsers().TryGetValue(profileName, out userName))
+                return;
+            string folder = Util.ConvertToUnixPath(Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + userName.Trim() + "\\LDB");
+            if (!Directory.Exists(folder))
+                return;
+            foreach (string file in Directory.GetFiles(folder, "*.xml"))
+            {
+                XElement db = XElement.Load(file);
+                if (db.Name != "ldb")
+                    continue;
+                db.SetAttributeValue("mpc", mpcName);
+                db.Save(file);
+            }
+        }
     }
 }

@@ -56,6 +56,13 @@ namespace Tests.RemoteManagement
             return value;
         }
 
+        public string ReadCommonIni(string key)
+        {
+            string value = string.Empty;
+            new Util(Local, ExeFolder, Profile).ReadUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, ref value);
+            return value;
+        }
+
         /// <summary>Starts the relay, has Mono trust its certificate, then starts the service in the mode given.</summary>
         public void Start(bool webSock)
         {
@@ -111,11 +118,18 @@ namespace Tests.RemoteManagement
             return Read(Channel(bid + "_websock"));
         }
 
-        /// <summary>WebSocket mode: a frame of the browser to the machine's session and the answer that names its browser id.</summary>
-        public JObject AskWebSock(string channelType, object content)
+        /// <summary>WebSocket mode: a frame of the browser to the machine's session; its browser id.</summary>
+        public string Send(string channelType, object content)
         {
             string bid = "req" + (++requests);
             Browser("send", "frame", new JObject { { "channeltype", channelType }, { "content", JToken.FromObject(content) }, { "bid", bid } }.ToString());
+            return bid;
+        }
+
+        /// <summary>WebSocket mode: a frame of the browser to the machine's session and the answer that names its browser id.</summary>
+        public JObject AskWebSock(string channelType, object content)
+        {
+            string bid = Send(channelType, content);
             JObject answer = null;
             WaitFor(() =>
             {

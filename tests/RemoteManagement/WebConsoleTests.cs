@@ -64,5 +64,38 @@ namespace Tests.RemoteManagement
             Assert.StartsWith("<item systime=\"", run.Ask("b1", "<item channel=\"log\" cmd=\"getsystime\"/>"));
             Assert.StartsWith("<item alivetime=\"", run.Read(run.Channel("_sysalive")));
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserWritesABackupSetAndTheSettings(bool webSock)
+        {
+            run.Start(webSock);
+            string set = "Default BackupSet_" + run.Profile;
+            if (webSock)
+            {
+                run.OpenWebSockBrowser();
+                run.Send("defaultbackupset", new JArray(new JObject { { "path", "/srv/rm/docs/" } }, new JObject { { "path", "/srv/rm/a.txt" } }));
+                run.Send("settings", new JObject { { "chk_pwroff", "Yes" }, { "txt_mpc", "office pc" }, { "fail_val", "7" } });
+            }
+            else
+            {
+                run.OpenBrowser("b1");
+                Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+                // The set's paths are stored on the relay under the set's key; the request names the set.
+                run.Browser("push", "cname", run.Channel(set), "content", Util.EncryptContent("/srv/rm/docs/\r\n/srv/rm/a.txt"), "ps", "1");
+                run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"backupset\" name=\"" + set + "\"/>"));
+                run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"settings\" chk_pwroff=\"Yes\" txt_mpc=\"office pc\" fail_val=\"7\"/>"));
+            }
+
+            var paths = new System.Collections.Generic.List<string>();
+            var util = new Util(run.Local, run.ExeFolder, run.Profile);
+            Assert.True(RelayRun.WaitFor(() => util.ReadBackupSetContent(set, RelayRun.User, ref paths) && paths.Count == 2, 30), "the set was not written");
+            Assert.Equal(new[] { "/srv/rm/docs/", "/srv/rm/a.txt" }, paths);
+            // The computer name comes before the failure limit: both are written.
+            Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("FailPercentValue") == "7", 30), "the settings were not written");
+            Assert.Equal("Yes", run.ReadCommonIni("SHUTDOWN"));
+            Assert.Equal("OFFICE PC", util.GetCompName(RelayRun.User));
+        }
     }
 }
