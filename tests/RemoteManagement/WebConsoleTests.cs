@@ -97,5 +97,52 @@ namespace Tests.RemoteManagement
             Assert.Equal("Yes", run.ReadCommonIni("SHUTDOWN"));
             Assert.Equal("OFFICE PC", util.GetCompName(RelayRun.User));
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserReadsALocalFolderAndTheLogsAndDeletesALog(bool webSock)
+        {
+            string tree = System.IO.Path.GetTempPath() + "rmtree" + Guid.NewGuid().ToString("N") + "/";
+            System.IO.Directory.CreateDirectory(tree + "docs");
+            System.IO.File.WriteAllText(tree + "a.txt", "a");
+            string session = run.Common + run.Profile + "/Session/";
+            System.IO.Directory.CreateDirectory(session + "LOGXML");
+            System.IO.Directory.CreateDirectory(session + "Backup");
+            System.IO.File.WriteAllText(session + "LOGXML/rm1.xml", "<log optype=\"Backup\" datetime=\"" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "\" status=\"Success\" files=\"2\" username=\"" + RelayRun.User + "\"/>");
+            System.IO.File.WriteAllText(session + "Backup/rm1.xml", "header\nheader\n<item path=\"/srv/a.txt\"/>\n", System.Text.Encoding.Unicode);
+            try
+            {
+                run.Start(webSock);
+                string folder, logs, detail, deleted;
+                if (webSock)
+                {
+                    run.OpenWebSockBrowser();
+                    folder = run.AskWebSock("treeview", new JObject { { "name", tree } })["content"].ToString();
+                    logs = run.AskWebSock("getlog", new JObject())["content"].ToString();
+                    detail = run.AskWebSock("logdetail", new JObject { { "filename", "rm1.xml" }, { "operation", "Backup" } })["content"].ToString();
+                    deleted = run.AskWebSock("logdelete", new JObject { { "filename", "rm1.xml" }, { "operation", "Backup" } })["content"].ToString();
+                }
+                else
+                {
+                    run.OpenBrowser("b1");
+                    folder = run.Ask("b1", "<item channel=\"treeview\" name=\"" + tree + "\"/>");
+                    logs = run.Ask("b1", "<item channel=\"log\" noofdays=\"1\"/>");
+                    detail = run.Ask("b1", "<item channel=\"log\" filename=\"rm1.xml\" operation=\"Backup\"/>");
+                    deleted = run.Ask("b1", "<item channel=\"log\" cmd=\"logdelete\" filename=\"rm1.xml\" operation=\"Backup\"/>");
+                }
+                Assert.Contains("docs", folder);
+                Assert.Contains("a.txt", folder);
+                Assert.Contains("rm1.xml", logs);
+                Assert.Contains("/srv/a.txt", detail);
+                Assert.Equal(webSock ? "success" : "<item cmd=\"ok\"/>", deleted);
+                Assert.False(System.IO.File.Exists(session + "LOGXML/rm1.xml"));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(tree, true);
+                System.IO.Directory.Delete(session, true);
+            }
+        }
     }
 }
