@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using IDComponent.AppResource;
@@ -26,6 +27,7 @@ namespace Tests.RemoteManagement
         private readonly string iniFile, iniBackup, relayFolder = Path.GetTempPath() + "BriveDorRelay/";
         private readonly string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-rm-" + Guid.NewGuid().ToString("N") + ".lock");
         private Process relay;
+        private string relayCertificate;
         private int requests;
 
         public RelayRun()
@@ -70,9 +72,15 @@ namespace Tests.RemoteManagement
             string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Relay/relay.py"));
             relay = Process.Start(new ProcessStartInfo("python3", script + " --port 443 --dir " + relayFolder) { UseShellExecute = false, RedirectStandardOutput = true });
             relay.StandardOutput.ReadLine();
-            Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "cert.pem") { UseShellExecute = false }).WaitForExit();
+            relayCertificate = new X509Certificate(relayFolder + "cert.pem").GetCertHashString();
+            // The service trusts the relay's certificate in a store of its own (the user store
+            // under XDG_CONFIG_HOME), so no other certificate of the user's store is touched.
+            var sync = new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "cert.pem") { UseShellExecute = false };
+            sync.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";
+            Process.Start(sync).WaitForExit();
             var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";
             Process.Start(start).WaitForExit();
         }
 
@@ -88,8 +96,21 @@ namespace Tests.RemoteManagement
             var values = new NameValueCollection();
             for (int i = 0; i < fields.Length; i += 2)
                 values.Add(fields[i], fields[i + 1]);
-            using (var client = new WebClient())
+            using (var client = new BrowserClient { Certificate = relayCertificate })
                 return JToken.Parse(Encoding.UTF8.GetString(client.UploadValues("https://127.0.0.1/browser/" + op, values)));
+        }
+
+        /// <summary>The browser's connection: it trusts the relay's certificate.</summary>
+        private class BrowserClient : WebClient
+        {
+            public string Certificate;
+
+            protected override WebRequest GetWebRequest(Uri address)
+            {
+                var request = (HttpWebRequest)base.GetWebRequest(address);
+                request.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => certificate.GetCertHashString() == Certificate;
+                return request;
+            }
         }
 
         /// <summary>The browser shows this machine's page: it is listed on the account's browser channel, now.</summary>
@@ -127,7 +148,7 @@ namespace Tests.RemoteManagement
         }
 
         /// <summary>WebSocket mode: a frame of the browser to the machine's session and the answer that names its browser id.</summary>
-        public JObject AskWebSock(string channelType, object content)
+        public JObject AskWebSock(string channelType, object content, int seconds = 20)
         {
             string bid = Send(channelType, content);
             JObject answer = null;
@@ -137,15 +158,74 @@ namespace Tests.RemoteManagement
                     if ((string)frame["bid"] == bid)
                         answer = frame;
                 return answer != null;
-            }, 20);
+            }, seconds);
             return answer;
         }
 
-        /// <summary>WebSocket mode: the service's session is open and a browser joined it.</summary>
+        /// <summary>
+        /// WebSocket mode: the service's session is open and answers, and a browser joined it (the
+        /// answer that follows tells the join was read).
+        /// </summary>
         public void OpenWebSockBrowser()
         {
             Assert(WaitFor(() => Browser("state")["sessions"].HasValues, 40), "the service opened no session");
+            Assert(WaitFor(() => AskWebSock("systime", new JObject(), 3) != null, 30), "the session does not answer");
             Browser("send", "frame", "{\"channeltype\":\"connected\",\"content\":[{\"gid\":\"gid_web\",\"path\":\"b1\"}],\"bid\":\"b1\"}");
+            Assert(AskWebSock("systime", new JObject()) != null, "the session does not answer");
+        }
+
+        /// <summary>A program of this profile (the GUI) connected to the service's local port.</summary>
+        public Program ConnectAsTheGui()
+        {
+            int port = int.Parse(System.Text.RegularExpressions.Regex.Match(File.ReadAllText(ExeFolder + "AppResources.ini"), @"(?m)^TCPPort=(\d+)").Groups[1].Value);
+            var client = new System.Net.Sockets.TcpClient();
+            Assert(WaitFor(() => { try { client.Connect(IPAddress.Loopback, port); return true; } catch (System.Net.Sockets.SocketException) { return false; } }, 20), "the service does not listen");
+            return new Program(client);
+        }
+
+        /// <summary>The wire of IDComponent.TCP as a program speaks it: one JSON object a line with its class.</summary>
+        public class Program : IDisposable
+        {
+            private readonly System.Net.Sockets.TcpClient client;
+            private readonly StreamReader reader;
+            private readonly StreamWriter writer;
+
+            public Program(System.Net.Sockets.TcpClient client)
+            {
+                this.client = client;
+                client.GetStream().ReadTimeout = 1000;
+                reader = new StreamReader(client.GetStream(), new UTF8Encoding(false));
+                writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true };
+            }
+
+            public void Send(IDComponent.TCP.TCPMessage message)
+            {
+                JObject line = JObject.FromObject(message);
+                line.AddFirst(new JProperty("Class", message.GetType().Name));
+                writer.WriteLine(line.ToString(Newtonsoft.Json.Formatting.None));
+            }
+
+            /// <summary>The next message of the class given that the service sends; null when none came in time.</summary>
+            public JObject Receive(string className, int seconds)
+            {
+                JObject found = null;
+                WaitFor(() =>
+                {
+                    try
+                    {
+                        JObject line = JObject.Parse(reader.ReadLine());
+                        found = (string)line["Class"] == className ? line : null;
+                    }
+                    catch (IOException) { }
+                    return found != null;
+                }, seconds);
+                return found;
+            }
+
+            public void Dispose()
+            {
+                client.Close();
+            }
         }
 
         private static void Assert(bool condition, string message)

@@ -144,5 +144,49 @@ namespace Tests.RemoteManagement
                 System.IO.Directory.Delete(session, true);
             }
         }
+    
+        [Fact]
+        public void TheGuisProgressReachesTheBrowser()
+        {
+            run.Start(false);
+            run.OpenBrowser("b1");
+            Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+            using (var gui = run.ConnectAsTheGui())
+            {
+                gui.Send(new IDComponent.TCP.ProgressResponse { ProfileName = run.Profile, OpType = IDComponent.TCP.OpType.BACKUP, Contents = "<item desc=\"rm progress\"/>" });
+                Assert.Equal("<item desc=\"rm progress\" prgtype=\"1\" gid=\"0\"/>", run.Read(run.Channel("b1_progress")));
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserStartsABackupThroughTheGui(bool webSock)
+        {
+            run.Start(webSock);
+            string set = "Default BackupSet_" + run.Profile;
+            if (webSock)
+                run.OpenWebSockBrowser();
+            else
+            {
+                run.OpenBrowser("b1");
+                Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+            }
+            using (var gui = run.ConnectAsTheGui())
+            {
+                // The GUI makes itself known to the service with its profile.
+                gui.Send(new IDComponent.TCP.TCPCommand(IDComponent.TCP.Commands.ServiceTester, "gui") { ProfileName = run.Profile });
+                Assert.NotNull(gui.Receive("TCPCommand", 10));
+                if (webSock)
+                    run.Send("TYPE_JSON_PROGRESS", new JObject { { "backupsetname", set } });
+                else
+                    run.Browser("push", "cname", run.Channel("b1_progress"), "content", Util.EncryptContent("<item backupsetname=\"" + set + "\"/>"));
+                JObject command = gui.Receive("ApplicationCommand", 30);
+                Assert.NotNull(command);
+                Assert.Equal((int)IDComponent.TCP.ApplicationCommands.ApplicationCommand_BeginBackupProcess, (int)command["Command"]);
+                Assert.Equal(set, (string)command["BackupSetName"]);
+                Assert.Contains(set, (string)command["CommandLine"]);
+            }
+        }
     }
 }
