@@ -19,7 +19,7 @@ What a test does as the browser, under /browser/ (no token):
 The certificate (IP 127.0.0.1) is made on first start in <dir>/cert.pem; Mono trusts it after
     cert-sync --user /tmp/BriveDorRelay/cert.pem
 """
-import argparse, base64, hashlib, json, os, ssl, struct, subprocess, threading, time, urllib.parse
+import argparse, base64, hashlib, json, os, select, ssl, struct, subprocess, threading, time, urllib.parse
 from http.server import ThreadingHTTPServer, BaseHTTPRequestHandler
 
 LOCK = threading.Lock()
@@ -117,30 +117,49 @@ def frame_text(obj):
 
 
 class Session:
+    """One WebSocket connection. Only its own thread reads and writes the TLS socket; the frames
+    other threads send wait in its outbox. A machine's session gets a heartbeat frame each second."""
     def __init__(self, handler, path):
-        self.handler, self.path, self.lock = handler, path, threading.Lock()
+        self.sock, self.path, self.outbox, self.beat = handler.connection, path, [], 0.0
 
     def send(self, data):
-        with self.lock:
-            self.handler.wfile.write(data)
-            self.handler.wfile.flush()
+        with LOCK:
+            self.outbox.append(data)
+
+    def flush(self):
+        with LOCK:
+            frames, self.outbox[:] = self.outbox[:], []
+        for data in frames:
+            self.sock.sendall(data)
+
+    def recv(self, n):
+        data = b""
+        while len(data) < n:
+            chunk = self.sock.recv(n - len(data))
+            if not chunk:
+                raise OSError("closed")
+            data += chunk
+        return data
 
     def read(self):
         """The next text frame (str); None when the client closed. Pings are answered."""
-        rfile = self.handler.rfile
         while True:
-            head = rfile.read(2)
-            if len(head) < 2:
-                return None
+            self.flush()
+            if not self.sock.pending() and not select.select([self.sock], [], [], 0.1)[0]:
+                if self.path.startswith("/ws/evsnotify/") and time.time() - self.beat > 1:
+                    self.beat = time.time()
+                    self.send(frame_text({"channeltype": "heartbeat"}))
+                continue
+            head = self.recv(2)
             opcode, n = head[0] & 0x0F, head[1] & 0x7F
             if n == 126:
-                n = struct.unpack(">H", rfile.read(2))[0]
+                n = struct.unpack(">H", self.recv(2))[0]
             elif n == 127:
-                n = struct.unpack(">Q", rfile.read(8))[0]
-            mask = rfile.read(4) if head[1] & 0x80 else b"\0\0\0\0"
-            data = bytes(b ^ mask[i % 4] for i, b in enumerate(rfile.read(n)))
+                n = struct.unpack(">Q", self.recv(8))[0]
+            mask = self.recv(4) if head[1] & 0x80 else b"\0\0\0\0"
+            data = bytes(b ^ mask[i % 4] for i, b in enumerate(self.recv(n)))
             if opcode == 8:
-                self.send(encode_frame(data[:2], 8))
+                self.sock.sendall(encode_frame(data[:2], 8))
                 return None
             if opcode == 9:
                 self.send(encode_frame(data, 10))
@@ -233,13 +252,16 @@ class Handler(BaseHTTPRequestHandler):
         self.close_connection = True
         session = Session(self, urllib.parse.urlsplit(self.path).path)
         if not token_valid(self.headers.get("st", "")):
-            return session.send(encode_frame(struct.pack(">H", 4009) + b"user authentication failed", 8))
+            return session.sock.sendall(encode_frame(struct.pack(">H", 4009) + b"user authentication failed", 8))
         session.send(frame_text({"channeltype": "timeout", "content": "30"}))
-        if session.path.startswith("/ws/evsnotifydb/"):
-            text = session.read()
-            if text is not None:
-                session.send(frame_text(db_request(json.loads(base64.b64decode(text)), session.path.rstrip("/").endswith("/prop"))))
-                session.read()
+        try:
+            if session.path.startswith("/ws/evsnotifydb/"):
+                text = session.read()
+                if text is not None:
+                    session.send(frame_text(db_request(json.loads(base64.b64decode(text)), session.path.rstrip("/").endswith("/prop"))))
+                    session.read()
+                return
+        except OSError:
             return
         SESSIONS.append(session)
         try:

@@ -145,16 +145,35 @@ namespace Tests.RemoteManagement
             }
         }
     
-        [Fact]
-        public void TheGuisProgressReachesTheBrowser()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheGuisProgressReachesTheBrowser(bool webSock)
         {
-            run.Start(false);
-            run.OpenBrowser("b1");
-            Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+            run.Start(webSock);
+            if (webSock)
+                run.OpenWebSockBrowser();
+            else
+            {
+                run.OpenBrowser("b1");
+                Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+            }
             using (var gui = run.ConnectAsTheGui())
             {
-                gui.Send(new IDComponent.TCP.ProgressResponse { ProfileName = run.Profile, OpType = IDComponent.TCP.OpType.BACKUP, Contents = "<item desc=\"rm progress\"/>" });
-                Assert.Equal("<item desc=\"rm progress\" prgtype=\"1\" gid=\"0\"/>", run.Read(run.Channel("b1_progress")));
+                gui.Send(new IDComponent.TCP.ProgressResponse
+                {
+                    ProfileName = run.Profile, OpType = IDComponent.TCP.OpType.BACKUP, Contents = "<item desc=\"rm progress\"/>",
+                    JObjectContent = new System.Collections.Generic.Dictionary<string, string> { { "desc", "rm progress" } },
+                });
+                if (!webSock)
+                {
+                    Assert.Equal("<item desc=\"rm progress\" prgtype=\"1\" gid=\"0\"/>", run.Read(run.Channel("b1_progress")));
+                    return;
+                }
+                JObject progress = null;
+                Assert.True(RelayRun.WaitFor(() => (progress = run.Browser("recv").OfType<JObject>().FirstOrDefault(f => (string)f["channeltype"] == "progress")) != null, 20), "no progress frame");
+                Assert.Equal("rm progress", (string)progress["content"]["desc"]);
+                Assert.Equal("1", (string)progress["content"]["prgtype"]);
             }
         }
 
