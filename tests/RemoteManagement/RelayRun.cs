@@ -65,8 +65,11 @@ namespace Tests.RemoteManagement
             return value;
         }
 
-        /// <summary>Starts the relay, has Mono trust its certificate, then starts the service in the mode given.</summary>
-        public void Start(bool webSock)
+        /// <summary>
+        /// Starts the relay, has Mono trust its certificate, lets the test prepare the relay, then
+        /// starts the service in the mode given.
+        /// </summary>
+        public void Start(bool webSock, Action beforeTheService = null)
         {
             ServerIni("WSSENABLED", webSock ? "1" : "0");
             string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Relay/relay.py"));
@@ -78,6 +81,8 @@ namespace Tests.RemoteManagement
             var sync = new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "cert.pem") { UseShellExecute = false };
             sync.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";
             Process.Start(sync).WaitForExit();
+            if (beforeTheService != null)
+                beforeTheService();
             var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";

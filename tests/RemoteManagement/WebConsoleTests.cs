@@ -207,5 +207,21 @@ namespace Tests.RemoteManagement
                 Assert.Contains(set, (string)command["CommandLine"]);
             }
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheAccessStatusTheBrowserSetDisablesAndBlocksTheProfile(bool webSock)
+        {
+            run.Start(webSock, () =>
+            {
+                if (webSock)
+                    run.Browser("db", "table", "userinformation", "aname", RelayRun.User, "mid", run.Uuid, "pname", run.Profile, "content", "{\"dk\":\"1\",\"blc\":\"2\"}");
+                else
+                    run.Browser("push", "cname", run.Channel("_accstatus"), "content", Util.EncryptContent("<item disable=\"1\" block=\"2\"/>"), "ps", "1");
+            });
+            Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("RemoteLogout") == "2", 40), "not blocked");
+            Assert.Equal("0", run.ReadServerIni("RemoteManage"));
+        }
     }
 }

@@ -506,7 +506,7 @@ namespace RemoteManagement.Channels
                                             webmanagedata.DataType = ChannelType.startstop;
                                             webmanagedata.Username = username;
                                             webmanagedata.ProfileName = profilename;
-                                            webmanagedata.content = JObject.FromObject(new Dictionary<string, string>() { { "disable", disable }, { "block", block } });
+                                            webmanagedata.content = JObject.FromObject(new Dictionary<string, string>() { { "dk", disable }, { "blc", block } });
                                             requestreceivechannel_DataReceived(webmanagedata);
                                             RemoteLog.Write_Trace("CheckAccStatus: " + username + "::" + profilename + "::" + disable + "::" + block);
                                         }
