@@ -223,5 +223,35 @@ namespace Tests.RemoteManagement
             Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("RemoteLogout") == "2", 40), "not blocked");
             Assert.Equal("0", run.ReadServerIni("RemoteManage"));
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheServiceStoresTheBackupSetsTheScheduleAndTheSettingsOnTheServer(bool webSock)
+        {
+            string set = "Default BackupSet_" + run.Profile;
+            var util = new Util(run.Local, run.ExeFolder, run.Profile);
+            util.WriteBackupSetXML(set, RelayRun.User, run.Profile, BackupSetType.BACKUPSET);
+            util.WriteBackupSetContent(set, RelayRun.User, "/srv/rm/docs/");
+            run.Start(webSock);
+
+            string key = RelayRun.User + "/" + run.Uuid + "/" + run.Profile;
+            Func<string, JToken> stored = name => webSock ? run.Browser("state")["db"][key]?[name] : run.Browser("state")["store"][run.Channel(name)];
+            Assert.True(RelayRun.WaitFor(() => stored(webSock ? "config" : "_archivecleanup") != null, 40), "nothing stored");
+            if (webSock)
+            {
+                // The set's content is its paths, or once its statistics are written a compressed
+                // text (GetJsonBackupsetData): the name is what both give.
+                Assert.Equal(set, (string)stored("backupset").Single()["bkpsetname"]);
+                Assert.Equal(util.GetCompName(RelayRun.User), (string)stored("settings")[0]["txt_mpc"]);
+                Assert.NotNull(stored("scheduler"));
+            }
+            else
+            {
+                Assert.Contains("/srv/rm/docs/", Util.DecryptContent((string)stored(set)));
+                Assert.Contains("txt_mpc=\"" + util.GetCompName(RelayRun.User) + "\"", Util.DecryptContent((string)stored("_setting")));
+                Assert.NotNull(stored("_sch"));
+            }
+        }
     }
 }
