@@ -27,6 +27,9 @@ namespace Tests.RemoteManagement
         private readonly string iniFile, iniBackup, relayFolder = Path.GetTempPath() + "BriveDorRelay/";
         private readonly string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-rm-" + Guid.NewGuid().ToString("N") + ".lock");
         private Process relay;
+
+        /// <summary>A certificate the service trusts besides the relay's (PEM file), set before Start.</summary>
+        public string AlsoTrusted;
         private string relayCertificate;
         private int requests;
 
@@ -78,15 +81,31 @@ namespace Tests.RemoteManagement
             relayCertificate = new X509Certificate(relayFolder + "cert.pem").GetCertHashString();
             // The service trusts the relay's certificate in a store of its own (the user store
             // under XDG_CONFIG_HOME), so no other certificate of the user's store is touched.
-            var sync = new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "cert.pem") { UseShellExecute = false };
+            File.WriteAllText(relayFolder + "trusted.pem", File.ReadAllText(relayFolder + "cert.pem") + (AlsoTrusted == null ? string.Empty : File.ReadAllText(AlsoTrusted)));
+            var sync = new ProcessStartInfo("cert-sync", "--quiet --user " + relayFolder + "trusted.pem") { UseShellExecute = false };
             sync.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";
             Process.Start(sync).WaitForExit();
             if (beforeTheService != null)
                 beforeTheService();
+            StartService();
+        }
+
+        public void StartService()
+        {
             var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = relayFolder + "config";
             Process.Start(start).WaitForExit();
+        }
+
+        public void StopService()
+        {
+            if (File.Exists(lockFile))
+            {
+                try { Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim())).Kill(); }
+                catch (ArgumentException) { }
+                File.Delete(lockFile);
+            }
         }
 
         /// <summary>The name of one of this machine's channels on the relay.</summary>
@@ -251,12 +270,7 @@ namespace Tests.RemoteManagement
 
         public void Dispose()
         {
-            if (File.Exists(lockFile))
-            {
-                try { Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim())).Kill(); }
-                catch (ArgumentException) { }
-                File.Delete(lockFile);
-            }
+            StopService();
             if (relay != null)
             {
                 relay.Kill();

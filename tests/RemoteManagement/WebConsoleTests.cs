@@ -253,5 +253,67 @@ namespace Tests.RemoteManagement
                 Assert.NotNull(stored("_sch"));
             }
         }
+    
+        private static string InstallIni
+        {
+            get { return IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"); }
+        }
+
+        private string InstallFlag()
+        {
+            string value = string.Empty;
+            new Util(run.Local, run.ExeFolder).ReadUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "REMOTEINSTALL", ref value);
+            return value;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserReinstallsTheAppAndTheNextStartLaunchesIt(bool webSock)
+        {
+            // The install flag's writer and reader both join the data folder, IBCOMMON and the INI's name.
+            // The download server (the upload-server stand-in) serves a program that records its
+            // arguments as the setup.
+            string downloads = System.IO.Path.GetTempPath() + "rmsetup" + Guid.NewGuid().ToString("N") + "/";
+            string setup = System.IO.Path.GetTempPath() + "BriveDorSetup.exe", ran = System.IO.Path.GetTempPath() + "StopExe_ran.txt";
+            System.IO.Directory.CreateDirectory(downloads + "setup");
+            System.IO.File.Copy(run.ExeFolder + "BriveDorStop.exe", downloads + "setup/BriveDorSetup.exe");
+            string script = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/UploadServer/upload_server.py"));
+            var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", script + " --port 9443 --dir " + downloads) { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                server.StandardOutput.ReadLine();
+                run.AlsoTrusted = System.IO.Path.GetTempPath() + "BriveDorUploadServer/cert.pem";
+                run.Start(webSock);
+                if (webSock)
+                {
+                    run.OpenWebSockBrowser();
+                    run.Send("startstop", new JObject { { "cmd", "install" } });
+                }
+                else
+                {
+                    run.OpenBrowser("b1");
+                    Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+                    run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"startstop\" cmd=\"install\"/>"));
+                }
+                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran), 40), "the setup did not run");
+                Assert.Contains("/silent /remote", System.IO.File.ReadAllText(ran));
+                Assert.Equal("1", InstallFlag());
+
+                run.StopService();
+                run.StartService();
+                Assert.True(RelayRun.WaitFor(() => InstallFlag() == "0", 40), "the next start did not take the install");
+                Assert.Equal(DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), run.ReadCommonIni("INSTALLEDDATE"));
+            }
+            finally
+            {
+                System.IO.File.Delete(run.Local + InstallIni);
+                server.Kill();
+                server.WaitForExit();
+                System.IO.Directory.Delete(downloads, true);
+                System.IO.File.Delete(setup);
+                System.IO.File.Delete(ran);
+            }
+        }
     }
 }
