@@ -315,5 +315,27 @@ namespace Tests.RemoteManagement
                 System.IO.File.Delete(ran);
             }
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnAdoptionRequestForThisDeviceLogsTheAccountOut(bool webSock)
+        {
+            // Another machine adopts this one (its device id, machine and profile).
+            run.ServerIni("DeviceId", "dev1");
+            run.Start(webSock, () =>
+            {
+                if (!webSock)
+                    run.Browser("cbpush", "cname", RelayRun.User + "_browser", "did", "dev1", "mid", run.Uuid, "pname", run.Profile, "dtime", Now.ToString());
+            });
+            if (webSock)
+            {
+                run.OpenWebSockBrowser();
+                run.Send("adoption", new JObject());
+            }
+            Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("AdoptLogout") == "1", 40), "not logged out");
+            if (!webSock)
+                Assert.True(RelayRun.WaitFor(() => !run.Browser("state")["store"][RelayRun.User + "_browser"]["device"].HasValues, 10), "the request stayed on the server");
+        }
     }
 }
