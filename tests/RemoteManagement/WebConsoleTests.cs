@@ -337,5 +337,28 @@ namespace Tests.RemoteManagement
             if (!webSock)
                 Assert.True(RelayRun.WaitFor(() => !run.Browser("state")["store"][RelayRun.User + "_browser"]["device"].HasValues, 10), "the request stayed on the server");
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheUserAndMasterPropagationChannelsSetTheSettings(bool webSock)
+        {
+            run.Start(webSock);
+            if (webSock)
+            {
+                // The WebSocket mode has no master channel: the account's policy comes as a frame.
+                run.OpenWebSockBrowser();
+                run.Send("policy", new JObject { { "settings", new JArray(new JObject { { "chk_pwroff", "{\"value\":\"Yes\",\"time\":\"100\"}" } }) } });
+            }
+            else
+            {
+                run.OpenBrowser("b1");
+                Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+                run.Browser("push", "cname", RelayRun.User + "_prop", "content", Util.EncryptContent("<item type=\"set\" id=\"1\" key=\"chk_pwroff\" value=\"Yes\"/>"));
+                run.Browser("push", "cname", RelayRun.User + "_master_prop_grp", "content", Util.EncryptContent("<item pusers=\"all\"/>\r\n<item type=\"set\" id=\"1\" key=\"fail_val\" value=\"9\"/>"));
+                Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("FailPercentValue") == "9", 40), "the master channel's setting was not written");
+            }
+            Assert.True(RelayRun.WaitFor(() => run.ReadCommonIni("SHUTDOWN") == "Yes", 30), "the propagated setting was not written");
+        }
     }
 }
