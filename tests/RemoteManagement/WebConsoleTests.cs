@@ -360,5 +360,26 @@ namespace Tests.RemoteManagement
             }
             Assert.True(RelayRun.WaitFor(() => run.ReadCommonIni("SHUTDOWN") == "Yes", 30), "the propagated setting was not written");
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheAlertsOfAFailedBackupReachTheServer(bool webSock)
+        {
+            run.ServerIni("LastBackupStatus", "1_0");
+            run.ServerIni("LastBackupError", "105");
+            run.Start(webSock);
+            string key = RelayRun.User + "/" + run.Uuid + "/" + run.Profile;
+            string alerts = null;
+            // Long-poll: with the alive time to the admin; WebSocket: the minute's alert update.
+            Assert.True(RelayRun.WaitFor(() =>
+            {
+                JToken state = run.Browser("state");
+                string sent = (string)(webSock ? state["db"][key]?["userinformation"]?[0]?["alert"] : state["machines"][key]?["as"]);
+                alerts = sent == null ? null : webSock ? Util.ConvertFromBase64(sent) : Util.DecryptContent(sent);
+                return alerts != null;
+            }, 80), "no alerts");
+            Assert.Contains("105", alerts);
+        }
     }
 }
