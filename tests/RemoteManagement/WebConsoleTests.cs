@@ -381,5 +381,34 @@ namespace Tests.RemoteManagement
             }, 80), "no alerts");
             Assert.Contains("105", alerts);
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserReadsTheLocalBackupSizeSetsTheBackupDriveAndSendsAnErrorReport(bool webSock)
+        {
+            System.IO.File.WriteAllText(run.Account + "lsize.txt", "2048");
+            run.Start(webSock);
+            string size, drive, report;
+            if (webSock)
+            {
+                run.OpenWebSockBrowser();
+                size = (string)run.AskWebSock("bkplocsize", new JObject())["content"];
+                drive = (string)run.AskWebSock("setdrive", new JObject { { "drive", "USB Disk [F]" } })["content"];
+                report = (string)run.AskWebSock("errorreport", new JObject { { "email", "" }, { "cno", "" }, { "tno", "" }, { "msg", "help" } })["content"];
+            }
+            else
+            {
+                run.OpenBrowser("b1");
+                size = run.Ask("b1", "<item channel=\"log\" cmd=\"getlsize\"/>");
+                drive = run.Ask("b1", "<item channel=\"log\" cmd=\"setdrive\" drive=\"USB Disk [F]\"/>");
+                report = run.Ask("b1", "<item channel=\"log\" cmd=\"senderr\" msg=\"help\"/>");
+            }
+            Assert.Equal(webSock ? "2048" : "<item lsize=\"2048\"/>", size);
+            Assert.Equal(webSock ? "success" : "<item cmd=\"ok\"/>", drive);
+            Assert.Equal(drive, report);
+            Assert.Equal("F", run.ReadCommonIni("PortableDrive"));
+            Assert.Equal("WifiMap", run.ReadCommonIni("PortableType"));
+        }
     }
 }
