@@ -410,5 +410,45 @@ namespace Tests.RemoteManagement
             Assert.Equal("F", run.ReadCommonIni("PortableDrive"));
             Assert.Equal("WifiMap", run.ReadCommonIni("PortableType"));
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowserWritesTheArchiveCleanupAndTheScheduleOrTheLocks(bool webSock)
+        {
+            string schedules = run.Common + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("schDataFile");
+            string kept = System.IO.File.Exists(schedules) ? System.IO.File.ReadAllText(schedules) : null;
+            try
+            {
+                run.Start(webSock);
+                string set = "Default BackupSet_" + run.Profile;
+                if (webSock)
+                {
+                    run.OpenWebSockBrowser();
+                    run.Send("archivecleanup", new JObject { { "arch_cleanup_checked", "1" }, { "freq_days", "30" }, { "freq_percent", "10" } });
+                    run.Send("lockinfo", new JArray(new JObject { { "lockinfo", "{\"value\":\"0101\",\"time\":\"100\"}" } }));
+                    Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(run.Account + "adminall") && System.IO.File.ReadAllText(run.Account + "adminall") == "0101", 20), "the locks were not written");
+                }
+                else
+                {
+                    run.OpenBrowser("b1");
+                    Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+                    run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"archivecleanup\" cmd=\"cleanup\" arch_cleanup_checked=\"1\" freq_days=\"30\" freq_percent=\"10\"/>"));
+                    run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"scheduler\" bksetname=\"" + set + "\" email=\"rm@example.com\"/>"));
+                    Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(schedules) && System.IO.File.ReadAllText(schedules).Contains("rm@example.com"), 30), "the schedule was not written");
+                    Assert.Contains("bksetname=\"" + set + "\"", System.IO.File.ReadAllText(schedules));
+                }
+                Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("AutoSyncPercent") == "10", 30), "the archive cleanup was not written");
+                Assert.Equal("1", run.ReadServerIni("AUTOSYNC"));
+                Assert.Equal("30", run.ReadServerIni("AutoSyncDays"));
+            }
+            finally
+            {
+                if (kept == null)
+                    System.IO.File.Delete(schedules);
+                else
+                    System.IO.File.WriteAllText(schedules, kept);
+            }
+        }
     }
 }
