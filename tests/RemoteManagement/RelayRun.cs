@@ -48,6 +48,21 @@ namespace Tests.RemoteManagement
             ServerIni("NOTIFYSERVERIP_RM_HTTPS", "127.0.0.1");
         }
 
+        /// <summary>The profile's Session folder (removed on Dispose).</summary>
+        public string Session
+        {
+            get { return Common + Profile + "/Session/"; }
+        }
+
+        /// <summary>A backup session of the account: its summary (LOGXML) and its detail, one path a line.</summary>
+        public void WriteSessionLog(string name, string path)
+        {
+            Directory.CreateDirectory(Session + "LOGXML");
+            Directory.CreateDirectory(Session + "Backup");
+            File.WriteAllText(Session + "LOGXML/" + name, "<log optype=\"Backup\" datetime=\"" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "\" status=\"Success\" files=\"1\" username=\"" + User + "\"/>");
+            File.WriteAllText(Session + "Backup/" + name, "header\nheader\n<item path=\"" + path + "\"/>\n", Encoding.Unicode);
+        }
+
         /// <summary>A value of the account's server settings (IBWINSERVER.ini), as the service reads them.</summary>
         public void ServerIni(string key, string value)
         {
@@ -282,6 +297,8 @@ namespace Tests.RemoteManagement
                 File.WriteAllText(iniFile, iniBackup);
             Directory.Delete(Account, true);
             Directory.Delete(ExeFolder, true);
+            if (Directory.Exists(Session))
+                Directory.Delete(Session, true);
         }
     }
 }

@@ -106,11 +106,7 @@ namespace Tests.RemoteManagement
             string tree = System.IO.Path.GetTempPath() + "rmtree" + Guid.NewGuid().ToString("N") + "/";
             System.IO.Directory.CreateDirectory(tree + "docs");
             System.IO.File.WriteAllText(tree + "a.txt", "a");
-            string session = run.Common + run.Profile + "/Session/";
-            System.IO.Directory.CreateDirectory(session + "LOGXML");
-            System.IO.Directory.CreateDirectory(session + "Backup");
-            System.IO.File.WriteAllText(session + "LOGXML/rm1.xml", "<log optype=\"Backup\" datetime=\"" + DateTime.Now.ToString("MM/dd/yyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "\" status=\"Success\" files=\"2\" username=\"" + RelayRun.User + "\"/>");
-            System.IO.File.WriteAllText(session + "Backup/rm1.xml", "header\nheader\n<item path=\"/srv/a.txt\"/>\n", System.Text.Encoding.Unicode);
+            run.WriteSessionLog("rm1.xml", "/srv/a.txt");
             try
             {
                 run.Start(webSock);
@@ -136,19 +132,18 @@ namespace Tests.RemoteManagement
                 Assert.Contains("rm1.xml", logs);
                 Assert.Contains("/srv/a.txt", detail);
                 Assert.Equal(webSock ? "success" : "<item cmd=\"ok\"/>", deleted);
-                Assert.False(System.IO.File.Exists(session + "LOGXML/rm1.xml"));
+                Assert.False(System.IO.File.Exists(run.Session + "LOGXML/rm1.xml"));
             }
             finally
             {
                 System.IO.Directory.Delete(tree, true);
-                System.IO.Directory.Delete(session, true);
             }
         }
     
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void TheGuisProgressReachesTheBrowser(bool webSock)
+        public void TheGuisProgressAndResultReachTheBrowser(bool webSock)
         {
             run.Start(webSock);
             if (webSock)
@@ -166,15 +161,26 @@ namespace Tests.RemoteManagement
                     JObjectContent = new System.Collections.Generic.Dictionary<string, string> { { "desc", "rm progress" } },
                 });
                 if (!webSock)
-                {
                     Assert.Equal("<item desc=\"rm progress\" prgtype=\"1\" gid=\"0\"/>", run.Read(run.Channel("b1_progress")));
-                    return;
-                }
-                JObject progress = null;
-                Assert.True(RelayRun.WaitFor(() => (progress = run.Browser("recv").OfType<JObject>().FirstOrDefault(f => (string)f["channeltype"] == "progress")) != null, 20), "no progress frame");
-                Assert.Equal("rm progress", (string)progress["content"]["desc"]);
-                Assert.Equal("1", (string)progress["content"]["prgtype"]);
+                else
+                    Assert.Equal("rm progress", (string)NextProgressFrame()["desc"]);
+
+                // The backup's result (its session log written) ends the progress.
+                run.WriteSessionLog("rm2.xml", "/srv/b.txt");
+                gui.Send(new IDComponent.TCP.BackupRestoreResult { ProfileName = run.Profile, UserName = RelayRun.User, OpType = "backup", Result = true });
+                if (!webSock)
+                    Assert.Equal("<item desc=\"?stop\" prgtype=\"1\" gid=\"0\"/>", run.Read(run.Channel("b1_progress")));
+                else
+                    Assert.Equal("?stop", (string)NextProgressFrame()["desc"]);
             }
+        }
+
+        private JToken NextProgressFrame()
+        {
+            JObject progress = null;
+            Assert.True(RelayRun.WaitFor(() => (progress = run.Browser("recv").OfType<JObject>().FirstOrDefault(f => (string)f["channeltype"] == "progress")) != null, 20), "no progress frame");
+            Assert.Equal("1", (string)progress["content"]["prgtype"]);
+            return progress["content"];
         }
 
         [Theory]
