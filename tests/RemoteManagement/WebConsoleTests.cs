@@ -456,5 +456,46 @@ namespace Tests.RemoteManagement
                     System.IO.File.WriteAllText(schedules, kept);
             }
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheBrowsersRestoreRequestReachesTheGui(bool webSock)
+        {
+            try
+            {
+                run.Start(webSock);
+                if (webSock)
+                    run.OpenWebSockBrowser();
+                else
+                    run.OpenBrowser("b1");
+                using (var gui = run.ConnectAsTheGui())
+                {
+                    gui.Send(new IDComponent.TCP.TCPCommand(IDComponent.TCP.Commands.ServiceTester, "gui") { ProfileName = run.Profile });
+                    Assert.NotNull(gui.Receive("TCPCommand", 10));
+                    string destination, restore;
+                    if (webSock)
+                    {
+                        destination = (string)run.AskWebSock("setpath", new JObject { { "path", "/srv/rm/restore" } })["content"];
+                        restore = (string)run.AskWebSock("restore", new JObject { { "content", "/srv/rm/docs/a.txt" }, { "path", "/srv/rm/restore" }, { "IsSnapShotRestore", "0" } })["content"];
+                    }
+                    else
+                    {
+                        destination = run.Ask("b1", "<item channel=\"restore\" cmd=\"setpath\" path=\"/srv/rm/restore\"/>");
+                        restore = run.Ask("b1", "<item channel=\"restore\" cmd=\"restore\" content=\"/srv/rm/docs/a.txt\" path=\"/srv/rm/restore\"/>");
+                    }
+                    Assert.Equal(webSock ? "success" : "<item cmd=\"ok\"/>", destination);
+                    Assert.Equal(destination, restore);
+                    Assert.Equal("/srv/rm/restore", System.IO.File.ReadAllText(run.Common + "RestoreDestination.txt", System.Text.Encoding.Unicode));
+                    JObject command = gui.Receive("ApplicationCommand", 30);
+                    Assert.NotNull(command);
+                    Assert.Contains("/srv/rm/restore", (string)command["CommandLine"]);
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(run.Common + "RestoreDestination.txt");
+            }
+        }
     }
 }

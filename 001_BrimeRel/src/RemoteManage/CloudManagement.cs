@@ -2855,6 +2855,10 @@ namespace BrimeRel.RemoteManage
                             output = new KeyValuePair<ChannelType, object>(ChannelType.treeview, TreeviewProcess.GetChildren(requestData["name"], requestcontent.profilename));
                         break;
                     case ChannelType.restore:
+                    case ChannelType.getpath:
+                    case ChannelType.setpath:
+                    case ChannelType.localrestore:
+                    case ChannelType.restorestop:
                     case ChannelType.EXECUTE_TASK:
                     case ChannelType.TROUBLESHOOT:
                     case ChannelType.VIEW_BY_LOAD:
