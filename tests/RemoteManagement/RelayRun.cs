@@ -24,7 +24,8 @@ namespace Tests.RemoteManagement
         public readonly string Local, Common, Account, Profile = Environment.UserName;
         public readonly string ExeFolder = Tests.BrimeRel.ServiceStartTests.CopyOfTheService();
         public readonly string Uuid;
-        private readonly string iniFile, iniBackup, relayFolder = Path.GetTempPath() + "BriveDorRelay/";
+        private readonly System.Collections.Generic.Dictionary<string, string> kept = new System.Collections.Generic.Dictionary<string, string>();
+        private readonly string relayFolder = Path.GetTempPath() + "BriveDorRelay/";
         private readonly string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-rm-" + Guid.NewGuid().ToString("N") + ".lock");
         private Process relay;
 
@@ -39,8 +40,11 @@ namespace Tests.RemoteManagement
             Local = Util.GetLocalPath();
             Common = Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\";
             Account = Common + User + "\\";
-            iniFile = Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
-            iniBackup = File.Exists(iniFile) ? File.ReadAllText(iniFile) : null;
+            // The common INI, the install flag's INI (beside IBCOMMON) and the profile's counters of
+            // what the web console propagated: as they were before the test.
+            foreach (string file in new[] { Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
+                Common + Profile + "\\remotemanage.ini", Common + Profile + "\\mprop.ini" })
+                kept[file] = File.Exists(file) ? File.ReadAllText(file) : null;
             Uuid = new Util(Local, ExeFolder).GetUUID(true);
             Directory.CreateDirectory(Account);
             new Util(Local, ExeFolder, Profile).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", User);
@@ -291,10 +295,11 @@ namespace Tests.RemoteManagement
                 relay.Kill();
                 relay.WaitForExit();
             }
-            if (iniBackup == null)
-                File.Delete(iniFile);
-            else
-                File.WriteAllText(iniFile, iniBackup);
+            foreach (var file in kept)
+                if (file.Value == null)
+                    File.Delete(file.Key);
+                else
+                    File.WriteAllText(file.Key, file.Value);
             Directory.Delete(Account, true);
             Directory.Delete(ExeFolder, true);
             if (Directory.Exists(Session))

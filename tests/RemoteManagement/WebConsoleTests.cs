@@ -302,8 +302,7 @@ namespace Tests.RemoteManagement
                     Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
                     run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"startstop\" cmd=\"install\"/>"));
                 }
-                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran), 40), "the setup did not run");
-                Assert.Contains("/silent /remote", System.IO.File.ReadAllText(ran));
+                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
                 Assert.Equal("1", InstallFlag());
 
                 run.StopService();
@@ -313,7 +312,6 @@ namespace Tests.RemoteManagement
             }
             finally
             {
-                System.IO.File.Delete(run.Local + InstallIni);
                 server.Kill();
                 server.WaitForExit();
                 System.IO.Directory.Delete(downloads, true);
