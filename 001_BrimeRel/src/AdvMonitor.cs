@@ -991,6 +991,11 @@ namespace BrimeRel
                 }
                 return true;
             }
+            catch (PlatformNotSupportedException)
+            {
+                // Off Windows a file has no access rules: the read-only check stands.
+                return true;
+            }
             catch
             {
                 return false;
@@ -1755,7 +1760,8 @@ namespace BrimeRel
                         {
                             try
                             {
-                                System.Diagnostics.Process hypervProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName, cmdline)
+                                // Off Windows a program is started by a path with '/' separators.
+                                System.Diagnostics.Process hypervProcess = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName.Replace('\\', Path.DirectorySeparatorChar), cmdline)
                                 {
                                     UseShellExecute = false,
                                     ErrorDialog = false,
@@ -2083,7 +2089,7 @@ namespace BrimeRel
                         }
                         continue;
                     }
-                    string strBackupFolderPath = string.Empty;
+                    string strBackupFolderPath = this.ConstructVMwareBackupFolderPath(sDestPath, sDataCentre, sVmIP, vmname);
                     bool isIncrementalBackup = IsIncrementalBackup(sDestPath, sDataCentre, sVmIP, vmname);
 
                     if (isIncrementalBackup)
@@ -2394,7 +2400,8 @@ namespace BrimeRel
                     }
    
                 }
-                System.Diagnostics.Process disk455 = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName, cmdline)
+                // Off Windows a program is started by a path with '/' separators.
+                System.Diagnostics.Process disk455 = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(sExePathAndName.Replace('\\', Path.DirectorySeparatorChar), cmdline)
                 {
                     UseShellExecute = false,
                     ErrorDialog = false,

@@ -15,12 +15,16 @@ What a test does as the browser, under /browser/ (no token):
   send (frame=JSON: to every machine session)  recv (the frames the machines sent; cleared)
   state (everything stored, as JSON)
 
-    python3 relay.py --port 443 --dir /tmp/BriveDorRelay
-The certificate (IP 127.0.0.1) is made on first start in <dir>/cert.pem; Mono trusts it after
+    python3 relay.py --port 443
+It serves through the utility server's stand-in (../UploadServer). The certificate (IP 127.0.0.1)
+is made on first start in <temp>/BriveDorRelay/cert.pem; Mono trusts it after
     cert-sync --user /tmp/BriveDorRelay/cert.pem
 """
-import argparse, base64, hashlib, json, os, select, ssl, struct, subprocess, threading, time, urllib.parse
+import argparse, base64, hashlib, json, os, select, struct, sys, threading, time, urllib.parse
 from http.server import ThreadingHTTPServer, BaseHTTPRequestHandler
+
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "UploadServer"))
+from upload_server import serve_https
 
 LOCK = threading.Lock()
 STORE, TO_AGENT, TO_BROWSER, MACHINES, DB, SESSIONS, RECEIVED = {}, {}, {}, {}, {}, [], []
@@ -280,21 +284,7 @@ class Handler(BaseHTTPRequestHandler):
 def main():
     parser = argparse.ArgumentParser()
     parser.add_argument("--port", type=int, default=443)
-    parser.add_argument("--dir", default="/tmp/BriveDorRelay")
-    args = parser.parse_args()
-    os.makedirs(args.dir, exist_ok=True)
-    cert, key = os.path.join(args.dir, "cert.pem"), os.path.join(args.dir, "key.pem")
-    if not os.path.exists(cert):
-        subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
-                        "-keyout", key, "-out", cert, "-subj", "/O=BriveDor Relay/CN=127.0.0.1",
-                        "-addext", "subjectAltName=IP:127.0.0.1"], check=True, capture_output=True)
-    server = ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
-    server.daemon_threads = True
-    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
-    context.load_cert_chain(cert, key)
-    server.socket = context.wrap_socket(server.socket, server_side=True)
-    print("listening", flush=True)
-    server.serve_forever()
+    serve_https(Handler, parser.parse_args().port, "BriveDorRelay", "BriveDor Relay", ThreadingHTTPServer)
 
 
 if __name__ == "__main__":

@@ -95,7 +95,7 @@ namespace Tests.RemoteManagement
         {
             ServerIni("WSSENABLED", webSock ? "1" : "0");
             string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Relay/relay.py"));
-            relay = Process.Start(new ProcessStartInfo("python3", script + " --port 443 --dir " + relayFolder) { UseShellExecute = false, RedirectStandardOutput = true });
+            relay = Process.Start(new ProcessStartInfo("python3", script + " --port 443") { UseShellExecute = false, RedirectStandardOutput = true });
             relay.StandardOutput.ReadLine();
             relayCertificate = new X509Certificate(relayFolder + "cert.pem").GetCertHashString();
             // The service trusts the relay's certificate in a store of its own (the user store
