@@ -40,14 +40,16 @@ namespace Tests.RemoteManagement
             Local = Util.GetLocalPath();
             Common = Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\";
             Account = Common + User + "\\";
-            // The common INI, the install flag's INI (beside IBCOMMON) and the profile's counters of
-            // what the web console propagated: as they were before the test.
+            // The common INI, the install flag's INI (beside IBCOMMON), the profile list and the
+            // profile's counters of what the web console propagated: as they were before the test.
             foreach (string file in new[] { Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
-                Common + Profile + "\\remotemanage.ini", Common + Profile + "\\mprop.ini" })
+                Common + "ProfileNames.txt", Common + Profile + "\\remotemanage.ini", Common + Profile + "\\mprop.ini" })
                 kept[file] = File.Exists(file) ? File.ReadAllText(file) : null;
             Uuid = new Util(Local, ExeFolder).GetUUID(true);
             Directory.CreateDirectory(Account);
             new Util(Local, ExeFolder, Profile).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", User);
+            // The profile list the programs write at sign-in.
+            new Util(Local, ExeFolder).WriteProfileNames();
             File.WriteAllText(Account + User + ".txt", Util.EncryptPwd("secret"), Encoding.Unicode);
             ServerIni("NOTIFYSERVERIP_RM_HTTPS", "127.0.0.1");
         }
