@@ -22,6 +22,8 @@ namespace IDComponent.Impersonation
 
         public static void LaunchAsUser(string userName, string commandLine)
         {
+            // Off Windows the program's path takes '/' and a program (.exe) runs under Mono.
+            commandLine = "mono " + commandLine.Replace('\\', '/');
             if (string.IsNullOrEmpty(userName) || userName == Environment.UserName)
                 Process.Start(new ProcessStartInfo("/bin/sh", "-c \"" + commandLine.Replace("\"", "\\\"") + "\"") { UseShellExecute = false });
             else

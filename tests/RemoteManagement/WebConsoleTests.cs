@@ -305,9 +305,12 @@ namespace Tests.RemoteManagement
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
                 Assert.Equal("1", InstallFlag());
 
+                // The main program (the GUI stand-in beside the service) is launched for the profiles listed.
+                new Util(run.Local, run.ExeFolder).WriteUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "LAUNCHPROFILES", Environment.UserName);
                 run.StopService();
                 run.StartService();
                 Assert.True(RelayRun.WaitFor(() => InstallFlag() == "0", 40), "the next start did not take the install");
+                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(run.ExeFolder + "started.log"), 40), "the main program was not launched");
                 Assert.Equal(DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), run.ReadCommonIni("INSTALLEDDATE"));
             }
             finally
