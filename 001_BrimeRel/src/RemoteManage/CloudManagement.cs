@@ -3200,7 +3200,7 @@ namespace BrimeRel.RemoteManage
                                 var bkpSetsArr = File.ReadAllLines(APPPATH + IBCOMMON + "\\" + username.Trim() + "\\" + file.Value.Replace("xml", "txt"));
 
                                 var bkpContent = bkpSetsArr.Select(x => AppendSizeAndCount(x, items)).ToArray();
-                                contentJson = "";
+                                contentJson = JsonConvert.SerializeObject(bkpContent);
                                 bkpDetails.Add(file.Key, Util.CompressString(contentJson));
                             }
                         }
