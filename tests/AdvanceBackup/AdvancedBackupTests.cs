@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -196,6 +197,7 @@ namespace Tests.AdvanceBackup
             // Exchange 2013 as its setup registers it: the backup client library, by its file version.
             const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
             string created = null;
+            Process ldap = null;
             for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
                 created = path;
             using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
@@ -209,9 +211,28 @@ namespace Tests.AdvanceBackup
                 TreeView tree = Field<TreeView>(Field<Control>(hub, "exchBrickControl1"), "tvExchBrick");
                 Assert.Equal("EXCH01", tree.Nodes[0].Text);
                 Assert.Equal(new[] { "alice", "bob" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                // Saving the set asks the domain's directory (the stand-in, at RootDSE) for its name.
+                ldap = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Ldap/ldap_server.py") + " --naming-context DC=corp,DC=example") { UseShellExecute = false, RedirectStandardOutput = true });
+                ldap.StandardOutput.ReadLine();
+                tree.Nodes[0].Nodes[0].Checked = true;
+                Field<TextBox>(Field<Control>(hub, "exchBrickControl1"), "txtExBrickTmpPath").Text = work;
+                WithDialogs(() => Call(Field<Control>(hub, "exchBrickControl1"), "btnSaveBkpset_Click", null, EventArgs.Empty));
+                string[] set = File.ReadAllText(common + account + "ExchBrickBKSet.txt").Split(new[] { "\b\b" }, StringSplitOptions.None);
+                Assert.Equal(new[] { "ExchangeMailbox", Environment.MachineName, "corp.example" }, set.Take(3));
+                Assert.Equal("MB_alice\\;", set[11]);
+                Assert.Equal(BackupSetType.EXCHANGE_BRICK_BACKUP, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("ExchangeMailbox", account));
+                Assert.Equal(work, BackupSetData("ExchangeMailbox"));
             }
             finally
             {
+                if (ldap != null)
+                {
+                    ldap.Kill();
+                    ldap.WaitForExit();
+                }
+                File.Delete(common + account + "ExchBrickBKSet.txt");
+                File.Delete(common + account + "ExchBrick.ini");
                 if (created != null)
                     Registry.LocalMachine.DeleteSubKeyTree(created);
                 else
