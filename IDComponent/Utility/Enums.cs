@@ -60,6 +60,6 @@ namespace IDComponent.Utility
         RemotePath,
     }
 
-    /// <summary>What a progress window shows.</summary>
-    public enum ProgressType { BackupProgress, SyncProgress, BriveDorSync, DownloadProgress }
+    /// <summary>What a progress window shows (the advanced screens' download; the tray keeps its own kinds).</summary>
+    public enum ProgressType { DownloadProgress }
 }

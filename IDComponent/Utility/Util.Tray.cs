@@ -155,11 +155,11 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>Records why an operation stopped: the key AbortReason_&lt;operation&gt; of the profile's settings.</summary>
+        /// <summary>Records why an operation stopped: the key ABORT_REASON_&lt;operation&gt; of the profile's settings, as 003 writes it.</summary>
         public void WriteAbortReason(string operation, string code)
         {
             WriteUserProfile(appDataPath + IBCOMMON + "\\", ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
-                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "AbortReason_" + operation, code);
+                ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "ABORT_REASON_" + operation, code);
         }
 
         public void Read_File_ASCII(string folder, string fileName, ref string content)

@@ -185,7 +185,7 @@ namespace Tests.BackupTray
             Assert.True(Get<bool>("ServiceStopped"));
             Assert.Equal("3", File.ReadAllText(data + ResourceDictionary.Resources.GetResource("scheduletermfile")));
             Assert.Equal("3", File.ReadAllText(data + "backup_term_" + account + ".txt"));
-            Assert.Equal("31", Setting("AbortReason_schbackup"));
+            Assert.Equal("31", Setting("ABORT_REASON_schbackup"));
         }
 
         [Fact]
