@@ -191,10 +191,12 @@ namespace Tests.AdvanceBackup
             Assert.Equal("sqlhost\nSales\ndiff\n", File.ReadAllText(work + "/data/Sales.mdf"));
         }
 
-        [Fact]
-        public void TheExchangeMailboxPageFindsExchangeByItsBackupClientAndListsTheServersMailboxes()
+        /// <summary>
+        /// Opens the Exchange mailbox page on Exchange 2013 as its setup registers it (the backup client library, by its file
+        /// version), with the server's mailboxes listed and the domain's directory (the stand-in, at RootDSE) answering.
+        /// </summary>
+        private void OnExchange(string button, Action<Control, TreeView> job)
         {
-            // Exchange 2013 as its setup registers it: the backup client library, by its file version.
             const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
             string created = null;
             Process ldap = null;
@@ -206,23 +208,13 @@ namespace Tests.AdvanceBackup
             Environment.SetEnvironmentVariable("EXCHANGE_MAILBOXES", work + "/exchange.txt");
             try
             {
-                Click("pnlExchBrick", "btnExchBrickBackup_AdvBkpfrm");
-                Assert.Equal(AdvanceScreen.ExchBrickBackup, hub.CurrentScreen);
+                Click("pnlExchBrick", button);
                 TreeView tree = Field<TreeView>(Field<Control>(hub, "exchBrickControl1"), "tvExchBrick");
                 Assert.Equal("EXCH01", tree.Nodes[0].Text);
                 Assert.Equal(new[] { "alice", "bob" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-
-                // Saving the set asks the domain's directory (the stand-in, at RootDSE) for its name.
                 ldap = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Ldap/ldap_server.py") + " --naming-context DC=corp,DC=example") { UseShellExecute = false, RedirectStandardOutput = true });
                 ldap.StandardOutput.ReadLine();
-                tree.Nodes[0].Nodes[0].Checked = true;
-                Field<TextBox>(Field<Control>(hub, "exchBrickControl1"), "txtExBrickTmpPath").Text = work;
-                WithDialogs(() => Call(Field<Control>(hub, "exchBrickControl1"), "btnSaveBkpset_Click", null, EventArgs.Empty));
-                string[] set = File.ReadAllText(common + account + "ExchBrickBKSet.txt").Split(new[] { "\b\b" }, StringSplitOptions.None);
-                Assert.Equal(new[] { "ExchangeMailbox", Environment.MachineName, "corp.example" }, set.Take(3));
-                Assert.Equal("MB_alice\\;", set[11]);
-                Assert.Equal(BackupSetType.EXCHANGE_BRICK_BACKUP, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("ExchangeMailbox", account));
-                Assert.Equal(work, BackupSetData("ExchangeMailbox"));
+                job(Field<Control>(hub, "exchBrickControl1"), tree);
             }
             finally
             {
@@ -231,13 +223,61 @@ namespace Tests.AdvanceBackup
                     ldap.Kill();
                     ldap.WaitForExit();
                 }
-                File.Delete(common + account + "ExchBrickBKSet.txt");
-                File.Delete(common + account + "ExchBrick.ini");
+                foreach (string file in new[] { "ExchBrickBKSet.txt", "ExchBrickRstSet.txt", "ExchBrick.ini" })
+                    File.Delete(common + account + file);
                 if (created != null)
                     Registry.LocalMachine.DeleteSubKeyTree(created);
                 else
                     using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(key, true))
                         dllPaths.DeleteValue("esebcli2");
+            }
+        }
+
+        [Fact]
+        public void TheExchangeMailboxPageFindsExchangeByItsBackupClientAndListsTheServersMailboxes()
+        {
+            OnExchange("btnExchBrickBackup_AdvBkpfrm", (page, tree) =>
+            {
+                Assert.Equal(AdvanceScreen.ExchBrickBackup, hub.CurrentScreen);
+                tree.Nodes[0].Nodes[0].Checked = true;
+                Field<TextBox>(page, "txtExBrickTmpPath").Text = work;
+                WithDialogs(() => Call(page, "btnSaveBkpset_Click", null, EventArgs.Empty));
+                string[] set = File.ReadAllText(common + account + "ExchBrickBKSet.txt").Split(new[] { "\b\b" }, StringSplitOptions.None);
+                Assert.Equal(new[] { "ExchangeMailbox", Environment.MachineName, "corp.example" }, set.Take(3));
+                Assert.Equal("MB_alice\\;", set[11]);
+                Assert.Equal(BackupSetType.EXCHANGE_BRICK_BACKUP, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("ExchangeMailbox", account));
+                Assert.Equal(work, BackupSetData("ExchangeMailbox"));
+            });
+        }
+
+        [Fact]
+        public void TheExchangeMailboxRestoreHasTheExchangeHelperRestoreTheMailboxesArchive()
+        {
+            // The helpers (the helper stand-in under their names) record their runs beside the program.
+            string ran = Path.Combine(Application.StartupPath, "AdvanceHelper_ran.txt");
+            foreach (string helper in new[] { "BriveDorRegister.exe", "BriveDorExch2013.exe" })
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, helper), true);
+            File.WriteAllText(work + "/alice.pst", "archive");
+            try
+            {
+                OnExchange("btnExchBrickRestore_AdvBkpfrm", (page, tree) =>
+                {
+                    Assert.Equal(AdvanceScreen.ExchBrickRestore, hub.CurrentScreen);
+                    tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                    Field<TextBox>(page, "txtExBrickTmpPath").Text = work + "\\alice.pst";
+                    WithDialogs(() =>
+                    {
+                        Call(page, "btnNext_Click", null, EventArgs.Empty);
+                        Assert.True(Pump(() => messages.Count > 0));
+                    });
+                });
+                Assert.Equal("The mailbox restore is complete.", messages.Single());
+                Assert.Equal(new[] { "BriveDorRegister.exe RegisterRedemption", "BriveDorExch2013.exe InitiateBkRs", "BriveDorExch2013.exe ClusterRestore alice " + work + "\\alice.pst" }, File.ReadAllLines(ran));
+            }
+            finally
+            {
+                File.Delete(ran);
+                File.Delete(Path.Combine(Application.StartupPath, "BriveDorExch2013.exe"));
             }
         }
 

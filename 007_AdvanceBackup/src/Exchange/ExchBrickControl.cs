@@ -544,7 +544,8 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                ProcessStartInfo pinfo = new ProcessStartInfo(Executepath, sCmdLine);
+                // Off Windows a program is started by a path with '/' separators and no quotes.
+                ProcessStartInfo pinfo = new ProcessStartInfo(Executepath.Trim('"').Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
                 pinfo.UseShellExecute = false;
                 pinfo.ErrorDialog = false;
                 pinfo.CreateNoWindow = true;
