@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,7 +12,6 @@ using IDComponent.AppResource;
 using IDComponent.Localization;
 using IDComponent.TCP;
 using IDComponent.Utility;
-using UserControls;
 using Xunit;
 
 namespace Tests.BackupTray

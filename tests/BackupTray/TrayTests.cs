@@ -4,16 +4,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BackupTray;
 using IDComponent;
 using IDComponent.AppResource;
-using IDComponent.Localization;
 using IDComponent.TCP;
 using IDComponent.Utility;
-using UserControls;
 using Xunit;
 
 namespace Tests.BackupTray
