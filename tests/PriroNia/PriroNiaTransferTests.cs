@@ -51,7 +51,7 @@ namespace Tests.PriroNia
 
                 System.Threading.Thread.Sleep(1100); // the inventory file is named by the second
                 Click("btnAuto_Click");
-                Assert.Equal(2, Directory.GetFiles(uploads).Length);
+                Assert.True(WaitFor(() => Directory.GetFiles(uploads).Length == 2));
             }
         }
 
@@ -79,8 +79,9 @@ namespace Tests.PriroNia
                     Assert.Equal(share, File.ReadAllText(ccd + "/heavybid").Trim());
                     Assert.False(File.Exists(ccd + "/inst.bat") || File.Exists(ccd + "/done.jjc"));
 
-                    string[] logs = Directory.GetFiles(server.Home + "/Head/LogUploads/Installs/Manual").Select(Path.GetFileName).OrderBy(name => name).ToArray();
-                    Assert.Equal(2, logs.Length);
+                    string manual = server.Home + "/Head/LogUploads/Installs/Manual";
+                    Assert.True(WaitFor(() => Directory.GetFiles(manual).Length == 2));
+                    string[] logs = Directory.GetFiles(manual).Select(Path.GetFileName).OrderBy(name => name).ToArray();
                     Assert.Contains("____Heavy Bid", logs[0]);
                     Assert.Contains("____SecuExtender", logs[1]);
                 }

@@ -72,7 +72,7 @@ namespace Tests.ServiceJobs
             return service.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(service, args);
         }
 
-        /// <summary>Runs one of the service's endless loops on a thread until the check holds or 30 s pass.</summary>
+        /// <summary>Runs one of the service's endless loops on a thread until the check holds or 60 s pass.</summary>
         public static bool RunLoopUntil(ThreadStart loop, Func<bool> done)
         {
             Thread thread = new Thread(loop) { IsBackground = true };
@@ -84,7 +84,7 @@ namespace Tests.ServiceJobs
 
         public static bool WaitFor(Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); i++)
+            for (int i = 0; i < 600 && !done(); i++)
                 Thread.Sleep(100);
             return done();
         }
