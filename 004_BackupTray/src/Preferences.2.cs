@@ -512,6 +512,9 @@ namespace BackupTray
         {
             try
             {
+                // The tray counts as disconnected until client_clientConnected clears this flag
+                // (at once, when the link is already up).
+                ServiceStopped = true;
                 TCPClientWrapper.Instance.clientConnected += new EventHandler<EventArgs>(client_clientConnected);
                 TCPClientWrapper.Instance.clientDisconnected += new EventHandler<EventArgs>(Instance_clientDisconnected);
                 TCPClientWrapper.Instance.MessageReceived += new MessageReceivedEventHandler(client_MessageReceived);
@@ -521,8 +524,6 @@ namespace BackupTray
                 this.servicetestertimer.Elapsed += new ElapsedEventHandler(servicetestertimer_Elapsed);
                 this.servicetestertimer.Start();
                 this.waittimer.Elapsed += new ElapsedEventHandler(waittimer_Elapsed);
-                // The tray counts as disconnected until client_clientConnected clears this flag.
-                ServiceStopped = true;
             }
             catch { }
         }

@@ -250,12 +250,17 @@ namespace IDComponent.Utility
             return response;
         }
 
-        /// <summary>Reads a progress report: the attributes of the XML's first element, by the fields' names.</summary>
+        /// <summary>
+        /// Reads a progress report: the attributes of the XML's first element, by the fields' names.
+        /// A payload that is no XML (the job's "stop", a transfer rate) leaves the details as they are.
+        /// </summary>
         public class Parser
         {
             public void XMLParser(string xml, ref GlobalType.AttributeDetails details)
             {
-                System.Xml.XmlElement element = new System.Xml.XmlDocument { InnerXml = xml }.DocumentElement;
+                System.Xml.XmlElement element;
+                try { element = new System.Xml.XmlDocument { InnerXml = xml }.DocumentElement; }
+                catch (System.Xml.XmlException) { return; }
                 details.fBkupstart = element.GetAttribute("fBkupstart");
                 details.fDesc = element.GetAttribute("fDesc");
                 details.fName = element.GetAttribute("fName");
