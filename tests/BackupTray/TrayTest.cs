@@ -107,12 +107,13 @@ namespace Tests.BackupTray
             util.WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), key, value);
         }
 
-        /// <summary>Starts the tray for the signed-in account, as Program.Main does with this option.</summary>
+        /// <summary>Starts the tray for the signed-in account, as Program.Main does with this option, and waits until it is linked to the service.</summary>
         protected Preferences Start(string option)
         {
             SetSetting("UserName", account);
             tray = new Preferences(option, new Mutex(true));
             Set("bLoadCalled", true);
+            Assert.True(Pump(() => !Get<bool>("ServiceStopped")), "the tray did not link to the service");
             return tray;
         }
 

@@ -103,7 +103,6 @@ namespace Tests.BackupTray
             Start("min");
             NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
 
-            Assert.True(Pump(() => !Get<bool>("ServiceStopped")));
             Set("ServiceStopped", true);
             // In the account's settings too, as the tray reloads them when it (re)connects.
             util.WriteUserServerProfile("QUOTALIMIT", "1", account);
