@@ -624,9 +624,9 @@ namespace BackupTray {
 
                 // The profile name comes from a static call and is trimmed, so surrounding spaces
                 // do not break the folder path.
-                if (System.IO.File.Exists(LOCALPATH + @"\" + IBCOMMON + @"\" + Util.GetCurrentProfilename().Trim() + @"\TraceFile.txt")) {
+                if (System.IO.File.Exists(LOCALPATH + @"\" + IBCOMMON + @"\" + Util.GetCurrentProfilename().Trim() + @"\Tracefile.txt")) {
                     strMessageSend += string.Format("\n\n----------{0}TraceFile2--------------", IDComponent.Utility.Util.ProductName);
-                    strMessageSend += '\n' + objUtil.ReadLogFile(LOCALPATH + @"\" + IBCOMMON + @"\" + Util.GetCurrentProfilename().Trim() + @"\TraceFile.txt", '\n', 20480, 2);
+                    strMessageSend += '\n' + objUtil.ReadLogFile(LOCALPATH + @"\" + IBCOMMON + @"\" + Util.GetCurrentProfilename().Trim() + @"\Tracefile.txt", '\n', 20480, 2);
                 }
 
                 if (System.IO.File.Exists(LOCALPATH + "\\" + IBCOMMON + @"\Remote_Trace.txt")) {

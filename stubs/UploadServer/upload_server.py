@@ -58,17 +58,17 @@ class Handler(BaseHTTPRequestHandler):
             return f.read()
 
 
-def serve_https(handler, port, folder, organization, server_class=HTTPServer, **attributes):
+def serve_https(handler, port, folder, organization, server_class=HTTPServer, names=(), **attributes):
     """Serves the handler over HTTPS on 127.0.0.1:port, the server (of the class given) holding the
-    attributes given. Its certificate (IP 127.0.0.1, of the organization named) is made on first
-    start in <temp>/<folder>/cert.pem."""
+    attributes given. Its certificate (IP 127.0.0.1 and the host names given, of the organization
+    named) is made on first start in <temp>/<folder>/cert.pem."""
     certs = os.path.join(tempfile.gettempdir(), folder)
     os.makedirs(certs, exist_ok=True)
     cert, key = os.path.join(certs, "cert.pem"), os.path.join(certs, "key.pem")
     if not os.path.exists(cert):
         subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650",
                         "-keyout", key, "-out", cert, "-subj", "/O=%s/CN=127.0.0.1" % organization,
-                        "-addext", "subjectAltName=IP:127.0.0.1"], check=True, capture_output=True)
+                        "-addext", "subjectAltName=" + ",".join(["IP:127.0.0.1"] + ["DNS:" + n for n in names])], check=True, capture_output=True)
     server = server_class(("127.0.0.1", port), handler)
     server.__dict__.update(attributes)
     context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)

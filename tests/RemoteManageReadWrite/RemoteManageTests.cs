@@ -282,7 +282,7 @@ namespace Tests.RemoteManageReadWrite
             File.WriteAllText(serverFolder + "accounts", account + ":Secret pw\n");
             upgradeServer = Process.Start(new ProcessStartInfo("python3", root + "UpgradeServer/upgrade_server.py --port 443 --dir " + serverFolder) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             upgradeServer.StandardOutput.ReadLine();
-            Process.Start(new ProcessStartInfo("cert-sync", "--user " + Path.GetTempPath() + "BriveDorUpgradeServer/cert.pem") { UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
+            Process.Start(new ProcessStartInfo("cert-sync", "--user " + Path.GetTempPath() + "BriveDorWebServer/cert.pem") { UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(root + "Browser") + ":" + path);
             Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", browserLog);
