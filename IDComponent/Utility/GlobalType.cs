@@ -86,6 +86,25 @@ namespace IDComponent.Utility
             public string fName;
             public string fTotpercentage;
             public string fUserName;
+            public string fTotalQuota;
+            public string fUsedQuota;
+        }
+
+        /// <summary>The engine query a run makes: the account's quota, or its quota counted from the stored files.</summary>
+        public struct OperationTypes
+        {
+            public bool getquotasize;
+            public bool getquotasizefrom;
+        }
+
+        /// <summary>An engine run's search options (the quota query sets none).</summary>
+        public struct SearchMethods
+        {
+        }
+
+        /// <summary>An engine run's rename options (the quota query sets none).</summary>
+        public struct RenameDetail
+        {
         }
     }
 }

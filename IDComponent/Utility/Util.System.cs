@@ -35,9 +35,10 @@ namespace IDComponent.Utility
                 try
                 {
                     string processName = process.ProcessName;
-                    // Mono runs a program as "mono <program>.exe": its name is the program's.
+                    // Mono runs a program as "mono <program>.exe", a service as "mono mono-service.exe -options <service>.exe": its name is the program's.
                     if (processName.StartsWith("mono") && File.Exists("/proc/" + process.Id + "/cmdline"))
-                        processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault() ?? processName);
+                        processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1)
+                            .FirstOrDefault(arg => !arg.StartsWith("-") && Path.GetFileNameWithoutExtension(arg) != "mono-service") ?? processName);
                     if (string.Equals(processName, name, StringComparison.OrdinalIgnoreCase))
                     {
                         running = true;

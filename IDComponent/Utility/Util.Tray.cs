@@ -174,12 +174,13 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>Reads the file; a positive maxLength keeps only its last characters.</summary>
-        public void ReadUTF8file(string folder, string fileName, ref string content, int maxLength)
+        /// <summary>Reads the file, and says whether it is there; a positive maxLength keeps only its last characters.</summary>
+        public bool ReadUTF8file(string folder, string fileName, ref string content, int maxLength)
         {
             ReadUTF8file(folder, fileName, ref content);
             if (maxLength > 0 && content.Length > maxLength)
                 content = content.Substring(content.Length - maxLength);
+            return File.Exists(ConvertToUnixPath(folder + fileName));
         }
 
         public void LoadToSchedulerStruct(string content, ref GlobalType.Scheduledval schedule)

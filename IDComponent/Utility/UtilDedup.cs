@@ -43,6 +43,12 @@ namespace IDComponent.Utility
                 ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "IsDedupServer", ref value);
             return value.Trim() == "1";
         }
+
+        /// <summary>A dedup-server account, while the dedup server is in use here.</summary>
+        public bool IsDedupServerEnabledUser(string userName)
+        {
+            return IsDedupServer && IsDedupServerUser(userName);
+        }
     }
 
     /// <summary>A portable drive as the settings name it: PortableDrive, and PortableNameAndType ("name\btype").</summary>

@@ -4,6 +4,10 @@
 // files that the scheduler reads back in the same folder: <sOutputFile>, a line with the status
 // and the number of items of the backup set file (<sBksetFile>, one path a line) that exist, and
 // <sErrorFile>, the items that don't, one a line. It copies nothing.
+// The quota queries (--sOpType=GetQuota or QuotaFromFile) write instead the size and count of the
+// account's stored files: the folder <BRIVEDOR_STORAGE_ROOT>/<sUsername> (default root
+// /srv/BriveDorStorage), on a drive whose size is the total quota. Started with no arguments, as
+// the tray keeps its background process alive, it records "<name> " in started.log beside itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,12 +19,30 @@ namespace BackupEngine
     {
         private static int Main(string[] args)
         {
+            if (args.Length == 0)
+            {
+                File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "started.log"),
+                    Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName) + " " + Environment.NewLine);
+                return 0;
+            }
             Dictionary<string, string> options = new Dictionary<string, string>();
             foreach (string argument in args.Where(arg => arg.StartsWith("--") && arg.Contains("=")))
                 options[argument.Substring(2, argument.IndexOf('=') - 2)] = argument.Substring(argument.IndexOf('=') + 1);
             string folder = Option(options, "sAppDataPath") + Option(options, "sCLUTempPath") + "\\";
             Directory.CreateDirectory(folder);
             File.WriteAllLines(folder + Option(options, "sArgsFile"), args);
+
+            string operation = Option(options, "sOpType");
+            if (operation == "GetQuota" || operation == "QuotaFromFile")
+            {
+                string storage = Path.Combine(Environment.GetEnvironmentVariable("BRIVEDOR_STORAGE_ROOT") ?? "/srv/BriveDorStorage", Option(options, "sUsername"));
+                List<FileInfo> stored = Directory.Exists(storage) ? new DirectoryInfo(storage).GetFiles("*", SearchOption.AllDirectories).ToList() : new List<FileInfo>();
+                long used = stored.Sum(file => file.Length);
+                File.WriteAllText(folder + Option(options, "sOutputFile"), operation == "GetQuota"
+                    ? string.Format("<quota status=\"SUCCESS\" totalquota=\"{0}\" usedquota=\"{1}\"/>", new DriveInfo(Path.GetPathRoot(Path.GetFullPath(storage))).TotalSize, used)
+                    : string.Format("<quota quota_used=\"{0} bytes\" files_count=\"{1}\"/>", used, stored.Count));
+                return 0;
+            }
 
             string setFile = Option(options, "sBksetFile");
             List<string> items = File.Exists(setFile) ? File.ReadAllLines(setFile).Select(line => line.Trim()).Where(line => line.Length > 0).ToList() : new List<string>();

@@ -77,11 +77,11 @@ namespace BackupTray.Forms
             GlobalType.SearchMethods strucSearch = new GlobalType.SearchMethods();
             GlobalType.RenameDetail strucRename = new GlobalType.RenameDetail();
             GlobalType.OperationTypes strucOptType = new GlobalType.OperationTypes();
-            Parser objParser = new Parser();
+            Util.Parser objParser = new Util.Parser();
 
             // This local Util shadows the field of the same name. It is built from the same paths.
             Util objUtil = new Util(sAppPath, sExePath);
-            AttributeDetails attribs = new AttributeDetails();
+            GlobalType.AttributeDetails attribs = new GlobalType.AttributeDetails();
 
             #region qutafrom
             if (bQuotaFrom == true)
@@ -285,7 +285,7 @@ namespace BackupTray.Forms
             }
         }
 
-        private void XMLParsing(Util objUtil, string str, ref AttributeDetails attribs, bool bQuotafrom)
+        private void XMLParsing(Util objUtil, string str, ref GlobalType.AttributeDetails attribs, bool bQuotafrom)
         {
             string sUsedQuota = "";
             try
@@ -333,7 +333,7 @@ namespace BackupTray.Forms
                         // A stored EVSUSEDQUOTA that is not empty and not "0" replaces the parsed
                         // used value. This happens before WriteQuotaToINI, so the override is also
                         // what gets written.
-                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "EVSUSEDQUOTA", ref sUsedQuota);
+                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "EVSUSEDQUOTA", ref sUsedQuota);
 
                         if (sUsedQuota != "" && sUsedQuota != "0")
                         {
@@ -370,8 +370,8 @@ namespace BackupTray.Forms
 
                         string sTotalQuota = "";
 
-                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref sTotalQuota);
-                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "EVSUSEDQUOTA", ref sUsedQuota);
+                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref sTotalQuota);
+                        objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "EVSUSEDQUOTA", ref sUsedQuota);
 
                         // Here the parsed used value is written before the EVSUSEDQUOTA override
                         // below. USPACEBYTES therefore keeps the parsed value while attribs may
@@ -406,13 +406,13 @@ namespace BackupTray.Forms
             string sUsedQuota = "";
             string sLimitquota = "";
             string sTotalQuota = "";
-            AttributeDetails attribs = new AttributeDetails();
+            GlobalType.AttributeDetails attribs = new GlobalType.AttributeDetails();
 
             try
             {
-                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref sTotalQuota);
-                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "QUOTALIMIT", ref sLimitquota);
-                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "USPACEBYTES", ref sUsedQuota);
+                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref sTotalQuota);
+                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "QUOTALIMIT", ref sLimitquota);
+                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "USPACEBYTES", ref sUsedQuota);
 
                 if (sUsedQuota != "" && sTotalQuota != "")
                 {
@@ -449,7 +449,7 @@ namespace BackupTray.Forms
             string currentquota = "";
             try
             {
-                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "USPACEBYTES", usedQuota);
+                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "USPACEBYTES", usedQuota);
                 // Bytes are converted to whole MiB by integer division, so 5242880 becomes 5 and
                 // 1048575 becomes 0. A value that fails to parse throws into the catch, after
                 // USPACEBYTES has already been written.
@@ -458,16 +458,16 @@ namespace BackupTray.Forms
                 {
                     unusedquota = (unusedquota / 1024) / 1024;
                 }
-                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "UsedSpace", unusedquota.ToString());
+                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "UsedSpace", unusedquota.ToString());
                 // TotalSpace is derived from the stored TQUOTA, not from the engine output, using
                 // the same MiB conversion.
-                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref currentquota);
+                objUtil.ReadUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "TQUOTA", ref currentquota);
                 long currentsize = Int64.Parse(Util.ConvertToType("int64", currentquota));
                 if (currentsize != 0)
                 {
                     currentsize = (currentsize / 1024) / 1024;
                 }
-                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName, IBWINSERVERINI, IBACKUPIDRIVE, "TotalSpace", currentsize.ToString());
+                objUtil.WriteUserProfile(sAppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "TotalSpace", currentsize.ToString());
             }
             catch (Exception ex)
             {
