@@ -697,7 +697,7 @@ namespace BackupTray
                             if (!string.IsNullOrEmpty(strThisUserError) && strThisUserError.Trim().Length > 0)
                             {
                                 string sCancelUseridString = string.Empty;
-                                objUtil.CheckForCancelAccount(strProfileName, "", ref sCancelUseridString);
+                                objUtil.CheckForCancelAccount(strTempUsrName, "", ref sCancelUseridString);
                                 // For cancel status "E" or "C", no upgrade offer is shown in the
                                 // error pop-up.
                                 if (sCancelUseridString == "E" || sCancelUseridString == "C")
