@@ -284,7 +284,7 @@ namespace BackupTray
                 objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "syncFolderChanged", ref syncFolderChanged);
                 if (!string.IsNullOrEmpty(syncFolderChanged))
                 {
-                    AddToIniParams("syncFolderChanged", syncFolderChanged);
+                    AddToIniParams("SyncFolderChanged", syncFolderChanged);
                 }
                 string sSyncPasswordReset = "";
                 objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncPasswordReset", ref sSyncPasswordReset);

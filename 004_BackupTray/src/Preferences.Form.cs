@@ -107,7 +107,7 @@ namespace BackupTray
             mnuQuotaUpgrade = Item("Upgrade", mnuUpgradeAccount_Click);
             mnuQuit = Item("Quit", mnuShutdownIndicator_Click);
             mnuSyncFolder = Item("Sync folder", null);
-            mnuSyncPause = Item("Pause sync", null);
+            mnuSyncPause = Item("Pause sync", (sender, e) => PauseResumeSync());
             mnuSyncProgress = Item("Sync progress", null);
             mnuSyncQuota = Item("Sync quota", null);
             mnuSyncRecentFiles = Item("Recent files", null);
@@ -270,13 +270,16 @@ namespace BackupTray
             {
                 pipeSyncSender = new CSNamedPipeClient.NativeNamedPipeClient();
                 strSyncConfigFile = PathEngine.GetSyncConfigFullFilePath(sUserName);
+                NamedPipeServerStream server = null;
+                // The tray's end ends the listener: the pipe it waits on is closed.
+                Disposed += (sender, e) => server?.Dispose();
                 pipeSyncListener = new Thread(() =>
                 {
-                    while (true)
+                    while (!IsDisposed)
                     {
                         try
                         {
-                            using (NamedPipeServerStream server = new NamedPipeServerStream(CSNamedPipeClient.NativeNamedPipeClient.TrayPipeName, PipeDirection.In))
+                            using (server = new NamedPipeServerStream(CSNamedPipeClient.NativeNamedPipeClient.TrayPipeName, PipeDirection.In))
                             {
                                 server.WaitForConnection();
                                 using (StreamReader reader = new StreamReader(server))
@@ -289,7 +292,8 @@ namespace BackupTray
                         }
                         catch (Exception ex)
                         {
-                            objUtil.Write_Trace("Error in sync pipe listener: " + ex.Message);
+                            if (!IsDisposed)
+                                objUtil.Write_Trace("Error in sync pipe listener: " + ex.Message);
                             return;
                         }
                     }
@@ -302,14 +306,16 @@ namespace BackupTray
             }
         }
 
-        /// <summary>Flips the sync pause state: the engine is told (TBIPC104 stops it, as the disable path does; TBIPC103 restarts it) and the config keeps it.</summary>
+        /// <summary>
+        /// Flips the sync pause state in the engine's configuration (PauseSync, which the menu shows); the
+        /// engine reads it, answers 1063 (paused) or 1061 (resumed) and keeps its own state in IsPaused.
+        /// </summary>
         private void PauseResumeSync()
         {
             try
             {
                 bIsSyncPaused = !bIsSyncPaused;
-                pipeSyncSender.SendMessage(bIsSyncPaused ? "TBIPC104" : "TBIPC103");
-                UserSettingsReaderWriter.SetConfigurationValue(strSyncConfigFile, ConfigurationKey.IsPaused, bIsSyncPaused.ToString());
+                UserSettingsReaderWriter.SetConfigurationValue(strSyncConfigFile, ConfigurationKey.PauseSync, bIsSyncPaused.ToString());
             }
             catch (Exception ex)
             {

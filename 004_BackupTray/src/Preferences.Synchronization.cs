@@ -108,7 +108,7 @@ namespace BackupTray
                                 System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
                                 if (!strPath.EndsWith("\\"))
                                     strPath += "\\";
-                                processStartInfo.FileName = strPath + "id_sync.exe";
+                                processStartInfo.FileName = IDComponent.Utility.Util.ConvertToUnixPath(strPath + "id_sync.exe");
                                 processStartInfo.Arguments = sUserName;
                                 processStartInfo.CreateNoWindow = true;
                                 processStartInfo.UseShellExecute = false;
@@ -338,14 +338,12 @@ namespace BackupTray
                     case "3000":
                         if (messages.Length > 1 && !string.IsNullOrEmpty(messages[1]))
                         {
-                            // Pulls the value that follows "\"id\":" in the second field. The
-                            // IndexOf results come from the untrimmed string, while Substring runs
-                            // on the trimmed one, and the second argument is a length, not an end
-                            // index. For example, "{\"id\":1201,..." gives Substring(1, 10), which
-                            // is "\"id\":1201," and, after the replace, "1201," which does not
-                            // equal "1201". Any exception this raises is caught by the outer
-                            // handler and only traced.
-                            string strErrorId = messages[1].Trim().Substring(messages[1].IndexOf("\"id\":"), messages[1].IndexOf(",")).Replace("\"id\":", string.Empty);
+                            // Pulls the value that follows "\"id\":" in the second field, up to the
+                            // next comma: "{\"id\":1201,..." gives "1201". Any exception this raises
+                            // is caught by the outer handler and only traced.
+                            string strError = messages[1].Trim();
+                            int nIdStart = strError.IndexOf("\"id\":");
+                            string strErrorId = strError.Substring(nIdStart, strError.IndexOf(",", nIdStart) - nIdStart).Replace("\"id\":", string.Empty);
                             if (strErrorId == "1201" || strErrorId == "1203")
                             {
                                 // Error ids 1201 and 1203 mark the account as unlinked in the sync

@@ -570,7 +570,7 @@ namespace BackupTray
                                 if (!FILEPATHNAME.EndsWith("\\"))
                                     FILEPATHNAME = FILEPATHNAME + "\\";
 
-                                syncInfo.FileName = FILEPATHNAME + "id_sync.exe";
+                                syncInfo.FileName = Util.ConvertToUnixPath(FILEPATHNAME + "id_sync.exe");
                                 syncInfo.Arguments = sUserName;
                                 
                                 syncInfo.CreateNoWindow = true;

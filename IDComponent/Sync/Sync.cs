@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using IDComponent.Utility;
@@ -61,6 +62,41 @@ namespace Sync
                 lines[index] = key + "=" + value;
             Directory.CreateDirectory(Path.GetDirectoryName(Util.ConvertToUnixPath(file)));
             File.WriteAllLines(file, lines);
+        }
+    }
+
+    /// <summary>
+    /// Restarts the user's Explorer, so that it loads the sync folder's overlay icons anew. Explorer is the
+    /// Windows shell: elsewhere there is none to restart, which the caller is told by an exception.
+    /// </summary>
+    public class RestartExplorer
+    {
+        public void RestartExplorerExe()
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                throw new PlatformNotSupportedException("Explorer is the Windows shell; this system has none to restart.");
+            foreach (Process explorer in Process.GetProcessesByName("explorer"))
+                if (explorer.SessionId == Process.GetCurrentProcess().SessionId)
+                    explorer.Kill();
+            Process.Start("explorer.exe");
+        }
+    }
+
+    /// <summary>Adds the account's sync folder to the favourites of the desktop's file manager (its bookmarks file).</summary>
+    public class CreateFavouriteShortcut
+    {
+        public void Create(string userName)
+        {
+            string config = PathEngine.GetSyncConfigFullFilePath(userName);
+            string folder = UserSettingsReaderWriter.GetConfigurationValue(config, ConfigurationKey.LocalSyncFolder);
+            if (folder.Length == 0)
+                folder = PathEngine.GetBriveDorSyncExplorerPath(config, userName);
+            string bookmark = new Uri(Path.GetFullPath(Util.ConvertToUnixPath(folder))).AbsoluteUri + " " + Util.ProductName + " Sync";
+            string bookmarks = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "gtk-3.0", "bookmarks");
+            if (File.Exists(bookmarks) && File.ReadAllLines(bookmarks).Contains(bookmark))
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(bookmarks));
+            File.AppendAllText(bookmarks, bookmark + Environment.NewLine);
         }
     }
 }
