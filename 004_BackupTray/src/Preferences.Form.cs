@@ -275,27 +275,28 @@ namespace BackupTray
                 Disposed += (sender, e) => server?.Dispose();
                 pipeSyncListener = new Thread(() =>
                 {
-                    while (!IsDisposed)
+                    try
                     {
-                        try
+                        // The next instance of the pipe waits before the one read is closed, so that a
+                        // message the engine sends meanwhile is taken and not dropped with it.
+                        server = new NamedPipeServerStream(CSNamedPipeClient.NativeNamedPipeClient.TrayPipeName, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                        while (!IsDisposed)
                         {
-                            using (server = new NamedPipeServerStream(CSNamedPipeClient.NativeNamedPipeClient.TrayPipeName, PipeDirection.In))
+                            NamedPipeServerStream connected = server;
+                            connected.WaitForConnection();
+                            server = new NamedPipeServerStream(CSNamedPipeClient.NativeNamedPipeClient.TrayPipeName, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                            using (StreamReader reader = new StreamReader(connected))
                             {
-                                server.WaitForConnection();
-                                using (StreamReader reader = new StreamReader(server))
-                                {
-                                    string line;
-                                    while ((line = reader.ReadLine()) != null)
-                                        pipeSyncListner_DataReceived(line);
-                                }
+                                string line;
+                                while ((line = reader.ReadLine()) != null)
+                                    pipeSyncListner_DataReceived(line);
                             }
                         }
-                        catch (Exception ex)
-                        {
-                            if (!IsDisposed)
-                                objUtil.Write_Trace("Error in sync pipe listener: " + ex.Message);
-                            return;
-                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        if (!IsDisposed)
+                            objUtil.Write_Trace("Error in sync pipe listener: " + ex.Message);
                     }
                 }) { IsBackground = true };
                 pipeSyncListener.Start();
