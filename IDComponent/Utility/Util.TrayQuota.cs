@@ -1,5 +1,4 @@
 using System.IO;
-using IDComponent.AppResource;
 
 namespace IDComponent.Utility
 {
@@ -17,9 +16,9 @@ namespace IDComponent.Utility
         /// <summary>The account's private encryption key (its PvtKeyFile), decrypted; empty when it has none.</summary>
         public void GetPvtKey(string userName, ref string privateKey)
         {
+            string password = string.Empty;
             privateKey = string.Empty;
-            Read_File(AccountFolder(userName), ResourceDictionary.Resources.GetResource("PvtKeyFile"), ref privateKey);
-            privateKey = privateKey.Length > 0 ? DecryptPwd(privateKey) : string.Empty;
+            ReadEvsEncPswdPvtKey(userName, true, ref password, ref privateKey);
         }
     }
 }
