@@ -21,7 +21,7 @@ namespace Tests.AdvanceBackup
     /// The advanced-backup screen as its host joins it: tiles clicked with the service listening,
     /// the sign-in and browse dialogs answered as they open, the pages' files and requests checked.
     /// </summary>
-    public class AdvancedBackupTests : Ui
+    public partial class AdvancedBackupTests : Ui
     {
         private readonly AdvancedBackup hub;
         private readonly List<string> components = new List<string>();
