@@ -1,6 +1,5 @@
-// The Exchange Server (store level), SharePoint, Oracle and System State pages are not in the
-// repository; each keeps here only the page contract the hub calls, and Launch opens nothing,
-// so the hub stays on its home panel for these tiles.
+// The Exchange Server (store level) page is not in the repository; it keeps here only the page
+// contract the hub calls, and Launch opens nothing, so the hub stays on its home panel for its tile.
 using System;
 using System.Windows.Forms;
 
@@ -21,19 +20,4 @@ namespace AdvanceBackup
 namespace AdvanceBackup.Exchange
 {
     public class ExchangeServerControl : MissingPage { }
-}
-
-namespace AdvanceBackup.SharePoint
-{
-    public class SharePointControl : MissingPage { }
-}
-
-namespace AdvanceBackup.Oracle
-{
-    public class OracleServerControl : MissingPage { }
-}
-
-namespace AdvanceBackup.SystemState
-{
-    public class SystemStateControl : MissingPage { }
 }

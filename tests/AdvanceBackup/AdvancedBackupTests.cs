@@ -42,7 +42,8 @@ namespace Tests.AdvanceBackup
                 }
             TCPIP.Instance.Start();
             foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
-                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe" })
+                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe",
+                "SharepointLib.dll", "BriveDorSharePoint.exe", "OracleLib.dll", "BriveDorSystemState.exe" })
                 if (!File.Exists(Path.Combine(Application.StartupPath, name)))
                 {
                     File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
