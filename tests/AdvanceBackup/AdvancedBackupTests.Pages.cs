@@ -55,6 +55,7 @@ namespace Tests.AdvanceBackup
             finally
             {
                 File.Delete(ran);
+                File.Delete(Path.Combine(Application.StartupPath, "BriveDorSystemState.exe"));
             }
         }
 
