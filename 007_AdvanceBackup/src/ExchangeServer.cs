@@ -172,8 +172,8 @@ namespace AdvanceBackup
         }
 
         /// <summary>
-        /// Returns the folder part of a path, e.g. "C:\a\b.ini" gives "C:\a". A path with no
-        /// backslash makes Substring throw, and the method then returns "" after tracing.
+        /// Returns the folder part of a path with its backslash, e.g. "C:\a\b.ini" gives "C:\a\", the
+        /// folder to which the profile readers join a file name. A path with no backslash gives "".
         /// </summary>
         public string GetEndIndex(string sPath)
         {
@@ -181,7 +181,7 @@ namespace AdvanceBackup
             try
             {
                 int iPos = sPath.LastIndexOf('\\');
-                return sPath.Substring(0, iPos);
+                return sPath.Substring(0, iPos + 1);
             }
             catch (System.Exception ex)
             {
@@ -320,7 +320,7 @@ namespace AdvanceBackup
                                         char chck = '\b';
                                         string temp = chCheck.Replace(@"\\", chck.ToString());
 
-                                        string strChckDB = Exchgangeinfo[dbStrgLst[i]] + "\\" + dbStr[j];
+                                        string strChckDB = dbStrgLst[i] + "\\" + dbStr[j];
                                         string subStrDB = string.Empty;
                                         // A database matches when the entry equals "group\db"
                                         // exactly, or when it equals a prefix of it of the same
@@ -338,7 +338,7 @@ namespace AdvanceBackup
                                             // is traced and skipped.
                                             if (sDBChck == "cdoexmOffline" || sDBChck == "")
                                             {
-                                                string DBNameCheck = Exchgangeinfo[dbStrgLst[i]] + "\\" + dbStr[j];
+                                                string DBNameCheck = dbStrgLst[i] + "\\" + dbStr[j];
                                                 string subStrDBName = string.Empty; ;
                                                 if (strChckDB.Length > temp.Length)
                                                     subStrDBName = strChckDB.Substring(0, temp.Length);
@@ -371,7 +371,7 @@ namespace AdvanceBackup
 
                                                         DBLists.Add(dbStrgLst[i] + "\\" + dbStr[j]);
 
-                                                        string fullname = m_Folderpath + Exchgangeinfo[dbStrgLst[i]] + "\\" + dbStr[j] + "ibCdoexM.dll.offline";
+                                                        string fullname = m_Folderpath + dbStrgLst[i] + "\\" + dbStr[j] + "ibCdoexM.dll.offline";
                                                         System.IO.FileInfo ibExcF = new System.IO.FileInfo(fullname);
                                                         // When the offline marker file exists, the database
                                                         // is flagged "cdoexmOffline" in the StartupPath

@@ -18,11 +18,6 @@ namespace AdvanceBackup
     }
 }
 
-namespace AdvanceBackup.Exchange
-{
-    public class ExchangeServerControl : MissingPage { }
-}
-
 namespace AdvanceBackup.SharePoint
 {
     public class SharePointControl : MissingPage { }

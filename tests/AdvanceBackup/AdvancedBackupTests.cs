@@ -42,7 +42,8 @@ namespace Tests.AdvanceBackup
                 }
             TCPIP.Instance.Start();
             foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
-                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe" })
+                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe",
+                "ExchangeAPI.dll", "ExchangeAPI64.dll", "ExchangeRestore.dll", "ExchangeRestore64.dll", "BriveDorExchBackup64.exe", "BriveDorExch2010.exe", "BriveDorExch2013.exe", "BriveDorExchBackup.exe" })
                 if (!File.Exists(Path.Combine(Application.StartupPath, name)))
                 {
                     File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
@@ -63,7 +64,7 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }
@@ -121,9 +122,10 @@ namespace Tests.AdvanceBackup
         public void ATileOpensItsPageWithItsHeaderAndBackReturnsHomeUnlessARestoreRuns()
         {
             // A workload whose helper files are not beside the program opens nothing.
-            Call(hub, "AllPanelsMouseOvr", "pnlExchServer");
-            WithDialogs(() => Field<CustomButton>(hub, "btnExchBackup_AdvBkpfrm").PerformClick());
-            Assert.Equal("The component 'ExchangeAPI.dll' is missing. Reinstall the application.", messages.Single());
+            File.Delete(Path.Combine(Application.StartupPath, "OracleLib.dll"));
+            Call(hub, "AllPanelsMouseOvr", "pnlOracleServer");
+            WithDialogs(() => Field<CustomButton>(hub, "btnOraclekBackup_AdvBkpfrm").PerformClick());
+            Assert.Equal("The component 'OracleLib.dll' is missing. Reinstall the application.", messages.Single());
             Assert.True(hub.IsHomeScreenVisible);
 
             bool? versionInfo = null;

@@ -62,7 +62,9 @@ namespace AdvanceBackup.Exchange
             // did not run.
             try
             {
-                ProcessStartInfo pStart = new ProcessStartInfo(Executepath, sCmdLine);
+                // Off Windows a program is started by a path with '/' separators and no quotes; a bare
+                // name is found beside the program, as Windows finds it.
+                ProcessStartInfo pStart = new ProcessStartInfo(Path.Combine(Application.StartupPath, Executepath.Trim('"').Replace('\\', Path.DirectorySeparatorChar)), sCmdLine);
                 pStart.UseShellExecute = false;
                 pStart.ErrorDialog = false;
                 pStart.CreateNoWindow = true;
