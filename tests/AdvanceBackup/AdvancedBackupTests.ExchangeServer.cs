@@ -18,7 +18,11 @@ namespace Tests.AdvanceBackup
         /// </summary>
         private Control OnExchangeServer(string button)
         {
-            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths"))
+            const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
+            string created = null;
+            for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
+                created = path;
+            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
                 dllPaths.SetValue("esebcli2", Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "esebcli2.dll"));
             File.WriteAllLines(work + "/stores.txt", new[] { "EXCH01\\First Storage Group\\Mailbox Database", "EXCH01\\First Storage Group\\Public Folders", "EXCH01\\Second Storage Group\\Archive" });
             Environment.SetEnvironmentVariable("EXCHANGE_STORES", work + "/stores.txt");
@@ -28,8 +32,11 @@ namespace Tests.AdvanceBackup
             }
             finally
             {
-                using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths", true))
-                    dllPaths.DeleteValue("esebcli2");
+                if (created != null)
+                    Registry.LocalMachine.DeleteSubKeyTree(created);
+                else
+                    using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(key, true))
+                        dllPaths.DeleteValue("esebcli2");
             }
             return Field<Control>(hub, "exchangeServerControl");
         }
