@@ -37,31 +37,29 @@ namespace AdvanceBackup.Exchange
             // 
             // lblTitle
             // 
-            this.lblTitle.AutoSize = true;
+            this.lblTitle.Dock = System.Windows.Forms.DockStyle.Top;
             this.lblTitle.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
-            this.lblTitle.Location = new System.Drawing.Point(20, 15);
             this.lblTitle.Name = "lblTitle";
+            this.lblTitle.Size = new System.Drawing.Size(740, 40);
+            this.lblTitle.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblTitle.Text = "Select the Exchange stores to back up";
             // 
             // tvExchServer
             // 
-            this.tvExchServer.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.tvExchServer.CheckBoxes = true;
-            this.tvExchServer.Location = new System.Drawing.Point(20, 40);
+            this.tvExchServer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tvExchServer.Name = "tvExchServer";
-            this.tvExchServer.Size = new System.Drawing.Size(740, 330);
             this.tvExchServer.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this.tvExchServer_AfterCheck);
             // 
             // pnlBackup
             // 
-            this.pnlBackup.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.pnlBackup.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.pnlBackup.Controls.Add(this.rbOnlineBackup);
             this.pnlBackup.Controls.Add(this.rbLocalBackup);
             this.pnlBackup.Controls.Add(this.lblBkpPath);
             this.pnlBackup.Controls.Add(this.txtBackupDest);
             this.pnlBackup.Controls.Add(this.btnBrowsePath);
             this.pnlBackup.Controls.Add(this.btnScheduleNow);
-            this.pnlBackup.Location = new System.Drawing.Point(20, 380);
             this.pnlBackup.Name = "pnlBackup";
             this.pnlBackup.Size = new System.Drawing.Size(740, 120);
             // 
@@ -91,14 +89,12 @@ namespace AdvanceBackup.Exchange
             // 
             // txtBackupDest
             // 
-            this.txtBackupDest.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.txtBackupDest.Location = new System.Drawing.Point(150, 40);
             this.txtBackupDest.Name = "txtBackupDest";
             this.txtBackupDest.Size = new System.Drawing.Size(470, 20);
             // 
             // btnBrowsePath
             // 
-            this.btnBrowsePath.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnBrowsePath.BorderThicknes = 0;
             this.btnBrowsePath.CornerRadius.All = 4;
             this.btnBrowsePath.CustomStyle.ClickColor = System.Drawing.Color.FromArgb(((int)(((byte)(9)))), ((int)(((byte)(114)))), ((int)(((byte)(159)))));
@@ -118,7 +114,6 @@ namespace AdvanceBackup.Exchange
             // 
             // btnScheduleNow
             // 
-            this.btnScheduleNow.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnScheduleNow.BorderThicknes = 0;
             this.btnScheduleNow.CornerRadius.All = 4;
             this.btnScheduleNow.CustomStyle.ClickColor = System.Drawing.Color.FromArgb(((int)(((byte)(9)))), ((int)(((byte)(114)))), ((int)(((byte)(159)))));
@@ -138,12 +133,11 @@ namespace AdvanceBackup.Exchange
             // 
             // pnlRestore
             // 
-            this.pnlRestore.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.pnlRestore.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.pnlRestore.Controls.Add(this.lblRstPath);
             this.pnlRestore.Controls.Add(this.txtBackupFolder);
             this.pnlRestore.Controls.Add(this.btnBrowseFolder);
             this.pnlRestore.Controls.Add(this.btnRestore);
-            this.pnlRestore.Location = new System.Drawing.Point(20, 380);
             this.pnlRestore.Name = "pnlRestore";
             this.pnlRestore.Size = new System.Drawing.Size(740, 120);
             // 
@@ -157,7 +151,6 @@ namespace AdvanceBackup.Exchange
             // 
             // txtBackupFolder
             // 
-            this.txtBackupFolder.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.txtBackupFolder.Location = new System.Drawing.Point(150, 5);
             this.txtBackupFolder.Name = "txtBackupFolder";
             this.txtBackupFolder.ReadOnly = true;
@@ -165,7 +158,6 @@ namespace AdvanceBackup.Exchange
             // 
             // btnBrowseFolder
             // 
-            this.btnBrowseFolder.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnBrowseFolder.BorderThicknes = 0;
             this.btnBrowseFolder.CornerRadius.All = 4;
             this.btnBrowseFolder.CustomStyle.ClickColor = System.Drawing.Color.FromArgb(((int)(((byte)(9)))), ((int)(((byte)(114)))), ((int)(((byte)(159)))));
@@ -185,7 +177,6 @@ namespace AdvanceBackup.Exchange
             // 
             // btnRestore
             // 
-            this.btnRestore.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnRestore.BorderThicknes = 0;
             this.btnRestore.CornerRadius.All = 4;
             this.btnRestore.CustomStyle.ClickColor = System.Drawing.Color.FromArgb(((int)(((byte)(9)))), ((int)(((byte)(114)))), ((int)(((byte)(159)))));
@@ -206,11 +197,12 @@ namespace AdvanceBackup.Exchange
             // ExchangeServerControl
             // 
             this.BackColor = System.Drawing.Color.White;
-            this.Controls.Add(this.lblTitle);
             this.Controls.Add(this.tvExchServer);
+            this.Controls.Add(this.lblTitle);
             this.Controls.Add(this.pnlBackup);
             this.Controls.Add(this.pnlRestore);
             this.Name = "ExchangeServerControl";
+            this.Padding = new System.Windows.Forms.Padding(20, 0, 20, 10);
             this.Size = new System.Drawing.Size(780, 520);
             this.pnlBackup.ResumeLayout(false);
             this.pnlBackup.PerformLayout();
