@@ -14,9 +14,9 @@ namespace Tests.AdvanceBackup
     {
         /// <summary>
         /// Opens the Exchange Server page on Exchange 2013 (its backup client library named in the registry), whose
-        /// store library (the stand-in) lists one server's storage groups and databases.
+        /// store library (the stand-in) lists one server's storage groups and databases; then runs the job on the page and its tree.
         /// </summary>
-        private Control OnExchangeServer(string button)
+        private void OnExchangeServer(string button, Action<Control, TreeView> job)
         {
             const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
             string created = null;
@@ -29,30 +29,34 @@ namespace Tests.AdvanceBackup
             try
             {
                 Click("pnlExchServer", button);
+                job(Field<Control>(hub, "exchangeServerControl"), Field<TreeView>(Field<Control>(hub, "exchangeServerControl"), "tvExchServer"));
             }
             finally
             {
+                // The store list, the restore request and list the page's job writes (the latter also beside the program).
+                foreach (string file in new[] { Util.GetLocalPath() + "ExchTreeInfo.ini", common + "ExRestStatus.ini", common + "ExchRestoreINI.ini", Application.StartupPath + "/IBCOMMON/ExchRestoreINI.ini" })
+                    File.Delete(file);
                 if (created != null)
                     Registry.LocalMachine.DeleteSubKeyTree(created);
                 else
                     using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(key, true))
                         dllPaths.DeleteValue("esebcli2");
             }
-            return Field<Control>(hub, "exchangeServerControl");
         }
 
         [Fact]
         public void TheExchangeServerBackupSetSavesTheChosenDatabasesOfTheServersStores()
         {
-            Control page = OnExchangeServer("btnExchBackup_AdvBkpfrm");
-            Assert.Equal(AdvanceScreen.ExchangeBackup, hub.CurrentScreen);
-            TreeView tree = Field<TreeView>(page, "tvExchServer");
-            Assert.Equal("EXCH01", tree.Nodes[0].Text);
-            Assert.Equal(new[] { "First Storage Group", "Second Storage Group" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-            Assert.Equal(new[] { "Mailbox Database", "Public Folders" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-            tree.Nodes[0].Nodes[0].Nodes[0].Checked = tree.Nodes[0].Nodes[1].Nodes[0].Checked = true;
-            Field<TextBox>(page, "txtBackupDest").Text = work;
-            WithDialogs(() => Call(page, "btnScheduleNow_Click", null, EventArgs.Empty));
+            OnExchangeServer("btnExchBackup_AdvBkpfrm", (page, tree) =>
+            {
+                Assert.Equal(AdvanceScreen.ExchangeBackup, hub.CurrentScreen);
+                Assert.Equal("EXCH01", tree.Nodes[0].Text);
+                Assert.Equal(new[] { "First Storage Group", "Second Storage Group" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "Mailbox Database", "Public Folders" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                tree.Nodes[0].Nodes[0].Nodes[0].Checked = tree.Nodes[0].Nodes[1].Nodes[0].Checked = true;
+                Field<TextBox>(page, "txtBackupDest").Text = work;
+                WithDialogs(() => Call(page, "btnScheduleNow_Click", null, EventArgs.Empty));
+            });
 
             Assert.Equal("BriveDorExchBackupSet", scheduled.Single().BackupSet);
             Assert.Equal(BackupSetType.Exchange, new Util(Util.GetLocalPath(), string.Empty).GetBackupsetType("BriveDorExchBackupSet", account));
@@ -80,28 +84,28 @@ namespace Tests.AdvanceBackup
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, "BriveDorExch2013.exe"), true);
             try
             {
-                Control page = OnExchangeServer("btnExchRestore_AdvBkpfrm");
-                Assert.Equal(AdvanceScreen.ExchangeRestore, hub.CurrentScreen);
-                browseTo = folder;
-                WithDialogs(() => Call(page, "btnBrowseFolder_Click", null, EventArgs.Empty));
-                TreeView tree = Field<TreeView>(page, "tvExchServer");
-                Assert.Equal("EXCH01", tree.Nodes[0].Text);
-                Assert.Equal(new[] { "Public Folders", "Mailbox Database" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                tree.Nodes[0].Nodes[0].Nodes[1].Checked = true;
-                WithDialogs(() =>
+                OnExchangeServer("btnExchRestore_AdvBkpfrm", (page, tree) =>
                 {
-                    Call(page, "btnRestore_Click", null, EventArgs.Empty);
-                    Assert.True(Pump(() => messages.Count > 0));
+                    Assert.Equal(AdvanceScreen.ExchangeRestore, hub.CurrentScreen);
+                    browseTo = folder;
+                    WithDialogs(() => Call(page, "btnBrowseFolder_Click", null, EventArgs.Empty));
+                    Assert.Equal("EXCH01", tree.Nodes[0].Text);
+                    Assert.Equal(new[] { "Public Folders", "Mailbox Database" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    tree.Nodes[0].Nodes[0].Nodes[1].Checked = true;
+                    WithDialogs(() =>
+                    {
+                        Call(page, "btnRestore_Click", null, EventArgs.Empty);
+                        Assert.True(Pump(() => messages.Count > 0));
+                    });
+                    string database = string.Empty;
+                    util.ReadUserProfile(Application.StartupPath + "/IBCOMMON/", "ExchRestoreINI.ini", "RST OF->First Storage Group", "DB1", ref database);
+                    Assert.Equal("Mailbox Database", database);
                 });
                 Assert.Equal("The Exchange Server restore is complete.", messages.Single());
                 Assert.Equal(new[] { "BriveDorExch2013.exe " }, File.ReadAllLines(ran));
-                string database = string.Empty;
-                util.ReadUserProfile(Application.StartupPath + "/IBCOMMON/", "ExchRestoreINI.ini", "RST OF->First Storage Group", "DB1", ref database);
-                Assert.Equal("Mailbox Database", database);
             }
             finally
             {
-                File.Delete(Application.StartupPath + "/IBCOMMON/ExchRestoreINI.ini");
                 File.Delete(ran);
                 File.Delete(Path.Combine(Application.StartupPath, "BriveDorExch2013.exe"));
             }

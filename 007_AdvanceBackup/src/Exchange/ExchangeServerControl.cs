@@ -46,9 +46,9 @@ namespace AdvanceBackup.Exchange
         /// </summary>
         public bool Launch(bool IsBackup, bool IsFromLocalBackup)
         {
+            util = new Util(ApplicationDetails.AppDataPath, ApplicationDetails.ExePath);
             try
             {
-                util = new Util(ApplicationDetails.AppDataPath, ApplicationDetails.ExePath);
                 objExchangeServer = new ExchangeServer();
                 objExchangeServer.GetExchangeVersionInfo();
                 ExchVersion = objExchangeServer.sExchangeVersion;
