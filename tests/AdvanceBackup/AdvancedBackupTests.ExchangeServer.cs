@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using AdvanceBackup;
 using IDComponent.Utility;
-using Microsoft.Win32;
 using Xunit;
 
 namespace Tests.AdvanceBackup
@@ -18,29 +17,21 @@ namespace Tests.AdvanceBackup
         /// </summary>
         private void OnExchangeServer(string button, Action<Control, TreeView> job)
         {
-            const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
-            string created = null;
-            for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
-                created = path;
-            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
-                dllPaths.SetValue("esebcli2", Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "esebcli2.dll"));
             File.WriteAllLines(work + "/stores.txt", new[] { "EXCH01\\First Storage Group\\Mailbox Database", "EXCH01\\First Storage Group\\Public Folders", "EXCH01\\Second Storage Group\\Archive" });
             Environment.SetEnvironmentVariable("EXCHANGE_STORES", work + "/stores.txt");
             try
             {
-                Click("pnlExchServer", button);
-                job(Field<Control>(hub, "exchangeServerControl"), Field<TreeView>(Field<Control>(hub, "exchangeServerControl"), "tvExchServer"));
+                OnExchange2013(() =>
+                {
+                    Click("pnlExchServer", button);
+                    job(Field<Control>(hub, "exchangeServerControl"), Field<TreeView>(Field<Control>(hub, "exchangeServerControl"), "tvExchServer"));
+                });
             }
             finally
             {
                 // The store list, the restore request and list the page's job writes (the latter also beside the program).
                 foreach (string file in new[] { Util.GetLocalPath() + "ExchTreeInfo.ini", common + "ExRestStatus.ini", common + "ExchRestoreINI.ini", Application.StartupPath + "/IBCOMMON/ExchRestoreINI.ini" })
                     File.Delete(file);
-                if (created != null)
-                    Registry.LocalMachine.DeleteSubKeyTree(created);
-                else
-                    using (RegistryKey dllPaths = Registry.LocalMachine.OpenSubKey(key, true))
-                        dllPaths.DeleteValue("esebcli2");
             }
         }
 

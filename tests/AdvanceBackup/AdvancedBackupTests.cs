@@ -200,24 +200,21 @@ namespace Tests.AdvanceBackup
         /// </summary>
         private void OnExchange(string button, Action<Control, TreeView> job)
         {
-            const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
-            string created = null;
             Process ldap = null;
-            for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
-                created = path;
-            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
-                dllPaths.SetValue("esebcli2", Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "esebcli2.dll"));
             File.WriteAllLines(work + "/exchange.txt", new[] { "EXCH01\\DB01\\alice", "EXCH01\\DB01\\bob" });
             Environment.SetEnvironmentVariable("EXCHANGE_MAILBOXES", work + "/exchange.txt");
             try
             {
-                Click("pnlExchBrick", button);
-                TreeView tree = Field<TreeView>(Field<Control>(hub, "exchBrickControl1"), "tvExchBrick");
-                Assert.Equal("EXCH01", tree.Nodes[0].Text);
-                Assert.Equal(new[] { "alice", "bob" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                ldap = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Ldap/ldap_server.py") + " --naming-context DC=corp,DC=example") { UseShellExecute = false, RedirectStandardOutput = true });
-                ldap.StandardOutput.ReadLine();
-                job(Field<Control>(hub, "exchBrickControl1"), tree);
+                OnExchange2013(() =>
+                {
+                    Click("pnlExchBrick", button);
+                    TreeView tree = Field<TreeView>(Field<Control>(hub, "exchBrickControl1"), "tvExchBrick");
+                    Assert.Equal("EXCH01", tree.Nodes[0].Text);
+                    Assert.Equal(new[] { "alice", "bob" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    ldap = Process.Start(new ProcessStartInfo("python3", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Ldap/ldap_server.py") + " --naming-context DC=corp,DC=example") { UseShellExecute = false, RedirectStandardOutput = true });
+                    ldap.StandardOutput.ReadLine();
+                    job(Field<Control>(hub, "exchBrickControl1"), tree);
+                });
             }
             finally
             {
@@ -228,6 +225,24 @@ namespace Tests.AdvanceBackup
                 }
                 foreach (string file in new[] { "ExchBrickBKSet.txt", "ExchBrickRstSet.txt", "ExchBrick.ini" })
                     File.Delete(common + account + file);
+            }
+        }
+
+        /// <summary>Runs a job with Exchange 2013 registered as its setup does it: the backup client library, by its file version.</summary>
+        private void OnExchange2013(Action job)
+        {
+            const string key = @"SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths";
+            string created = null;
+            for (string path = key; path != null && Registry.LocalMachine.OpenSubKey(path) == null; path = path.Contains("\\") ? path.Substring(0, path.LastIndexOf('\\')) : null)
+                created = path;
+            using (RegistryKey dllPaths = Registry.LocalMachine.CreateSubKey(key))
+                dllPaths.SetValue("esebcli2", Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "esebcli2.dll"));
+            try
+            {
+                job();
+            }
+            finally
+            {
                 if (created != null)
                     Registry.LocalMachine.DeleteSubKeyTree(created);
                 else
