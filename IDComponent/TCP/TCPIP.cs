@@ -136,6 +136,11 @@ namespace IDComponent
                 client.Send(RunHyperVRestore(message.Contents));
                 return true;
             }
+            if (message is HyperVList)
+            {
+                client.Send(ListHyperVMachines());
+                return true;
+            }
             if (message is SQLParseDMP || message is SQLRestore)
             {
                 client.Send(message is SQLRestore ? RestoreSQLDump((SQLRestore)message) : ParseSQLDump((SQLParseDMP)message));
@@ -144,13 +149,13 @@ namespace IDComponent
             return false;
         }
 
-        /// <summary>Runs the restore helper the command line names and reports whether it ended with 0.</summary>
+        /// <summary>Runs the restore helper the command line names (off Windows by a path with '/' separators) and reports whether it ended with 0.</summary>
         private AdvanceBackupResponse RunHyperVRestore(string commandLine)
         {
             AdvanceBackupResponse response = new AdvanceBackupResponse { CommandType = AdvanceCommands.GetRestoreStatusCommand };
             try
             {
-                using (Process helper = Process.Start(commandLine.Trim().Trim('"')))
+                using (Process helper = Process.Start(commandLine.Trim().Trim('"').Replace('\\', System.IO.Path.DirectorySeparatorChar)))
                 {
                     helper.WaitForExit();
                     response.IsSuccess = helper.ExitCode == 0;

@@ -1,13 +1,32 @@
-// Stand-in for the Hyper-V backup library (a host that can't be had here): the configuration
-// version of a VM is read from the HYPERV_CONFIG_VERSION setting, and a VM backup copies the VM's
-// files, those in <HYPERV_VM_ROOT>/<vm id>/, into "<destination>\<vm>_<vm id>\".
+// Stand-in for the Hyper-V backup library and the host's VM list (a host that can't be had here):
+// a VM is the folder <HYPERV_VM_ROOT>/<vm id>/ with its files, its vm.ini holding Name= and State=;
+// the configuration version of a VM is read from the HYPERV_CONFIG_VERSION setting, and a VM
+// backup copies the VM's files into "<destination>\<vm>_<vm id>\".
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Hyperv
 {
     public partial class vmbackup
     {
+        /// <summary>The host's VMs, {id, name, state} each (state "Off" when vm.ini names none).</summary>
+        public static List<string[]> GetVirtualMachines()
+        {
+            string root = Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
+            List<string[]> machines = new List<string[]>();
+            if (string.IsNullOrEmpty(root) || !Directory.Exists(root))
+                return machines;
+            foreach (string vm in Directory.GetDirectories(root).Where(vm => File.Exists(Path.Combine(vm, "vm.ini"))))
+            {
+                Dictionary<string, string> values = File.ReadAllLines(Path.Combine(vm, "vm.ini")).Where(line => line.Contains("="))
+                    .ToDictionary(line => line.Substring(0, line.IndexOf('=')).Trim(), line => line.Substring(line.IndexOf('=') + 1).Trim());
+                machines.Add(new[] { Path.GetFileName(vm), values["Name"], values.ContainsKey("State") ? values["State"] : "Off" });
+            }
+            return machines;
+        }
+
         public static string get_VmConfigurationVersion(string vmId, ref string error)
         {
             return Environment.GetEnvironmentVariable("HYPERV_CONFIG_VERSION") ?? "8.0";

@@ -1149,7 +1149,7 @@ namespace AdvanceBackup.HyperV
                 {
                     if (folBrowse.ShowDialog() == DialogResult.OK)
                     {
-                        FolderName1 = folBrowse.SelectedFolder;
+                        FolderName1 = folBrowse.SelectedFolder.Replace('/', '\\');
                         if (!FolderName1.Trim().EndsWith(IBIDHYPERVDATA))
                         {
                             UserControls.MessageBoxForm.Show(String.Format(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("HYPERV_SEL_BKP_DIR"), IBIDHYPERVDATA));
