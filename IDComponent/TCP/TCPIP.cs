@@ -149,13 +149,13 @@ namespace IDComponent
             return false;
         }
 
-        /// <summary>Runs the restore helper the command line names (off Windows by a path with '/' separators) and reports whether it ended with 0.</summary>
+        /// <summary>Runs the restore helper the command line names and reports whether it ended with 0.</summary>
         private AdvanceBackupResponse RunHyperVRestore(string commandLine)
         {
             AdvanceBackupResponse response = new AdvanceBackupResponse { CommandType = AdvanceCommands.GetRestoreStatusCommand };
             try
             {
-                using (Process helper = Process.Start(commandLine.Trim().Trim('"').Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                using (Process helper = Process.Start(commandLine.Trim().Trim('"')))
                 {
                     helper.WaitForExit();
                     response.IsSuccess = helper.ExitCode == 0;

@@ -42,7 +42,7 @@ namespace Tests.AdvanceBackup
                 }
             TCPIP.Instance.Start();
             foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
-                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe" })
+                "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe", "HyperVBackup.exe" })
                 if (!File.Exists(Path.Combine(Application.StartupPath, name)))
                 {
                     File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
@@ -63,7 +63,7 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }
