@@ -136,6 +136,11 @@ namespace IDComponent
                 client.Send(RunHyperVRestore(message.Contents));
                 return true;
             }
+            if (message is HyperVList)
+            {
+                client.Send(ListHyperVMachines());
+                return true;
+            }
             if (message is SQLParseDMP || message is SQLRestore)
             {
                 client.Send(message is SQLRestore ? RestoreSQLDump((SQLRestore)message) : ParseSQLDump((SQLParseDMP)message));

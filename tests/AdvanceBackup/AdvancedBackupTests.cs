@@ -44,7 +44,7 @@ namespace Tests.AdvanceBackup
             foreach (string name in new[] { "SQLSrvBackup.dll", "BriveDorSQLBackup.exe", "BriveDorSQLDBList.exe", "office365bkp.exe", "office365lib.dll", "DotNetZip.dll",
                 "Redemption.dll", "Interop.CDO.dll", "Interop.CDOEXM.dll", "BriveDorExchBrick.exe", "BriveDorRegister.exe",
                 "SharepointLib.dll", "BriveDorSharePoint.exe", "OracleLib.dll", "BriveDorSystemState.exe",
-                "ExchangeAPI.dll", "ExchangeAPI64.dll", "ExchangeRestore.dll", "ExchangeRestore64.dll", "BriveDorExchBackup64.exe", "BriveDorExch2010.exe", "BriveDorExch2013.exe", "BriveDorExchBackup.exe" })
+                "ExchangeAPI.dll", "ExchangeAPI64.dll", "ExchangeRestore.dll", "ExchangeRestore64.dll", "BriveDorExchBackup64.exe", "BriveDorExch2010.exe", "BriveDorExch2013.exe", "BriveDorExchBackup.exe", "HyperVBackup.exe" })
                 if (!File.Exists(Path.Combine(Application.StartupPath, name)))
                 {
                     File.WriteAllText(Path.Combine(Application.StartupPath, name), string.Empty);
@@ -65,7 +65,7 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }
