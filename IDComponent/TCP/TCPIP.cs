@@ -141,6 +141,11 @@ namespace IDComponent
                 client.Send(message is SQLRestore ? RestoreSQLDump((SQLRestore)message) : ParseSQLDump((SQLParseDMP)message));
                 return true;
             }
+            if (message is VMwareLoginCommand)
+            {
+                client.Send(LoginVMware((VMwareLoginCommand)message));
+                return true;
+            }
             return false;
         }
 

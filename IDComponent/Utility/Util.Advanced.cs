@@ -8,8 +8,8 @@ namespace IDComponent.Utility
     /// <summary>The members only the advanced-backup screens (007) use.</summary>
     public partial class Util
     {
-        /// <summary>ESX is a host the login names before its kind is known; Esx is ESXi.</summary>
-        public enum VMwareHostType { ESX, ESXi, Esx = ESXi, vCenter }
+        /// <summary>Esx is ESXi, the default; ESX is a host the login's caller fixes (no VM list).</summary>
+        public enum VMwareHostType { ESXi, Esx = ESXi, vCenter, ESX }
 
         /// <summary>The separator of the fields the advanced screens join in one string.</summary>
         public static char chSep = (char)8;

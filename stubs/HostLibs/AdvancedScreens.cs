@@ -1,6 +1,7 @@
 // Stand-ins for the host-library members the advanced-backup screens (007) call, beside the
-// service's: a virtual disk's size is its file's length; a VMware restore makes the VM's folder
-// under VMWARE_DATASTORE (default /tmp/VMwareDatastore) and copies its disks there; an Office 365
+// service's: a virtual disk's size is its file's length; a VMware restore makes the VM (its .vmx)
+// in <VMWARE_DATASTORE>/<host>/<datastore>/<vm>/ (default root /tmp/VMwareDatastore), where the
+// vmdisk stand-in then clones its disks; an Office 365
 // restore copies the offline file into the folder of the target mailbox, beside the file named
 // by OFFICE365_MAILBOXES (restored/<mailbox>/), and only for a mailbox listed there.
 using System;
@@ -27,11 +28,18 @@ namespace VmwareBackup
         {
             try
             {
-                datastore = Environment.GetEnvironmentVariable("VMWARE_DATASTORE") ?? "/tmp/VMwareDatastore";
-                newPath = Path.Combine(datastore, vmName);
-                Directory.CreateDirectory(newPath);
                 foreach (string vmdk in vmdks)
-                    File.Copy(vmdk, Path.Combine(newPath, Path.GetFileName(vmdk)), true);
+                    if (vmdk.StartsWith("["))
+                    {
+                        datastore = vmdk.Substring(1, vmdk.IndexOf(']') - 1);
+                        restored[vmdk] = "[" + datastore + "] " + vmName + vmdk.Substring(vmdk.LastIndexOf('/'));
+                    }
+                if (datastore.Length == 0)
+                    throw new Exception("The VM " + vmName + " has no disk.");
+                string folder = Path.Combine(Environment.GetEnvironmentVariable("VMWARE_DATASTORE") ?? "/tmp/VMwareDatastore", host, datastore, vmName);
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, vmName + ".vmx"), "guestOS = \"" + config["guestid"] + "\"\nmemsize = \"" + config["memeory_inmb"] + "\"\n");
+                newPath = vmName;
                 powerState = "poweredOff";
             }
             catch (Exception ex)

@@ -827,7 +827,7 @@ namespace AdvanceBackup.VMWare
                     objBrowseDialog.Dispose();
                     objBrowseDialog = null;
 
-                } while (sSelectedPath.Substring(sSelectedPath.LastIndexOf("\\") + 1) != this.IBIDVMWAREDATA);
+                } while (Path.GetFileName(sSelectedPath) != this.IBIDVMWAREDATA);
 
                 txtBackupDir.Text = sSelectedPath;
 
@@ -1149,7 +1149,7 @@ namespace AdvanceBackup.VMWare
             {
                 string sLogLine = string.Empty;
                 StreamReader outPut = null;
-                Process myProcess = Process.Start(new ProcessStartInfo(executablepath, cmdlineargs)
+                Process myProcess = Process.Start(new ProcessStartInfo(executablepath.Replace('\\', '/'), cmdlineargs)
                 {
                     UseShellExecute = false,
                     ErrorDialog = false,
@@ -1216,15 +1216,15 @@ namespace AdvanceBackup.VMWare
                 if (sVmdkDetials.Length == 4)
                 {
                     sParentFolder = sVmdkDetials[0].ToString().Replace("vmdk=", string.Empty);
-                    sDisplayVmNames = sParentFolder + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[1].ToString().Trim();
+                    sDisplayVmNames = sParentFolder + '\\' + sVmdkDetials[1].ToString().Trim();
                     sDisplayVmdkName = sVmdkDetials[3].ToString().Trim();
-                    sDisplayVmNames = sDisplayVmNames + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[2].ToString().Trim();
+                    sDisplayVmNames = sDisplayVmNames + '\\' + sVmdkDetials[2].ToString().Trim();
                     sDisplayPath = sVmdkName;
                 }
                 else if (sVmdkDetials.Length == 3)
                 {
                     sDisplayVmNames = sVmdkDetials[0].ToString().Replace("vmdk=", string.Empty);
-                    sDisplayVmNames = sDisplayVmNames + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[1].ToString().Trim();
+                    sDisplayVmNames = sDisplayVmNames + '\\' + sVmdkDetials[1].ToString().Trim();
                     sDisplayVmdkName = sVmdkDetials[2];
                     sDisplayPath = sVmdkName;
                 }
@@ -1783,12 +1783,12 @@ namespace AdvanceBackup.VMWare
                 {
                     string sFolder = sOldPath[0];
                     string svmName = sOldPath[1].ToString().Trim();
-                    sModifiedPath = sFolder + System.IO.Path.DirectorySeparatorChar + svmName + System.IO.Path.DirectorySeparatorChar + newVMName + System.IO.Path.DirectorySeparatorChar + newVmdkName;
+                    sModifiedPath = sFolder + '\\' + svmName + '\\' + newVMName + '\\' + newVmdkName;
                 }
                 else if (sOldPath.Length == 3)
                 {
                     string sFolder = sOldPath[0];
-                    sModifiedPath = sFolder + System.IO.Path.DirectorySeparatorChar + newVMName + System.IO.Path.DirectorySeparatorChar + newVmdkName;
+                    sModifiedPath = sFolder + '\\' + newVMName + '\\' + newVmdkName;
                 }
             }
             catch (Exception ex)
