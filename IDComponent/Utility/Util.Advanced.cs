@@ -65,7 +65,7 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>The VMware logins kept for the login dialog: IBCOMMON\&lt;profile&gt;\VMCredential.txt.</summary>
+        /// <summary>The VMware logins kept for the login dialog, a line each (a write adds one): IBCOMMON\&lt;profile&gt;\VMCredential.txt.</summary>
         private string VMCredentialFile => APPDATA_PATH + IBCOMMON + "\\" + ProfileUser + "\\VMCredential.txt";
 
         public string Read_VMCredential()
@@ -76,7 +76,7 @@ namespace IDComponent.Utility
         public void Write_VMCredential(string loginDetails, bool clear)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(VMCredentialFile));
-            File.WriteAllText(VMCredentialFile, clear ? string.Empty : EncryptPwd(loginDetails));
+            File.WriteAllText(VMCredentialFile, clear ? string.Empty : EncryptPwd((Read_VMCredential() + Environment.NewLine + loginDetails).Trim()));
         }
 
         /// <summary>The size of a VM's backup folder.</summary>
