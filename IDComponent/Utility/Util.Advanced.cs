@@ -27,9 +27,11 @@ namespace IDComponent.Utility
             }
         }
 
+        /// <summary>The last part of a text whose parts are joined with the separator.</summary>
         public static string StringEndFolder(string text, string separator)
         {
-            return text.EndsWith(separator) ? text : text + separator;
+            int at = text.LastIndexOf(separator);
+            return at < 0 ? text : text.Substring(at + separator.Length);
         }
 
         /// <summary>The network share a mapped drive letter stands for; the letter itself when it is not mapped.</summary>

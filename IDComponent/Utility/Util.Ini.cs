@@ -17,20 +17,14 @@ namespace IDComponent.Utility
         /// <summary>Reads a key of the profile's section; a missing key reads as empty.</summary>
         public string ReadUserProfile(string folder, string iniFile, string section, string key, ref string value)
         {
-            value = ReadIniValue(IniFile(folder, iniFile), ProfileUser + section, key);
+            value = ReadIniValue(folder + iniFile, ProfileUser + section, key);
             return value;
         }
 
         /// <summary>Writes a key of the profile's section, creating the file and section as needed.</summary>
         public void WriteUserProfile(string folder, string iniFile, string section, string key, string value)
         {
-            WriteIniValue(IniFile(folder, iniFile), ProfileUser + section, key, value);
-        }
-
-        /// <summary>The INI file in the folder, which may or may not end with a separator.</summary>
-        private static string IniFile(string folder, string iniFile)
-        {
-            return folder.Length == 0 || folder.EndsWith("\\") || folder.EndsWith("/") || iniFile.StartsWith("\\") ? folder + iniFile : folder + "\\" + iniFile;
+            WriteIniValue(folder + iniFile, ProfileUser + section, key, value);
         }
 
         internal static string ReadIniValue(string file, string section, string key)

@@ -79,9 +79,11 @@ namespace Tests.AdvanceBackup
         [Fact]
         public void TheVMwareRestoreCreatesTheVMOnTheHostAndClonesItsBackedUpDisksWithTheDiskTool()
         {
-            string status, bin = Application.StartupPath + "/bin", key = @"SOFTWARE\Wow6432Node\VMware, Inc.";
+            string status, bin = Application.StartupPath + "/bin", key = @"SOFTWARE\Wow6432Node" + (Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node") == null ? string.Empty : @"\VMware, Inc.");
             bool keepBin = Directory.Exists(bin), keepKey = Registry.LocalMachine.OpenSubKey(key) != null;
+            // The service's backups of a VM of the ESXi host and of one of the vCenter's datacentre.
             new VmwareBackup.Vmware().Vm_backup("esx1.example", "root", "secret", "443", "web01", "[ds1] web01/web01.vmx", string.Empty, work + "/VMwareBackup\\", string.Empty, out status, null, null);
+            new VmwareBackup.Vmware().Vm_backup("vc.example", "administrator", "secret", "443", "db01", "[ds2] db01/db01.vmx", string.Empty, work + "/VMwareBackup\\", string.Empty, out status, "DC1", "esx1.example");
             Directory.CreateDirectory(bin);
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "vmdisk.exe"), bin + "/vmdisk.exe", true);
             Environment.SetEnvironmentVariable("VMWARE_DATASTORE", work + "/datastore");
@@ -91,21 +93,23 @@ namespace Tests.AdvanceBackup
                 browseTo = work + "/VMwareBackup";
                 WithDialogs(() => Call(page, "btnBrowseVMWareDir_Click", null, EventArgs.Empty));
                 TreeView tree = Field<TreeView>(page, "tvVMwareRestore");
-                Assert.Equal("esx1.example\\web01\\[ds1] web01/web01.vmdk", tree.Nodes[0].Nodes[0].Nodes[0].FullPath);
-                tree.Nodes[0].Nodes[0].Checked = true;
+                Assert.Equal(new[] { "DC1\\esx1.example\\db01\\[ds2] db01/db01.vmdk", "esx1.example\\web01\\[ds1] web01/web01.vmdk" },
+                    new[] { tree.Nodes[0].Nodes[0].Nodes[0].Nodes[0].FullPath, tree.Nodes[1].Nodes[0].Nodes[0].FullPath });
+                tree.Nodes[0].Nodes[0].Nodes[0].Checked = tree.Nodes[1].Nodes[0].Checked = true;
                 WithDialogs(() =>
                 {
                     Call(page, "btnResore_Click", null, EventArgs.Empty);
                     Assert.True(Pump(() => messages.Any(m => m.StartsWith("VMware Restore operation status summary:"))));
                 });
-                Assert.Contains("completed successfully for following VM: \nweb01", messages.Last().Replace("\r", string.Empty));
+                Assert.Contains("completed successfully for following VM: \ndb01,web01", messages.Last().Replace("\r", string.Empty));
                 Assert.Equal("# Disk of web01 on esx1.example\n", File.ReadAllText(work + "/datastore/esx1.example/ds1/web01/web01.vmdk"));
+                Assert.Equal("# Disk of db01 on vc.example\n", File.ReadAllText(work + "/datastore/esx1.example/ds2/db01/db01.vmdk"));
             }
             finally
             {
-                if (keepBin)
-                    File.Delete(bin + "/vmdisk.exe");
-                else
+                foreach (string file in new[] { "vmdisk.exe", "psd.txt", "inc_stat.txt", "vmwrestoretrace.txt" })
+                    File.Delete(bin + "/" + file);
+                if (!keepBin)
                     Directory.Delete(bin, true);
                 if (!keepKey)
                     Registry.LocalMachine.DeleteSubKeyTree(key, false);

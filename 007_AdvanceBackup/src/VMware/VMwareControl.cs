@@ -539,7 +539,7 @@ namespace AdvanceBackup.VMWare
                     return;
                 }
 
-                objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
+                objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
 
                 if (!string.IsNullOrEmpty(sIPList))
                     strIPList = sIPList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -553,7 +553,7 @@ namespace AdvanceBackup.VMWare
                     ipNode = tvVMwareRestore.Nodes.Add("ipaddr", strIP);
 
                     sServerName = string.Empty;
-                    objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                    objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                     if (!string.IsNullOrEmpty(sServerName))
                         strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -568,7 +568,7 @@ namespace AdvanceBackup.VMWare
                         TreeNode serverNode = ipNode.Nodes.Add("backupvm", strServer);
 
                         sVmdkList = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                         if (!string.IsNullOrEmpty(sVmdkList))
                             strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -617,7 +617,7 @@ namespace AdvanceBackup.VMWare
                 }
 
 
-                objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
+                objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
 
                 if (!string.IsNullOrEmpty(sIPList))
                     strIPList = sIPList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -648,7 +648,7 @@ namespace AdvanceBackup.VMWare
                         ipNode = dataCenterNode.Nodes.Add("ipaddr", sIPList);
 
                         sServerName = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                         if (!string.IsNullOrEmpty(sServerName))
                             strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -663,7 +663,7 @@ namespace AdvanceBackup.VMWare
                             TreeNode serverNode = ipNode.Nodes.Add("backupvm", strServer);
 
                             sVmdkList = string.Empty;
-                            objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                            objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                             if (!string.IsNullOrEmpty(sVmdkList))
                                 strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -702,7 +702,7 @@ namespace AdvanceBackup.VMWare
                     ipNode1 = tvVMwareRestore.Nodes.Add("ipaddr", strIP);
 
                     sServerName = string.Empty;
-                    objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                    objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                     if (!string.IsNullOrEmpty(sServerName))
                         strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -717,7 +717,7 @@ namespace AdvanceBackup.VMWare
                         TreeNode serverNode = ipNode1.Nodes.Add("backupvm", strServer);
 
                         sVmdkList = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                         if (!string.IsNullOrEmpty(sVmdkList))
                             strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -833,7 +833,7 @@ namespace AdvanceBackup.VMWare
 
                 string sSeparatorType = string.Empty;
 
-                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "viminfo.ini", "New_power", "Backup", ref sSeparatorType);
+                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "\\viminfo.ini", "New_power", "Backup", ref sSeparatorType);
 
                 if (!string.IsNullOrEmpty(sSeparatorType))
                 {
@@ -856,7 +856,7 @@ namespace AdvanceBackup.VMWare
 
                 sSeparatorType = string.Empty;
 
-                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "viminfo.ini", "vmbackup", "ipaddr", ref sSeparatorType);
+                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "\\viminfo.ini", "vmbackup", "ipaddr", ref sSeparatorType);
                 if (!string.IsNullOrEmpty(sSeparatorType))
                 {
                     if (sSeparatorType.Trim().Contains(SeparatorHypen))
