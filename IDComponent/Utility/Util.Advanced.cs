@@ -8,8 +8,8 @@ namespace IDComponent.Utility
     /// <summary>The members only the advanced-backup screens (007) use.</summary>
     public partial class Util
     {
-        /// <summary>ESX is a host the login names before its kind is known; Esx is ESXi.</summary>
-        public enum VMwareHostType { ESX, ESXi, Esx = ESXi, vCenter }
+        /// <summary>Esx is ESXi, the default; ESX is a host the login's caller fixes (no VM list).</summary>
+        public enum VMwareHostType { ESXi, Esx = ESXi, vCenter, ESX }
 
         /// <summary>The separator of the fields the advanced screens join in one string.</summary>
         public static char chSep = (char)8;
@@ -27,9 +27,11 @@ namespace IDComponent.Utility
             }
         }
 
+        /// <summary>The last part of a text whose parts are joined with the separator.</summary>
         public static string StringEndFolder(string text, string separator)
         {
-            return text.EndsWith(separator) ? text : text + separator;
+            int at = text.LastIndexOf(separator);
+            return at < 0 ? text : text.Substring(at + separator.Length);
         }
 
         /// <summary>The network share a mapped drive letter stands for; the letter itself when it is not mapped.</summary>
@@ -65,7 +67,7 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>The VMware logins kept for the login dialog: IBCOMMON\&lt;profile&gt;\VMCredential.txt.</summary>
+        /// <summary>The VMware logins kept for the login dialog, a line each (a write adds one): IBCOMMON\&lt;profile&gt;\VMCredential.txt.</summary>
         private string VMCredentialFile => APPDATA_PATH + IBCOMMON + "\\" + ProfileUser + "\\VMCredential.txt";
 
         public string Read_VMCredential()
@@ -76,7 +78,7 @@ namespace IDComponent.Utility
         public void Write_VMCredential(string loginDetails, bool clear)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(VMCredentialFile));
-            File.WriteAllText(VMCredentialFile, clear ? string.Empty : EncryptPwd(loginDetails));
+            File.WriteAllText(VMCredentialFile, clear ? string.Empty : EncryptPwd((Read_VMCredential() + Environment.NewLine + loginDetails).Trim()));
         }
 
         /// <summary>The size of a VM's backup folder.</summary>

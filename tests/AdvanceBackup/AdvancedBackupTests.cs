@@ -65,7 +65,7 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION", "VMWARE_INVENTORY", "VMWARE_DATASTORE" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }

@@ -539,7 +539,7 @@ namespace AdvanceBackup.VMWare
                     return;
                 }
 
-                objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
+                objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
 
                 if (!string.IsNullOrEmpty(sIPList))
                     strIPList = sIPList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -553,7 +553,7 @@ namespace AdvanceBackup.VMWare
                     ipNode = tvVMwareRestore.Nodes.Add("ipaddr", strIP);
 
                     sServerName = string.Empty;
-                    objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                    objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                     if (!string.IsNullOrEmpty(sServerName))
                         strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -568,7 +568,7 @@ namespace AdvanceBackup.VMWare
                         TreeNode serverNode = ipNode.Nodes.Add("backupvm", strServer);
 
                         sVmdkList = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                         if (!string.IsNullOrEmpty(sVmdkList))
                             strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -617,7 +617,7 @@ namespace AdvanceBackup.VMWare
                 }
 
 
-                objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
+                objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", "vmbackup", "ipaddr", ref sIPList);
 
                 if (!string.IsNullOrEmpty(sIPList))
                     strIPList = sIPList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -648,7 +648,7 @@ namespace AdvanceBackup.VMWare
                         ipNode = dataCenterNode.Nodes.Add("ipaddr", sIPList);
 
                         sServerName = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                         if (!string.IsNullOrEmpty(sServerName))
                             strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -663,7 +663,7 @@ namespace AdvanceBackup.VMWare
                             TreeNode serverNode = ipNode.Nodes.Add("backupvm", strServer);
 
                             sVmdkList = string.Empty;
-                            objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                            objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                             if (!string.IsNullOrEmpty(sVmdkList))
                                 strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -702,7 +702,7 @@ namespace AdvanceBackup.VMWare
                     ipNode1 = tvVMwareRestore.Nodes.Add("ipaddr", strIP);
 
                     sServerName = string.Empty;
-                    objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP, "backupvm", ref sServerName);
+                    objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP, "backupvm", ref sServerName);
 
                     if (!string.IsNullOrEmpty(sServerName))
                         strServerName = sServerName.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -717,7 +717,7 @@ namespace AdvanceBackup.VMWare
                         TreeNode serverNode = ipNode1.Nodes.Add("backupvm", strServer);
 
                         sVmdkList = string.Empty;
-                        objUtil.ReadUserProfile(sBackupPath, "viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
+                        objUtil.ReadUserProfile(sBackupPath, "\\viminfo.ini", strIP + this.SeparatorHash + strServer, "vmdk", ref sVmdkList);
 
                         if (!string.IsNullOrEmpty(sVmdkList))
                             strVmdkList = sVmdkList.Trim().Split(new string[] { this.SeparatorHash }, StringSplitOptions.RemoveEmptyEntries);
@@ -827,13 +827,13 @@ namespace AdvanceBackup.VMWare
                     objBrowseDialog.Dispose();
                     objBrowseDialog = null;
 
-                } while (sSelectedPath.Substring(sSelectedPath.LastIndexOf("\\") + 1) != this.IBIDVMWAREDATA);
+                } while (Path.GetFileName(sSelectedPath) != this.IBIDVMWAREDATA);
 
                 txtBackupDir.Text = sSelectedPath;
 
                 string sSeparatorType = string.Empty;
 
-                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "viminfo.ini", "New_power", "Backup", ref sSeparatorType);
+                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "\\viminfo.ini", "New_power", "Backup", ref sSeparatorType);
 
                 if (!string.IsNullOrEmpty(sSeparatorType))
                 {
@@ -856,7 +856,7 @@ namespace AdvanceBackup.VMWare
 
                 sSeparatorType = string.Empty;
 
-                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "viminfo.ini", "vmbackup", "ipaddr", ref sSeparatorType);
+                objUtil.ReadUserProfile(txtBackupDir.Text.Trim(), "\\viminfo.ini", "vmbackup", "ipaddr", ref sSeparatorType);
                 if (!string.IsNullOrEmpty(sSeparatorType))
                 {
                     if (sSeparatorType.Trim().Contains(SeparatorHypen))
@@ -1149,7 +1149,7 @@ namespace AdvanceBackup.VMWare
             {
                 string sLogLine = string.Empty;
                 StreamReader outPut = null;
-                Process myProcess = Process.Start(new ProcessStartInfo(executablepath, cmdlineargs)
+                Process myProcess = Process.Start(new ProcessStartInfo(executablepath.Replace('\\', '/'), cmdlineargs)
                 {
                     UseShellExecute = false,
                     ErrorDialog = false,
@@ -1216,15 +1216,15 @@ namespace AdvanceBackup.VMWare
                 if (sVmdkDetials.Length == 4)
                 {
                     sParentFolder = sVmdkDetials[0].ToString().Replace("vmdk=", string.Empty);
-                    sDisplayVmNames = sParentFolder + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[1].ToString().Trim();
+                    sDisplayVmNames = sParentFolder + '\\' + sVmdkDetials[1].ToString().Trim();
                     sDisplayVmdkName = sVmdkDetials[3].ToString().Trim();
-                    sDisplayVmNames = sDisplayVmNames + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[2].ToString().Trim();
+                    sDisplayVmNames = sDisplayVmNames + '\\' + sVmdkDetials[2].ToString().Trim();
                     sDisplayPath = sVmdkName;
                 }
                 else if (sVmdkDetials.Length == 3)
                 {
                     sDisplayVmNames = sVmdkDetials[0].ToString().Replace("vmdk=", string.Empty);
-                    sDisplayVmNames = sDisplayVmNames + System.IO.Path.DirectorySeparatorChar + sVmdkDetials[1].ToString().Trim();
+                    sDisplayVmNames = sDisplayVmNames + '\\' + sVmdkDetials[1].ToString().Trim();
                     sDisplayVmdkName = sVmdkDetials[2];
                     sDisplayPath = sVmdkName;
                 }
@@ -1783,12 +1783,12 @@ namespace AdvanceBackup.VMWare
                 {
                     string sFolder = sOldPath[0];
                     string svmName = sOldPath[1].ToString().Trim();
-                    sModifiedPath = sFolder + System.IO.Path.DirectorySeparatorChar + svmName + System.IO.Path.DirectorySeparatorChar + newVMName + System.IO.Path.DirectorySeparatorChar + newVmdkName;
+                    sModifiedPath = sFolder + '\\' + svmName + '\\' + newVMName + '\\' + newVmdkName;
                 }
                 else if (sOldPath.Length == 3)
                 {
                     string sFolder = sOldPath[0];
-                    sModifiedPath = sFolder + System.IO.Path.DirectorySeparatorChar + newVMName + System.IO.Path.DirectorySeparatorChar + newVmdkName;
+                    sModifiedPath = sFolder + '\\' + newVMName + '\\' + newVmdkName;
                 }
             }
             catch (Exception ex)
