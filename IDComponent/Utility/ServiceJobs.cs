@@ -139,15 +139,18 @@ namespace IDComponent.Utility
         /// <summary>Starts serving the requests on a background thread, every 2 seconds.</summary>
         public void StartVSS()
         {
-            new Thread(() =>
+            new Thread(ServeRequests) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Serves the signed-in accounts' requests every 2 s.</summary>
+        public void ServeRequests()
+        {
+            while (true)
             {
-                while (true)
-                {
-                    foreach (string userName in new Util(appPath, exePath).GetLoggedInProfileUsers().Values.Distinct())
-                        ServeRequest(userName);
-                    Thread.Sleep(2000);
-                }
-            }) { IsBackground = true }.Start();
+                foreach (string userName in new Util(appPath, exePath).GetLoggedInProfileUsers().Values.Distinct())
+                    ServeRequest(userName);
+                Thread.Sleep(2000);
+            }
         }
 
         private void ServeRequest(string userName)

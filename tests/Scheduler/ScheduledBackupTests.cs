@@ -84,8 +84,7 @@ namespace Tests.Scheduler
             Thread loop = new Thread(() => launcherType.GetMethod("StartBackup", Any).Invoke(launcher, new object[] { "BrimeRel" })) { IsBackground = true };
             loop.Start();
             string args = RecordedArgs(profile, 120);
-            loop.Abort();
-            loop.Join(5000);
+            ServiceJobs.ServiceJobsData.End(loop);
 
             Assert.Contains("--sBksetName=Docs", args);
             Assert.Contains("--sUsername=alice", args);
@@ -107,8 +106,7 @@ namespace Tests.Scheduler
             Thread loop = new Thread(() => cdpType.GetMethod("StartCDPBackup").Invoke(cdp, new object[] { "BrimeRel", new SchBackup(appPath, exePath) })) { IsBackground = true };
             loop.Start();
             string args = RecordedArgs(profile, 30);
-            loop.Abort();
-            loop.Join(5000);
+            ServiceJobs.ServiceJobsData.End(loop);
 
             Assert.Contains("--sBksetFile=" + common + "alice\\" + ResourceDictionary.Resources.GetResource("CDPListFileName"), args);
             Assert.Contains("--nRetryCnt=26", args);

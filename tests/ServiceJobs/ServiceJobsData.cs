@@ -78,8 +78,21 @@ namespace Tests.ServiceJobs
             Thread thread = new Thread(loop) { IsBackground = true };
             thread.Start();
             bool result = WaitFor(done);
-            thread.Abort();
+            End(thread);
             return result;
+        }
+
+        /// <summary>Ends a loop's thread. Mono may leave an abort undelivered while the loop sleeps (for an hour, in the
+        /// cleanup loop), which would hold up the end of the test run: the abort is repeated, with an interrupt that wakes
+        /// the sleep, until the thread has ended.</summary>
+        public static void End(Thread thread)
+        {
+            do
+            {
+                thread.Abort();
+                thread.Interrupt();
+            }
+            while (!thread.Join(1000));
         }
 
         public static bool WaitFor(Func<bool> done)

@@ -117,9 +117,7 @@ namespace Tests.ServiceJobs
             File.WriteAllText(vssTemp + OpenFile.RequestFile, source);
             string status = vssTemp + ResourceDictionary.Resources.GetResource("OpenFileLaunchStatus");
 
-            data.RunService("StartOpenFileBackupThread");
-
-            Assert.True(ServiceJobsData.WaitFor(() => File.Exists(status)));
+            Assert.True(ServiceJobsData.RunLoopUntil(new OpenFile(data.Local, data.ExePath).ServeRequests, () => File.Exists(status)));
             string snapshot = File.ReadAllText(status, Encoding.Unicode).Trim().Split(new[] { ">>" }, StringSplitOptions.None)[1];
             Assert.StartsWith(vssTemp, snapshot.Replace('\\', '/'));
             Assert.Equal("in use", File.ReadAllText(Path.Combine(snapshot, "sub/open.txt")));
