@@ -6,6 +6,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using PriroNia;
 using Xunit;
 
@@ -31,6 +32,9 @@ namespace Tests.PriroNia
     {
         private readonly string ccd = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly string currentDir = Environment.CurrentDirectory;
+        private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+        private readonly string appKey = UninstallKey + @"\BriveDorTest-" + Guid.NewGuid().ToString("N");
+        private string createdKey;
         private PriroNiaMain form;
 
         public PriroNiaMainTests()
@@ -42,8 +46,17 @@ namespace Tests.PriroNia
             Directory.CreateDirectory(ccd + "/ini");
             File.WriteAllText(ccd + "/ini/UCC2.ucp", new string('k', 20000));
             File.WriteAllText(ccd + "/ini/UCC.ucp", "");
-            // The installed apps come from here: this machine's registry has no Uninstall key.
-            File.WriteAllLines(ccd + "/ini/AppInfo.ini", new[] { "Example Office,2026-01-05__09_30_00," });
+            // The installed apps: one registered as an installer does it; Dispose removes the first key
+            // of its path that this machine lacked.
+            createdKey = appKey;
+            while (createdKey.Contains("\\") && Registry.LocalMachine.OpenSubKey(createdKey.Remove(createdKey.LastIndexOf('\\'))) == null)
+            {
+                createdKey = createdKey.Remove(createdKey.LastIndexOf('\\'));
+            }
+            using (RegistryKey app = Registry.LocalMachine.CreateSubKey(appKey))
+            {
+                app.SetValue("DisplayName", "Example Office, 2024");
+            }
             // The code also makes "C:\TorriTia_NS\Upload" in the current folder.
             Environment.CurrentDirectory = ccd;
             if (Assembly.GetEntryAssembly() == null)
@@ -69,6 +82,7 @@ namespace Tests.PriroNia
         public void Dispose()
         {
             form?.Dispose();
+            Registry.LocalMachine.DeleteSubKeyTree(createdKey, false);
             Environment.CurrentDirectory = currentDir;
             // Not Directory.Delete: that maps the "\" of the C:\ folder's name too.
             System.Diagnostics.Process.Start("rm", "-rf " + ccd).WaitForExit();
@@ -178,20 +192,18 @@ namespace Tests.PriroNia
         }
 
         [DisplayFact]
-        public void InfoTabShowsTheMachineItsDrivesAndAddressesAndTheAppsTrackedInAppInfoIni()
+        public void InfoTabShowsTheMachineItsDrivesAndAddressesAndTheAppsItRecordsInAppInfoIni()
         {
-            File.WriteAllLines(ccd + "/ini/AppInfo.ini", new[] { "Example Office,2026-01-05__09_30_00,", "Old Viewer,2025-03-01__08_00_00,2026-02-01__10_00_00" });
             Start("/control");
 
             Assert.Equal(Environment.MachineName, Control<TextBox>("txt_MachineName").Text);
             Assert.EndsWith(" GB", Control<TextBox>("txt_Memory").Text);
             Assert.Contains(Control<DataGridView>("dataGridViewHardDrives").Rows.Cast<DataGridViewRow>(), row => (string)row.Cells[0].Value == "/");
             Assert.NotEmpty(Control<ListBox>("list_IP").Items);
-            DataGridView apps = Control<DataGridView>("dgvAppChange");
-            Assert.Equal("Example Office", apps.Rows[0].Cells[0].Value);
-            Assert.Equal("2026-02-01__10_00_00", apps.Rows[1].Cells[2].Value);
-            Assert.Equal(Color.FromArgb(255, 222, 222), apps.Rows[1].DefaultCellStyle.BackColor);
-            Assert.Equal(Color.FromArgb(222, 255, 222), apps.Rows[0].DefaultCellStyle.BackColor);
+            DataGridViewRow app = Control<DataGridView>("dgvAppChange").Rows.Cast<DataGridViewRow>().Single(row => (string)row.Cells[0].Value == "Example Office- 2024");
+            Assert.Equal("", app.Cells[2].Value);
+            Assert.Equal(Color.FromArgb(222, 255, 222), app.DefaultCellStyle.BackColor);
+            Assert.Contains("Example Office- 2024," + app.Cells[1].Value + ",", File.ReadAllLines(ccd + "/ini/AppInfo.ini"));
         }
 
         [DisplayFact]
@@ -204,7 +216,7 @@ namespace Tests.PriroNia
             string inventory = File.ReadAllText(InventoryFiles().Single());
             Assert.Contains("[Machine Name] " + Environment.MachineName, inventory);
             Assert.Contains("Drive - / ||| Type - Fixed", inventory);
-            Assert.Contains("Example Office ----- Installed Date: 2026-01-05__09_30_00 ----- Removed Date: ", inventory);
+            Assert.Matches(@"Example Office- 2024 ----- Installed Date: \d{4}-\d\d-\d\d__\d\d_\d\d_\d\d ----- Removed Date: ", inventory);
             Assert.True(Control<Button>("btnOpenFolder").Enabled);
         }
 
