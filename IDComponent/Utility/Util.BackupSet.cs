@@ -270,12 +270,14 @@ namespace IDComponent.Utility
             return long.TryParse(content.Trim(), out size) ? size : 0;
         }
 
-        /// <summary>The statistics file of each of the profile's cloud sets: set name to file name.</summary>
-        public Dictionary<string, string> GetStatisticsFileName(string userName, string profileName)
+        /// <summary>
+        /// The file that describes one of the account's sets, set name to file name: its statistics
+        /// (the enumeration's XML), or, while it has none, its paths file.
+        /// </summary>
+        public Dictionary<string, string> GetStatisticsFileName(string userName, string backupSetName)
         {
-            var sets = new List<string>();
-            ReadXMLBackupsetWithProfile(userName, ref sets, (int)BackupSetType.BACKUPSET, StripSpecialChars(profileName));
-            return sets.ToDictionary(s => s, s => GetBackupsetFilename(s, userName, false) + "_stats.xml");
+            string file = GetBackupsetFilename(backupSetName, userName, false);
+            return new Dictionary<string, string> { { backupSetName, File.Exists(AccountFolder(userName) + file + "_stats.xml") ? file + "_stats.xml" : file + ".txt" } };
         }
 
         /// <summary>The statistics file of each of the account's cloud and local sets.</summary>

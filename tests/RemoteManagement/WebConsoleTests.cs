@@ -98,6 +98,51 @@ namespace Tests.RemoteManagement
             Assert.Equal("OFFICE PC", util.GetCompName(RelayRun.User));
         }
     
+        [Fact]
+        public void TheBrowserReadsTheDefaultAndTheLocalBackupSetOverTheWebSocket()
+        {
+            string folder = System.IO.Path.GetTempPath() + "rmset" + Guid.NewGuid().ToString("N") + "/";
+            System.IO.Directory.CreateDirectory(folder + "docs");
+            System.IO.File.WriteAllText(folder + "docs/a.txt", "abc");
+            System.IO.File.WriteAllText(folder + "docs/b.txt", "defg");
+            string set = "Default BackupSet_" + run.Profile, local = "LocalBackupSet_" + run.Profile;
+            var util = new Util(run.Local, run.ExeFolder, run.Profile);
+            util.WriteBackupSetXML(set, RelayRun.User, run.Profile, BackupSetType.BACKUPSET);
+            util.WriteBackupSetContent(set, RelayRun.User, folder + "docs\\");
+            try
+            {
+                run.Start(true);
+                run.OpenWebSockBrowser();
+                // The start enumerates the listed sets: the statistics give each path its size and count.
+                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(run.Account + set + "_stats.xml"), 30), "the set was not enumerated");
+                JObject answer = run.AskWebSock("getdefaultbkpset", new JObject { { "name", set } });
+                Assert.Equal("defaultbackupset", (string)answer["channeltype"]);
+                Assert.Equal(new[] { folder + "docs\\", "7", "2" }, new[] { (string)answer["content"][0]["path"], (string)answer["content"][0]["size"], (string)answer["content"][0]["count"] });
+
+                // A set written since has no statistics yet: its paths; no name asks for the profile's local set.
+                util.WriteBackupSetXML(local, RelayRun.User, run.Profile, BackupSetType.LOCALBACKUPSET);
+                util.WriteBackupSetContent(local, RelayRun.User, folder + "docs/a.txt");
+                answer = run.AskWebSock("getlocalbkpset", new JObject { { "name", "" } });
+                Assert.Equal("localbackupset", (string)answer["channeltype"]);
+                Assert.Equal(folder + "docs/a.txt", (string)answer["content"].Single()["path"]);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheBrowserReadsTheSettingsByGetConfigOverTheWebSocket()
+        {
+            run.Start(true);
+            run.OpenWebSockBrowser();
+            JObject answer = run.AskWebSock("GET_CONFIG", new JObject());
+            Assert.NotNull(answer);
+            Assert.Equal("settings", (string)answer["channeltype"]);
+            Assert.Equal(new Util(run.Local, run.ExeFolder, run.Profile).GetCompName(RelayRun.User), (string)answer["content"]["txt_mpc"]);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

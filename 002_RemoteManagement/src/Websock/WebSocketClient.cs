@@ -230,6 +230,7 @@ namespace RemoteManagement.Websock
                             case ChannelType.getarchivecleanup:
                             case ChannelType.getscheduler:
                             case ChannelType.getsettings:
+                            case ChannelType.GET_CONFIG:
                             case ChannelType.getlog:
                             case ChannelType.info:
                             case ChannelType.logdetail:
