@@ -233,8 +233,10 @@ namespace Tests.RemoteManagement
         [InlineData(true)]
         public void TheBrowserStartsABackupThroughTheGui(bool webSock)
         {
+            // The profile's local backup drive: the local set's destination is on it.
+            new Util(run.Local, run.ExeFolder, run.Profile).WriteUserProfile(run.Common, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "PortableDrive", "F");
             run.Start(webSock);
-            string set = "Default BackupSet_" + run.Profile;
+            string set = "LocalBackupSet_" + run.Profile;
             if (webSock)
                 run.OpenWebSockBrowser();
             else
@@ -256,6 +258,8 @@ namespace Tests.RemoteManagement
                 Assert.Equal((int)IDComponent.TCP.ApplicationCommands.ApplicationCommand_BeginBackupProcess, (int)command["Command"]);
                 Assert.Equal(set, (string)command["BackupSetName"]);
                 Assert.Contains(set, (string)command["CommandLine"]);
+                Assert.Contains("F:\\BriveDorLocal\\" + RelayRun.User + "\\", (string)command["CommandLine"]);
+                Assert.Equal("1", run.ReadCommonIni("BKPSUMMARYMSG"));
             }
         }
     

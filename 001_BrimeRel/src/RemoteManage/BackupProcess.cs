@@ -87,9 +87,7 @@ namespace BrimeRel.RemoteManage
                     }
                 }
 
-                // sProfileUser is not yet set at this point, so this Util is built with the value
-                // the struct holds before ProfileName is assigned below.
-                objUtil = new Util(APPPATH, EXEPATH, structParam.sProfileUser);
+                objUtil = new Util(APPPATH, EXEPATH, requestdetails.ProfileName);
                 strCompName = objUtil.GetCompName(structParam.sUsername);
                 string backuppath = objUtil.BuildBackupDestination(structParam.sUsername, false, ref sPortableTxtFilePath, strCompName);
                 structParam.sDestination = backuppath;
