@@ -34,12 +34,7 @@ namespace IDComponent.Utility
             {
                 try
                 {
-                    string processName = process.ProcessName;
-                    // Mono runs a program as "mono <program>.exe", a service as "mono mono-service.exe -options <service>.exe": its name is the program's.
-                    if (processName.StartsWith("mono") && File.Exists("/proc/" + process.Id + "/cmdline"))
-                        processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1)
-                            .FirstOrDefault(arg => !arg.StartsWith("-") && Path.GetFileNameWithoutExtension(arg) != "mono-service") ?? processName);
-                    if (string.Equals(processName, name, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(ProgramName(process), name, StringComparison.OrdinalIgnoreCase))
                     {
                         running = true;
                         if (kill)
@@ -51,6 +46,19 @@ namespace IDComponent.Utility
                 }
             }
             return running;
+        }
+
+        /// <summary>
+        /// A process's program name. Mono runs a program as "mono &lt;program&gt;.exe", a service as
+        /// "mono mono-service.exe -options &lt;service&gt;.exe": its name is the program's.
+        /// </summary>
+        private static string ProgramName(Process process)
+        {
+            string processName = process.ProcessName;
+            if (processName.StartsWith("mono") && File.Exists("/proc/" + process.Id + "/cmdline"))
+                processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1)
+                    .FirstOrDefault(arg => !arg.StartsWith("-") && Path.GetFileNameWithoutExtension(arg) != "mono-service") ?? processName);
+            return processName;
         }
 
         /// <summary>Whether another process holds the named mutex (a backup running in the background).</summary>

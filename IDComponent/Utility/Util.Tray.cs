@@ -73,7 +73,7 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>The users who run a program (path or name).</summary>
+        /// <summary>The users who run a program (path or name; a Mono program by its own name).</summary>
         public static List<string> GetProcessOwners(string exe)
         {
             string name = Path.GetFileNameWithoutExtension(ConvertToUnixPath(exe ?? string.Empty));
@@ -82,7 +82,7 @@ namespace IDComponent.Utility
             {
                 try
                 {
-                    if (string.Equals(process.ProcessName, name, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(ProgramName(process), name, StringComparison.OrdinalIgnoreCase))
                         owners.Add(ProcessOwner(process.Id));
                 }
                 catch (Exception)

@@ -335,11 +335,15 @@ namespace Tests.RemoteManagement
             System.IO.File.Copy(run.ExeFolder + "BriveDorStop.exe", downloads + "setup/BriveDorSetup.exe");
             string script = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/UploadServer/upload_server.py"));
             var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", script + " --port 9443 --dir " + downloads) { UseShellExecute = false, RedirectStandardOutput = true });
+            System.Diagnostics.Process gui = null;
             try
             {
                 server.StandardOutput.ReadLine();
                 run.AlsoTrusted = System.IO.Path.GetTempPath() + "BriveDorUploadServer/cert.pem";
                 run.Start(webSock);
+                // The main program (the GUI stand-in beside the service) runs for this profile, held
+                // at its start by Mono's debugger agent so that it keeps running.
+                gui = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "--debugger-agent=transport=dt_socket,server=y,suspend=y,address=127.0.0.1:0 " + run.ExeFolder + "BriveDor.exe") { UseShellExecute = false });
                 if (webSock)
                 {
                     run.OpenWebSockBrowser();
@@ -353,9 +357,13 @@ namespace Tests.RemoteManagement
                 }
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
                 Assert.Equal("1", InstallFlag());
+                string profiles = string.Empty;
+                new Util(run.Local, run.ExeFolder).ReadUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "LAUNCHPROFILES", ref profiles);
+                Assert.Equal(Environment.UserName, profiles);
 
-                // The main program (the GUI stand-in beside the service) is launched for the profiles listed.
-                new Util(run.Local, run.ExeFolder).WriteUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "LAUNCHPROFILES", Environment.UserName);
+                // The next start launches the main program again for the profiles listed.
+                gui.Kill();
+                gui.WaitForExit();
                 run.StopService();
                 run.StartService();
                 Assert.True(RelayRun.WaitFor(() => InstallFlag() == "0", 40), "the next start did not take the install");
@@ -364,6 +372,8 @@ namespace Tests.RemoteManagement
             }
             finally
             {
+                if (gui != null && !gui.HasExited)
+                    gui.Kill();
                 server.Kill();
                 server.WaitForExit();
                 System.IO.Directory.Delete(downloads, true);

@@ -1641,7 +1641,7 @@ namespace BrimeRel.RemoteManage
 
                 RemoteLog.Write_Trace("Remote Install");
 
-                string[] arrProcessNames = Process.GetProcessesByName(strexename).Select(proc => IDComponent.Utility.ProcessExtensions.WindowsIdentity(proc).Name.Substring(IDComponent.Utility.ProcessExtensions.WindowsIdentity(proc).Name.LastIndexOf("\\") + 1)).ToArray();
+                string[] arrProcessNames = Util.GetProcessOwners(strexename).ToArray();
 
                 objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "Install", Util.StripSpecialChars(profilename));
                 objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "REMOTEINSTALL", "1");
