@@ -98,6 +98,51 @@ namespace Tests.RemoteManagement
             Assert.Equal("OFFICE PC", util.GetCompName(RelayRun.User));
         }
     
+        [Fact]
+        public void TheBrowserReadsTheDefaultAndTheLocalBackupSetOverTheWebSocket()
+        {
+            string folder = System.IO.Path.GetTempPath() + "rmset" + Guid.NewGuid().ToString("N") + "/";
+            System.IO.Directory.CreateDirectory(folder + "docs");
+            System.IO.File.WriteAllText(folder + "docs/a.txt", "abc");
+            System.IO.File.WriteAllText(folder + "docs/b.txt", "defg");
+            string set = "Default BackupSet_" + run.Profile, local = "LocalBackupSet_" + run.Profile;
+            var util = new Util(run.Local, run.ExeFolder, run.Profile);
+            util.WriteBackupSetXML(set, RelayRun.User, run.Profile, BackupSetType.BACKUPSET);
+            util.WriteBackupSetContent(set, RelayRun.User, folder + "docs\\");
+            try
+            {
+                run.Start(true);
+                run.OpenWebSockBrowser();
+                // The start enumerates the listed sets: the statistics give each path its size and count.
+                Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(run.Account + set + "_stats.xml"), 30), "the set was not enumerated");
+                JObject answer = run.AskWebSock("getdefaultbkpset", new JObject { { "name", set } });
+                Assert.Equal("defaultbackupset", (string)answer["channeltype"]);
+                Assert.Equal(new[] { folder + "docs\\", "7", "2" }, new[] { (string)answer["content"][0]["path"], (string)answer["content"][0]["size"], (string)answer["content"][0]["count"] });
+
+                // A set written since has no statistics yet: its paths; no name asks for the profile's local set.
+                util.WriteBackupSetXML(local, RelayRun.User, run.Profile, BackupSetType.LOCALBACKUPSET);
+                util.WriteBackupSetContent(local, RelayRun.User, folder + "docs/a.txt");
+                answer = run.AskWebSock("getlocalbkpset", new JObject { { "name", "" } });
+                Assert.Equal("localbackupset", (string)answer["channeltype"]);
+                Assert.Equal(folder + "docs/a.txt", (string)answer["content"].Single()["path"]);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheBrowserReadsTheSettingsByGetConfigOverTheWebSocket()
+        {
+            run.Start(true);
+            run.OpenWebSockBrowser();
+            JObject answer = run.AskWebSock("GET_CONFIG", new JObject());
+            Assert.NotNull(answer);
+            Assert.Equal("settings", (string)answer["channeltype"]);
+            Assert.Equal(new Util(run.Local, run.ExeFolder, run.Profile).GetCompName(RelayRun.User), (string)answer["content"]["txt_mpc"]);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -188,8 +233,10 @@ namespace Tests.RemoteManagement
         [InlineData(true)]
         public void TheBrowserStartsABackupThroughTheGui(bool webSock)
         {
+            // The profile's local backup drive: the local set's destination is on it.
+            new Util(run.Local, run.ExeFolder, run.Profile).WriteUserProfile(run.Common, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "PortableDrive", "F");
             run.Start(webSock);
-            string set = "Default BackupSet_" + run.Profile;
+            string set = "LocalBackupSet_" + run.Profile;
             if (webSock)
                 run.OpenWebSockBrowser();
             else
@@ -211,6 +258,8 @@ namespace Tests.RemoteManagement
                 Assert.Equal((int)IDComponent.TCP.ApplicationCommands.ApplicationCommand_BeginBackupProcess, (int)command["Command"]);
                 Assert.Equal(set, (string)command["BackupSetName"]);
                 Assert.Contains(set, (string)command["CommandLine"]);
+                Assert.Contains("F:\\BriveDorLocal\\" + RelayRun.User + "\\", (string)command["CommandLine"]);
+                Assert.Equal("1", run.ReadCommonIni("BKPSUMMARYMSG"));
             }
         }
     
@@ -286,11 +335,15 @@ namespace Tests.RemoteManagement
             System.IO.File.Copy(run.ExeFolder + "BriveDorStop.exe", downloads + "setup/BriveDorSetup.exe");
             string script = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/UploadServer/upload_server.py"));
             var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", script + " --port 9443 --dir " + downloads) { UseShellExecute = false, RedirectStandardOutput = true });
+            System.Diagnostics.Process gui = null;
             try
             {
                 server.StandardOutput.ReadLine();
                 run.AlsoTrusted = System.IO.Path.GetTempPath() + "BriveDorUploadServer/cert.pem";
                 run.Start(webSock);
+                // The main program (the GUI stand-in beside the service) runs for this profile, held
+                // at its start by Mono's debugger agent so that it keeps running.
+                gui = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "--debugger-agent=transport=dt_socket,server=y,suspend=y,address=127.0.0.1:0 " + run.ExeFolder + "BriveDor.exe") { UseShellExecute = false });
                 if (webSock)
                 {
                     run.OpenWebSockBrowser();
@@ -304,9 +357,13 @@ namespace Tests.RemoteManagement
                 }
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
                 Assert.Equal("1", InstallFlag());
+                string profiles = string.Empty;
+                new Util(run.Local, run.ExeFolder).ReadUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "LAUNCHPROFILES", ref profiles);
+                Assert.Equal(Environment.UserName, profiles);
 
-                // The main program (the GUI stand-in beside the service) is launched for the profiles listed.
-                new Util(run.Local, run.ExeFolder).WriteUserProfile(run.Local, InstallIni, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "LAUNCHPROFILES", Environment.UserName);
+                // The next start launches the main program again for the profiles listed.
+                gui.Kill();
+                gui.WaitForExit();
                 run.StopService();
                 run.StartService();
                 Assert.True(RelayRun.WaitFor(() => InstallFlag() == "0", 40), "the next start did not take the install");
@@ -315,6 +372,8 @@ namespace Tests.RemoteManagement
             }
             finally
             {
+                if (gui != null && !gui.HasExited)
+                    gui.Kill();
                 server.Kill();
                 server.WaitForExit();
                 System.IO.Directory.Delete(downloads, true);
