@@ -2066,7 +2066,7 @@ namespace UserControls
 
                 }
                 this.dataGridView1.DataSource = new List<FileDetails>();
-                this.dataGridView1.DataSource = pathcollection;
+                this.dataGridView1.DataSource = new List<FileDetails>(pathcollection);
                 if (this.BackupSetSizeChanged != null)
                 {
                     this.BackupSetSizeChanged(this, new BackupSetSizeChangedEventArgs(LocalizationUtility.GetLocalizationString("MSG_CALCULATING"), this.backupset_Name));

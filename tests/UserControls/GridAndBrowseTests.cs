@@ -69,6 +69,20 @@ namespace Tests.UserControls
             Assert.Contains(data + "/docs\\", grid.Items);
         }
 
+        [Fact]
+        public void RemovingTheBottomRowOfASortedGridShowsTheRowsLeftAndTheirTotal()
+        {
+            CustomDataGrid grid = Show(new CustomDataGrid { UserName = account, BACKUPSET_NAME = "Docs" });
+            grid.Items = new ExtendedList<string>(new List<string> { data + "/notes.txt", data + "/docs/a.txt" });
+            Assert.True(Pump(() => SizesDone(grid) && Field<Label>(grid, "lblBkpsetSizeValue").Text == Util.FormatSize(3500)));
+            // A click on the size header (smallest first), then one on the bottom row, which is removed.
+            Call(grid, "dataGridView1_ColumnHeaderMouseClick", grid.DataGridView, new DataGridViewCellMouseEventArgs(grid.DataGridView.Columns["Size_Col"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+            grid.DataGridView.CurrentCell = grid.DataGridView.Rows[1].Cells[0];
+            Answering("btnYes", () => Call(grid, "RemoveSelecteditem_Click", null, EventArgs.Empty));
+            Assert.True(Pump(() => !grid.IsBusy && Field<Label>(grid, "lblBkpsetSizeValue").Text == Util.FormatSize(500)));
+            Assert.Equal(new[] { data + "/notes.txt" }, grid.DataGridView.Rows.Cast<DataGridViewRow>().Select(row => ((FileDetails)row.DataBoundItem).Path));
+        }
+
         private static void Select(CustomDataGrid grid, string end)
         {
             grid.DataGridView.ClearSelection();
