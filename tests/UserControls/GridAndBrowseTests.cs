@@ -169,5 +169,21 @@ namespace Tests.UserControls
                 }
             }
         }
+
+        [Fact]
+        public void TheTreeModelShowsEachMissingItemOfASlashSetUnderItsOwnFolder()
+        {
+            new Util(Util.GetLocalPath(), "").WriteBackupSetContent("Docs", account, string.Join("\r\n", data + "/docs/gone.txt", data + "/lost/x.txt"));
+            Model model = new Model("My Computer", false, "Docs", account);
+            RootItem root = (RootItem)model.GetChildren(new TreePath()).Cast<object>().Single();
+            FolderItem folder = new FolderItem(data, null);
+            List<BaseItem> children = model.GetChildren(new TreePath(root, folder)).Cast<BaseItem>().ToList();
+            Assert.Equal(new[] { "lost" }, children.Where(item => item.IsMissing).Select(item => item.Name));
+            foreach (string name in new[] { "docs", "lost" })
+            {
+                BaseItem child = children.Single(item => item.Name == name);
+                Assert.Equal(new[] { name == "docs" ? "gone.txt" : "x.txt" }, model.GetChildren(new TreePath(root, folder, child)).Cast<BaseItem>().Where(item => item.IsMissing).Select(item => item.Name));
+            }
+        }
     }
 }

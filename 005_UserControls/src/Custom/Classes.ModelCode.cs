@@ -557,6 +557,9 @@ namespace UserControls.Custom
                     }
                 }
 
+                // The set's paths and the node's are compared with one separator, as a set may
+                // hold '/' paths.
+                string nodePath = node.ItemPath.Replace('/', '\\');
                 foreach (string path in dirpaths)
                 {
                     // In the backup set, a trailing backslash marks a folder entry. Any other line
@@ -565,11 +568,11 @@ namespace UserControls.Custom
                     {
                         if (!Directory.Exists(path))
                         {
-                            string strpath = path.Substring(0, path.Count() - 1);
+                            string strpath = path.Substring(0, path.Count() - 1).Replace('/', '\\');
                             // Only entries strictly below this node matter. For example, with node
                             // C:\Data and entry C:\Data\A\B\, the relative part A\B is cut to \A\,
                             // the first level under the node.
-                            if (strpath.StartsWith(node.ItemPath) && strpath != node.ItemPath)
+                            if (strpath.StartsWith(nodePath) && strpath != nodePath)
                             {
                                 strpath = strpath.Substring(node.ItemPath.Length);
                                 if (strpath.StartsWith("\\"))
@@ -624,12 +627,12 @@ namespace UserControls.Custom
 
                     else if(!File.Exists(path))
                     {
-                        string strfilepath = path;
+                        string strfilepath = path.Replace('/', '\\');
 
                         // The same prefix rule applies to file entries. For C:\Data and
                         // C:\Data\A\f.txt, the relative part becomes the folder \A\, and for
                         // C:\Data\f.txt it becomes the file \f.txt.
-                        if (strfilepath.StartsWith(node.ItemPath) && strfilepath != node.ItemPath)
+                        if (strfilepath.StartsWith(nodePath) && strfilepath != nodePath)
                         {
                             strfilepath = strfilepath.Substring(node.ItemPath.Length);
                             if (strfilepath.StartsWith("\\"))
