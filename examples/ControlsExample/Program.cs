@@ -84,7 +84,7 @@ namespace ControlsExample
             {
                 using (LocalFileBrowseDialog dialog = new LocalFileBrowseDialog { Caption = "Add files", IsMultiSelect = true })
                     if (dialog.ShowDialog(this) == DialogResult.OK)
-                        grid.Items.AddRange((dialog.FileNames.Count > 0 ? dialog.FileNames : new List<string> { dialog.FileName }).Except(grid.Items).ToList());
+                        grid.Items.AddRange((dialog.FileNames.Count > 0 ? dialog.FileNames : new List<string> { dialog.FileName }).Select(FullPath).Except(grid.Items.Select(FullPath)).ToList());
             }));
             tab.Controls.Add(grid);
             tab.Controls.Add(buttons);
@@ -93,8 +93,13 @@ namespace ControlsExample
 
         private void SaveBackupSet()
         {
-            File.WriteAllLines(Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + account + "\\" +
-                util.GetBackupsetFilename(backupSet, account, true) + ".txt", grid.Items.ToList());
+            util.WriteBackupSetContent(backupSet, account, grid.Items.ToList(), 0, false);
+        }
+
+        /// <summary>A path in one form, whichever separators the dialog or the set file gave it (the dialog gives "/.\tmp\a.txt" for "/tmp/a.txt").</summary>
+        private static string FullPath(string path)
+        {
+            return Path.GetFullPath(path.Replace('\\', '/'));
         }
 
         private TabPage TreePage()
