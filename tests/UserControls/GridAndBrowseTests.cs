@@ -69,6 +69,20 @@ namespace Tests.UserControls
             Assert.Contains(data + "/docs\\", grid.Items);
         }
 
+        [Fact]
+        public void RemovingTheBottomRowOfASortedGridShowsTheRowsLeftAndTheirTotal()
+        {
+            CustomDataGrid grid = Show(new CustomDataGrid { UserName = account, BACKUPSET_NAME = "Docs" });
+            grid.Items = new ExtendedList<string>(new List<string> { data + "/notes.txt", data + "/docs/a.txt" });
+            Assert.True(Pump(() => SizesDone(grid) && Field<Label>(grid, "lblBkpsetSizeValue").Text == Util.FormatSize(3500)));
+            // A click on the size header (smallest first), then one on the bottom row, which is removed.
+            Call(grid, "dataGridView1_ColumnHeaderMouseClick", grid.DataGridView, new DataGridViewCellMouseEventArgs(grid.DataGridView.Columns["Size_Col"].Index, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+            grid.DataGridView.CurrentCell = grid.DataGridView.Rows[1].Cells[0];
+            Answering("btnYes", () => Call(grid, "RemoveSelecteditem_Click", null, EventArgs.Empty));
+            Assert.True(Pump(() => !grid.IsBusy && Field<Label>(grid, "lblBkpsetSizeValue").Text == Util.FormatSize(500)));
+            Assert.Equal(new[] { data + "/notes.txt" }, grid.DataGridView.Rows.Cast<DataGridViewRow>().Select(row => ((FileDetails)row.DataBoundItem).Path));
+        }
+
         private static void Select(CustomDataGrid grid, string end)
         {
             grid.DataGridView.ClearSelection();
@@ -153,6 +167,22 @@ namespace Tests.UserControls
                     else
                         File.WriteAllText(file.path, file.text);
                 }
+            }
+        }
+
+        [Fact]
+        public void TheTreeModelShowsEachMissingItemOfASlashSetUnderItsOwnFolder()
+        {
+            new Util(Util.GetLocalPath(), "").WriteBackupSetContent("Docs", account, string.Join("\r\n", data + "/docs/gone.txt", data + "/lost/x.txt"));
+            Model model = new Model("My Computer", false, "Docs", account);
+            RootItem root = (RootItem)model.GetChildren(new TreePath()).Cast<object>().Single();
+            FolderItem folder = new FolderItem(data, null);
+            List<BaseItem> children = model.GetChildren(new TreePath(root, folder)).Cast<BaseItem>().ToList();
+            Assert.Equal(new[] { "lost" }, children.Where(item => item.IsMissing).Select(item => item.Name));
+            foreach (string name in new[] { "docs", "lost" })
+            {
+                BaseItem child = children.Single(item => item.Name == name);
+                Assert.Equal(new[] { name == "docs" ? "gone.txt" : "x.txt" }, model.GetChildren(new TreePath(root, folder, child)).Cast<BaseItem>().Where(item => item.IsMissing).Select(item => item.Name));
             }
         }
     }
