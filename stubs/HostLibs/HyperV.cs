@@ -1,5 +1,6 @@
-// Stand-in for the Hyper-V backup library and the host's VM list (a host that can't be had here):
-// a VM is the folder <HYPERV_VM_ROOT>/<vm id>/ with its files, its vm.ini holding Name= and State=;
+// Stand-in for the Hyper-V backup library and the host's VMs (a host that can't be had here): Hyper-V
+// is there when the folder HYPERV_VM_ROOT names is; a VM is the folder <HYPERV_VM_ROOT>/<vm id>/ with
+// its files, its vm.ini holding Name= and State=;
 // the configuration version of a VM is read from the HYPERV_CONFIG_VERSION setting, and a VM
 // backup copies the VM's files into "<destination>\<vm>_<vm id>\".
 using System;
@@ -25,6 +26,22 @@ namespace Hyperv
                 machines.Add(new[] { Path.GetFileName(vm), values["Name"], values.ContainsKey("State") ? values["State"] : "Off" });
             }
             return machines;
+        }
+
+        /// <summary>Whether the host runs Hyper-V.</summary>
+        public static bool IsHyperVInstalled()
+        {
+            string root = Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
+            return !string.IsNullOrEmpty(root) && Directory.Exists(root);
+        }
+
+        /// <summary>The files of the host's VM (none when there is no such VM).</summary>
+        public static List<string> GetVirtualMachineFiles(string vmId)
+        {
+            string root = Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
+            if (string.IsNullOrEmpty(root) || !Directory.Exists(Path.Combine(root, vmId)))
+                return new List<string>();
+            return Directory.GetFiles(Path.Combine(root, vmId), "*", SearchOption.AllDirectories).ToList();
         }
 
         public static string get_VmConfigurationVersion(string vmId, ref string error)

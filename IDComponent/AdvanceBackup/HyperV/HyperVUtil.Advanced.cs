@@ -11,11 +11,10 @@ namespace IDComponent.AdvanceBackup.HyperV
         public static string strAppDataPath;
         public static string strExePath;
 
-        /// <summary>Hyper-V is there when its VM folder (the host stand-in's HYPERV_VM_ROOT) is.</summary>
+        /// <summary>Whether the host runs Hyper-V (its WMI namespace is there).</summary>
         public static bool CheckIsHyperVInstalled(string wmiNamespace)
         {
-            string root = System.Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
-            return !string.IsNullOrEmpty(root) && Directory.Exists(root);
+            return Hyperv.vmbackup.IsHyperVInstalled();
         }
 
         /// <summary>The VMs of a Hyper-V backup folder: its HyperVMetadata.xml, one &lt;VM Name VMID VHDFile MetaDataFile/&gt; each.</summary>

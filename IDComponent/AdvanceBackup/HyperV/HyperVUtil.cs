@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,18 +5,13 @@ using System.Linq;
 namespace IDComponent.AdvanceBackup.HyperV
 {
     /// <summary>
-    /// The files of a Hyper-V VM. The host answers this through WMI, which is not here: the
-    /// host stand-in keeps each VM's files in &lt;HYPERV_VM_ROOT&gt;/&lt;vm id&gt;/, whatever the
-    /// namespace asked.
+    /// The files of a Hyper-V VM, as the host answers them (through WMI, in the namespace asked).
     /// </summary>
     public static partial class HyperVUtil
     {
         public static List<string> GetVMMachines_Path(string wmiNamespace, string vmId)
         {
-            string root = Environment.GetEnvironmentVariable("HYPERV_VM_ROOT");
-            if (string.IsNullOrEmpty(root) || !Directory.Exists(Path.Combine(root, vmId)))
-                return new List<string>();
-            return Directory.GetFiles(Path.Combine(root, vmId), "*", SearchOption.AllDirectories).ToList();
+            return Hyperv.vmbackup.GetVirtualMachineFiles(vmId);
         }
 
         /// <summary>The folders the VM's files are in.</summary>
