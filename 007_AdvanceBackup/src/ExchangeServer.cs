@@ -191,9 +191,9 @@ namespace AdvanceBackup
         }
 
         /// <summary>
-        /// Builds ExchRestoreINI.ini from the backed-up folder tree. Storage groups are numbered
-        /// SG1..SGn (NOSG), and each group's databases are numbered DB1..DBn (NODB). nStgCount and
-        /// dbcount are ref counters that keep counting across calls.
+        /// Builds ExchRestoreINI.ini in the data folder from the backed-up folder tree. Storage groups are
+        /// numbered SG1..SGn (NOSG), and each group's databases are numbered DB1..DBn (NODB). nStgCount
+        /// is a ref counter that keeps counting across calls.
         /// </summary>
         public void WriteExchangeProfile(ref System.Collections.Hashtable Exchgangeinfo, string m_Folderpath, string Storagepath, int nversion, ref int nStgCount, ref int dbcount)
         {
@@ -351,23 +351,11 @@ namespace AdvanceBackup
 
                                                         //Call function to write the Backup path
 
-                                                        dbcount = dbcount + 1;
-                                                        // An empty status writes to the StartupPath copy of
-                                                        // the file, and a "cdoexmOffline" status writes to
-                                                        // the IBLocalpath copy. The DB number keeps rising
-                                                        // across groups because dbcount is shared.
-                                                        if (sDBChck == "")
-                                                        {
-                                                            util.WriteUserProfile(System.Windows.Forms.Application.StartupPath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "NODB", dbcount.ToString());
-                                                            util.WriteUserProfile(System.Windows.Forms.Application.StartupPath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], dbStr[j] + "->BKP PATH", m_Folderpath + dbStrgLst[i] + "\\" + dbStr[j] + "\\");
-                                                            util.WriteUserProfile(System.Windows.Forms.Application.StartupPath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "DB" + dbcount.ToString(), dbStr[j]);
-                                                        }
-                                                        else
-                                                        {
-                                                            util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "NODB", dbcount.ToString());
-                                                            util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], dbStr[j] + "->BKP PATH", m_Folderpath + dbStrgLst[i] + "\\" + dbStr[j] + "\\");
-                                                            util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "DB" + dbcount.ToString(), dbStr[j]);
-                                                        }
+                                                        // Each storage group numbers its own databases from 1.
+                                                        dbcount = DBLists.FindAll(db => db.StartsWith(dbStrgLst[i] + "\\")).Count + 1;
+                                                        util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "NODB", dbcount.ToString());
+                                                        util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], dbStr[j] + "->BKP PATH", m_Folderpath + dbStrgLst[i] + "\\" + dbStr[j] + "\\");
+                                                        util.WriteUserProfile(this.IBLocalpath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + dbStrgLst[i], "DB" + dbcount.ToString(), dbStr[j]);
 
                                                         DBLists.Add(dbStrgLst[i] + "\\" + dbStr[j]);
 

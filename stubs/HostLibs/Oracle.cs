@@ -1,5 +1,6 @@
-// Stand-in for the Oracle library (OracleLib.dll; Oracle can't be had here): a restore records that it ran, with
-// its backup folder, in AdvanceHelper_ran.txt beside this library, as the helper stand-in does.
+// Stand-in for the Oracle library (OracleLib.dll; Oracle can't be had here): an Oracle backup is a folder that
+// holds the database's datafiles (*.dbf); a restore copies its files into the folder named by ORACLE_DATA
+// (default /tmp/OracleData).
 using System;
 using System.IO;
 
@@ -7,13 +8,15 @@ namespace OracleLib
 {
     public class OracleRestore
     {
-        /// <summary>Restores the Oracle backup in the folder; false when there is no such folder.</summary>
+        /// <summary>Restores the Oracle backup in the folder; false when the folder holds none.</summary>
         public bool Restore(string backupFolder)
         {
-            if (!Directory.Exists(backupFolder))
+            if (!Directory.Exists(backupFolder) || Directory.GetFiles(backupFolder, "*.dbf").Length == 0)
                 return false;
-            File.AppendAllText(Path.Combine(Path.GetDirectoryName(typeof(OracleRestore).Assembly.Location), "AdvanceHelper_ran.txt"),
-                "OracleLib.dll Restore " + backupFolder + Environment.NewLine);
+            string target = Environment.GetEnvironmentVariable("ORACLE_DATA") ?? "/tmp/OracleData";
+            Directory.CreateDirectory(target);
+            foreach (string file in Directory.GetFiles(backupFolder))
+                File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
             return true;
         }
     }

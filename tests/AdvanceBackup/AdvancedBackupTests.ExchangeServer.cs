@@ -60,46 +60,57 @@ namespace Tests.AdvanceBackup
         }
 
         [Fact]
-        public void TheExchangeServerRestoreListsTheBackedUpDatabasesAndHasTheRestoreHelperRestoreTheChosenOne()
+        public void TheExchangeServerRestoreListsTheBackedUpDatabasesAndHasTheRestoreHelperRestoreTheChosenOnes()
         {
-            // A backup as the backup helper leaves it: its INI file, a folder a storage group, in it a folder a database.
+            // A backup as the backup helper leaves it: its INI file, a folder a storage group, in it a folder a database
+            // (SG-Old's is gone).
             string folder = work + "/BriveDorExchBackupSet";
-            Directory.CreateDirectory(folder + "/First Storage Group/Mailbox Database");
-            File.WriteAllText(folder + "/First Storage Group/Mailbox Database/priv1.edb", "database");
-            Util util = new Util(Util.GetLocalPath(), string.Empty);
-            foreach (string[] value in new[] { new[] { "Microsoft Exchange Server", "SNAME", "EXCH01" }, new[] { "BACKEDUP STORAGE GROUPS", "NOSG", "1" },
-                new[] { "BACKEDUP STORAGE GROUPS", "SG1", "First Storage Group" }, new[] { "BKP INFO OF->First Storage Group", "NODB", "2" },
-                new[] { "BKP INFO OF->First Storage Group", "DB1", "Mailbox Database" }, new[] { "BKP INFO OF->First Storage Group", "DB2", "Public Folders" } })
-                util.WriteUserProfile(folder + "/", "ExchBackupINI.ini", value[0], value[1], value[2]);
-            string ran = Path.Combine(Application.StartupPath, "AdvanceHelper_ran.txt");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, "BriveDorExch2013.exe"), true);
-            try
+            foreach (string database in new[] { "SG-Sales/SalesDB", "SG-Staff/StaffDB" })
             {
-                OnExchangeServer("btnExchRestore_AdvBkpfrm", (page, tree) =>
+                Directory.CreateDirectory(folder + "/" + database);
+                File.WriteAllText(folder + "/" + database + "/priv1.edb", database);
+            }
+            Util util = new Util(Util.GetLocalPath(), string.Empty);
+            foreach (string[] value in new[] { new[] { "Microsoft Exchange Server", "SNAME", "EXCH01" }, new[] { "BACKEDUP STORAGE GROUPS", "NOSG", "3" },
+                new[] { "BACKEDUP STORAGE GROUPS", "SG1", "SG-Sales" }, new[] { "BACKEDUP STORAGE GROUPS", "SG2", "SG-Staff" }, new[] { "BACKEDUP STORAGE GROUPS", "SG3", "SG-Old" },
+                new[] { "BKP INFO OF->SG-Sales", "NODB", "1" }, new[] { "BKP INFO OF->SG-Sales", "DB1", "SalesDB" }, new[] { "BKP INFO OF->SG-Staff", "NODB", "1" },
+                new[] { "BKP INFO OF->SG-Staff", "DB1", "StaffDB" }, new[] { "BKP INFO OF->SG-Old", "NODB", "1" }, new[] { "BKP INFO OF->SG-Old", "DB1", "OldDB" } })
+                util.WriteUserProfile(folder + "/", "ExchBackupINI.ini", value[0], value[1], value[2]);
+            Environment.SetEnvironmentVariable("EXCHANGE_DATA", work + "/exchange");
+            WithHelper("BriveDorExch2013.exe", () => OnExchangeServer("btnExchRestore_AdvBkpfrm", (page, tree) =>
+            {
+                Assert.Equal(AdvanceScreen.ExchangeRestore, hub.CurrentScreen);
+                browseTo = folder;
+                WithDialogs(() => Call(page, "btnBrowseFolder_Click", null, EventArgs.Empty));
+                Assert.Equal("EXCH01", tree.Nodes[0].Text);
+                TreeNode[] databases = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(group => group.Nodes.Cast<TreeNode>()).OrderBy(node => node.FullPath).ToArray();
+                Assert.Equal(new[] { "EXCH01\\SG-Old\\OldDB", "EXCH01\\SG-Sales\\SalesDB", "EXCH01\\SG-Staff\\StaffDB" }, databases.Select(node => node.FullPath));
+                Action<string> restore = message =>
                 {
-                    Assert.Equal(AdvanceScreen.ExchangeRestore, hub.CurrentScreen);
-                    browseTo = folder;
-                    WithDialogs(() => Call(page, "btnBrowseFolder_Click", null, EventArgs.Empty));
-                    Assert.Equal("EXCH01", tree.Nodes[0].Text);
-                    Assert.Equal(new[] { "Public Folders", "Mailbox Database" }, tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                    tree.Nodes[0].Nodes[0].Nodes[1].Checked = true;
+                    messages.Clear();
                     WithDialogs(() =>
                     {
                         Call(page, "btnRestore_Click", null, EventArgs.Empty);
                         Assert.True(Pump(() => messages.Count > 0));
                     });
-                    string database = string.Empty;
-                    util.ReadUserProfile(Application.StartupPath + "/IBCOMMON/", "ExchRestoreINI.ini", "RST OF->First Storage Group", "DB1", ref database);
-                    Assert.Equal("Mailbox Database", database);
-                });
-                Assert.Equal("The Exchange Server restore is complete.", messages.Single());
-                Assert.Equal(new[] { "BriveDorExch2013.exe " }, File.ReadAllLines(ran));
-            }
-            finally
-            {
-                File.Delete(ran);
-                File.Delete(Path.Combine(Application.StartupPath, "BriveDorExch2013.exe"));
-            }
+                    Assert.Equal(message, messages.Single());
+                };
+                // A database whose backup is gone: the list names none, and the helper fails.
+                databases[0].Checked = true;
+                restore("The Exchange Server restore failed.");
+                databases[0].Checked = false;
+                databases[1].Checked = databases[2].Checked = true;
+                restore("The Exchange Server restore is complete.");
+                // The list, in the data folder, numbers each group's databases from 1.
+                foreach (string group in new[] { "SG-Sales", "SG-Staff" })
+                {
+                    string count = string.Empty;
+                    util.ReadUserProfile(common, "ExchRestoreINI.ini", "RST OF->" + group, "NODB", ref count);
+                    Assert.Equal("1", count);
+                }
+            }));
+            Assert.Equal("SG-Sales/SalesDB", File.ReadAllText(work + "/exchange/SG-Sales/SalesDB/priv1.edb"));
+            Assert.Equal("SG-Staff/StaffDB", File.ReadAllText(work + "/exchange/SG-Staff/StaffDB/priv1.edb"));
         }
     }
 }

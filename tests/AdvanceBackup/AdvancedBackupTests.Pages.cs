@@ -11,20 +11,40 @@ namespace Tests.AdvanceBackup
     /// <summary>The SharePoint, Oracle and System State pages, through their tiles.</summary>
     public partial class AdvancedBackupTests
     {
-        /// <summary>Opens a page's restore, restores the folder and returns the message shown.</summary>
-        private string Restore(string panel, string button, string page, string folder)
+        /// <summary>Opens a page's restore and returns the page.</summary>
+        private Control OpenRestore(string panel, string button, string page)
         {
-            Directory.CreateDirectory(folder);
             Click(panel, button);
-            Control control = Field<Control>(hub, page);
-            Field<TextBox>(control, "txtRestoreFolder").Text = folder;
+            return Field<Control>(hub, page);
+        }
+
+        /// <summary>Restores a folder on the page and returns the message shown.</summary>
+        private string Restore(Control page, string folder)
+        {
+            messages.Clear();
+            Field<TextBox>(page, "txtRestoreFolder").Text = folder;
             WithDialogs(() =>
             {
-                Call(control, "btnRestore_Click", null, EventArgs.Empty);
+                Call(page, "btnRestore_Click", null, EventArgs.Empty);
                 Assert.True(Pump(() => messages.Count > 0));
             });
-            Assert.False((bool)control.GetType().GetProperty("IsRestoreInProgress").GetValue(control));
+            Assert.False((bool)page.GetType().GetProperty("IsRestoreInProgress").GetValue(page));
             return messages.Single();
+        }
+
+        /// <summary>Puts the helper stand-in beside the program under a helper's name, runs the job, then removes it.</summary>
+        private void WithHelper(string name, Action job)
+        {
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, name), true);
+            try
+            {
+                job();
+            }
+            finally
+            {
+                File.Delete(Path.Combine(Application.StartupPath, "AdvanceHelper_ran.txt"));
+                File.Delete(Path.Combine(Application.StartupPath, name));
+            }
         }
 
         [Fact]
@@ -42,36 +62,48 @@ namespace Tests.AdvanceBackup
         }
 
         [Fact]
-        public void TheSystemStateRestoreRunsTheSystemStateHelperOnTheBackupFolder()
+        public void TheSharePointRestoreHasTheSharePointHelperRestoreTheFarmBackup()
         {
-            string ran = Path.Combine(Application.StartupPath, "AdvanceHelper_ran.txt");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, "BriveDorSystemState.exe"), true);
-            try
-            {
-                Assert.Equal("System state restore completed.", Restore("pnlSysState", "btnSysStateRestore_AdvBkpfrm", "systemStateControl1", work + "/SystemStateData"));
-                Assert.Equal(AdvanceScreen.SysStateRestore, hub.CurrentScreen);
-                Assert.Equal(new[] { "BriveDorSystemState.exe " + work + "/SystemStateData" }, File.ReadAllLines(ran));
-            }
-            finally
-            {
-                File.Delete(ran);
-                File.Delete(Path.Combine(Application.StartupPath, "BriveDorSystemState.exe"));
-            }
+            Directory.CreateDirectory(work + "/farm/spbr0000");
+            File.WriteAllText(work + "/farm/spbrtoc.xml", "<SPBackupRestoreHistory/>");
+            File.WriteAllText(work + "/farm/spbr0000/00000001.bak", "content database");
+            Environment.SetEnvironmentVariable("SHAREPOINT_DATA", work + "/sharepoint");
+            WithHelper("BriveDorSharePoint.exe", () =>
+                Assert.Equal("MS SharePoint Server restore completed.", Restore(OpenRestore("pnlSharePtServer", "btnSharePtRestore_AdvBkpfrm", "sharePointControl1"), work + "/farm")));
+            Assert.Equal("content database", File.ReadAllText(work + "/sharepoint/spbr0000/00000001.bak"));
         }
 
         [Fact]
-        public void TheOracleRestoreHasTheOracleLibraryRestoreTheBackupFolder()
+        public void TheSystemStateRestoreHasTheSystemStateHelperRestoreASystemStateBackupOnly()
         {
-            string ran = Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "AdvanceHelper_ran.txt");
-            try
+            Directory.CreateDirectory(work + "/Documents");
+            File.WriteAllText(work + "/Documents/letter.txt", "not a backup");
+            Directory.CreateDirectory(work + "/SystemStateData/Registry");
+            File.WriteAllText(work + "/SystemStateData/Registry/SYSTEM", "hive");
+            Environment.SetEnvironmentVariable("SYSTEMSTATE_ROOT", work + "/system");
+            WithHelper("BriveDorSystemState.exe", () =>
             {
-                Assert.Equal("Oracle Server restore completed.", Restore("pnlOracleServer", "btnOraclekRestore_AdvBkpfrm", "oracleServerControl1", work + "/Oracle"));
-                Assert.Equal(new[] { "OracleLib.dll Restore " + work + "/Oracle" }, File.ReadAllLines(ran));
-            }
-            finally
-            {
-                File.Delete(ran);
-            }
+                Control page = OpenRestore("pnlSysState", "btnSysStateRestore_AdvBkpfrm", "systemStateControl1");
+                Assert.Equal(AdvanceScreen.SysStateRestore, hub.CurrentScreen);
+                Assert.Equal("System state restore failed.", Restore(page, work + "/Documents"));
+                Assert.False(Directory.Exists(work + "/system"));
+                Assert.Equal("System state restore completed.", Restore(page, work + "/SystemStateData"));
+                Assert.Equal(new[] { "BriveDorSystemState.exe " + work + "/Documents", "BriveDorSystemState.exe " + work + "/SystemStateData" },
+                    File.ReadAllLines(Path.Combine(Application.StartupPath, "AdvanceHelper_ran.txt")));
+            });
+            Assert.Equal("hive", File.ReadAllText(work + "/system/Registry/SYSTEM"));
+        }
+
+        [Fact]
+        public void TheOracleRestoreHasTheOracleLibraryRestoreAnOracleBackupOnly()
+        {
+            Directory.CreateDirectory(work + "/Oracle");
+            Environment.SetEnvironmentVariable("ORACLE_DATA", work + "/oradata");
+            Control page = OpenRestore("pnlOracleServer", "btnOraclekRestore_AdvBkpfrm", "oracleServerControl1");
+            Assert.Equal("Oracle Server restore failed.", Restore(page, work + "/Oracle"));
+            File.WriteAllText(work + "/Oracle/users01.dbf", "datafile");
+            Assert.Equal("Oracle Server restore completed.", Restore(page, work + "/Oracle"));
+            Assert.Equal("datafile", File.ReadAllText(work + "/oradata/users01.dbf"));
         }
     }
 }

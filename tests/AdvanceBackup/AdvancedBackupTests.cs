@@ -65,7 +65,8 @@ namespace Tests.AdvanceBackup
         {
             hub.ResetControls();
             components.ForEach(File.Delete);
-            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION", "VMWARE_INVENTORY", "VMWARE_DATASTORE" })
+            foreach (string name in new[] { "SQLSERVER_DATABASES", "SQLSERVER_DATA", "OFFICE365_MAILBOXES", "EXCHANGE_MAILBOXES", "EXCHANGE_STORES", "HYPERV_VM_ROOT", "HYPERV_CONFIG_VERSION", "VMWARE_INVENTORY", "VMWARE_DATASTORE",
+                "EXCHANGE_DATA", "SHAREPOINT_DATA", "SYSTEMSTATE_ROOT", "ORACLE_DATA" })
                 Environment.SetEnvironmentVariable(name, null);
             base.Dispose();
         }
