@@ -121,8 +121,8 @@ namespace IDComponent.Utility
     /// folders, one a line, to VSSRequest.txt in the account's open-file folder (the first line of
     /// IBCOMMON\&lt;account&gt;\&lt;openfilepath&gt;, else the data folder, as BackupProcess hands
     /// it to the engine). The service snapshots each folder there and lists "folder&gt;&gt;snapshot"
-    /// lines in the OpenFileLaunchStatus file, then removes the request. A new request releases
-    /// the snapshots of the last one.
+    /// lines in the OpenFileLaunchStatus file (none for a folder it can't snapshot), then removes
+    /// the request. A new request releases the snapshots of the last one.
     /// </summary>
     public class OpenFile
     {
@@ -171,7 +171,16 @@ namespace IDComponent.Utility
                             VSS.ShadowCopy.DeleteSnapshot(line.Substring(line.IndexOf(">>") + 2));
                 StringBuilder status = new StringBuilder();
                 foreach (string folder in folders)
-                    status.AppendLine(folder + ">>" + VSS.ShadowCopy.CreateSnapshot(folder, tempFolder + "VSS"));
+                {
+                    try
+                    {
+                        status.AppendLine(folder + ">>" + VSS.ShadowCopy.CreateSnapshot(folder, tempFolder + "VSS"));
+                    }
+                    catch (Exception ex)
+                    {
+                        util.Write_Trace("Open-file snapshot of " + folder + " failed: " + ex.Message);
+                    }
+                }
                 File.WriteAllText(statusFile, status.ToString(), Encoding.Unicode);
                 File.Delete(tempFolder + RequestFile);
                 util.Write_Trace("Open-file snapshots for " + userName + ": " + folders.Length);

@@ -12,8 +12,9 @@ namespace VSS
         {
             string source = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             string snapshot = Path.Combine(snapshotRoot, "Snapshot" + DateTime.Now.Ticks);
+            string[] directories = Directory.GetDirectories(source, "*", SearchOption.AllDirectories);
             Directory.CreateDirectory(snapshot);
-            foreach (string directory in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+            foreach (string directory in directories)
                 Directory.CreateDirectory(snapshot + directory.Substring(source.Length));
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
                 File.Copy(file, snapshot + file.Substring(source.Length), true);

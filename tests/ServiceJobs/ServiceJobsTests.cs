@@ -107,14 +107,14 @@ namespace Tests.ServiceJobs
         }
 
         [Fact]
-        public void OpenFileSupportSnapshotsTheRequestedFolderInTheOpenFileFolder()
+        public void OpenFileSupportSnapshotsTheRequestedFoldersThatExistInTheOpenFileFolder()
         {
             string source = data.Work + "docs/", vssTemp = data.Work + "vss/";
             Directory.CreateDirectory(source + "sub");
             Directory.CreateDirectory(vssTemp);
             File.WriteAllText(source + "sub/open.txt", "in use");
             File.WriteAllText(data.Account + ResourceDictionary.Resources.GetResource("openfilepath"), vssTemp, Encoding.Unicode);
-            File.WriteAllText(vssTemp + OpenFile.RequestFile, source);
+            File.WriteAllText(vssTemp + OpenFile.RequestFile, data.Work + "missing/\n" + source);
             string status = vssTemp + ResourceDictionary.Resources.GetResource("OpenFileLaunchStatus");
 
             data.RunService("StartOpenFileBackupThread");
@@ -124,6 +124,7 @@ namespace Tests.ServiceJobs
             Assert.StartsWith(vssTemp, snapshot.Replace('\\', '/'));
             Assert.Equal("in use", File.ReadAllText(Path.Combine(snapshot, "sub/open.txt")));
             Assert.False(File.Exists(vssTemp + OpenFile.RequestFile));
+            Assert.Equal(new[] { Path.GetFileName(snapshot) }, Directory.GetDirectories(vssTemp + "VSS").Select(Path.GetFileName));
         }
 
         [Fact]
