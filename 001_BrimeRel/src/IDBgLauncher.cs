@@ -385,14 +385,14 @@ namespace BrimeRel
 
                 foreach (KeyValuePair<string, string> userInfo in loggedInProfileUsers)
                 {
+                    // The Util object is swapped for a profile-bound one, so the device id is read
+                    // and the server profile written for this user. The catch also uses whichever
+                    // object was last assigned.
+                    objUtil = new Utility.Util(localPath, ExePath, userInfo.Key);
                     // Users with no device id are skipped, so nothing is written for them.
                     if (string.IsNullOrEmpty(objUtil.GetDeviceId(userInfo.Value)))
                         continue;
 
-                    // The Util object is swapped for a profile-bound one, so the server profile
-                    // writes below go to this user. The catch also uses whichever object was last
-                    // assigned.
-                    objUtil = new Utility.Util(localPath, ExePath, userInfo.Key);
                     objIndexFinder.ExecuteLastIndexCommand(userInfo.Value, userInfo.Key);
                     string sIndex = string.Empty;
                     string sPrevIndex = string.Empty;

@@ -147,22 +147,39 @@ namespace Tests.ServiceJobs
         }
 
         [Fact]
-        public void StartUpSavesTheLastIndexOfTheDeviceToTheServerProfile()
+        public void StartUpSavesTheLastIndexOfEachSignedInDeviceToItsServerProfile()
         {
             data.StartServer();
-            Util util = new Util(data.Local, data.ExePath, data.Profile);
-            util.WriteUserServerProfile("DeviceId", "D42", ServiceJobsData.User);
             Directory.CreateDirectory(data.ServerFolder + "lastindex");
-            File.WriteAllText(data.ServerFolder + "lastindex/D42.txt", "index=118\nprevindex=1765600000\n");
+            string[][] devices = { new[] { data.Profile, ServiceJobsData.User, "D42", "118" }, new[] { "jobsdesk", "jobsdeskuser", "D43", "7" } };
+            foreach (string[] device in devices)
+            {
+                Util profileUtil = new Util(data.Local, data.ExePath, device[0]);
+                profileUtil.WriteUserProfile(data.Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "UserName", device[1]);
+                profileUtil.WriteUserServerProfile("DeviceId", device[2], device[1]);
+                File.WriteAllText(data.ServerFolder + "lastindex/" + device[2] + ".txt", "index=" + device[3] + "\nprevindex=1765600000\n");
+            }
 
-            data.RunService("GetLastIndexAndSave");
+            try
+            {
+                data.RunService("GetLastIndexAndSave");
 
-            string index = string.Empty, recreated = string.Empty;
-            util.ReadUserProfile(data.Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "FileIndexNumber", ref index);
-            util.ReadUserProfile(data.Account, ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "ServerDBRecreationTime", ref recreated);
-            Assert.Equal("118", index);
-            Assert.Equal("1765600000", recreated);
-            File.Delete(data.Local + data.Profile + "/LastIndex_" + ServiceJobsData.User + ".txt");
+                foreach (string[] device in devices)
+                {
+                    string index = string.Empty, recreated = string.Empty;
+                    Util util = new Util(data.Local, data.ExePath, device[0]);
+                    util.ReadUserProfile(data.Common + device[1] + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "FileIndexNumber", ref index);
+                    util.ReadUserProfile(data.Common + device[1] + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "ServerDBRecreationTime", ref recreated);
+                    Assert.Equal(device[3], index);
+                    Assert.Equal("1765600000", recreated);
+                }
+            }
+            finally
+            {
+                File.Delete(data.Local + data.Profile + "/LastIndex_" + ServiceJobsData.User + ".txt");
+                foreach (string folder in new[] { data.Common + "jobsdeskuser", data.Common + "jobsdesk", data.Local + "jobsdesk" })
+                    Util.Delete(true, folder);
+            }
         }
 
         [Fact]
