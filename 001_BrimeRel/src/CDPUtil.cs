@@ -1451,7 +1451,9 @@ namespace BrimeRel
                         // A subfolder or a single file gets every kind of notification except
                         // renames. Renames there come from the drive watcher added to the set. A
                         // drive root itself is watched for everything and adds no drive entry.
-                        if (Path.GetPathRoot(path) != path || filter != "*")
+                        // Off Windows the root ("/") can't be watched whole, so such a watcher
+                        // takes its own renames and adds no drive entry either.
+                        if ((Path.GetPathRoot(path) != path || filter != "*") && Environment.OSVersion.Platform == PlatformID.Win32NT)
                         {
                             watchoption = CDPWatcher.FileWatcherOptions.ExceptRenameWatchAll;
                             tempdrives.Add(Path.GetPathRoot(path).ToUpperInvariant());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -117,12 +118,13 @@ namespace Tests.BrimeRel
 
             File.Delete(watched + "b.txt");
             Assert.True(WaitFor(() => Seen(watched + "b.txt", 2)));
-            typeof(CDPUtil).GetMethod("KillBackupsetCDPThreads", Private).Invoke(cdp, null);
-            File.Move(watched + "a.txt", watched + "c.txt");
-            // Mono reports no rename: these are the two changes a drive's rename watcher reports.
-            HandOn(watched + "a.txt>>4", watched + "c.txt>>5");
+            // File.Move links and unlinks here; a rename is another program's, as a user makes it.
+            Process.Start("mv", watched + "a.txt " + watched + "c.txt").WaitForExit();
+            Assert.True(WaitFor(() => Seen(watched + "a.txt", 4) && Seen(watched + "c.txt", 5)));
+            HandOn();
 
             Assert.True(WaitFor(() => Records().SequenceEqual(new[] { watched + "c.txt" })));
+            Assert.Contains(Util.ConvertToWinPath(watched + "c.txt"), CdpList());
             Assert.DoesNotContain("b.txt", CdpList());
         }
 
