@@ -2484,7 +2484,7 @@ namespace BrimeRel
             {
                 this.objUtil.Read_File(strLocalPath + this.IBCOMMON + "\\", strAdmAdvFile, ref contents);
                 string[] arrcontentstrings = contents.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                if (arrcontentstrings.Length >= 2)
+                if (arrcontentstrings.Length >= 3)
                 {
                     sExePathAndName = arrcontentstrings[0].TrimEnd(new char[] { '\r', '\n' });
                     cmdline = arrcontentstrings[1].TrimEnd(new char[] { '\r', '\n' });
@@ -2515,7 +2515,7 @@ namespace BrimeRel
                             string sSessionFile = string.Empty;
                             if (arrcontentstrings.Length >= 5)
                             {
-                                sSessionFile = arrcontentstrings[4];
+                                sSessionFile = arrcontentstrings[4].TrimEnd(new char[] { '\r', '\n' });
                             }
                             if (StartSQLBackup(cmdline, termfile, strAdmStatus, sSessionFile))
                             {
@@ -2531,7 +2531,7 @@ namespace BrimeRel
                             string sSessionFile = string.Empty;
                             if (arrcontentstrings.Length >= 5)
                             {
-                                sSessionFile = arrcontentstrings[4];
+                                sSessionFile = arrcontentstrings[4].TrimEnd(new char[] { '\r', '\n' });
                             }
                             if (StartVMwareBackup(cmdline, termfile, strAdmStatus, sSessionFile))
                             {
@@ -2547,7 +2547,7 @@ namespace BrimeRel
                             string sSessionFile = string.Empty;
                             if (arrcontentstrings.Length >= 5)
                             {
-                                sSessionFile = arrcontentstrings[4];
+                                sSessionFile = arrcontentstrings[4].TrimEnd(new char[] { '\r', '\n' });
                             }
                             string[] strcontent = arrcontentstrings[0].Split(new char[] { '\x8' }, StringSplitOptions.RemoveEmptyEntries);
                             if (strcontent.Length > 1)
@@ -2569,7 +2569,7 @@ namespace BrimeRel
                             string sSessionFile = string.Empty;
                             if (arrcontentstrings.Length >= 5)
                             {
-                                sSessionFile = arrcontentstrings[4];
+                                sSessionFile = arrcontentstrings[4].TrimEnd(new char[] { '\r', '\n' });
                             }
                             if (StartDiskImageBackup(cmdline, termfile, strAdmStatus, sSessionFile))
                             {
@@ -2587,7 +2587,7 @@ namespace BrimeRel
                             string sSessionFile = string.Empty;
                             if (arrcontentstrings.Length >= 5)
                             {
-                                sSessionFile = arrcontentstrings[4];
+                                sSessionFile = arrcontentstrings[4].TrimEnd(new char[] { '\r', '\n' });
                             }
                             if (StartOffice365Backup(cmdline, termfile, strAdmStatus, sSessionFile))
                             {

@@ -63,10 +63,10 @@ namespace Tests.BrimeRel
             util.WriteUserProfile(common, "IBWINIDRIVE.ini", "BriveDor", key, value);
         }
 
-        /// <summary>Drops the command file (lines: program, arguments, term file, kind, session log) and runs the loop's pass.</summary>
+        /// <summary>Drops the command file (CRLF lines: program, arguments, term file, kind, session log) and runs the loop's pass.</summary>
         private string Run(params string[] lines)
         {
-            File.WriteAllText(common + "admadv.txt", string.Join("\r\n", lines));
+            File.WriteAllText(common + "admadv.txt", string.Join("\r\n", lines) + "\r\n");
             Poll();
             Assert.False(File.Exists(common + "admadv.txt"));
             return File.ReadAllText(common + "admstatus.txt", Encoding.Unicode);
@@ -189,6 +189,14 @@ namespace Tests.BrimeRel
             Assert.Equal("1", Run(exePath + "BriveDorBackground.exe", "--sAppDataPath=" + work + " --sCLUTempPath=out --sArgsFile=args.txt --sOutputFile=out.txt" +
                 " --sErrorFile=err.txt --sBksetFile=" + work + "set.txt --sBksetName=plain", "IBCOMMON\\term.txt"));
             Assert.Contains("status=\"Success\"", File.ReadAllText(work + "out/out.txt"));
+        }
+
+        [Fact]
+        public void ACommandOfFewerThanThreeLinesIsRemoved()
+        {
+            File.WriteAllText(common + "admadv.txt", exePath + "BriveDorBackground.exe\r\n--sAppDataPath=" + work + "\r\n");
+            Poll();
+            Assert.False(File.Exists(common + "admadv.txt"));
         }
 
         [Fact]
