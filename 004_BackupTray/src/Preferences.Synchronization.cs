@@ -147,13 +147,11 @@ namespace BackupTray
 
                         try
                         {
-                            // A short pause before the sync folder is opened in the shell. The
-                            // path gets a trailing backslash and is wrapped in quotes before the
-                            // shell call.
+                            // A short pause before the sync folder is opened with the library's
+                            // opener. The path gets a trailing backslash.
                             System.Threading.Thread.Sleep(100);
                             if (!strSyncFolderPath.EndsWith("\\")) strSyncFolderPath += "\\";
-                            strSyncFolderPath = "\"" + strSyncFolderPath + "\"";
-                            System.Diagnostics.Process.Start(strSyncFolderPath);
+                            IDComponent.Utility.Util.OpenLink(IDComponent.Utility.Util.ConvertToUnixPath(strSyncFolderPath));
                         }
                         catch (Exception ex)
                         {

@@ -163,7 +163,10 @@ namespace Tests.BackupTray
             Assert.Equal("1", GetSync("WebUnlink"));
             Assert.Equal("0", GetSync("SyncEnabled"));
 
-            Assert.Equal(new[] { "", "The password is not correct." }, Verifying(new[] { "wrong", "secret" }, () => open.PerformClick()));
+            // Linked again, it opens the sync folder with the library's opener (the browser's stand-in here).
+            List<string> errors = null;
+            Assert.True(Opens(folder + "/", () => errors = Verifying(new[] { "wrong", "secret" }, () => open.PerformClick())));
+            Assert.Equal(new[] { "", "The password is not correct." }, errors);
             Assert.Equal("0", GetSync("WebUnlink"));
             Assert.Equal("1", GetSync("SyncEnabled"));
             Assert.Equal(folder, UserSettingsReaderWriter.GetConfigurationValue(config, ConfigurationKey.LocalSyncFolder));

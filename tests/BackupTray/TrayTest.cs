@@ -117,6 +117,24 @@ namespace Tests.BackupTray
             return tray;
         }
 
+        /// <summary>Runs the action with the browser's stand-in (stubs/Browser) on PATH; whether it opened the link.</summary>
+        protected bool Opens(string link, Action action)
+        {
+            string path = Environment.GetEnvironmentVariable("PATH"), log = Path.Combine(work, "browser.log");
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Browser")) + ":" + path);
+            Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", log);
+            try
+            {
+                action();
+                return Pump(() => File.Exists(log) && File.ReadAllText(log).Contains("opened: " + link));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", null);
+            }
+        }
+
         /// <summary>The next message of the tray to the service that matches (the tray's messages pumped meanwhile).</summary>
         protected T Sent<T>(Func<T, bool> match) where T : TCPMessage
         {

@@ -169,20 +169,7 @@ namespace Tests.BackupTray
             Assert.Equal("1", Setting("CDPCHECKED"));
 
             // Help opens the help page in the browser (the stand-in of stubs/Browser).
-            string path = Environment.GetEnvironmentVariable("PATH"), browserLog = Path.Combine(bin, "browser.log");
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(bin, "../../../stubs/Browser")) + ":" + path);
-            Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", browserLog);
-            try
-            {
-                Get<ToolStripMenuItem>("mnuHelp").PerformClick();
-                Assert.True(Pump(() => File.Exists(browserLog) && File.ReadAllText(browserLog).Contains("opened: " + Util.HelpURL + "help/")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", null);
-                File.Delete(browserLog);
-            }
+            Assert.True(Opens(Util.HelpURL + "help/", () => Get<ToolStripMenuItem>("mnuHelp").PerformClick()));
         }
 
         [Fact]
