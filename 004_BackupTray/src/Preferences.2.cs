@@ -521,6 +521,8 @@ namespace BackupTray
                 TCPClientWrapper.Instance.ServerStopped += new EventHandler<EventArgs>(Instance_ServerStopped);
                 TCPClientWrapper.Instance.CloseApp += new EventHandler<EventArgs>(Instance_CloseApp);
                 quotatimer.Elapsed += new ElapsedEventHandler(quotatimer_Elapsed);
+                // Its ticks set the tray icon, so they run on the form's thread.
+                quotatimer.SynchronizingObject = this;
                 this.servicetestertimer.Elapsed += new ElapsedEventHandler(servicetestertimer_Elapsed);
                 this.servicetestertimer.Start();
                 this.waittimer.Elapsed += new ElapsedEventHandler(waittimer_Elapsed);

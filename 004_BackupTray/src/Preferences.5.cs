@@ -600,17 +600,18 @@ namespace BackupTray
                         #region Schedule Progress Details
 
                         #region Check for Schedule is Running
+                        // The icon is set on the form's UI thread: Mono's NotifyIcon is not safe across threads.
                         if (!bSyncEnabled)
                         {
                             // The disabled icon is shown when the schedule is empty or all
                             // schedulers are disabled. Otherwise the normal icon is shown.
                             if ((IniParams.ContainsKey("ScheduleEmpty") && IniParams["ScheduleEmpty"] == "1") || (IniParams.ContainsKey("DisableAllSchdulers") && IniParams["DisableAllSchdulers"] == "1"))
                             {
-                                notifyIconTray.Icon = trayIcon_dis;
+                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
                             }
                             else
                             {
-                                notifyIconTray.Icon = trayIcon;
+                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
                             }
 
                             ResetTrayIcon(); //Tray_enhancement
@@ -620,11 +621,11 @@ namespace BackupTray
                         {
                             if ((IniParams.ContainsKey("ScheduleEmpty") && IniParams["ScheduleEmpty"] == "1") || (IniParams.ContainsKey("DisableAllSchdulers") && IniParams["DisableAllSchdulers"] == "1"))
                             {
-                                notifyIconTray.Icon = trayIcon_dis;
+                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
                             }
                             else
                             {
-                                notifyIconTray.Icon = trayIcon;
+                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
                             }
                         }
                         if (strFinScheduledJobsLog == LocalizationUtility.GetLocalizedMessage("MSG_SCHJOB_PRGS"))

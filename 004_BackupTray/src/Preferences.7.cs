@@ -175,6 +175,12 @@ namespace BackupTray {
         /// <param name="text"></param>
         public void SetNotifyIconText(string text)
         {
+            // The notify loop and the sync pipe call this from their threads; the text is set on the form's.
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => SetNotifyIconText(text)));
+                return;
+            }
             try
             {
                 // The shell tooltip buffer holds 128 characters including the terminator, so

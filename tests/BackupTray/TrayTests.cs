@@ -125,6 +125,37 @@ namespace Tests.BackupTray
         }
 
         [Fact]
+        public void TheNotifyLoopAndTheSyncPipeUpdateTheIconOnTheTraysThread()
+        {
+            Start("min");
+            tray.Show();
+            NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
+            Icon disabled = Get<Icon>("trayIcon_dis");
+            Assert.NotSame(disabled, icon.Icon);
+            Get<Dictionary<string, string>>("IniParams")["DisableAllSchdulers"] = "1";
+            Thread loop = new Thread(() => Call("ThreadNotifyMethod")) { IsBackground = true };
+            loop.Start();
+            try
+            {
+                // The loop's icon waits for the tray's thread to take its messages.
+                Thread.Sleep(2500);
+                Assert.NotSame(disabled, icon.Icon);
+                Assert.True(Pump(() => icon.Icon == disabled));
+            }
+            finally
+            {
+                loop.Abort();
+                loop.Join(5000);
+            }
+
+            Thread pipe = new Thread(() => Call("SetNotifyIconText", "Sync status : Paused"));
+            pipe.Start();
+            Assert.False(pipe.Join(1000));
+            Assert.True(Pump(() => !pipe.IsAlive));
+            Assert.Equal("Sync status : Paused", icon.Text);
+        }
+
+        [Fact]
         public void TheTrayMenuPausesDisablesAndStopsTheScheduleStartsTheGuiAndSwitchesWebManagementAndCdp()
         {
             string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location);
