@@ -309,7 +309,8 @@ namespace IDComponent.Scheduler
                 string multiEngine = ReadSetting(util, "MULTIENGINE");
                 run.bMultiEngine = multiEngine.Length == 0 || multiEngine == "1";
                 run.bIsLocalBackup = local;
-                run.sCLUCloseFile = (local ? "Localbackup_term_" : "backup_term_") + user + ".txt";
+                // The scheduler's term file, where the tray, the schedule screen and the web console stop a scheduled run.
+                run.sCLUCloseFile = ResourceDictionary.Resources.GetResource("scheduletermfile");
                 run.sBWFile = (local ? "LocalBackup_BW_" : "Backup_BW_") + user + ".txt";
                 run.sCLUTempPath = profileName + (local ? "\\LocalBackupTemp" : "\\BackupTemp");
                 run.bNoMirrorTrf = record.Mirroring == "0";

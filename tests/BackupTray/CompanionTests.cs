@@ -29,6 +29,8 @@ namespace Tests.BackupTray
         {
             foreach (Process process in started.Where(p => !p.HasExited))
                 process.Kill();
+            // The engine's stand-in that the tray started as its background program stays running.
+            Util.IsExeRunning("Eng" + tag, true);
             base.Dispose();
             ResourceDictionary.Resources.LoadResources(1);
             foreach (string copy in copies)

@@ -204,6 +204,48 @@ namespace Tests.BackupTray
         }
 
         [Fact]
+        public void TheTraysStopEndsTheRunningScheduledBackup()
+        {
+            string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location) + Path.DirectorySeparatorChar, profile = Util.GetCurrentProfilename();
+            string results = Util.ConvertToUnixPath(data + profile + "\\BackupTemp\\");
+            bool resultsBefore = Directory.Exists(results);
+            string[] items = Enumerable.Range(0, 300).Select(i => Path.Combine(work, "file" + i)).ToArray();
+            foreach (string item in items)
+                File.WriteAllText(item, "data");
+            File.WriteAllLines(Util.ConvertToUnixPath(common + account + "\\Docs.txt"), items);
+            File.WriteAllText(Util.ConvertToUnixPath(common + ResourceDictionary.Resources.GetResource("schDataFile")), "<status>0</status><cur_rec></cur_rec>\n");
+            new IDComponent.Scheduler.SchBackup(data, bin).WriteSchData(new GlobalType.Scheduledval
+            {
+                recordno = "1", BackupsetName = "Docs", username = account, ProfileUser = profile, ScheduledForDay = "1234567", Mirroring = "1",
+                Nexttransfer = DateTime.Now.AddMinutes(-1).ToString(Util.ScheduleTimeFormat, System.Globalization.CultureInfo.InvariantCulture)
+            }, account, false, false, false);
+            // The service runs the due schedule through the engine's stand-in, ten items a second.
+            Thread run = new Thread(() => new IDComponent.Scheduler.SchBackup(data, bin).ExecuteSchBackup("Service", profile, "backup", 100));
+            run.Start();
+            try
+            {
+                Assert.True(Pump(() => util.CustomXMLReadTagValue(common, ResourceDictionary.Resources.GetResource("schDataFile"), "status") == "1"));
+                Start("min");
+
+                Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+                ToolStripMenuItem stop = Get<ToolStripMenuItem>("mnuStopSchBackup");
+                Assert.True(stop.Enabled);
+                stop.PerformClick();
+
+                Assert.True(run.Join(10000));
+                string output = File.ReadAllText(results + "OutputFile_Backup.txt");
+                Assert.Contains("status=\"Cancelled\"", output);
+                Assert.InRange(int.Parse(Util.GetAttributeValue("files=\"", output)), 1, items.Length - 1);
+            }
+            finally
+            {
+                run.Join();
+                if (!resultsBefore)
+                    Directory.Delete(results, true);
+            }
+        }
+
+        [Fact]
         public void TheProxyPanelSavesTheSettingsAndTheSyncConfiguration()
         {
             Start("min");
