@@ -607,11 +607,11 @@ namespace BackupTray
                             // schedulers are disabled. Otherwise the normal icon is shown.
                             if ((IniParams.ContainsKey("ScheduleEmpty") && IniParams["ScheduleEmpty"] == "1") || (IniParams.ContainsKey("DisableAllSchdulers") && IniParams["DisableAllSchdulers"] == "1"))
                             {
-                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
+                                BeginInvoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
                             }
                             else
                             {
-                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
+                                BeginInvoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
                             }
 
                             ResetTrayIcon(); //Tray_enhancement
@@ -621,11 +621,11 @@ namespace BackupTray
                         {
                             if ((IniParams.ContainsKey("ScheduleEmpty") && IniParams["ScheduleEmpty"] == "1") || (IniParams.ContainsKey("DisableAllSchdulers") && IniParams["DisableAllSchdulers"] == "1"))
                             {
-                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
+                                BeginInvoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon_dis));
                             }
                             else
                             {
-                                Invoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
+                                BeginInvoke(new MethodInvoker(() => notifyIconTray.Icon = trayIcon));
                             }
                         }
                         if (strFinScheduledJobsLog == LocalizationUtility.GetLocalizedMessage("MSG_SCHJOB_PRGS"))

@@ -176,9 +176,9 @@ namespace BackupTray {
         public void SetNotifyIconText(string text)
         {
             // The notify loop and the sync pipe call this from their threads; the text is set on the form's.
-            if (InvokeRequired)
+            if (IsHandleCreated && System.Threading.Thread.CurrentThread != uiThread)
             {
-                Invoke(new MethodInvoker(() => SetNotifyIconText(text)));
+                BeginInvoke(new MethodInvoker(() => SetNotifyIconText(text)));
                 return;
             }
             try

@@ -123,6 +123,10 @@ namespace BackupTray
             return syncMessage;
         }
 
+        // The thread that made the form. Under Mono, InvokeRequired stays false on every thread
+        // until the form's Load is over, while the service link's thread already calls in.
+        private readonly System.Threading.Thread uiThread = System.Threading.Thread.CurrentThread;
+
         /// <summary>
         /// Function to reset tray icon to defualt state
         /// </summary>
@@ -139,10 +143,10 @@ namespace BackupTray
                     return;
 
                 // The icon is set on the form's UI thread, because this may be called from the
-                // sync event thread.
-                if (this.InvokeRequired)
+                // sync event thread, the notify loop or the service link's thread.
+                if (this.IsHandleCreated && System.Threading.Thread.CurrentThread != uiThread)
                 {
-                    this.Invoke(new MethodInvoker(() =>
+                    this.BeginInvoke(new MethodInvoker(() =>
                 {
                     iconAnimator.Enabled = false;
                     if (!bNoSchEvent)

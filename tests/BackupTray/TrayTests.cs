@@ -125,11 +125,25 @@ namespace Tests.BackupTray
         }
 
         [Fact]
-        public void TheNotifyLoopAndTheSyncPipeUpdateTheIconOnTheTraysThread()
+        public void IconAndTooltipUpdatesFromOtherThreadsWaitForTheTraysThread()
         {
             Start("min");
-            tray.Show();
             NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
+            // The service link's thread resets the icon while the form loads (when Mono's InvokeRequired is still false).
+            Set("bNoSchEvent", true);
+            Icon loaded = null, reset = null;
+            tray.Load += (sender, e) =>
+            {
+                loaded = icon.Icon;
+                Thread link = new Thread(() => Call("ResetTrayIcon"));
+                link.Start();
+                link.Join();
+                reset = icon.Icon;
+            };
+            tray.Show();
+            Assert.Same(loaded, reset);
+            Assert.True(Pump(() => icon.Icon != loaded));
+
             Icon disabled = Get<Icon>("trayIcon_dis");
             Assert.NotSame(disabled, icon.Icon);
             Get<Dictionary<string, string>>("IniParams")["DisableAllSchdulers"] = "1";
@@ -150,9 +164,9 @@ namespace Tests.BackupTray
 
             Thread pipe = new Thread(() => Call("SetNotifyIconText", "Sync status : Paused"));
             pipe.Start();
-            Assert.False(pipe.Join(1000));
-            Assert.True(Pump(() => !pipe.IsAlive));
-            Assert.Equal("Sync status : Paused", icon.Text);
+            Assert.True(pipe.Join(5000));
+            Assert.NotEqual("Sync status : Paused", icon.Text);
+            Assert.True(Pump(() => icon.Text == "Sync status : Paused"));
         }
 
         [Fact]
