@@ -216,6 +216,13 @@ namespace BackupTray
         private void ParseSyncMessage(string syncmessage)
         {
             if (string.IsNullOrEmpty(syncmessage)) return;
+            // The sync pipe's and the notify loop's messages are handled on the form's thread
+            // (a balloon shown from the pipe's thread never closes).
+            if (IsHandleCreated && System.Threading.Thread.CurrentThread != uiThread)
+            {
+                BeginInvoke(new MethodInvoker(() => ParseSyncMessage(syncmessage)));
+                return;
+            }
             // Cleared on every message and set again only by the "1014" branch, so it stays true
             // only until the next status arrives.
             bIsSyncUptoDate = false;

@@ -162,11 +162,17 @@ namespace Tests.BackupTray
                 loop.Join(5000);
             }
 
-            Thread pipe = new Thread(() => Call("SetNotifyIconText", "Sync status : Paused"));
-            pipe.Start();
-            Assert.True(pipe.Join(5000));
+            // So are the loop's tooltip and the sync pipe's balloons.
+            Thread other = new Thread(() => Call("SetNotifyIconText", "Sync status : Paused"));
+            other.Start();
+            Assert.True(other.Join(5000));
             Assert.NotEqual("Sync status : Paused", icon.Text);
             Assert.True(Pump(() => icon.Text == "Sync status : Paused"));
+            other = new Thread(() => Call("ParseSyncMessage", "1011||4"));
+            other.Start();
+            Assert.True(other.Join(5000));
+            Assert.NotEqual("4 files were added to your sync folder.", icon.BalloonTipText);
+            Assert.True(Pump(() => icon.BalloonTipText == "4 files were added to your sync folder."));
         }
 
         [Fact]
