@@ -147,13 +147,11 @@ namespace BackupTray
 
                         try
                         {
-                            // A short pause before the sync folder is opened in the shell. The
-                            // path gets a trailing backslash and is wrapped in quotes before the
-                            // shell call.
+                            // A short pause before the sync folder is opened with the library's
+                            // opener. The path gets a trailing backslash.
                             System.Threading.Thread.Sleep(100);
                             if (!strSyncFolderPath.EndsWith("\\")) strSyncFolderPath += "\\";
-                            strSyncFolderPath = "\"" + strSyncFolderPath + "\"";
-                            System.Diagnostics.Process.Start(strSyncFolderPath);
+                            IDComponent.Utility.Util.OpenLink(IDComponent.Utility.Util.ConvertToUnixPath(strSyncFolderPath));
                         }
                         catch (Exception ex)
                         {
@@ -218,6 +216,13 @@ namespace BackupTray
         private void ParseSyncMessage(string syncmessage)
         {
             if (string.IsNullOrEmpty(syncmessage)) return;
+            // The sync pipe's and the notify loop's messages are handled on the form's thread
+            // (a balloon shown from the pipe's thread never closes).
+            if (IsHandleCreated && System.Threading.Thread.CurrentThread != uiThread)
+            {
+                BeginInvoke(new MethodInvoker(() => ParseSyncMessage(syncmessage)));
+                return;
+            }
             // Cleared on every message and set again only by the "1014" branch, so it stays true
             // only until the next status arrives.
             bIsSyncUptoDate = false;

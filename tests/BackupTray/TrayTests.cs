@@ -125,6 +125,57 @@ namespace Tests.BackupTray
         }
 
         [Fact]
+        public void IconAndTooltipUpdatesFromOtherThreadsWaitForTheTraysThread()
+        {
+            Start("min");
+            NotifyIcon icon = Get<NotifyIcon>("notifyIconTray");
+            // The service link's thread resets the icon while the form loads (when Mono's InvokeRequired is still false).
+            Set("bNoSchEvent", true);
+            Icon loaded = null, reset = null;
+            tray.Load += (sender, e) =>
+            {
+                loaded = icon.Icon;
+                Thread link = new Thread(() => Call("ResetTrayIcon"));
+                link.Start();
+                link.Join();
+                reset = icon.Icon;
+            };
+            tray.Show();
+            Assert.Same(loaded, reset);
+            Assert.True(Pump(() => icon.Icon != loaded));
+
+            Icon disabled = Get<Icon>("trayIcon_dis");
+            Assert.NotSame(disabled, icon.Icon);
+            Get<Dictionary<string, string>>("IniParams")["DisableAllSchdulers"] = "1";
+            Thread loop = new Thread(() => Call("ThreadNotifyMethod")) { IsBackground = true };
+            loop.Start();
+            try
+            {
+                // The loop's icon waits for the tray's thread to take its messages.
+                Thread.Sleep(2500);
+                Assert.NotSame(disabled, icon.Icon);
+                Assert.True(Pump(() => icon.Icon == disabled));
+            }
+            finally
+            {
+                loop.Abort();
+                loop.Join(5000);
+            }
+
+            // So are the loop's tooltip and the sync pipe's balloons.
+            Thread other = new Thread(() => Call("SetNotifyIconText", "Sync status : Paused"));
+            other.Start();
+            Assert.True(other.Join(5000));
+            Assert.NotEqual("Sync status : Paused", icon.Text);
+            Assert.True(Pump(() => icon.Text == "Sync status : Paused"));
+            other = new Thread(() => Call("ParseSyncMessage", "1011||4"));
+            other.Start();
+            Assert.True(other.Join(5000));
+            Assert.NotEqual("4 files were added to your sync folder.", icon.BalloonTipText);
+            Assert.True(Pump(() => icon.BalloonTipText == "4 files were added to your sync folder."));
+        }
+
+        [Fact]
         public void TheTrayMenuPausesDisablesAndStopsTheScheduleStartsTheGuiAndSwitchesWebManagementAndCdp()
         {
             string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location);
@@ -169,19 +220,48 @@ namespace Tests.BackupTray
             Assert.Equal("1", Setting("CDPCHECKED"));
 
             // Help opens the help page in the browser (the stand-in of stubs/Browser).
-            string path = Environment.GetEnvironmentVariable("PATH"), browserLog = Path.Combine(bin, "browser.log");
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(bin, "../../../stubs/Browser")) + ":" + path);
-            Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", browserLog);
+            Assert.True(Opens(Util.HelpURL + "help/", () => Get<ToolStripMenuItem>("mnuHelp").PerformClick()));
+        }
+
+        [Fact]
+        public void TheTraysStopEndsTheRunningScheduledBackup()
+        {
+            string bin = Path.GetDirectoryName(typeof(Preferences).Assembly.Location) + Path.DirectorySeparatorChar, profile = Util.GetCurrentProfilename();
+            string results = Util.ConvertToUnixPath(data + profile + "\\BackupTemp\\");
+            bool resultsBefore = Directory.Exists(results);
+            string[] items = Enumerable.Range(0, 300).Select(i => Path.Combine(work, "file" + i)).ToArray();
+            foreach (string item in items)
+                File.WriteAllText(item, "data");
+            File.WriteAllLines(Util.ConvertToUnixPath(common + account + "\\Docs.txt"), items);
+            File.WriteAllText(Util.ConvertToUnixPath(common + ResourceDictionary.Resources.GetResource("schDataFile")), "<status>0</status><cur_rec></cur_rec>\n");
+            new IDComponent.Scheduler.SchBackup(data, bin).WriteSchData(new GlobalType.Scheduledval
+            {
+                recordno = "1", BackupsetName = "Docs", username = account, ProfileUser = profile, ScheduledForDay = "1234567", Mirroring = "1",
+                Nexttransfer = DateTime.Now.AddMinutes(-1).ToString(Util.ScheduleTimeFormat, System.Globalization.CultureInfo.InvariantCulture)
+            }, account, false, false, false);
+            // The service runs the due schedule through the engine's stand-in, ten items a second.
+            Thread run = new Thread(() => new IDComponent.Scheduler.SchBackup(data, bin).ExecuteSchBackup("Service", profile, "backup", 100));
+            run.Start();
             try
             {
-                Get<ToolStripMenuItem>("mnuHelp").PerformClick();
-                Assert.True(Pump(() => File.Exists(browserLog) && File.ReadAllText(browserLog).Contains("opened: " + Util.HelpURL + "help/")));
+                Assert.True(Pump(() => util.CustomXMLReadTagValue(common, ResourceDictionary.Resources.GetResource("schDataFile"), "status") == "1"));
+                Start("min");
+
+                Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+                ToolStripMenuItem stop = Get<ToolStripMenuItem>("mnuStopSchBackup");
+                Assert.True(stop.Enabled);
+                stop.PerformClick();
+
+                Assert.True(run.Join(10000));
+                string output = File.ReadAllText(results + "OutputFile_Backup.txt");
+                Assert.Contains("status=\"Cancelled\"", output);
+                Assert.InRange(int.Parse(Util.GetAttributeValue("files=\"", output)), 1, items.Length - 1);
             }
             finally
             {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Environment.SetEnvironmentVariable("BRIVEDOR_BROWSER_LOG", null);
-                File.Delete(browserLog);
+                run.Join();
+                if (!resultsBefore)
+                    Directory.Delete(results, true);
             }
         }
 
