@@ -147,8 +147,7 @@ namespace Tests.BackupTray
             Icon disabled = Get<Icon>("trayIcon_dis");
             Assert.NotSame(disabled, icon.Icon);
             Get<Dictionary<string, string>>("IniParams")["DisableAllSchdulers"] = "1";
-            Thread loop = new Thread(() => Call("ThreadNotifyMethod")) { IsBackground = true };
-            loop.Start();
+            Thread loop = ServiceJobs.ServiceJobsData.StartLoop(() => Call("ThreadNotifyMethod"));
             try
             {
                 // The loop's icon waits for the tray's thread to take its messages.
@@ -158,8 +157,7 @@ namespace Tests.BackupTray
             }
             finally
             {
-                loop.Abort();
-                loop.Join(5000);
+                ServiceJobs.ServiceJobsData.End(loop);
             }
 
             // So are the loop's tooltip and the sync pipe's balloons.

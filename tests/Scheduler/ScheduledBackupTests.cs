@@ -81,8 +81,7 @@ namespace Tests.Scheduler
             util.WriteProfileNames();
             Schedule("1", "Docs", profile, DateTime.Now.AddMinutes(-1));
 
-            Thread loop = new Thread(() => launcherType.GetMethod("StartBackup", Any).Invoke(launcher, new object[] { "BrimeRel" })) { IsBackground = true };
-            loop.Start();
+            Thread loop = ServiceJobs.ServiceJobsData.StartLoop(() => launcherType.GetMethod("StartBackup", Any).Invoke(launcher, new object[] { "BrimeRel" }));
             string args = RecordedArgs(profile, 120);
             ServiceJobs.ServiceJobsData.End(loop);
 
@@ -103,8 +102,7 @@ namespace Tests.Scheduler
 
             Type cdpType = Type.GetType("BrimeRel.CDPUtil, BrimeRel");
             object cdp = Activator.CreateInstance(cdpType, appPath, exePath);
-            Thread loop = new Thread(() => cdpType.GetMethod("StartCDPBackup").Invoke(cdp, new object[] { "BrimeRel", new SchBackup(appPath, exePath) })) { IsBackground = true };
-            loop.Start();
+            Thread loop = ServiceJobs.ServiceJobsData.StartLoop(() => cdpType.GetMethod("StartCDPBackup").Invoke(cdp, new object[] { "BrimeRel", new SchBackup(appPath, exePath) }));
             string args = RecordedArgs(profile, 30);
             ServiceJobs.ServiceJobsData.End(loop);
 

@@ -75,21 +75,38 @@ namespace Tests.ServiceJobs
         /// <summary>Runs one of the service's endless loops on a thread until the check holds or 60 s pass.</summary>
         public static bool RunLoopUntil(ThreadStart loop, Func<bool> done)
         {
-            Thread thread = new Thread(loop) { IsBackground = true };
-            thread.Start();
+            Thread thread = StartLoop(loop);
             bool result = WaitFor(done);
             End(thread);
             return result;
         }
 
-        /// <summary>Ends a loop's thread. Mono may leave an abort undelivered while the loop sleeps (for an hour, in the
-        /// cleanup loop), which would hold up the end of the test run: the abort is repeated, with an interrupt that wakes
-        /// the sleep, until the thread has ended.</summary>
+        /// <summary>Starts one of the service's endless loops on a background thread that End ends.</summary>
+        public static Thread StartLoop(ThreadStart loop)
+        {
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
+                    loop();
+                }
+                catch (Exception ex) when (ex is ThreadInterruptedException || ex.InnerException is ThreadInterruptedException)
+                {
+                }
+            }) { IsBackground = true };
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>
+        /// Ends a loop's thread: its sleep is interrupted, which ends the loop through its catch, again until the thread
+        /// has ended (a wait in the loop's body may take the interrupt instead). No abort: under Mono an abort may stay
+        /// undelivered while the loop sleeps, or hang the thread's end, and either holds up the end of the test run.
+        /// </summary>
         public static void End(Thread thread)
         {
             do
             {
-                thread.Abort();
                 thread.Interrupt();
             }
             while (!thread.Join(1000));
