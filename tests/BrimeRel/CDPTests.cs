@@ -25,14 +25,16 @@ namespace Tests.BrimeRel
     {
         private const string Account = "cdpaccount";
         private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-        private readonly string local = Util.GetLocalPath(), profile = Environment.UserName, common, iniBackup;
+        private readonly string local, profile = Environment.UserName, common, iniBackup;
         private readonly string watched = Path.Combine(Path.GetTempPath(), "cdp" + Guid.NewGuid().ToString("N")) + "/";
         private readonly Util util;
         private CDPUtil cdp;
 
         public CDPTests()
         {
+            // The data folder's name is a resource: it is read once they are loaded (the first test of a run loads them).
             ResourceDictionary.Resources.LoadResources(1);
+            local = Util.GetLocalPath();
             common = local + "IBCOMMON\\";
             iniBackup = File.Exists(common + "IBWINIDRIVE.ini") ? File.ReadAllText(common + "IBWINIDRIVE.ini") : null;
             Directory.CreateDirectory(watched);
