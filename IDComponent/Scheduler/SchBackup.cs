@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using IDComponent.AppResource;
+using IDComponent.TCP;
 using IDComponent.Utility;
 
 namespace IDComponent.Scheduler
@@ -331,6 +332,8 @@ namespace IDComponent.Scheduler
                 run.nRetryCnt = retryCount;
 
                 util.ChangeSchFileData("1", record.recordno ?? string.Empty);
+                // A running tray reads the file only at its load: the service tells it of the run.
+                TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_SCHJOBSTARTED, "1"));
                 util.Write_Trace("[Schedule Backup]: " + caller + " starts " + record.BackupsetName + " of " + user);
                 // The service's folder is written with backslashes, as on Windows; starting a program maps none of them.
                 string engineFile = (exePath + ResourceDictionary.Resources.GetResource("BackgroundExe")).Replace('\\', Path.DirectorySeparatorChar);
@@ -352,6 +355,7 @@ namespace IDComponent.Scheduler
             finally
             {
                 util.ChangeSchFileData("0", string.Empty);
+                TCPIP.Instance.SendMessage(new TCPCommand(Commands.WM_SCHJOBSTARTED, "0"));
             }
         }
     }

@@ -17,14 +17,22 @@ namespace IDComponent.Utility
         /// <summary>Reads a key of the profile's section; a missing key reads as empty.</summary>
         public string ReadUserProfile(string folder, string iniFile, string section, string key, ref string value)
         {
-            value = ReadIniValue(folder + iniFile, ProfileUser + section, key);
+            value = ReadIniValue(IniPath(folder, iniFile), ProfileUser + section, key);
             return value;
         }
 
         /// <summary>Writes a key of the profile's section, creating the file and section as needed.</summary>
         public void WriteUserProfile(string folder, string iniFile, string section, string key, string value)
         {
-            WriteIniValue(folder + iniFile, ProfileUser + section, key, value);
+            WriteIniValue(IniPath(folder, iniFile), ProfileUser + section, key, value);
+        }
+
+        /// <summary>The folder and the file, with a separator between them where neither has one (callers name a folder both ways).</summary>
+        private static string IniPath(string folder, string iniFile)
+        {
+            if (string.IsNullOrEmpty(folder) || string.IsNullOrEmpty(iniFile) || folder.EndsWith("\\") || folder.EndsWith("/") || iniFile.StartsWith("\\") || iniFile.StartsWith("/"))
+                return folder + iniFile;
+            return folder + "\\" + iniFile;
         }
 
         internal static string ReadIniValue(string file, string section, string key)

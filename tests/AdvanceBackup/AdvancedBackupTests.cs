@@ -224,7 +224,7 @@ namespace Tests.AdvanceBackup
                     ldap.Kill();
                     ldap.WaitForExit();
                 }
-                foreach (string file in new[] { "ExchBrickBKSet.txt", "ExchBrickRstSet.txt", "ExchBrick.ini" })
+                foreach (string file in new[] { "ExchBrickBKSet.txt", "ExchBrickRstSet.txt", "/ExchBrick.ini" })
                     File.Delete(common + account + file);
             }
         }

@@ -237,23 +237,28 @@ namespace Tests.BackupTray
                 recordno = "1", BackupsetName = "Docs", username = account, ProfileUser = profile, ScheduledForDay = "1234567", Mirroring = "1",
                 Nexttransfer = DateTime.Now.AddMinutes(-1).ToString(Util.ScheduleTimeFormat, System.Globalization.CultureInfo.InvariantCulture)
             }, account, false, false, false);
-            // The service runs the due schedule through the engine's stand-in, ten items a second.
+            // A tray that runs before the run; the service runs the due schedule through the engine's stand-in,
+            // ten items a second.
+            Start("min");
+            ToolStripMenuItem stop = Get<ToolStripMenuItem>("mnuStopSchBackup");
+            Func<bool> stopEnabled = () =>
+            {
+                Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
+                return stop.Enabled;
+            };
+            Assert.False(stopEnabled());
             Thread run = new Thread(() => new IDComponent.Scheduler.SchBackup(data, bin).ExecuteSchBackup("Service", profile, "backup", 100));
             run.Start();
             try
             {
-                Assert.True(Pump(() => util.CustomXMLReadTagValue(common, ResourceDictionary.Resources.GetResource("schDataFile"), "status") == "1"));
-                Start("min");
-
-                Call("mnuTray_Opening", null, new System.ComponentModel.CancelEventArgs());
-                ToolStripMenuItem stop = Get<ToolStripMenuItem>("mnuStopSchBackup");
-                Assert.True(stop.Enabled);
+                Assert.True(Pump(stopEnabled));
                 stop.PerformClick();
 
                 Assert.True(run.Join(10000));
                 string output = File.ReadAllText(results + "OutputFile_Backup.txt");
                 Assert.Contains("status=\"Cancelled\"", output);
                 Assert.InRange(int.Parse(Util.GetAttributeValue("files=\"", output)), 1, items.Length - 1);
+                Assert.True(Pump(() => !stopEnabled()));
             }
             finally
             {

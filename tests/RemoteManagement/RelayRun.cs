@@ -40,9 +40,9 @@ namespace Tests.RemoteManagement
             Local = Util.GetLocalPath();
             Common = Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\";
             Account = Common + User + "\\";
-            // The common INI, the install flag's INI (beside IBCOMMON), the profile list and the
-            // profile's counters of what the web console propagated: as they were before the test.
-            foreach (string file in new[] { Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), Local + ResourceDictionary.Resources.GetResource("IBCOMMON") + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
+            // The common INI, the profile list and the profile's counters of what the web console
+            // propagated: as they were before the test.
+            foreach (string file in new[] { Common + ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
                 Common + "ProfileNames.txt", Common + Profile + "\\remotemanage.ini", Common + Profile + "\\mprop.ini" })
                 kept[file] = File.Exists(file) ? File.ReadAllText(file) : null;
             Uuid = new Util(Local, ExeFolder).GetUUID(true);

@@ -311,7 +311,7 @@ namespace Tests.RemoteManagement
     
         private static string InstallIni
         {
-            get { return IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"); }
+            get { return IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"); }
         }
 
         private string InstallFlag()
@@ -322,11 +322,14 @@ namespace Tests.RemoteManagement
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void TheBrowserReinstallsTheAppAndTheNextStartLaunchesIt(bool webSock)
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void TheBrowserReinstallsTheAppAndTheNextStartLaunchesIt(bool webSock, bool blockProfile)
         {
-            // The install flag's writer and reader both join the data folder, IBCOMMON and the INI's name.
+            // With the profile blocked, the next start launches the tray (here the GUI stand-in under
+            // the tray's name) and the main program as that profile.
+            if (blockProfile)
+                System.IO.File.Copy(run.ExeFolder + "BriveDor.exe", run.ExeFolder + IDComponent.AppResource.ResourceDictionary.Resources.GetResource("StrTrayExeName"), true);
             // The download server (the upload-server stand-in) serves a program that records its
             // arguments as the setup.
             string downloads = System.IO.Path.GetTempPath() + "rmsetup" + Guid.NewGuid().ToString("N") + "/";
@@ -347,12 +350,16 @@ namespace Tests.RemoteManagement
                 if (webSock)
                 {
                     run.OpenWebSockBrowser();
+                    if (blockProfile)
+                        run.Send("settings", new JObject { { "chk_blockprf", "1" } });
                     run.Send("startstop", new JObject { { "cmd", "install" } });
                 }
                 else
                 {
                     run.OpenBrowser("b1");
                     Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+                    if (blockProfile)
+                        run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"settings\" chk_blockprf=\"1\"/>"));
                     run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"startstop\" cmd=\"install\"/>"));
                 }
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
@@ -368,6 +375,8 @@ namespace Tests.RemoteManagement
                 run.StartService();
                 Assert.True(RelayRun.WaitFor(() => InstallFlag() == "0", 40), "the next start did not take the install");
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(run.ExeFolder + "started.log"), 40), "the main program was not launched");
+                if (blockProfile)
+                    Assert.True(RelayRun.WaitFor(() => System.IO.File.ReadAllText(run.ExeFolder + "started.log").Contains("mininstall"), 40), "the tray was not launched");
                 Assert.Equal(DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture), run.ReadCommonIni("INSTALLEDDATE"));
             }
             finally
