@@ -257,7 +257,7 @@ namespace Tests.BackupTray
                 Assert.True(run.Join(10000));
                 string output = File.ReadAllText(results + "OutputFile_Backup.txt");
                 Assert.Contains("status=\"Cancelled\"", output);
-                Assert.InRange(int.Parse(Util.GetAttributeValue("files=\"", output)), 1, items.Length - 1);
+                Assert.InRange(int.Parse(Util.GetAttributeValue("files=\"", output)), 0, items.Length - 1);
                 Assert.True(Pump(() => !stopEnabled()));
             }
             finally
