@@ -358,8 +358,6 @@ namespace Tests.RemoteManagement
                 {
                     run.OpenBrowser("b1");
                     Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
-                    if (blockProfile)
-                        run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"settings\" chk_blockprf=\"1\"/>"));
                     run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"startstop\" cmd=\"install\"/>"));
                 }
                 Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(ran) && System.IO.File.ReadAllText(ran).Contains("/silent /remote"), 40), "the setup did not run");
