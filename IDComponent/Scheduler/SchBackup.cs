@@ -144,8 +144,8 @@ namespace IDComponent.Scheduler
         }
 
         /// <summary>
-        /// Runs the profile's due schedules through the engine, unless schedules are disabled or
-        /// paused, then moves each to its next run (an Immediate one is removed).
+        /// Runs the profile's due schedules through the engine, unless schedules are disabled
+        /// (DisableAllSchdulers), then moves each to its next run (an Immediate one is removed).
         /// </summary>
         public void ExecuteSchBackup(string caller, string profileName, string opName, int retryCount)
         {
@@ -154,7 +154,7 @@ namespace IDComponent.Scheduler
                 Util util = new Util(appPath, exePath, profileName);
                 try
                 {
-                    if (ReadSetting(util, "DisableAllSchdulers") == "1" || ReadSetting(util, "PAUSEBACKUP_SCH") == "1")
+                    if (ReadSetting(util, "DisableAllSchdulers") == "1")
                         return;
                     foreach (GlobalType.Scheduledval record in ReadRecords())
                     {

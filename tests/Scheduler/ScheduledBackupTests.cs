@@ -112,9 +112,11 @@ namespace Tests.Scheduler
         }
 
         [Fact]
-        public void OnlyTheProfilesDueSchedulesRunAndAMissedOneWaitsWhenMissedBackupsAreOff()
+        public void OnlyTheProfilesDueSchedulesRunAndAMissedOneWaitsWhenMissedBackupsAreOffAndAPauseLeftByAStoppedRunHoldsNoneBack()
         {
-            new Util(appPath, exePath, "desk").WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "MISSEDBACKUP", "0");
+            // PAUSEBACKUP_SCH "1" is left in the common INI when the tray pauses a run and then stops it.
+            foreach (string[] setting in new[] { new[] { "MISSEDBACKUP", "0" }, new[] { "PAUSEBACKUP_SCH", "1" } })
+                new Util(appPath, exePath, "desk").WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), setting[0], setting[1]);
             DateTime later = DateTime.Now.AddHours(1), elsewhere = DateTime.Now.AddMinutes(-1);
             Schedule("1", "Docs", "desk", DateTime.Now.AddMinutes(-1));
             Schedule("2", "Photos", "desk", DateTime.Now.AddHours(-2));
