@@ -158,6 +158,10 @@ namespace Tests.PriroNia
                             context.Response.OutputStream.Write(body, 0, body.Length);
                             context.Response.Close();
                         }
+                        catch (ObjectDisposedException)
+                        {
+                            return; // Mono's closed listener still says IsListening
+                        }
                         catch { }
                     }
                 }) { IsBackground = true }.Start();
