@@ -311,6 +311,7 @@ namespace BrimeRel
                             if (isDir)
                             {
                                 FileEnumRequest enumReq = new FileEnumRequest(info.BackupSetName, info.UserAccount, profileName, false, BackupSetChangeType.NewPath, new List<string>() { modifiedFileName }, false, EnumRequestSource.CDP);
+                                IDComponent.MFTEnumeration.FileEnumHandler.Instance.EnqueueRequest(enumReq);
                             }
                             else
                             {
@@ -801,11 +802,11 @@ namespace BrimeRel
                 string modFolderPath;
                 long size = 0;
 
-                // Both name lists are given a trailing backslash so that a prefix test matches
-                // whole folder names only. A new name counts only if it is a directory at the
-                // moment this runs.
-                newFolderNames = lstRenamedItems.Where(item => item.ChangeType == CDPChangeType.NewName && objUtil.IsDirectory(@"\\?\" + item.ModifiedFileName, true, ref size)).Select(item => (item.ModifiedFileName.EndsWith(@"\") ? item.ModifiedFileName : item.ModifiedFileName + @"\")).ToList();
-                oldFolderNames = lstRenamedItems.Where(item => item.ChangeType == CDPChangeType.OldName).Select(item => (item.ModifiedFileName.EndsWith(@"\") ? item.ModifiedFileName : item.ModifiedFileName + @"\")).ToList();
+                // Both name lists are given a trailing '/' (these paths are in Unix form, see
+                // IsBackupsetItem) so that a prefix test matches whole folder names only. A new
+                // name counts only if it is a directory at the moment this runs.
+                newFolderNames = lstRenamedItems.Where((item, index) => item.ChangeType == CDPChangeType.NewName && index > 0 && lstRenamedItems[index - 1].ChangeType == CDPChangeType.OldName && objUtil.IsDirectory(@"\\?\" + Util.ConvertToWinPath(item.ModifiedFileName), true, ref size)).Select(item => (item.ModifiedFileName.EndsWith("/") ? item.ModifiedFileName : item.ModifiedFileName + "/")).ToList();
+                oldFolderNames = lstRenamedItems.Where((item, index) => item.ChangeType == CDPChangeType.OldName && index + 1 < lstRenamedItems.Count && lstRenamedItems[index + 1].ChangeType == CDPChangeType.NewName && objUtil.IsDirectory(@"\\?\" + Util.ConvertToWinPath(lstRenamedItems[index + 1].ModifiedFileName), true, ref size)).Select(item => (item.ModifiedFileName.EndsWith("/") ? item.ModifiedFileName : item.ModifiedFileName + "/")).ToList();
 
                 if (newFolderNames != null && newFolderNames.Count > 0)
                 {
@@ -817,8 +818,8 @@ namespace BrimeRel
                         {
                             // Moves an added item under a renamed folder to the folder's new name.
                             // The new name is taken from the same position as the matched old
-                            // name. Example: old "D:\Old\", new "D:\New\", added "D:\Old\a.txt"
-                            // becomes "D:\New\a.txt".
+                            // name. Example: old "/w/Old/", new "/w/New/", added "/w/Old/a.txt"
+                            // becomes "/w/New/a.txt".
                             modFolderPath = addItem.ModifiedFileName.Replace(oldFolderName, newFolderNames[oldFolderNames.FindIndex(item => (item == oldFolderName))]);
                         }
                         else
@@ -905,9 +906,9 @@ namespace BrimeRel
                     {
                         if (ex is FileNotFoundException)
                         {
-                            // A vanished item ends the whole call, so later items in this batch
-                            // and the flush check below are skipped for it.
-                            return;
+                            // A vanished item is skipped. Later items in this batch and the
+                            // flush check below still run.
+                            continue;
                         }
                     }
 
@@ -1012,9 +1013,9 @@ namespace BrimeRel
                     {
                         if (ex is FileNotFoundException)
                         {
-                            // Same as for modifications: a missing item ends this call before the
-                            // remaining items and the flush.
-                            return;
+                            // Same as for modifications: a missing item is skipped, and the
+                            // remaining items and the flush still run.
+                            continue;
                         }
                     }
 
@@ -1283,6 +1284,7 @@ namespace BrimeRel
                     DumpCDPData();
                 });
 
+                thrCDPData.IsBackground = true;
                 thrCDPData.Start();
             }
             catch (Exception ex)
