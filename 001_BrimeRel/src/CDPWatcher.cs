@@ -216,11 +216,12 @@ namespace BrimeRel
         {
             try
             {
-                // On a buffer overflow the watcher is only switched off. The code here never turns
-                // it back on.
+                // On a buffer overflow the watcher is switched off and on again to restart event
+                // delivery.
                 if (e.GetException().GetType() == typeof(InternalBufferOverflowException))
                 {
                     ((FileSystemWatcher)source).EnableRaisingEvents = false;
+                    ((FileSystemWatcher)source).EnableRaisingEvents = true;
                 }
             }
             catch { }
