@@ -351,6 +351,10 @@ namespace BrimeRel
                             Thread.Sleep(5000);
                             continue;
                         }
+                        if (bytesReturned == 0)
+                        {
+                            continue;
+                        }
                     }
                     catch
                     {
