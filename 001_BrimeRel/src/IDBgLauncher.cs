@@ -161,9 +161,10 @@ namespace BrimeRel
             {
                 TCPIP.Instance.Start();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw;
+                Utility.Util objUtil = new Utility.Util(localPath, ExePath);
+                objUtil.Write_Trace("Error in CreateClient->" + ex.ToString());
             }
         }
 
@@ -241,8 +242,7 @@ namespace BrimeRel
                 objCdpUtil = new CDPUtil(localPath, ExePath);
 
                 // The TCP client starts on its own thread, so OnStart does not wait for it.
-                // CreateClient rethrows any error on that thread, and nothing here catches it. It
-                // would then reach CurrentDomain_UnhandledException.
+                // CreateClient traces any error on that thread.
                 Thread t = new Thread(CreateClient);
                 t.Start();
 
@@ -608,6 +608,7 @@ namespace BrimeRel
                     StartBackup(guid);
                 });
 
+                tBkp.IsBackground = true;
                 tBkp.Start();
                 objUtil.Write_Trace("Schbackup started->");
             }
@@ -626,6 +627,7 @@ namespace BrimeRel
                     StartAutoCleanup(guid);
                 });
 
+                tAuto.IsBackground = true;
                 tAuto.Start();
             }
             catch (Exception ex)
@@ -814,6 +816,7 @@ namespace BrimeRel
                     objCdpUtil.StartCDPBackup(sGuid, objSch);
                 });
 
+                tBkp.IsBackground = true;
                 tBkp.Start();
             }
             catch (Exception ex)
@@ -833,6 +836,7 @@ namespace BrimeRel
                     objThumbLogBkp.StartUtilityBackup(sGuid);
                 });
 
+                tThumLogbkpThread.IsBackground = true;
                 tThumLogbkpThread.Start();
             }
             catch (Exception ex)
@@ -881,6 +885,7 @@ namespace BrimeRel
                     objThumbLogBkp.StartThumbBackup(guid);
                 });
 
+                tThumbbkpThread.IsBackground = true;
                 tThumbbkpThread.Start();
 
             }
