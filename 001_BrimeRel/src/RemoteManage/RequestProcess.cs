@@ -442,6 +442,7 @@ namespace BrimeRel.RemoteManage
                 foreach (string record in records)
                 {
                     strmsgtosend = record;
+                    deleteSch = false;
                     backupsetname = Util.GetAttributeValue("bksetname=\"", strmsgtosend);
                     string org = backupsetname.StartsWith("Default") ? "d" : "l";
                     IDComponent.Scheduler.SchBackup schbackup = new IDComponent.Scheduler.SchBackup(APPPATH, EXEPATH);
@@ -691,8 +692,9 @@ namespace BrimeRel.RemoteManage
                     var dataarray = data as JArray;
                     foreach(JObject item in dataarray)
                     {
-                        item["bksetname"] = item["bksetname"] + "_" + profilename;
-                        JArray arrayData = new JArray(item);
+                        JObject profileitem = (JObject)item.DeepClone();
+                        profileitem["bksetname"] = item["bksetname"] + "_" + profilename;
+                        JArray arrayData = new JArray(profileitem);
                         ParseJsonSchedulerData(username, profilename, arrayData, true);
                     }
                 }
@@ -1733,9 +1735,9 @@ namespace BrimeRel.RemoteManage
 
                 if (ObjDict.Count > 0)
                 {
-                    string archcleanup = ObjDict["arch_cleanup_checked"].Trim();
-                    string freqdays = ObjDict["freq_days"].Trim();
-                    string freqpercent = ObjDict["freq_percent"].Trim();
+                    string archcleanup = ObjDict.ContainsKey("arch_cleanup_checked") ? ObjDict["arch_cleanup_checked"].Trim() : string.Empty;
+                    string freqdays = ObjDict.ContainsKey("freq_days") ? ObjDict["freq_days"].Trim() : string.Empty;
+                    string freqpercent = ObjDict.ContainsKey("freq_percent") ? ObjDict["freq_percent"].Trim() : string.Empty;
 
                     if (!string.IsNullOrEmpty(archcleanup))
                     {
@@ -1926,6 +1928,7 @@ namespace BrimeRel.RemoteManage
 
                 foreach (Dictionary<string, string> strmsgtosend in jsondata.Where(item => item.Count > 1))
                 {
+                    deleteSch = false;
                     backupsetname = strmsgtosend["bksetname"];
                     string org = backupsetname.StartsWith("Default") ? "d" : "l";
                     IDComponent.Scheduler.SchBackup schbackup = new IDComponent.Scheduler.SchBackup(APPPATH, EXEPATH);
@@ -2103,7 +2106,7 @@ namespace BrimeRel.RemoteManage
                             {
                                 if (item["bkpsetname"].ToString().Contains("_") || item["bkpsetname"].ToString().ToLowerInvariant().EndsWith("_mac") || item["bkpsetname"].ToString().ToLowerInvariant().EndsWith("_linux"))//backupsetname contains _ or _Mac or _Linux,skip the backupset
                                 {
-                                    break;
+                                    continue;
                                 }
                                 JObject schedule = JObject.Parse(item["bkpcontent"].ToString());
                                 string optionalval = string.Empty;
