@@ -236,7 +236,7 @@ namespace BrimeRel.RemoteManage
             string returnmessage = String.Empty;
             try
             {
-                objUtil.File_ReadLineAll(path, @"\RestoresetData.txt", false, Encoding.Unicode, 0, ref returnmessage);
+                objUtil.File_ReadLineAll(path, @"\" + filename, false, Encoding.Unicode, 0, ref returnmessage);
                 splittedPaths = returnmessage.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
                 string joinedString = string.Empty;
                 foreach (var item in splittedPaths)
@@ -250,6 +250,7 @@ namespace BrimeRel.RemoteManage
                         joinedString += item + Environment.NewLine;
                     }
                 }
+                returnmessage = joinedString;
             }
             catch (Exception) { }
             return returnmessage;
