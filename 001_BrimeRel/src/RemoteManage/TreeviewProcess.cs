@@ -97,12 +97,21 @@ namespace BrimeRel.RemoteManage
                             DriveInfo drvInfo = new DriveInfo(drive);
                             if (objUtil.IsRemovableDrive(drive) || drvInfo.DriveType == DriveType.Network)
                             {
+                                network_Drives.Add(drive);
                                 continue;
                             }
                             string pathStr = drive;
                             childrens.Add(new TreeViewStructure() { children = true, path = pathStr, parent = parent,  type = "drive" });
                         }
                         xmlChildrens = JArray.FromObject(childrens);
+                        JArray networkDrives = FillJsonNetworkDriveList(network_Drives, parent);
+                        if (networkDrives != null)
+                        {
+                            foreach (JToken item in networkDrives)
+                            {
+                                xmlChildrens.Add(item);
+                            }
+                        }
                     }
                     else
                     {
@@ -383,13 +392,13 @@ namespace BrimeRel.RemoteManage
                             {
                                 if ((fd.dwFileAttributes & System.IO.FileAttributes.Directory) != 0)
                                 {
-                                    string  pathString = SecurityElement.Escape(fd.cFileName);
+                                    string  pathString = fd.cFileName;
                                     Folders.Add(new TreeViewStructure() { children = true, path = pathString, parent = parentFolder, type = "folder" });
                                     FolderCounter++;
                                 }
                                 else
                                 {
-                                    string pathString = SecurityElement.Escape(fd.cFileName);
+                                    string pathString = fd.cFileName;
 
                                     Folders.Add(new TreeViewStructure() { children = false, path = pathString, parent = parentFolder, type = "file" });
                                     FolderCounter++;
