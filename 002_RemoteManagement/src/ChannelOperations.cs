@@ -27,8 +27,25 @@ namespace RemoteManagement
         private ChannelOperations()
         {
             PollingQueue = new Queue<RequestStream>();
-            PollingThread = new Thread(Polling);
+            PollingThread = new Thread(PollingLoop);
             httConnect = new Connect();
+            PollingThread.IsBackground = true;
+            PollingThread.Start();
+        }
+
+        private void PollingLoop()
+        {
+            while (true)
+            {
+                lock (PollingQueue)
+                {
+                    while (PollingQueue.Count == 0)
+                    {
+                        Monitor.Wait(PollingQueue);
+                    }
+                }
+                Polling();
+            }
         }
 
         /// <summary>
@@ -48,7 +65,11 @@ namespace RemoteManagement
 
         public void AddtoQueue(RequestStream request)
         {
-            PollingQueue.Enqueue(request);
+            lock (PollingQueue)
+            {
+                PollingQueue.Enqueue(request);
+                Monitor.Pulse(PollingQueue);
+            }
         }
 
         /// <summary>
@@ -94,8 +115,12 @@ namespace RemoteManagement
         {
             try 
             {
-                // Queue<T> is not thread-safe, and AddtoQueue enqueues without a lock.
-                RequestStream request = PollingQueue.Dequeue();
+                // Queue<T> is not thread-safe, so access is guarded by a lock on the queue.
+                RequestStream request;
+                lock (PollingQueue)
+                {
+                    request = PollingQueue.Dequeue();
+                }
                 if (request != null)
                 {
                     StartThread(request);
