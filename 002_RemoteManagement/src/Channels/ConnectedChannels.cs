@@ -259,6 +259,10 @@ namespace RemoteManagement.Channels
                     wsClient.WebsockPropagationDataReceived += WsClient_WebsockPropagationDataReceived;
                     wsClient.WebsockPolicyPropagationDataReceived += WsClient_WebsockPolicyPropagationDataReceived;
                     wsClient.UpdateWebsockServerToken += WsClient_UpdateWebsockServerToken;
+                    DBReadWrite.Instance.UpdateWebsockServerToken -= Instance_UpdateWebsockServerToken;
+                    DBReadWrite.Instance.UpdateWebsockServerToken += Instance_UpdateWebsockServerToken;
+                    timer_websock_alert_update.Elapsed -= Timer_websock_alert_update_Elapsed;
+                    timer_websock_alert_update.Elapsed += Timer_websock_alert_update_Elapsed;
                     timer_websock_alert_update.Start();
                     Monitor.Exit(lockwebsockcall);
                 }
@@ -270,6 +274,10 @@ namespace RemoteManagement.Channels
             }
             catch (Exception ex)
             {
+                if (Monitor.IsEntered(lockwebsockcall))
+                {
+                    Monitor.Exit(lockwebsockcall);
+                }
                 RemoteLog.Write_Trace("StartWebsockChannel: " + ex.Message);
             }
         }
@@ -1185,9 +1193,9 @@ namespace RemoteManagement.Channels
         private void MonitorConnectedBrowsers()
         {
             string outdata = String.Empty;
-            // AutoTokenCounter starts at 3 and is never reset, so the first auth failure refreshes
-            // the token at once. Every later failure (counter 4, 5, ...) sleeps 15 minutes before
-            // refreshing.
+            // AutoTokenCounter starts at 3 and is reset to 3 when a poll succeeds, so the first auth
+            // failure refreshes the token at once. Every further failure in a row (counter 4, 5, ...)
+            // sleeps 15 minutes before refreshing.
             int AutoTokenCounter = 3;
             try
             {
@@ -1228,6 +1236,7 @@ namespace RemoteManagement.Channels
                         #region - Browser channel data received
                         else if (!string.IsNullOrEmpty(outdata) && Util.GetJsonAttribValue(WebManageConstants.TYPE, outdata) != WebManageConstants.NOOP)
                         {
+                            AutoTokenCounter = 3;
                             if (APPID == "1")
                             {
                                 GetAdoptedMachineList(outdata);
@@ -1241,6 +1250,7 @@ namespace RemoteManagement.Channels
                         #endregion
                         else
                         {
+                            AutoTokenCounter = 3;
                             connectedbrowserlist.Clear();     // if browser got crashed while scannning!
                             stoptMachineChannels();
                             BrowserThreadSleep = 10000;
@@ -1628,11 +1638,14 @@ namespace RemoteManagement.Channels
                         BrowserThreadSleep = 10000;
                     }
 
-                    // Only the bid, stage and time of the last browser iterated are passed here,
-                    // not those of every stale entry in removebrowserlist.
+                    // The bid, stage and time of every stale entry in removebrowserlist are passed here.
                     if (removebrowserlist.Count > 0)
                     {
-                        RemoveBrowserDetails(browserID, stage, time, profilename);
+                        foreach (string staleBrowser in removebrowserlist)
+                        {
+                            JObject staleEntry = JObject.Parse(staleBrowser);
+                            RemoveBrowserDetails(staleEntry["bid"].ToString(), staleEntry["stage"].ToString(), staleEntry["time"].ToString(), profilename);
+                        }
                     }
                 }
                 else
