@@ -131,8 +131,8 @@ namespace RemoteManagement.Channels
             string apicommand = string.Empty;
             string data = RemoteUtil.RunOldAPI ? WebManageConstants.OLDSUB : RemoteUtil.GetAPICommand(WebManageConstants.SUB);
             bool proxyStatus = objUtil.GetProxyStatus();
-            // Counts authentication failures in a row and is never reset, so once past 3, every
-            // later failure adds the 15 minute wait.
+            // Counts authentication failures in a row and is reset when a poll succeeds; once past
+            // 3, every further failure in the run adds the 15 minute wait.
             int count = 0;
             // Drives the periodic liveness push: one push per 45 polls of about 20 seconds each,
             // roughly every 15 minutes.
@@ -162,6 +162,7 @@ namespace RemoteManagement.Channels
                         string datatype = Util.Util.GetJsonAttribValue(WebManageConstants.TYPE, apicommand);
                         if (datatype.ToLowerInvariant() == WebManageConstants.DATA || datatype.ToLowerInvariant() == WebManageConstants.OLDDATA)
                         {
+                            count = 0;
                             long receivedseq = Convert.ToInt64(Util.Util.ConvertToType("int64", Util.Util.GetJsonAttribValue(WebManageConstants.SEQ, apicommand)));
                             // Only a change in seq is checked, not an increase, so a message
                             // re-sent after a different one is delivered again.
@@ -177,6 +178,7 @@ namespace RemoteManagement.Channels
                         else if (datatype.ToLowerInvariant() == WebManageConstants.OK || datatype.ToLowerInvariant() == WebManageConstants.NOOP)
                         {
                             #region Subscribe request ok
+                            count = 0;
                             string currseq = Util.Util.GetJsonAttribValue(WebManageConstants.SEQ, apicommand);
                             if (!(string.IsNullOrEmpty(currseq)))
                                 lastmessageseqno = Convert.ToInt64(Util.Util.ConvertToType("int64", currseq));
