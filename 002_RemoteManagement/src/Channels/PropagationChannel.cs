@@ -105,6 +105,7 @@ namespace RemoteManagement.Channels
                         if (type.ToLowerInvariant() == WebManageConstants.DATA
                             || type.ToLowerInvariant() == WebManageConstants.OLDDATA)
                         {
+                            retryauth = 1;
                             // Only a sequence number different from the last one read is
                             // delivered, so a repeated data reply is not passed on twice.
                             long seqnum = Convert.ToInt64(Util.ConvertToType("int64", Util.GetJsonAttribValue(WebManageConstants.SEQ, bgOperationString)), CultureInfo.CurrentCulture);
@@ -119,6 +120,7 @@ namespace RemoteManagement.Channels
                         else if (type.ToLowerInvariant() == WebManageConstants.OK ||
                                 type.ToLowerInvariant() == WebManageConstants.NOOP)
                         {
+                            retryauth = 1;
                             string seqnum = Util.GetJsonAttribValue(WebManageConstants.SEQ, bgOperationString);
                             if (!string.IsNullOrEmpty(seqnum))
                             {
@@ -135,8 +137,8 @@ namespace RemoteManagement.Channels
                             // an IPv6 address or a missing port, splits into a different count and
                             // ends polling.
                             string[] serverip = serverIP.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-                            // retryauth starts at 1, so only one re-login is tried; a second auth
-                            // failure breaks out of the loop.
+                            // retryauth starts at 1 and is restored by a successful reply, so only one
+                            // re-login is tried per expiry; a second consecutive auth failure breaks out of the loop.
                             if (serverip.Length == 2 && retryauth > 0)
                             {
                                 servertoken.StartServerTime(serverip[0], serverip[1], false);
