@@ -92,6 +92,8 @@ namespace RemoteManagement.Channels
             {
                 do
                 {
+                    try
+                    {
                     bgOperationString = httpcall(command, parameters, RemoteUtil.UseHttps ? "POST" : "GET");
 
                     if (!string.IsNullOrEmpty(bgOperationString))
@@ -127,6 +129,12 @@ namespace RemoteManagement.Channels
                             command = RemoteUtil.RunOldAPI ? WebManageConstants.OLDSUB : RemoteUtil.GetAPICommand(WebManageConstants.SUB);
 
                         }
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed poll is traced and the next poll goes ahead.
+                        RemoteLog.Write_Trace("RequestReceiverChannel StartPolling: " + ex.Message);
                     }
                     // Five seconds between polls; Stop is checked only after the sleep.
                     Thread.Sleep(5000);
