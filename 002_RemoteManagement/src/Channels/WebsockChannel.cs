@@ -72,6 +72,8 @@ namespace RemoteManagement.Channels
             {
                 do
                 {
+                    try
+                    {
                     bgOperationString = httpcall(command, parameters, RemoteUtil.UseHttps ? "POST" : "GET");
 
                     if (!string.IsNullOrEmpty(bgOperationString))
@@ -145,13 +147,19 @@ namespace RemoteManagement.Channels
                         }
 
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        RemoteLog.Write_Trace(Username + "  " + Profilename + " Websockchannel poll error: " + ex.Message);
+                    }
                     // A 1 ms pause keeps this loop close to continuous for interactive replies,
                     // unlike the five-second polling of the other channels.
                     Thread.Sleep(1);
                 } while (!this.Stop);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                RemoteLog.Write_Trace(Username + "  " + Profilename + " Websockchannel error: " + ex.Message);
             }
             finally
             {
