@@ -69,6 +69,13 @@ namespace RemoteManagement
         /// </summary>
         public string Read(string ipaddress, string portno, string channelname, string token)
         {
+            bool replied;
+            return ReadChannel(ipaddress, portno, channelname, token, out replied);
+        }
+
+        private string ReadChannel(string ipaddress, string portno, string channelname, string token, out bool replied)
+        {
+            replied = false;
             string strRead = string.Empty;
             string getHTMLmessage = string.Empty;
             int retryAttempts = 3;
@@ -104,6 +111,7 @@ namespace RemoteManagement
                     }
                 }
                 while ((string.IsNullOrEmpty(getHTMLmessage)) && (retryAttempts > 0));
+                replied = !string.IsNullOrEmpty(getHTMLmessage);
 
             }
             catch (Exception)
@@ -182,7 +190,10 @@ namespace RemoteManagement
             string hidFlag = string.Empty;
             try
             {
-                string readBackupGpoData = Read(ipaddress, portno, channelname, token);
+                bool replied;
+                string readBackupGpoData = ReadChannel(ipaddress, portno, channelname, token, out replied);
+                if (!replied)
+                    return ret;
                 // hiddenFlag always comes from the remote copy, never from the new content.
                 hidFlag = Util.GetAttributeValue("hiddenFlag=\"", readBackupGpoData);
                 disable = Util.GetAttributeValue("disable=\"", content);
