@@ -135,7 +135,7 @@ namespace UserControls
 
         public void RemoveRange(List<T> collection)
         {
-            items = items.Except(collection).ToList();
+            items = items.Where(i => !collection.Contains(i)).ToList();
             if (ItemRangeRemoved != null)
                 ItemRangeRemoved(this, new ListChangedEventArgs<T>() { collection = collection });
         }
