@@ -326,6 +326,13 @@ namespace RemoteManageReadWrite
             return (objUtil.GetUNCPath(newlyAddedDrivePath).StartsWith(@"\\") || objUtil.IsRemovableDrive(newlyAddedDrivePath));
         }
 
+        // True when path equals folder or lies beneath it.
+        private static bool IsSameOrUnderPath(string path, string folder)
+        {
+            string root = folder.TrimEnd('\\', '/');
+            return path.Equals(folder) || path.StartsWith(root + "\\") || path.StartsWith(root + "/");
+        }
+
         /// <summary> 
         /// Process items from context menu
         /// </summary>
@@ -416,10 +423,10 @@ namespace RemoteManageReadWrite
                                     {
                                         if (!string.IsNullOrEmpty(sBkItem))
                                         {
-                                            // This is a substring test, not a path-prefix test. An
-                                            // existing item that contains the new path as text is
-                                            // treated as lying beneath it.
-                                            if (sBkItem.Contains(sConxItem))
+                                            // This is a path-prefix test. An existing item that
+                                            // equals the new path or lies beneath it as a path is
+                                            // treated as covered by it.
+                                            if (IsSameOrUnderPath(sBkItem, sConxItem))
                                             {
                                                 if (sBkItem.Equals(sConxItem))
                                                     break;
@@ -432,12 +439,12 @@ namespace RemoteManageReadWrite
                                                 {
                                                     int dirCount = 0;
                                                     string str = sBkItem;
-                                                    while (str.Contains(sConxItem))
+                                                    while (IsSameOrUnderPath(str, sConxItem))
                                                     {
                                                         dirCount++;
 
                                                         // This counts how many consecutive sorted entries
-                                                        // contain the new folder and replaces them with the
+                                                        // lie under the new folder and replaces them with the
                                                         // single folder entry. For example, with
                                                         // ["C:\a\1","C:\a\2","C:\b"] and "C:\a" added,
                                                         // entries 0 and 1 are removed and "C:\a" is
@@ -458,7 +465,7 @@ namespace RemoteManageReadWrite
                                                     break;
                                                 }
                                             }
-                                            else if (sConxItem.Contains(sBkItem))
+                                            else if (IsSameOrUnderPath(sConxItem, sBkItem))
                                             {
                                                 fAttribure = File.GetAttributes(sBkItem);
                                                 // If an existing entry is a folder that contains the
