@@ -113,6 +113,11 @@ namespace BackupTray.Forms
                     objUtil.Write_Trace("--get-quota will be executed from Tray");
                 }
             }
+            else
+            {
+                strucOptType.getquotasizefrom = false;
+                strucOptType.getquotasize = true;
+            }
             #endregion
 
             #region read pwd from file
