@@ -247,6 +247,8 @@ namespace BackupTray
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(LocalizationResourceManager.Instance.UserChosenLanguage);
                 objUtil.WriteUserProfile(LOCALPATH + (IBCOMMON) + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "AppProfileUser", Util.StripSpecialChars(IDComponent.Utility.Util.GetCurrentProfilename()));
 
+                objUtil.ReadUserProfile(LOCALPATH + (IBCOMMON) + "\\",
+                     IBWINIDRIVEINI, ELMERAIDRIVE, "UserName", ref sUserName);
                 string strConfigPath = Sync.PathEngine.GetSyncConfigFullFilePath(sUserName);
                 UserSettingsReaderWriter.SetConfigurationValue(strConfigPath,ConfigurationKey.ConfigUserCurrentProfileNameKey, Util.StripSpecialChars(IDComponent.Utility.Util.GetCurrentProfilename()));
                 
