@@ -790,7 +790,7 @@ namespace BackupTray
                     else
                     {
                         btnUpgrade.Visible = true;
-                        lblChangePswd.Left = btnUpgrade.Right - lblChangePswd.Width - 10;
+                        lblChangePswd.Left = btnUpgrade.Left - lblChangePswd.Width - 10;
                         mnuQuotaUpgrade.Visible = true;
                         mnuQuotaUpgrade.Enabled = true;
                     }
