@@ -941,7 +941,8 @@ namespace BackupTray
                          {
                              if (InvokeRequired)
                              {
-                                 Invoke(new RemoteLoadDelegate(RemoteLoadMethod));
+                                 Invoke(new MethodInvoker(ShowNotification));
+                                 return;
                              }
 
                              if (strValue != "0" && strValue != "")
@@ -964,7 +965,8 @@ namespace BackupTray
                          {
                              if (InvokeRequired)
                              {
-                                 Invoke(new RemoteLoadDelegate(RemoteLoadMethod));
+                                 Invoke(new MethodInvoker(ShowNotification));
+                                 return;
                              }
 
                              if (strValue != "0" && strValue != "")
