@@ -170,10 +170,10 @@ namespace BackupTray
                         }
                         objParser.XMLParser(strData, ref objDetail);
 
-                        // The test is inverted compared with the message path: here the bar is
-                        // updated when fBkupstart is not "0". strModulename is always empty on
-                        // this path, so the balloon text starts with the MSG_STAT text.
-                        if (!string.IsNullOrEmpty(objDetail.fTotpercentage) && objDetail.fBkupstart != "0")
+                        // As on the message path, the bar is updated when fBkupstart is "0".
+                        // strModulename is always empty on this path, so the balloon text starts
+                        // with the MSG_STAT text.
+                        if (!string.IsNullOrEmpty(objDetail.fTotpercentage) && objDetail.fBkupstart == "0")
                         {
                             strBalloonTipText = strModulename + LocalizationUtility.GetLocalizedMessage("MSG_STAT") + objDetail.fTotpercentage + "%" + LocalizationUtility.GetLocalizedMessage("MSG_COMPL") + LocalizationUtility.GetLocalizedMessage("MSG_CLICK_DETAILS");
                             frmProgress.SetResetBkpProgressctl(true);
@@ -447,9 +447,8 @@ namespace BackupTray
                         string[] strlist = strData.Split('\n');
                         if (strlist.Length > 0)
                         {
-                            // Each non-blank line overwrites the result, so only the last
-                            // non-blank line decides. An earlier valid job for this user is not
-                            // remembered.
+                            // Each non-blank line sets the result until a valid job for this
+                            // user is found, which ends the scan.
                             for (int i = 0; i < strlist.Length; i++)
                             {
                                 if (strlist[i] != "")
@@ -462,6 +461,7 @@ namespace BackupTray
                                         objScheduledval.username == sUserName && !string.IsNullOrEmpty(objScheduledval.ScheduledForDay))
                                     {
                                         isScheduleJobEmpty = false;
+                                        break;
                                     }
                                     else
                                     {
