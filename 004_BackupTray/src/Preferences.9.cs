@@ -95,9 +95,9 @@ namespace BackupTray
                         if (mnuWebManagement.Checked == true)
                         {
                             string sValueToAdopt = string.Empty;
-                            // Here sValueToAdopt stays empty, so the "1" comparison below is false
-                            // and the method always goes on to the confirmation prompt.
-                            objUtil.WriteUserProfile(LOCALPATH + IBCOMMON + "\\" + inifilepath + "\\", IBWINSERVERINI, ELMERAIDRIVE, "RemoteLogout", sValueToAdopt);
+                            // A RemoteLogout value of "1" blocks disabling and asks the user to
+                            // sign in; otherwise the method goes on to the confirmation prompt.
+                            objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\" + inifilepath + "\\", IBWINSERVERINI, ELMERAIDRIVE, "RemoteLogout", ref sValueToAdopt);
                             if (sValueToAdopt == "1")
                             {
                                 MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_REMOTEMANAGE_LOGIN"), "", MessageBoxFormButtons.OK);
