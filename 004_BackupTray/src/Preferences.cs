@@ -431,13 +431,13 @@ namespace BackupTray
                     // Cleared before either branch so that only a confirmed live process found
                     // below sets it back to true.
                     bIsSyncEnabled = false;
-                    if (bProcessTerminated && bSyncEnabled) //sync process is closed
+                    if (!bProcessTerminated && bSyncEnabled) //sync process is running
                     {
                         syncMsg = string.Empty;
                         strPath = string.Empty;
 
                         // The pipe is only created and the status text only changed when a
-                        // restart, a disable or a folder change is pending. Otherwise a terminated
+                        // restart, a disable or a folder change is pending. Otherwise a running
                         // process with sync enabled does nothing here.
                         if ((IniParams.ContainsKey("RestartSync") && IniParams["RestartSync"] == "1") || (IniParams.ContainsKey("SyncEnabled") && IniParams["SyncEnabled"] == "0") || (IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] == "1"))
                         {
@@ -513,7 +513,7 @@ namespace BackupTray
                             ParseSyncMessage("1062");
                         }
                     }
-                    else //sync process is active
+                    else //sync process is closed
                     {
                         if (bIsSyncFolderChanged)
                         {//sync folder is changed
