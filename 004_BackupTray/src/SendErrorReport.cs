@@ -80,6 +80,7 @@ namespace BackupTray {
         private BackgroundWorker bgSendErrorReport;
         private IDComponent.Utility.Util objUtil;
         string g_strFrmTrayOrMain = string.Empty;
+        private string strReportUserName = string.Empty;
         #endregion
 
         #region Constructor
@@ -814,7 +815,7 @@ namespace BackupTray {
                 strMessageSend += "\n\n\nRelease Date : " + IDComponent.Utility.Util.GetReleaseDate();
                 // The user's address is passed as the sender field (user_email). The recipient is
                 // fixed.
-                bSuccess = SendReport("support@backupvendor.example", textBox_EmailId.Text.Trim(), strSubject, strMessageSend);
+                bSuccess = SendReport("support@backupvendor.example", strEmailId, strSubject, strMessageSend);
             }
             catch (System.Exception ex) {
                 objUtil.Write_Trace("Error in SendErrorReport.bgSendErrorReport_DoWork: " + ex.Message.ToString());
@@ -862,6 +863,7 @@ namespace BackupTray {
                 objUtil.WriteUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "EmailSendErrRep", textBox_EmailId.Text.Trim());
                 objUtil.WriteUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "ContactNoSendErrRep", textBox_ContactNo.Text.Trim());
 
+                strReportUserName = textBox_UserName.Text.Trim();
                 bgSendErrorReport.RunWorkerAsync(param);
             }
             catch (System.Exception ex) {
@@ -1031,11 +1033,11 @@ namespace BackupTray {
                 strSystemSettings += "Proxy server: " + strProxy + '\n';
 
                 // "[D]" is appended to the user name when either dedup check is true.
-                if (UtilDedup.Instance.IsDedupServerUser(textBox_UserName.Text.Trim()) || UtilDedup.Instance.IsDedupServer) {
-                    strSystemSettings += string.Format("{0} Username", IDComponent.Utility.Util.ProductName) + ": " + textBox_UserName.Text.Trim() + "[D]\n";
+                if (UtilDedup.Instance.IsDedupServerUser(strReportUserName) || UtilDedup.Instance.IsDedupServer) {
+                    strSystemSettings += string.Format("{0} Username", IDComponent.Utility.Util.ProductName) + ": " + strReportUserName + "[D]\n";
                 }
                 else {
-                    strSystemSettings += string.Format("{0} Username", IDComponent.Utility.Util.ProductName) + ": " + textBox_UserName.Text.Trim() + '\n';
+                    strSystemSettings += string.Format("{0} Username", IDComponent.Utility.Util.ProductName) + ": " + strReportUserName + '\n';
                 }
                 strSystemSettings += string.Format("CPU Throttle : {0}%", objUtil.GetCPUThrottleValue()) + '\n';
 
