@@ -573,7 +573,8 @@ namespace UserControls.Custom
                             var lstDirPath = strDir.Substring(0, strDir.Length - 1);
                             // The saved path must lie below the expanded folder, not be that
                             // folder itself. Only its first level below is kept.
-                            if (lstDirPath.StartsWith(item.ItemPath) && lstDirPath != item.ItemPath)
+                            if (lstDirPath.StartsWith(item.ItemPath) && lstDirPath != item.ItemPath && lstDirPath.Length > item.ItemPath.Length
+                                && (item.ItemPath.EndsWith(Path.DirectorySeparatorChar.ToString()) || lstDirPath[item.ItemPath.Length] == Path.DirectorySeparatorChar))
                             {
                                 lstDirPath = lstDirPath.Substring(item.ItemPath.Length);
                                 if (lstDirPath.StartsWith(Path.DirectorySeparatorChar.ToString()))
@@ -618,7 +619,8 @@ namespace UserControls.Custom
                     else if (File.Exists(strDir) == false)
                     {
                         var lstFilePath = strDir;
-                        if (lstFilePath.StartsWith(item.ItemPath) && lstFilePath != item.ItemPath)
+                        if (lstFilePath.StartsWith(item.ItemPath) && lstFilePath != item.ItemPath && lstFilePath.Length > item.ItemPath.Length
+                            && (item.ItemPath.EndsWith(Path.DirectorySeparatorChar.ToString()) || lstFilePath[item.ItemPath.Length] == Path.DirectorySeparatorChar))
                         {
                             lstFilePath = lstFilePath.Substring(item.ItemPath.Length);
                             if (lstFilePath.StartsWith(Path.DirectorySeparatorChar.ToString()))
