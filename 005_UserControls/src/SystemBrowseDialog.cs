@@ -832,7 +832,7 @@ namespace UserControls
                                 // has a pattern containing "*" followed by the file's last
                                 // extension.
                                 if (lstFilterExtn.Count != 0 && !(lstFilterExtn.Contains("*.*"))
-                                                            && !lstFilterExtn.Any(tmplstErrLine => tmplstErrLine.Contains(string.Format("*{0}", file.Substring(file.LastIndexOf('.'))))))
+                                                            && !lstFilterExtn.Any(tmplstErrLine => tmplstErrLine.Contains(string.Format("*{0}", file.Substring(file.LastIndexOf('.')).ToLowerInvariant()))))
                                 {
                                     continue;
                                 }
@@ -857,6 +857,12 @@ namespace UserControls
             catch (Exception Ex)
             {
                 objUtil.Write_Trace("Error in LocalFolderBrowseDialog.GetSubDirsAndFiles." + Ex.ToString());
+                trvLocalReeview.EndUpdate();
+                expand = false;
+                if (parent != null && parent.Nodes.Count == 0)
+                {
+                    parent.Nodes.Add("Folder");
+                }
             }
         }
 
@@ -897,10 +903,7 @@ namespace UserControls
                 // vaultDetails and written back as one Unicode file.
                 if (File.Exists(pathST))
                 {
-                    objUtil.Write_Trace("SystemBrowseDialog.SaveMapDetails: Deleting file " + pathST);
                     objUtil.Read_File(objUtil.APPDATA_PATH + g + "\\" + UserEmail + "\\" + V360Id + "\\", "MapIMDet.txt", ref allDetails);
-
-                    IDComponent.Utility.Util.DeleteFileEx(pathST); 
                 }
 
 
@@ -930,6 +933,11 @@ namespace UserControls
                     }
                 }
 
+                if (File.Exists(pathST))
+                {
+                    objUtil.Write_Trace("SystemBrowseDialog.SaveMapDetails: Deleting file " + pathST);
+                    IDComponent.Utility.Util.DeleteFileEx(pathST);
+                }
                 objUtil.WriteFile_Append(objUtil.APPDATA_PATH + g + "\\" + UserEmail + "\\" + V360Id + "\\", "MapIMDet.txt", vaultDetails, UnicodeEncoding.Unicode);
                 objUtil.Write_Trace("SystemBrowseDialog.SaveMapDetails: Details saved to file " + pathST);
             }
