@@ -140,7 +140,7 @@ public class PleaseWait : Form
 
         // A new timer is created on each call. closePleaseWaitMessage and timer2_Tick only disable
         // the timer held in tPleaseWait.
-        tPleaseWait = new Timer
+        tPleaseWait = new Timer(components)
         {
             Interval = 500
         };
@@ -311,6 +311,8 @@ public class PleaseWait : Form
         // The flag is set before Close so the code that opened this form can tell that the user
         // dismissed it.
         Globals.CloseWaitMessage = true;
+        tPleaseWait?.Stop();
+        timer2?.Stop();
         Close();
     }
 
