@@ -202,7 +202,7 @@ namespace PriroNia
             bool isDone = false; //needed to test if the creation of the cmd shortcut is done
 
             //need to know this setting befor calling preinstall
-            if (Globals.HeavyBidInstallRunAs.ToLower() == "admin")
+            if (Globals.HeavyJobInstallRunAs.ToLower() == "admin")
             {
                 isDone = true;
             }
@@ -261,7 +261,7 @@ namespace PriroNia
             bool isDone = false; //needed to test if the creation of the cmd shortcut is done
 
             //need to know this setting befor calling preinstall
-            if (Globals.HeavyBidInstallRunAs.ToLower() == "admin")
+            if (Globals.ComputerEaseInstallRunAs.ToLower() == "admin")
             {
                 isDone = true;
             }
