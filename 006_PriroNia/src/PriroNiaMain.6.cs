@@ -382,7 +382,7 @@ namespace PriroNia
                         {
                             try
                             {
-                                if (ProcessDownloadRow.Cells[0].Value.ToString().Contains(checkInstall_ID) == true)
+                                if (ProcessDownloadRow.Cells[0].Value.ToString() == checkInstall_ID)
                                 {
                                     ProcessDownloadRow.DefaultCellStyle.BackColor = Color.FromArgb(222, 255, 222);
                                     ProcessDownloadRow.DefaultCellStyle.ForeColor = Color.Black;
@@ -471,13 +471,13 @@ namespace PriroNia
                                         {
                                             string[] sv_Download_Version = ProcessDownloadRow.Cells[4].Value.ToString().Split(Convert.ToChar("."));
                                             string[] sv_Installed_Version = ProcessInstalled.Cells[3].Value.ToString().Split(Convert.ToChar("."));
-                                            if (Int32.Parse(sv_Download_Version[0]) >= Int32.Parse(sv_Installed_Version[0]))
+                                            if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 1) >= 0)
                                             {
-                                                if (Int32.Parse(sv_Download_Version[1]) >= Int32.Parse(sv_Installed_Version[1]))
+                                                if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 2) >= 0)
                                                 {
-                                                    if (Int32.Parse(sv_Download_Version[2]) >= Int32.Parse(sv_Installed_Version[2]))
+                                                    if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 3) >= 0)
                                                     {
-                                                        if (Int32.Parse(sv_Download_Version[3]) >= Int32.Parse(sv_Installed_Version[3]))
+                                                        if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 4) >= 0)
                                                         {
                                                             if (ProcessDownloadRow.Cells[4].Value.ToString().ToLower() != ProcessInstalled.Cells[3].Value.ToString().ToLower())
                                                             {
@@ -610,13 +610,13 @@ namespace PriroNia
                                                     {
                                                         string[] sv_Download_Version = ProcessDownloadRow.Cells[4].Value.ToString().Split(Convert.ToChar("."));
                                                         string[] sv_Installed_Version = ProcessInstalled.Cells[4].Value.ToString().Split(Convert.ToChar("."));
-                                                        if (Int32.Parse(sv_Download_Version[0]) >= Int32.Parse(sv_Installed_Version[0]))
+                                                        if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 1) >= 0)
                                                         {
-                                                            if (Int32.Parse(sv_Download_Version[1]) >= Int32.Parse(sv_Installed_Version[1]))
+                                                            if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 2) >= 0)
                                                             {
-                                                                if (Int32.Parse(sv_Download_Version[2]) >= Int32.Parse(sv_Installed_Version[2]))
+                                                                if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 3) >= 0)
                                                                 {
-                                                                    if (Int32.Parse(sv_Download_Version[3]) >= Int32.Parse(sv_Installed_Version[3]))
+                                                                    if (CompareVersionParts(sv_Download_Version, sv_Installed_Version, 4) >= 0)
                                                                     {
                                                                         if (ProcessDownloadRow.Cells[4].Value.ToString().ToLower() != ProcessInstalled.Cells[4].Value.ToString().ToLower())
                                                                         {
@@ -814,6 +814,20 @@ namespace PriroNia
 
             Globals.ReadyForDownloads = true;
             SetWait(false, "", "", "");
+        }
+
+        private static int CompareVersionParts(string[] first, string[] second, int partCount)
+        {
+            for (int i = 0; i < partCount; i++)
+            {
+                int a = i < first.Length ? Int32.Parse(first[i]) : 0;
+                int b = i < second.Length ? Int32.Parse(second[i]) : 0;
+                if (a != b)
+                {
+                    return a.CompareTo(b);
+                }
+            }
+            return 0;
         }
 
         private void SetTables()
