@@ -469,6 +469,10 @@ namespace AdvanceBackup
                 }
                 sqlServerControl.ApplicationDetails = ApplicationDetails;
                 // The scheduler and version events are subscribed on every click, before Launch.
+                sqlServerControl.LaunchSchedulerScreen -= new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
+                sqlServerControl.RefreshSchedulerScreen -= new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
+                sqlServerControl.VersionInfoVisibleChanged -= new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
+                sqlServerControl.StopServicePolling -= new EventHandler<IDComponent.Utility.Util.StatusEventArgs>(Control1_StopServicePolling);
                 sqlServerControl.LaunchSchedulerScreen += new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
                 sqlServerControl.RefreshSchedulerScreen += new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
                 sqlServerControl.VersionInfoVisibleChanged += new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
@@ -552,6 +556,9 @@ namespace AdvanceBackup
                     l_btnSelectedButton.Enabled = false;
                 }
                 exchangeServerControl.ApplicationDetails = ApplicationDetails;
+                exchangeServerControl.LaunchSchedulerScreen -= new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
+                exchangeServerControl.RefreshSchedulerScreen -= new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
+                exchangeServerControl.VersionInfoVisibleChanged -= new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
                 exchangeServerControl.LaunchSchedulerScreen += new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
                 exchangeServerControl.RefreshSchedulerScreen += new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
                 exchangeServerControl.VersionInfoVisibleChanged += new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
@@ -619,6 +626,9 @@ namespace AdvanceBackup
                     l_btnSelectedButton.Enabled = false;
                 }
 
+                oracleServerControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
+                oracleServerControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
+                oracleServerControl1.VersionInfoVisibleChanged -= new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
                 oracleServerControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
                 oracleServerControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
                 oracleServerControl1.VersionInfoVisibleChanged += new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
@@ -693,6 +703,9 @@ namespace AdvanceBackup
                 bool l_isbackup = sender.Equals(btnExchBrickBackup_AdvBkpfrm);
                 CurrentScreen = l_isbackup ? AdvanceScreen.ExchangeBrickBackup : AdvanceScreen.ExchangeBrickRestore;
 
+                exchBrickControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
+                exchBrickControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
+                exchBrickControl1.VersionInfoVisibleChanged -= new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
                 exchBrickControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
                 exchBrickControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
                 exchBrickControl1.VersionInfoVisibleChanged += new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
@@ -765,6 +778,9 @@ namespace AdvanceBackup
                 }
                 bool l_isbackup = sender.Equals(btnSharePtBackup_AdvBkpfrm);
                 CurrentScreen = l_isbackup ? AdvanceScreen.SharePointBackup : AdvanceScreen.SharePointRestore;
+                sharePointControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
+                sharePointControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
+                sharePointControl1.VersionInfoVisibleChanged -= new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
                 sharePointControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(this.Control_LaunchSchedulerScreen);
                 sharePointControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(this.Control_RefreshSchedulerScreen);
                 sharePointControl1.VersionInfoVisibleChanged += new EventHandler<VersionInfoArgs>(Control_VersionInfoVisibleChanged);
