@@ -65,6 +65,9 @@ namespace AdvanceBackup
 				bool isBackup = sender.Equals(btnSysStateBackup_AdvBkpfrm);
                 CurrentScreen = isBackup ? AdvanceScreen.SysStateBackup : AdvanceScreen.SysStateRestore;
 
+				systemStateControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
+				systemStateControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
+				systemStateControl1.VersionInfoVisibleChanged -= Control_VersionInfoVisibleChanged;
 				systemStateControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
 				systemStateControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
 				systemStateControl1.VersionInfoVisibleChanged += Control_VersionInfoVisibleChanged;
@@ -420,6 +423,10 @@ namespace AdvanceBackup
 
                 bool isBackup = sender.Equals(btnHyperVBackup_AdvBkpfrm);
                 CurrentScreen = isBackup ? AdvanceScreen.HyperVBackup : AdvanceScreen.HyperVRestore;
+                hyperVControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
+                hyperVControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
+                hyperVControl1.VersionInfoVisibleChanged -= Control_VersionInfoVisibleChanged;
+                hyperVControl1.StopServicePolling -= Control1_StopServicePolling;
                 hyperVControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
                 hyperVControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
                 hyperVControl1.VersionInfoVisibleChanged += Control_VersionInfoVisibleChanged;
@@ -560,6 +567,10 @@ namespace AdvanceBackup
 
                 bool isBackup = sender.Equals(btnVMWareBackup_AdvBkpfrm);
                 CurrentScreen = isBackup ? AdvanceScreen.VMwareBackup : AdvanceScreen.VMwareRestore;
+                vMwareControl1.LaunchSchedulerScreen -= new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
+                vMwareControl1.RefreshSchedulerScreen -= new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
+                vMwareControl1.VersionInfoVisibleChanged -= Control_VersionInfoVisibleChanged;
+                vMwareControl1.StopServicePolling -= Control1_StopServicePolling;
                 vMwareControl1.LaunchSchedulerScreen += new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
                 vMwareControl1.RefreshSchedulerScreen += new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
                 vMwareControl1.VersionInfoVisibleChanged += Control_VersionInfoVisibleChanged;
@@ -639,6 +650,10 @@ namespace AdvanceBackup
 
                 bool isBackup = sender.Equals(btnOffice365Backup_AdvBkpfrm);
                 CurrentScreen = isBackup ? AdvanceScreen.Office365Backup : AdvanceScreen.Office365Restore;
+                office365Control1.LaunchSchedulerScreen -= new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
+                office365Control1.RefreshSchedulerScreen -= new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
+                office365Control1.VersionInfoVisibleChanged -= Control_VersionInfoVisibleChanged;
+                office365Control1.StopServicePolling -= Control1_StopServicePolling;
                 office365Control1.LaunchSchedulerScreen += new LaunchScheduleHandler(Control_LaunchSchedulerScreen);
                 office365Control1.RefreshSchedulerScreen += new RefreshScheduleHandler(Control_RefreshSchedulerScreen);
                 office365Control1.VersionInfoVisibleChanged += Control_VersionInfoVisibleChanged;
