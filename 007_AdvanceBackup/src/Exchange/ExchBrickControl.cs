@@ -552,9 +552,10 @@ namespace AdvanceBackup.Exchange
                 pinfo.RedirectStandardOutput = true;
                 Process ps = Process.Start(pinfo);
                 var output = ps.StandardOutput;
+                output.ReadToEnd();
                 // This polls until the child exits, so the caller blocks for the whole run, which
-                // on the UI thread freezes the screen. Standard output is redirected but never
-                // read.
+                // on the UI thread freezes the screen. Standard output is redirected and drained
+                // before the wait.
                 while (true)
                 {
                     System.Threading.Thread.Sleep(1);
@@ -600,7 +601,7 @@ namespace AdvanceBackup.Exchange
 
                 try
                 {
-                    File.CreateText(applicationpath + @"\" + IBCOMMON + @"\Session\" + BRICKRESTORE);
+                    File.CreateText(applicationpath + @"\" + IBCOMMON + @"\Session\" + BRICKRESTORE).Dispose();
                 }
                 catch (Exception)
                 {
@@ -1897,9 +1898,11 @@ namespace AdvanceBackup.Exchange
                 }
 
                 brickvalue.sUsersname = sTemp3;
-                brickvalue.lexchversion = (int)ExchVersion;
+                brickvalue.lexchversion = (ExchVersion == 2013) ? 2010 : (int)ExchVersion;
 
                 string combSet = brickvalue.sBackupSetName + '\x08' + '\x08' + brickvalue.sServerName + '\x08' + '\x08' + brickvalue.sDomainName + '\x08' + '\x08' + brickvalue.sSelectAll + '\x08' + '\x08' + brickvalue.sDatawise + '\x08' + '\x08' + brickvalue.sMessageWise + '\x08' + '\x08' + brickvalue.sSearchingOption + '\x08' + '\x08' + brickvalue.sFromDate + '\x08' + '\x08' + brickvalue.sToDate + '\x08' + '\x08' + brickvalue.sSubject + '\x08' + '\x08' + brickvalue.sAttachment + '\x08' + '\x08' + brickvalue.sUsersname + '\x08' + '\x08' + brickvalue.sFoldersname + '\x08' + '\x08' + brickvalue.lexchversion;
+                if (ExchVersion == 2010 || ExchVersion == 2013)
+                    combSet = combSet + '\x08' + '\x08' + txtExBrickTmpPath.Text + @"\" + IBIDEXCHBRICKBKSET + @"\";
 
                 if (IsBackupOp == true)
                 {
