@@ -36,10 +36,10 @@ namespace AdvanceBackup
         private static extern long GetBackupRestoreRegistered([MarshalAs(UnmanagedType.LPWStr)] string wszServername, [MarshalAs(UnmanagedType.LPWStr)] string wszRegisterApps);
 
         [DllImport("ExchangeAPI.dll", EntryPoint = "GetInstanceNames")]
-        private static extern long GetInstanceNames(string wszServername, string wszAnnotation, [MarshalAs(UnmanagedType.LPWStr)] string wszInstancenames);
+        private static extern long GetInstanceNames([MarshalAs(UnmanagedType.LPWStr)] string wszServername, [MarshalAs(UnmanagedType.LPWStr)] string wszAnnotation, [MarshalAs(UnmanagedType.LPWStr)] string wszInstancenames);
 
         [DllImport("ExchangeAPI.dll", EntryPoint = "GetDatabaseDisplaynames")]
-        private static extern long GetDatabaseDisplaynames(string wszServername, string wszAnnotation, string wszInstancenames, [MarshalAs(UnmanagedType.LPWStr)] string wszDatabasename);
+        private static extern long GetDatabaseDisplaynames([MarshalAs(UnmanagedType.LPWStr)] string wszServername, [MarshalAs(UnmanagedType.LPWStr)] string wszAnnotation, [MarshalAs(UnmanagedType.LPWStr)] string wszInstancenames, [MarshalAs(UnmanagedType.LPWStr)] string wszDatabasename);
 
         [DllImport("kernel32", EntryPoint = "GetPrivateProfileString")]
         private static extern int GetPrivateProfileString(string section, string key, string def, System.Text.StringBuilder retVal, int size, string filePath);
@@ -582,6 +582,7 @@ namespace AdvanceBackup
                         string StrDBNOdb = "BKP INFO OF->" + m_StrgGrp;
                         string keyName = "NODB";
                         util.ReadUserProfile(m_IndexSectionName, "ExchBackupINI.ini", StrDBNOdb, keyName, ref StrNOdb);
+                        sDBList = string.Empty;
 
                         //Fill DB list
                         if (StrNOdb.Length >= 1)
@@ -596,9 +597,7 @@ namespace AdvanceBackup
                                 sDBList = sDBName + IDComponent.Utility.Util.chSep + sDBList + IDComponent.Utility.Util.chSep;
                             }
                         }
-                        // A group whose NODB is missing still gets an entry, holding an empty list
-                        // when it is the first group, or the previous group's list when it is not,
-                        // because sDBList is only reset inside the NODB branch.
+                        // A group whose NODB is missing still gets an entry, holding an empty list.
                         Exchgangeinfo.Add(m_StrgGrp, sDBList);
                     }
                     Exchgangeinfo.Add(sServername, ssg);

@@ -100,12 +100,24 @@ int64_t GetBackupRestoreRegistered(uint16_t *server, uint16_t *annotations)
     return 0;
 }
 
-int64_t GetInstanceNames(const char *server, const char *annotation, uint16_t *instances)
+/* Copies a caller's wide string into text, within LINE characters. */
+static const char *narrow(const uint16_t *wide, char *text)
 {
-    return names(server, NULL, 1, instances);
+    size_t i;
+    for (i = 0; wide[i] && i + 1 < LINE; i++)
+        text[i] = (char)wide[i];
+    text[i] = 0;
+    return text;
 }
 
-int64_t GetDatabaseDisplaynames(const char *server, const char *annotation, const char *instance, uint16_t *databases)
+int64_t GetInstanceNames(const uint16_t *server, const uint16_t *annotation, uint16_t *instances)
 {
-    return names(server, instance, 2, databases);
+    char name[LINE];
+    return names(narrow(server, name), NULL, 1, instances);
+}
+
+int64_t GetDatabaseDisplaynames(const uint16_t *server, const uint16_t *annotation, const uint16_t *instance, uint16_t *databases)
+{
+    char name[LINE], group[LINE];
+    return names(narrow(server, name), narrow(instance, group), 2, databases);
 }
