@@ -888,9 +888,9 @@ namespace AdvanceBackup.HyperV
         }
 
         /// <summary>
-        /// Returns the cloud set's data file split into non-blank CRLF lines. It always reads the
-        /// base set name, never the "[Local]" one, and returns an empty list when there is nothing
-        /// to read.
+        /// Returns the data file of the set for the current mode split into non-blank CRLF lines.
+        /// Local-only mode reads the "[Local]" set, and it returns an empty list when there is
+        /// nothing to read.
         /// </summary>
         private List<string> ReadBackupSetData()
         {
@@ -900,7 +900,7 @@ namespace AdvanceBackup.HyperV
             try
             {
                 utilObj = new IDComponent.Utility.Util(ApplicationDetails.AppDataPath, ApplicationDetails.ExePath);
-                string filename = utilObj.GetBackupsetFilename(hyperVBkset, ApplicationDetails.UserName,false);
+                string filename = utilObj.GetBackupsetFilename(BackupTypeValue == BackupType.LocalBackup ? hyperVBkset + "[Local]" : hyperVBkset, ApplicationDetails.UserName,false);
                 if (!string.IsNullOrEmpty(filename) && utilObj.Read_File(string.Format("{0}\\{1}\\{2}\\", ApplicationDetails.AppDataPath, "IBCOMMON", ApplicationDetails.UserName), filename + "_bkpdata.txt", ref strXMLData))
                 {
                     checkedRows = strXMLData.Trim().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -1442,7 +1442,7 @@ namespace AdvanceBackup.HyperV
                 Util.DeleteFileEx(restorePath + "\\hypvrest.txt");  // It can publish the Hypvrest if the same restore trying to restore after cancel.
                 if (!File.Exists(strhypvrstLaunchStatus))
                 {
-                    File.CreateText(strhypvrstLaunchStatus);
+                    File.CreateText(strhypvrstLaunchStatus).Dispose();
                 }
 
                 string tempfilepath = string.Format("{0}\\{1}", ApplicationDetails.AppDataPath, "HypervInput.dat");
@@ -1581,7 +1581,7 @@ namespace AdvanceBackup.HyperV
 
                 Process theSecondProcess =
                 Process.Start(apacheProcess);
-                System.IO.StreamReader myOutput = theSecondProcess.StandardOutput;
+                theSecondProcess.BeginOutputReadLine();
 
                 //BEGIN  hyperV processing
                 do
