@@ -703,7 +703,11 @@ namespace AdvanceBackup.Office365
                 EnableDisableCtrl(true);
                 lblRestoreProgress.Visible = false;
                 IsRestoreInProgress = false;
-                if (rbRestoreLocal.Checked)
+                if (e.Error != null)
+                {
+                    MessageBoxForm.Show("Office 365 restore failed.");
+                }
+                else if (rbRestoreLocal.Checked)
                 {
                     if (MessageBoxForm.Show("Office 365 restore completed.", MessageBoxFormButtons.OKCancel) == DialogResult.OK)
                     {
@@ -943,6 +947,7 @@ namespace AdvanceBackup.Office365
             catch (Exception ex)
             {
                 objUtil.Write_Trace("Error in Office365Control.bgWorkerRestore_DoWork: " + ex.ToString());                
+                throw;
             }
         }
 
