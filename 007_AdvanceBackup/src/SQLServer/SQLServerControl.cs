@@ -57,7 +57,8 @@ namespace AdvanceBackup.SQLServer
         private string TraceFile = "SQLAttachTraceFile.txt";
         private string OutputLog = "SQLAttachLog.txt";
         private string ErrorLog = "SQLErrorAttachFile.txt";
-        private bool restCompleted = true;
+        private volatile bool restCompleted = true;
+        private volatile bool restAborted = false;
         #endregion
 
         #region --Constructor--
@@ -687,6 +688,8 @@ namespace AdvanceBackup.SQLServer
 
         void Instance_ServerStopped(object sender, EventArgs e)
         {
+            restAborted = true;
+            restCompleted = true;
             EnableDisableCtrl(true);
             lblRestoreProgress.Visible = false;
             IsRestoreInProgress = false;
@@ -727,7 +730,7 @@ namespace AdvanceBackup.SQLServer
                                     }
                                     txtDataFileName.Text = tmpDmpDetails.sDMPDataPath;
                                     txtLogFileName.Text = tmpDmpDetails.sDMPLogPath;
-                                    if (tmpDmpDetails.sRstDataName != null)
+                                    if (tmpDmpDetails.sRstDataBaseName != null && tmpDmpDetails.sRstDataBaseName.Length >= 2)
                                     {
                                         // The surrounding brackets are stripped. For example,
                                         // "[Sales]" gives "Sales".
@@ -1171,6 +1174,7 @@ namespace AdvanceBackup.SQLServer
                 }
 
                 lstSqlRestoreStatus.Clear();
+                restAborted = false;
                 // Controls stay disabled until the worker completes or the service stops.
                 EnableDisableCtrl(false);
                 bgWorkerRestore.RunWorkerAsync(dmpList);
@@ -1509,8 +1513,12 @@ namespace AdvanceBackup.SQLServer
                 {
                     localTag = "[Local]";
                 }
+                else if (rbBothBackup.Checked)
+                {
+                    localTag = "[Both]";
+                }
 
-                // The set name is rebuilt as it was saved. Only "[Local]" is added here.
+                // The set name is rebuilt as it was saved, with "[Local]" or "[Both]" added.
                 string sBkpSet = string.Format("{0}({1}){2}", Constants.SQL_BKPSET, m_strServerName.Replace("\\", "##"), localTag);
 
                 if (MessageBoxForm.Show(Util.GetMsg(UserControlUtility.GetLocalizedMessage("MSG_BKPSET_DELETE"), sBkpSet), string.Empty, MessageBoxFormButtons.YesNo) != DialogResult.Yes)
@@ -1951,6 +1959,7 @@ namespace AdvanceBackup.SQLServer
                             // trace log, so the log never holds it in clear text.
                             sLogParts[2] = "****";
                             util.Write_Trace("sTempCmds: " + string.Join("\u0008", sLogParts));
+                            restCompleted = false;  
                             TCPClientWrapper.Instance.SendMessage(new SQLRestore(tmpDmpDetails.sDMPName, sRestoreCmd, tmpDmpDetails.sOriginalUncPath));
 
                             if (StopServicePolling != null)
@@ -1961,14 +1970,17 @@ namespace AdvanceBackup.SQLServer
                             // reply for this dump and sets restCompleted back to true. So only one
                             // restore is outstanding at a time, and the next dump is sent only
                             // after the previous one answers. If no reply arrives, the loop keeps
-                            // polling every second.
-                            restCompleted = false;  
-                            while (!restCompleted)
+                            // polling every second until the service stops.
+                            while (!restCompleted && !restAborted)
                             {
                                 Application.DoEvents();
                                 System.Threading.Thread.Sleep(1000);
                             }
                             restCompleted = true;
+                            if (restAborted)
+                            {
+                                return;
+                            }
                         }
                     }
                 }
