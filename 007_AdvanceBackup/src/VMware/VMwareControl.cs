@@ -444,7 +444,7 @@ namespace AdvanceBackup.VMWare
                 int IPCount = 0;
                 foreach (KeyValuePair<string, List<string>> DCPair in VMwDictDataCenter)
                 {
-                    childrenNode = new TreeNode(lstVM[DataCenterCount]);
+                    childrenNode = new TreeNode(DCPair.Key);
                     childrenNode.Tag = new string[] { string.Empty, string.Empty };
                     this.treeListViewCtrl1.TreeView.Nodes.Add(childrenNode);
 
@@ -1686,6 +1686,9 @@ namespace AdvanceBackup.VMWare
                                 Util.DeleteFileEx(incstatus);
 
                             ShellExeVMRestore(exefile, strvmdkargsToDisplay, strVMVersion);
+
+                            if (File.Exists(src_path + "psd.txt"))
+                                Util.DeleteFileEx(src_path + "psd.txt");
 
                             string sStatus = string.Empty;
                             if (!File.Exists(incstatus))
