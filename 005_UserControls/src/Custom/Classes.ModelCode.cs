@@ -572,7 +572,7 @@ namespace UserControls.Custom
                             // Only entries strictly below this node matter. For example, with node
                             // C:\Data and entry C:\Data\A\B\, the relative part A\B is cut to \A\,
                             // the first level under the node.
-                            if (strpath.StartsWith(nodePath) && strpath != nodePath)
+                            if (strpath.StartsWith(nodePath.TrimEnd('\\') + "\\") && strpath != nodePath)
                             {
                                 strpath = strpath.Substring(node.ItemPath.Length);
                                 if (strpath.StartsWith("\\"))
@@ -632,7 +632,7 @@ namespace UserControls.Custom
                         // The same prefix rule applies to file entries. For C:\Data and
                         // C:\Data\A\f.txt, the relative part becomes the folder \A\, and for
                         // C:\Data\f.txt it becomes the file \f.txt.
-                        if (strfilepath.StartsWith(nodePath) && strfilepath != nodePath)
+                        if (strfilepath.StartsWith(nodePath.TrimEnd('\\') + "\\") && strfilepath != nodePath)
                         {
                             strfilepath = strfilepath.Substring(node.ItemPath.Length);
                             if (strfilepath.StartsWith("\\"))
