@@ -2629,6 +2629,7 @@ namespace BrimeRel
                     threadStart = new System.Threading.ThreadStart(() => { LaunchAdvThread(); });
                 }
                 thread = new System.Threading.Thread(threadStart);
+                thread.IsBackground = true;
                 thread.Start();
             }
             catch (Exception ex)
