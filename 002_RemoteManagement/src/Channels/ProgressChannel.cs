@@ -70,6 +70,8 @@ namespace RemoteManagement.Channels
             {
                 do
                 {
+                    try
+                    {
                     bgOperationString = httpcall(command, parameters1, RemoteUtil.UseHttps ? "POST" : "GET");
                     if (!string.IsNullOrEmpty(bgOperationString))
                     {
@@ -127,6 +129,12 @@ namespace RemoteManagement.Channels
                         }
 
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed poll is traced and the next poll goes ahead.
+                        RemoteLog.Write_Trace("ProgressChannel StartPolling: " + ex.Message);
+                    }
                     // One request every five seconds; Stop is checked only after the sleep.
                     Thread.Sleep(5000);
                 } while (!this.Stop);
@@ -136,8 +144,7 @@ namespace RemoteManagement.Channels
             }
             finally
             {
-                // Any exception ends the loop silently; this trace is the only sign the channel
-                // stopped.
+                // This trace is the only sign the channel stopped.
                 RemoteLog.Write_Trace(Username + "  " + Profilename + " prgschannel stopped");
             }
              
