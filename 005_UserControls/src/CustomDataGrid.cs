@@ -1294,6 +1294,12 @@ namespace UserControls
 
         #region AddPath
 
+        private static bool IsSameOrUnderPath(string path, string folder)
+        {
+            string root = folder.TrimEnd('\\', '/');
+            return path.Equals(folder) || path.StartsWith(root + "\\") || path.StartsWith(root + "/");
+        }
+
         /// <summary>
         /// This will remove all the child nodes if the parent folder is added to the list
         /// </summary>
@@ -1302,12 +1308,12 @@ namespace UserControls
         {
             try
             {
-                // A match here is any path containing item as a substring, not only paths beneath
-                // it. Both _items and pathcollection are filtered the same way.
-                List<string> dupPaths = this._items.Cast<string>().Where(path => path.Contains(item)).ToList();
+                // A match here is item itself or a path beneath it. Both _items and pathcollection
+                // are filtered the same way.
+                List<string> dupPaths = this._items.Cast<string>().Where(path => IsSameOrUnderPath(path, item)).ToList();
                 ExtendedList<string> new_items = new ExtendedList<string>(this._items.ToList().Except(dupPaths).ToList());
                 
-                List<FileDetails> filedetails = pathcollection.Cast<FileDetails>().Where(filedetail => filedetail.Path.Contains(item)).ToList();
+                List<FileDetails> filedetails = pathcollection.Cast<FileDetails>().Where(filedetail => IsSameOrUnderPath(filedetail.Path, item)).ToList();
                 pathcollection = pathcollection.Except(filedetails).ToList();
 
                 // _items is swapped for a new list, and events are subscribed on it again. The
@@ -1807,7 +1813,7 @@ namespace UserControls
                             // When a dropped folder or drive contains entries already in the set,
                             // those entries are removed before the folder is added. Otherwise, the
                             // new folder may complete its parent, and the parent check runs.
-                            if (_items.Any(strpath => strpath.Contains(item_to_add)))
+                            if (_items.Any(strpath => IsSameOrUnderPath(strpath, item_to_add)))
                             {
                                 RemoveChildPaths(item_to_add);
                                 _items.Add(item_to_add);
