@@ -57,9 +57,13 @@ namespace Tests.BrimeRel
             return value;
         }
 
-        /// <summary>Starts BrimeRel.exe under mono-service and waits until OnStart has run its set-up.</summary>
-        private static void RunService(Func<bool> done)
+        /// <summary>
+        /// Starts BrimeRel.exe under mono-service and waits until OnStart has run its set-up; then
+        /// kills it, or sends it the stop signal and says whether it ended within 20 s.
+        /// </summary>
+        private static bool RunService(Func<bool> done, bool stopBySignal = false)
         {
+            bool ended = false;
             string lockFile = Path.Combine(Path.GetTempPath(), "brimerel-test-" + Guid.NewGuid().ToString("N") + ".lock");
             var start = new ProcessStartInfo("mono-service", "-l:" + lockFile + " -d:" + ExeFolder + " BrimeRel.exe") { UseShellExecute = false };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -73,11 +77,24 @@ namespace Tests.BrimeRel
             {
                 if (File.Exists(lockFile))
                 {
-                    try { Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim())).Kill(); }
-                    catch (ArgumentException) { }
+                    string pid = File.ReadAllText(lockFile).Trim();
+                    if (stopBySignal)
+                    {
+                        Process.Start("kill", pid).WaitForExit();
+                        // The service is not this process's child: it has ended once it is gone or a zombie.
+                        for (int i = 0; i < 200 && !ended; i++, Thread.Sleep(100))
+                        {
+                            try { ended = File.ReadAllText("/proc/" + pid + "/stat").Split(')')[1].Trim().StartsWith("Z"); }
+                            catch (IOException) { ended = true; }
+                        }
+                    }
+                    if (!ended)
+                        try { Process.GetProcessById(int.Parse(pid)).Kill(); }
+                        catch (ArgumentException) { }
                     File.Delete(lockFile);
                 }
             }
+            return ended;
         }
 
         [Fact]
@@ -95,13 +112,14 @@ namespace Tests.BrimeRel
         }
 
         [Fact]
-        public void StartUpSetsTheExecutionPolicyAndTheCpuThrottleDefault()
+        public void StartUpSetsTheExecutionPolicyAndTheCpuThrottleDefaultAndTheStopSignalEndsTheService()
         {
             Registry.LocalMachine.DeleteSubKeyTree(PolicyKey, false);
             new Util(Util.GetLocalPath(), ExeFolder).WriteUserProfile(Common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"),
                 ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), "CPUTHROTTLE", string.Empty);
 
-            RunService(() => ReadCommonIni("CPUTHROTTLE") == "100");
+            // The default is written last in OnStart, after the worker loops have started.
+            Assert.True(RunService(() => ReadCommonIni("CPUTHROTTLE") == "100", true), "the service did not end on its stop signal");
 
             Assert.Equal("100", ReadCommonIni("CPUTHROTTLE"));
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(PolicyKey))
