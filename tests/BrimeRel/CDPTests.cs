@@ -128,6 +128,13 @@ namespace Tests.BrimeRel
             Assert.True(WaitFor(() => Records().SequenceEqual(new[] { watched + "c.txt" })));
             Assert.Contains(Util.ConvertToWinPath(watched + "c.txt"), CdpList());
             Assert.DoesNotContain("b.txt", CdpList());
+
+            // A file gone before its batch is processed is skipped; the rest of the batch still goes.
+            string outside = watched.TrimEnd('/') + "-d.txt";
+            File.WriteAllText(outside, "x");
+            Func<string, CDPAccountInfo> added = path => new CDPAccountInfo { BackupSetName = "Default BackupSet_" + profile, UserName = Account, ProfileName = profile, ChangeType = CDPChangeType.Added, ModifiedFileName = path };
+            typeof(CDPUtil).GetMethod("ProcessCDPFileFoundList", Private).Invoke(cdp, new object[] { new CDPModifiedObject(new List<CDPAccountInfo> { added(watched + "gone.txt"), added(outside) }, true) });
+            Assert.True(WaitFor(() => Records().Contains(outside)));
         }
 
         [Fact]
@@ -184,6 +191,7 @@ namespace Tests.BrimeRel
             Util.DeleteFileEx(common + "ExcludeWldFile.txt");
             Util.Delete(true, common + Account);
             Directory.Delete(watched, true);
+            File.Delete(watched.TrimEnd('/') + "-d.txt");
             CDPBkpsetUtil.Instance.RefreshCDPDictionary();
         }
     }
