@@ -507,7 +507,8 @@ namespace Tests.RemoteManagement
                     run.OpenBrowser("b1");
                     Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
                     run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"archivecleanup\" cmd=\"cleanup\" arch_cleanup_checked=\"1\" freq_days=\"30\" freq_percent=\"10\"/>"));
-                    run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"scheduler\" bksetname=\"" + set + "\" email=\"rm@example.com\"/>"));
+                    // The first record deletes its own schedule only.
+                    run.Browser("push", "cname", run.Channel("b1_req"), "content", Util.EncryptContent("<item channel=\"scheduler\" bksetname=\"Other\" freq=\"\"/>\r\n<item channel=\"scheduler\" bksetname=\"" + set + "\" email=\"rm@example.com\"/>"));
                     Assert.True(RelayRun.WaitFor(() => System.IO.File.Exists(schedules) && System.IO.File.ReadAllText(schedules).Contains("rm@example.com"), 30), "the schedule was not written");
                     Assert.Contains("bksetname=\"" + set + "\"", System.IO.File.ReadAllText(schedules));
                 }
