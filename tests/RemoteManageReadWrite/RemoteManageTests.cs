@@ -176,13 +176,14 @@ namespace Tests.RemoteManageReadWrite
         public void Command5MergesExplorersPathsIntoTheSetAndTellsTheService()
         {
             Directory.CreateDirectory(dir + "docs");
-            util.WriteBackupSetContent(Set("Default BackupSet"), account, dir + "docs/a.txt\r\n" + dir + "docs/b.txt\r\n" + dir + "keep.txt");
+            util.WriteBackupSetContent(Set("Default BackupSet"), account, dir + "docs/a.txt\r\n" + dir + "docs/b.txt\r\n" + dir + "docs2/c.txt\r\n" + dir + "keep.txt");
             WriteRequest("Request", "Default BackupSet", dir + "docs", dir + "new.txt", dir + "keep.txt");
 
             Run("15Request");
 
-            // The folder replaces what it holds; a path already there is not added again.
-            Assert.Equal(new[] { dir + "keep.txt", dir + "docs", dir + "new.txt" }, Content(Set("Default BackupSet")));
+            // The folder replaces what it holds, and not a sibling whose name begins with its own;
+            // a path already there is not added again.
+            Assert.Equal(new[] { dir + "docs2/c.txt", dir + "keep.txt", dir + "docs", dir + "new.txt" }, Content(Set("Default BackupSet")));
             Assert.False(File.Exists(common + account + "/Request.txt"));
             List<TCPMessage> messages = Messages();
             Assert.Contains(messages, m => m is TCPCommand && ((TCPCommand)m).Command == Commands.CHANGEBKPSETNAME && m.Contents == Set("Default BackupSet"));
