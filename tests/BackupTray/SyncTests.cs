@@ -81,8 +81,8 @@ namespace Tests.BackupTray
             SetSync("SyncEnabled", "1");
             StartLinked();
             Set("FILEPATHNAME", Path.GetDirectoryName(typeof(Preferences).Assembly.Location) + Path.DirectorySeparatorChar);
-            // No engine of the tray's runs yet: the loop starts one for the account.
-            Set("bSyncEnabled", false);
+            // Sync is on and no engine of the tray's runs yet: the loop starts one for the account.
+            Assert.True(Get<bool>("bSyncEnabled"));
             Call("StartOrStopSync");
             Process engine = Process.GetProcessById(int.Parse(GetSync("SyncProcID")));
             try
