@@ -143,13 +143,14 @@ namespace Tests.PriroNia
                 Func<string, string, string, string, string, string, string> package = (id, group, file, version, type, location) =>
                     "[Install_ID] " + id + "\n[Install_Group] " + group + "\n[File] " + file + "\n[Version] " + version + "\n[Checksum] " + FileSecurity.GetChecksum(head + "Files/tool.cfg")
                     + "\n[Package_Date] 2026-01-01\n[Install_Date] 2026-01-02\n[Install_Type] " + type + "\n[Location] " + ccd + location + "\n[Launch] \n[Parameters] /quiet\n[Force_Replace] no\n[RunAs] User\n[Other] no\n---\n";
-                File.WriteAllText(head + "FTPCheck-LIVE.ini", package("101", "all", "tool.cfg", "1.0.0.0", "copy", "/Pkg/") + package("102", "all", "tool.cfg", "1.0.0.1", "copy", "/Pkg/")
-                    + package("103", "all", "setup2.exe", "2.0.0.0", "run", "/Pkg2/") + package("104", "othermachine", "other.exe", "1.0.0.0", "run", "/Pkg3/"));
+                File.WriteAllText(head + "FTPCheck-LIVE.ini", package("101", "all", "tool.cfg", "1.0.0.0", "copy", "/Pkg/") + package("102", "all", "tool.cfg", "1.1", "copy", "/Pkg/")
+                    + package("103", "all", "setup2.exe", "2.0.0.0", "run", "/Pkg2/") + package("1010", "othermachine", "other.exe", "1.0.0.0", "run", "/Pkg3/"));
                 Start("/control");
 
                 Click("btnGetInstallInfo_Click");
                 DataGridView offered = Control<DataGridView>("dataGridViewDownloads");
-                Assert.Equal(new[] { "101 YES", "102 NO", "103 NO", "104 NO" }, offered.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells[0].Value + " " + row.Cells[1].Value));
+                // An ID that only holds an installed one ("1010", "101") is not installed; "1.1" is newer than "1.0.0.0".
+                Assert.Equal(new[] { "101 YES", "102 NO", "103 NO", "1010 NO" }, offered.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells[0].Value + " " + row.Cells[1].Value));
 
                 Click("btnGetInstallDownloads_Click");
                 DataGridView picked = Control<DataGridView>("dataGridViewDownloadsFiles");
