@@ -354,6 +354,16 @@ namespace Tests.AdvanceBackup
                 Assert.True(Pump(() => messages.Contains("Office 365 restore completed.")));
             });
             Assert.True(File.Exists(work + "/restored/alice@example.com/Inbox.ofl"));
+
+            // An archive that can't be read makes a failed restore.
+            File.WriteAllText(mailbox + "/Inbox.ofl", "not an archive");
+            Field<RadioButton>(page, "rbRestoreLocal").Checked = true;
+            messages.Clear();
+            WithDialogs(() =>
+            {
+                Call(page, "btnRestore_Click", null, EventArgs.Empty);
+                Assert.True(Pump(() => messages.Contains("Office 365 restore failed.")));
+            });
         }
     }
 }
