@@ -23,8 +23,8 @@ namespace AdvanceBackup
 
 		public event EventHandler<VersionInfoArgs> VersionInfoVisibleChanged
 		{
-			add { z += value; }
-			remove { z -= value; }
+			add { evVersionInfoVisibleChanged += value; }
+			remove { evVersionInfoVisibleChanged -= value; }
 		}
 
 		#endregion
@@ -39,9 +39,9 @@ namespace AdvanceBackup
                 // check, screen change or button state change.
                 if (Util.IsServiceStopped())
                 {
-                    if (t != null)
+                    if (evStopServicesPolling != null)
                     {
-                        t.Invoke(this, new EventArgs());
+                        evStopServicesPolling.Invoke(this, new EventArgs());
                     }
                     return;
                 }
@@ -78,7 +78,7 @@ namespace AdvanceBackup
 				if (systemStateControl1.Launch(isBackup, IsFromLocalBackup))
 				{
                     ShowControl(ControlNames.SystemStateControl);
-					if (v != null)
+					if (evNavigateOptionsTab != null)
 					{
 						pnlHomeScreen.Visible = false;
 						strResourceValue = LocalizationUtility.GetLocalizationString("SYS_STATE_BKP_RST");
@@ -86,7 +86,7 @@ namespace AdvanceBackup
 						// or an empty string.
 						strResourceValue = String.IsNullOrEmpty(strResourceValue) ? "System state backup / restore" : strResourceValue;
 
-						v.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = strResourceValue });
+						evNavigateOptionsTab.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = strResourceValue });
 
 					}
 				}
@@ -99,9 +99,9 @@ namespace AdvanceBackup
 					btn.Enabled = true;
 				}
 
-                if (z != null)
+                if (evVersionInfoVisibleChanged != null)
                 {
-                    z(this, new VersionInfoArgs(false));
+                    evVersionInfoVisibleChanged(this, new VersionInfoArgs(false));
                 }
 			}
 			catch (Exception eX)
@@ -120,9 +120,9 @@ namespace AdvanceBackup
         {
             try
             {
-                if (z != null)
+                if (evVersionInfoVisibleChanged != null)
                 {
-                    z(sender, e);
+                    evVersionInfoVisibleChanged(sender, e);
                 }
             }
             catch
@@ -402,9 +402,9 @@ namespace AdvanceBackup
             {
                 if (Util.IsServiceStopped())
                 {
-                    if (t != null)
+                    if (evStopServicesPolling != null)
                     {
-                        t.Invoke(this, new EventArgs());
+                        evStopServicesPolling.Invoke(this, new EventArgs());
                     }
                     return;
                 }
@@ -436,12 +436,12 @@ namespace AdvanceBackup
                 if (hyperVControl1.Launch(isBackup, IsFromLocalBackup))
                 {
                     ShowControl(ControlNames.HyperVControl);
-                    if (v != null)
+                    if (evNavigateOptionsTab != null)
                     {
                         pnlHomeScreen.Visible = false;
                         // The header here is fixed English text and is not localized.
                         HeaderText = "Hyper-V backup / restore";
-                        v.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
+                        evNavigateOptionsTab.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
 
                     }
                 }
@@ -452,9 +452,9 @@ namespace AdvanceBackup
                     btn.Enabled = true;
                 }
 
-                if (z != null)
+                if (evVersionInfoVisibleChanged != null)
                 {
-                    z(this, new VersionInfoArgs(false));
+                    evVersionInfoVisibleChanged(this, new VersionInfoArgs(false));
                 }
             }
             catch (Exception eX)
@@ -550,9 +550,9 @@ namespace AdvanceBackup
             {
                 if (Util.IsServiceStopped())
                 {
-                    if (t != null)
+                    if (evStopServicesPolling != null)
                     {
-                        t.Invoke(this, new EventArgs());
+                        evStopServicesPolling.Invoke(this, new EventArgs());
                     }
                     return;
                 }
@@ -580,13 +580,13 @@ namespace AdvanceBackup
                 if (vMwareControl1.Launch(isBackup, IsFromLocalBackup))
                 {
                     ShowControl(ControlNames.VMwareControl);
-                    if (v != null)
+                    if (evNavigateOptionsTab != null)
                     {
                         pnlHomeScreen.Visible = false;
                         // No fallback text here, so a missing key passes through whatever value
                         // the lookup returns.
                         HeaderText = LocalizationUtility.GetLocalizationString("VMWARE_BKP_RST");
-                        v.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
+                        evNavigateOptionsTab.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
 
                     }
                 }
@@ -597,9 +597,9 @@ namespace AdvanceBackup
                     btn.Enabled = true;
                 }
 
-                if (z != null)
+                if (evVersionInfoVisibleChanged != null)
                 {
-                    z(this, new VersionInfoArgs(false));
+                    evVersionInfoVisibleChanged(this, new VersionInfoArgs(false));
                 }
             }
             catch (Exception eX)
@@ -616,9 +616,9 @@ namespace AdvanceBackup
         /// </summary>
         private void Control1_StopServicePolling(object sender, IDComponent.Utility.Util.StatusEventArgs e)
         {
-            if (u != null)
+            if (StopServicePolling != null)
             {
-                u(this, e);
+                StopServicePolling(this, e);
             }
         }
 
@@ -630,9 +630,9 @@ namespace AdvanceBackup
             {
                 if (Util.IsServiceStopped())
                 {
-                    if (t != null)
+                    if (evStopServicesPolling != null)
                     {
-                        t.Invoke(this, new EventArgs());
+                        evStopServicesPolling.Invoke(this, new EventArgs());
                     }
                     return;
                 }
@@ -663,12 +663,12 @@ namespace AdvanceBackup
                 if (office365Control1.Launch(isBackup, IsFromLocalBackup))
                 {
                     ShowControl(ControlNames.Office365Control);
-                    if (v != null)
+                    if (evNavigateOptionsTab != null)
                     {
                         pnlHomeScreen.Visible = false;
                         // The header here is fixed English text and is not localized.
                         HeaderText = "Office 365 Exchange Mailbox - Backup / Restore";
-                        v.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
+                        evNavigateOptionsTab.Invoke(new NavigationEventArgs { FromHomeScreen = true, HeaderText = HeaderText });
 
                     }
                 }
@@ -679,9 +679,9 @@ namespace AdvanceBackup
                     btn.Enabled = true;
                 }
 
-                if (z != null)
+                if (evVersionInfoVisibleChanged != null)
                 {
-                    z(this, new VersionInfoArgs(false));
+                    evVersionInfoVisibleChanged(this, new VersionInfoArgs(false));
                 }
             }
             catch (Exception eX)

@@ -4,19 +4,15 @@ using static IDComponent.Utility.Util;
 
 namespace AdvanceBackup
 {
-    /// <summary>The delegates the pages use, and the names under which .2 and .3 raise the events of AdvancedBackup.cs.</summary>
+    /// <summary>The delegates the pages use, and the names under which the tile handlers raise the events of AdvancedBackup.cs.</summary>
     public partial class AdvancedBackup
     {
         public delegate void LaunchScheduleHandler(ScheduleEventArgs e);
         public delegate void RefreshScheduleHandler();
 
-        private EventHandler<VersionInfoArgs> z;
-        private EventHandler<VersionInfoArgs> evVersionInfoVisibleChanged => z;
+        private EventHandler<VersionInfoArgs> evVersionInfoVisibleChanged;
         private ScreenNavigationHandler evNavigateOptionsTab => Navigated;
-        private ScreenNavigationHandler v => Navigated;
         private EventHandler evStopServicesPolling => HandleServiceStopped;
-        private EventHandler t => HandleServiceStopped;
-        private EventHandler<StatusEventArgs> u => StopServicePolling;
 
         private static string IB_ID_SQLBACKUPEXE = ResourceDictionary.Resources.GetResource("IB_ID_SQLBACKUPEXE");
         private static string IB_ID_SQLDBLISTEXE = ResourceDictionary.Resources.GetResource("IB_ID_SQLDBLISTEXE");
