@@ -218,9 +218,9 @@ namespace UserControls
             // Listeners are told the save has started (false) before validation runs. The matching
             // completed status (true) is raised only after a successful save, so an invalid
             // address leaves the status at false.
-            if (lx != null)
+            if (m_UpdateSaveStatus != null)
             {
-                lx(this, new Util.UpdateStatusEventArgs(false));
+                m_UpdateSaveStatus(this, new Util.UpdateStatusEventArgs(false));
             }
             
             if (IfEmailValid())
@@ -261,9 +261,9 @@ namespace UserControls
                 }
                 #endregion
 
-                if (lx != null)
+                if (m_UpdateSaveStatus != null)
                 {
-                    lx(this, new Util.UpdateStatusEventArgs(true));
+                    m_UpdateSaveStatus(this, new Util.UpdateStatusEventArgs(true));
                 }
             }
         }
@@ -286,11 +286,11 @@ namespace UserControls
         {
             // The start-time key handler is run by hand with null args so the picker's value is
             // applied before it is saved; that handler must tolerate a null KeyEventArgs.
-            this.DTPicker_KeyUp(DTPicker, null as KeyEventArgs);
+            this.DTPicker_KeyUp(DTPicker, null);
 
             // In list mode, each queued schedule is written on its own and no remote XML is
             // raised. In single mode, the current controls are gathered into m_schstruct first,
-            // and the lw event is raised.
+            // and the m_SchRemoteManageUpdate event is raised.
             if (_showlistview)
             {
                 foreach (IDComponent.Utility.GlobalType.Scheduledval val in m_schlist)
@@ -305,17 +305,17 @@ namespace UserControls
                 string strSch = string.Empty;
                 string xmlOutput = string.Empty;
                 Util.BuildRemoteManageXMLOutput(m_schstruct, ref xmlOutput);
-                if (lw != null)
+                if (m_SchRemoteManageUpdate != null)
                 {
-                    // When m_NoSchFlag is set, the backup set name is passed to lw; otherwise an
+                    // When m_NoSchFlag is set, the backup set name is passed to m_SchRemoteManageUpdate; otherwise an
                     // empty name is passed.
                     if (m_NoSchFlag == false)
                     {
-                        lw(strSch, xmlOutput, string.Empty);
+                        m_SchRemoteManageUpdate(strSch, xmlOutput, string.Empty);
                     }
                     else
                     {
-                        lw(strSch, xmlOutput, m_schstruct.BackupsetName);
+                        m_SchRemoteManageUpdate(strSch, xmlOutput, m_schstruct.BackupsetName);
                     }
                 }
             }

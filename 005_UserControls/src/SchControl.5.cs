@@ -17,13 +17,7 @@ namespace UserControls
         private string strFontName;
 
         /// <summary>The host's listener for saved schedule records (the web-console copy).</summary>
-        private SchRemoteManageUpdate lw;
-
-        /// <summary>The listeners of UpdateSaveStatus.</summary>
-        private EventHandler<Util.UpdateStatusEventArgs> lx
-        {
-            get { return m_UpdateSaveStatus; }
-        }
+        private SchRemoteManageUpdate m_SchRemoteManageUpdate;
 
         private string SchFolder
         {
