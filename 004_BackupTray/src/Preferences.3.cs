@@ -458,7 +458,7 @@ namespace BackupTray
             lblAppUsername.Left = 432;
             pic_TopSeparator.Left = 400;
         }
-        private void Form1_MouseDown(object sender, MouseEventArgs e)
+        private void Preferences_MouseDown(object sender, MouseEventArgs e)
         {
             try
             {
@@ -473,7 +473,7 @@ namespace BackupTray
             }
             catch (Exception err)
             {
-                objUtil.Write_Trace("Error in Preferences.Form1_MouseDown: " + err.Message);
+                objUtil.Write_Trace("Error in Preferences.Preferences_MouseDown: " + err.Message);
             }
         }
 

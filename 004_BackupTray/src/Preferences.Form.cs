@@ -138,7 +138,7 @@ namespace BackupTray
             // The top strip: logo, user, password link, upgrade, help, minimise and close.
             lbl_BlueStrip = new Label { Location = new Point(0, 0), Size = new Size(793, 60), BackColor = Color.FromArgb(0, 90, 160) };
             lbl_BlueStrip.Paint += lbl_BlueStrip_Paint;
-            lbl_BlueStrip.MouseDown += Form1_MouseDown;
+            lbl_BlueStrip.MouseDown += Preferences_MouseDown;
             lblAppUsername = new Label { Location = new Point(432, 22), AutoSize = true, ForeColor = Color.White, BackColor = Color.FromArgb(0, 90, 160) };
             pic_TopSeparator = new PictureBox { Location = new Point(400, 15), Size = new Size(2, 30), BackColor = Color.White };
             lblChangePswd = new Label { Location = new Point(560, 22), AutoSize = true, Text = "Change Password", ForeColor = Color.White, BackColor = Color.FromArgb(0, 90, 160) };
@@ -219,7 +219,7 @@ namespace BackupTray
             Shown += Preferences_Shown;
             Resize += Preferences_Resize;
             MouseMove += Preferences_MouseMove;
-            MouseDown += Form1_MouseDown;
+            MouseDown += Preferences_MouseDown;
             ResumeLayout(false);
         }
 
