@@ -35,7 +35,7 @@ namespace BrimeRel
         /// <summary>
         /// 524288000 bytes is 500 × 1024 × 1024, the largest file CDP will queue.
         /// </summary>
-        private const long MAX_FILE_SIZE_WATCH = (Int64)524288000;
+        private const long MAX_FILE_SIZE_WATCH = 524288000;
         private const int MAX_BUFFER_SIZE = 65536;
         private const string DEFAULT_BKPSET = "Default BackupSet";
 

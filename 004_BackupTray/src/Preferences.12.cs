@@ -138,7 +138,7 @@
         // Child windows are re-localized only if they currently exist.
         if (this.frm_ManageSch != null) { this.frm_ManageSch.RerenderWindow(); }
         if (this.frmSendReport != null) { this.frmSendReport.RerenderWindow(); }
-        if ((object)this.frmViewLogs != null) { this.frmViewLogs.RerenderWindow(); }
+        if (this.frmViewLogs != null) { this.frmViewLogs.RerenderWindow(); }
         if (this.frmStatusNotify != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmStatusNotify); }
         if (this.frmNotifyBackupStatus != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmNotifyBackupStatus); }
         if (this.frmNotifyArea != null) { UserControls.Utility.LocalizationUtility.RenderControls(this.frmNotifyArea); }
@@ -165,7 +165,7 @@
       private void item_Click(object sender, EventArgs e)
       {
         ToolStripMenuItem ts = sender as ToolStripMenuItem;
-        displayusername = (ts as ToolStripMenuItem).Text;
+        displayusername = ts.Text;
         notifyIconTray_Progress(true);
 
       }

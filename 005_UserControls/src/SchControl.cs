@@ -697,9 +697,9 @@ namespace UserControls
                                     select chkbox as CheckBox).ToList();
                 // The sort is by numeric tag value, not by position in the panel, so the string
                 // comes out the same whatever the layout order is.
-                var orderedbox = from chkbox in selectedDays.Cast<CheckBox>()
+                var orderedbox = from chkbox in selectedDays
                                  orderby short.Parse(chkbox.Tag as string) ascending
-                                 select chkbox as CheckBox;
+                                 select chkbox;
 
                 day = string.Join("", (from chkbox in orderedbox select (chkbox.Tag as String)).ToArray());
             }
