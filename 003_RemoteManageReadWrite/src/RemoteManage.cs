@@ -28,7 +28,7 @@ namespace RemoteManageReadWrite
         public static extern uint GetModuleFileName([In] IntPtr hModule, [Out] StringBuilder lpFilename, [In] [MarshalAs(UnmanagedType.U4)] int nSize);
         const int MAX_PATH_LEN = 1024;
 
-        // Ticket #10244: Remote Cloud Management Bug
+        // Remote Cloud Management Bug
         private static string guid = string.Empty;
 
         string BACKUPSET_FILE_NAME;
@@ -106,7 +106,7 @@ namespace RemoteManageReadWrite
 
             //Variable initialize to process Active Settings Menu item.
             LocalizationResourceManager.Instance.ConfigureLocalizationLanguage();
-            Thread.CurrentThread.CurrentUICulture =//Ticket #4526: D2D and Backup Now - updating Thread.Current.UICulture based on Language setting.
+            Thread.CurrentThread.CurrentUICulture =// D2D and Backup Now - updating Thread.Current.UICulture based on Language setting.
                    new CultureInfo(LocalizationResourceManager.Instance.UserChosenLanguage);
         }
 
@@ -341,7 +341,7 @@ namespace RemoteManageReadWrite
         {
             try
             {
-                // Ticket #10488: CPD-23875 - FOC 15GB - Trial Expired - D2D added in context menu and fails with user/pwd prompt.
+                // FOC 15GB - Trial Expired - D2D added in context menu and fails with user/pwd prompt.
                 TCPClientWrapper.Instance.clientConnected += new EventHandler<EventArgs>(client_clientConnected);
 
                 string sTempContextFPath = localPath + IBCOMMON + "\\" + strUserName + "\\" + sTempContextBkSetName + ".txt";
@@ -479,7 +479,7 @@ namespace RemoteManageReadWrite
                                         count++;
                                     }
 
-                                    // Ticket #6029: CMD + CLI - Able to add more than 1000 files to the backup set via CMD - Very slow addition when paths >= 1,000
+                                    // CMD + CLI - Able to add more than 1000 files to the backup set via CMD - Very slow addition when paths >= 1,000
                                     // To avoid again empty entries added to bkpset
                                     if (count == itemsCount && !string.IsNullOrEmpty(sConxItem))
                                     {
@@ -499,7 +499,7 @@ namespace RemoteManageReadWrite
                                     // change before the change notice arrives, and then time to
                                     // sync before this short-lived process exits. Backup Now sets
                                     // skip both messages.
-                                    Thread.Sleep(1000);//Ticket #6039
+                                    Thread.Sleep(1000);
                                     TCPClientWrapper.Instance.SendMessage(new TCPCommand(Commands.CHANGEBKPSETNAME, drivePath));
                                     Thread.Sleep(500);
                                     TCPClientWrapper.Instance.SendMessage(new BackupSetChangedFromContextMenu(drivePath, sContextPathList, System.Environment.UserName, strUserName));
@@ -527,7 +527,7 @@ namespace RemoteManageReadWrite
             TCPServer.WriteTrace("RemoteManage Connected");
 
             objUtil.Write_Trace("CONTEXTMENU Connected.Sending Register client message.");
-            //Ticket #2033:User doubts - confusion - CONTEXTMENU new command
+            // User doubts - confusion - CONTEXTMENU new command
             TCPClientWrapper.Instance.SendMessage(new TCPCommand(Commands.NEW_REGISTERCLIENT, "CONTEXTMENU"));
             // This blocks the connect callback for 3 seconds so that registration settles before
             // the backup set messages follow.
@@ -654,7 +654,7 @@ namespace RemoteManageReadWrite
                             // For non-rsync users, only the default server name is swapped for its
                             // alternate host. Any other configured server is used as-is, and rsync
                             // users always go to the default host.
-                            if (sMachineName.ToLowerInvariant() == "www.backupvendor.example")//Ticket#17127-changes server name only for the default server
+                            if (sMachineName.ToLowerInvariant() == "www.backupvendor.example")// changes server name only for the default server
                                 strServerAddress = "www5.backupvendor.example";
                             else
                                 strServerAddress = sMachineName;
@@ -668,7 +668,7 @@ namespace RemoteManageReadWrite
                         {
                             // strCurLanguageCode is never assigned after the constructor, so the
                             // {0} slot in HomeLink is filled with an empty string.
-                            Util.OpenLink(string.Format(AppResource.ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode)); // Ticket #1523
+                            Util.OpenLink(string.Format(AppResource.ResourceDictionary.Resources.GetResource("HomeLink"), strCurLanguageCode));
                             return;
                         }
                     }
@@ -686,9 +686,9 @@ namespace RemoteManageReadWrite
                         sParams = AppResource.ResourceDictionary.Resources.GetResource("ServerParameters") + (HttpUtility.UrlEncode(strUserName)) + "&pwd=" + (HttpUtility.UrlEncode(sCmdLinePwd)) + "&op_type=upgrade";
                 }
 
-                areProxySettingsOn = objUtil.GetProxyStatus(); // Ticket #15990, Ticket #10112
+                areProxySettingsOn = objUtil.GetProxyStatus();
 
-                // CPD-11455 Update all areas in D2D to ensure is uses a Private POST connection
+                // Update all areas in D2D to ensure is uses a Private POST connection
                 // Check if error true , show error , else redirect to the URL
                 HttpConnect objHttpConnect = new HttpConnect(localPath, applicationPath);
                 var boolResult = objHttpConnect.ExecutePost(strServerAddress, sParams, "", areProxySettingsOn, "POST", ref strServerResponse, "application/x-www-form-urlencoded");
@@ -739,7 +739,7 @@ namespace RemoteManageReadWrite
             {
                 // True is returned whether the user picks Yes or No, so Main exits for every
                 // mobile-only account.
-                if (MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_ACCT_MOBILE_ONLY"), "", MessageBoxFormButtons.YesNo) == DialogResult.Yes) // Ticket #3681
+                if (MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_ACCT_MOBILE_ONLY"), "", MessageBoxFormButtons.YesNo) == DialogResult.Yes)
                 {
                     UpgradeAccount();
                     return true;
@@ -798,14 +798,14 @@ namespace RemoteManageReadWrite
                     // and exits. The free case asks for confirmation and falls through to the
                     // second switch, where case "6" does the actual work.
                     case "6":
-                        {//Ticket #4531: Added Mutex object in order to launch dialog once
+                        {// Added Mutex object in order to launch dialog once
                             using (Mutex objBackupSetContent = new Mutex(false, "Global\\ContextMenu_BackupNow" + appid))
                             {
                                 // WaitOne(0) does not wait. It returns false at once if another
                                 // instance owns the mutex, and that is the branch that shows the
                                 // status message.
                                 if (objBackupSetContent.WaitOne(0, false) == false)
-                                {// Ticket #10244: Remote Cloud Management Bug
+                                {// Remote Cloud Management Bug
                                     string sTempContextFPath = objWebmgmet.localPath + objWebmgmet.IBCOMMON + "\\" + objWebmgmet.strUserName + "\\" + args[0].Substring(2) + ".txt";
                                     string strServerAbortTxn = objWebmgmet.objUtil.ReadFirstPathFromBackupSet(sTempContextFPath);
                                     // The first path read from the file is compared with "abort".
@@ -822,9 +822,9 @@ namespace RemoteManageReadWrite
                                 // If this instance acquired the mutex, it owns it until the using
                                 // block disposes it at break or return. Disposing does not release
                                 // ownership, so the mutex becomes abandoned for the next waiter.
-                                var rs = MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_BKPNOW_STATUS1"), string.Empty, MessageBoxFormButtons.YesNo); // Ticket #6030
+                                var rs = MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_BKPNOW_STATUS1"), string.Empty, MessageBoxFormButtons.YesNo);
                                 if (rs == DialogResult.Yes)
-                                {// Ticket #4531,4532: Continue with backup now
+                                {// Continue with backup now
                                     break;
                                 }
                                 return;
@@ -881,7 +881,7 @@ namespace RemoteManageReadWrite
                                 MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("ERROR_ADMIN_LOCKED_SETTING"), "");
                             else
                             {
-                                // Ticket #6029: CMD + CLI - Able to add more than 1000 files to the backup set via CMD - Very slow addition when paths >= 1,000
+                                // CMD + CLI - Able to add more than 1000 files to the backup set via CMD - Very slow addition when paths >= 1,000
                                 // As there is no way to communicate with running agent while new bkpset changes from context menu, added a logic to
                                 // send Bkpset changed notification to all non Network items after existing changes gets synced
 
@@ -900,10 +900,10 @@ namespace RemoteManageReadWrite
                                 // the notification below can still be sent.
                                 if (blnIsScanRunningBeforeEnd)
                                 {
-                                    // Ticket #B25765 : Improvement: Restart with changes during scan
+                                    // Improvement: Restart with changes during scan
                                     //   prompt user with YesNo: with Restart_with_change option;
                                     var rsRestartScan = MessageBoxForm.Show(
-                                        LocalizationUtility.GetLocalizedMessage("MSG_SCAN_IN_PROGRESS_RESTART_OR_CANCEL"), // Ticket #B25765
+                                        LocalizationUtility.GetLocalizedMessage("MSG_SCAN_IN_PROGRESS_RESTART_OR_CANCEL"),
                                         string.Empty, MessageBoxFormButtons.YesNo);
                                     // sRestartWithChanges add request to TerminateBackupProcess: if any change invokes scan termination
                                     if (rsRestartScan == DialogResult.Yes)
@@ -921,14 +921,13 @@ namespace RemoteManageReadWrite
                                         objWebmgmet.objUtil.Write_Trace($"BackupSet is changed from Context Menu.Terminating the Backup Process");
                                         TCPClientWrapper.Instance.SendMessage(new BkpRestStopCommand(objWebmgmet.strUserName)
                                         {
-                                            sToEndProcess = "1", /* Ticket #B24187: Terminate scan process - if any change by SRB/CMD/CXT, while scan is running: RequetSource: CM/CL/SR */
+                                            sToEndProcess = "1", /* Terminate scan process - if any change by SRB/CMD/CXT, while scan is running: RequetSource: CM/CL/SR */
                                         });
                                     }
                                 }
                                 else
                                     objWebmgmet.AddContextMenuItemsToBackupSet(args[0].Substring(2));
 
-                                // Ticket #6029:
                                 if (outBkpSetData != null && outBkpSetData.Count > 0)
                                 {
                                     // Element 0 of the set file is the set-name line, not a path,
@@ -942,7 +941,7 @@ namespace RemoteManageReadWrite
                                     // empty if that method did not reach its assignment.
                                     if (!anyDriveExist)
                                     {
-                                        // Ticket #E24104: Cloud to Local - The Backup Ended Abruptly during scan (Scan rescheduled!?)
+                                        // Cloud to Local - The Backup Ended Abruptly during scan (Scan rescheduled!?)
                                         //   fail-safe to avoid scan rescheduling if backup process terminated by context menu when scan is detected running in next local refresh after detection
                                         // current refresh logic handles, but requested to ensure stable restart (local refresh beofre local speed thread)
                                         TCPClientWrapper.Instance.SendMessage(new BackupSetContentChanged(
@@ -967,7 +966,7 @@ namespace RemoteManageReadWrite
 
                 // ReleaseMutex is called before the null check, and it is only reached when
                 // WaitOne above succeeded. An early return after the 3-second timeout skips it.
-                objMut.ReleaseMutex();//Ticket #2582: to avoid empty entries from CMD when user clicks on continuously
+                objMut.ReleaseMutex();// to avoid empty entries from CMD when user clicks on continuously
                 if (objMut != null) objMut.Close();
             }
             catch

@@ -47,7 +47,7 @@ namespace BackupTray
                 // The version label shows a "v" prefix, then the version, then two spaces and the
                 // release date.
                 lbl_Version_Pref.Text = "v" + Util.GetAppVersion() + "  " + Util.GetReleaseDate();
-                string strTitle = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("Title");//IDR-COM-LBL-823
+                string strTitle = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("Title");
                 AlignControlsByApplication();
                 // strPortable supplies the application name used in the tray menu texts. MSG_START
                 // takes it as a format argument, while the Quit text and the update tooltip
@@ -89,7 +89,7 @@ namespace BackupTray
                     lblChangePswd.Left = btnUpgrade.Right - lblChangePswd.Width;
                     mnuQuotaUpgrade.Visible = false;
                     mnuReferral.Visible = false;
-                    toolStripMenuItem5.Visible = false;//IDR-COM-Tray-165
+                    toolStripMenuItem5.Visible = false;
                 }
                 else
                 {
@@ -127,7 +127,7 @@ namespace BackupTray
                     string strLoggedin = "";
                     objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "Loggedin", ref strLoggedin);
                     if (strLoggedin == "1")
-                        OpenSelectedTab(0);//IDR-COM-Tray-126
+                        OpenSelectedTab(0);
                     else
                         OpenSelectedTab(3);
                 }
@@ -472,7 +472,7 @@ namespace BackupTray
                 objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strSelectedAccount + @"\", IBWINSERVERINI, ELMERAIDRIVE, "MSPALERTBLOCK", ref strMSPAlertBlock);
                 // When MSPALERTBLOCK is "1", the admin has blocked pop-ups. The marker is still
                 // deleted so it cannot trigger a pop-up on a later pass.
-                if (strMSPAlertBlock == "1") //IDR-COM-Tray-146
+                if (strMSPAlertBlock == "1")
                 {
                     Util.Delete(false, LOCALPATH + "\\" + IBCOMMON + "\\" + "ibwincurjobname_" + Util.StripSpecialChars(Util.GetCurrentProfilename()) + ".txt");//failsafe
                     objUtil.Write_Trace("Desktop notification is blocked by Admin for " + strSelectedAccount);
@@ -630,9 +630,7 @@ namespace BackupTray
                         }
                         if (strFinScheduledJobsLog == LocalizationUtility.GetLocalizedMessage("MSG_SCHJOB_PRGS"))
                         {
-                            #region IDR-COM-Tray-173
                             brivedorTrayToolTipText = strFinScheduledJobsLog;
-                            #endregion
                         }
                         #endregion
                         #endregion
@@ -688,7 +686,7 @@ namespace BackupTray
                             this.objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strTempUsrName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "MSPALERTBLOCK", ref strMSPAlertBlockForDisplay);
                             // When the admin has blocked alerts for this user, the entry is
                             // skipped and left in the list.
-                            if (strMSPAlertBlockForDisplay == "1") //IDR-COM-Tray-146
+                            if (strMSPAlertBlockForDisplay == "1")
                             {
                                 objUtil.Write_Trace("Alert notification is blocked by Admin for " + strTempUsrName);
                                 continue;
@@ -810,11 +808,11 @@ namespace BackupTray
                             bpReceiveCall = false;
                             bOnceCall = true;
                         }
-                        strSchBalloonStatusText = LocalizationUtility.GetLocalizedMessage("MSG_SCHJOB_PRGS");//IDR-COM-Tray-112,IDR-COM-Tray-45
+                        strSchBalloonStatusText = LocalizationUtility.GetLocalizedMessage("MSG_SCHJOB_PRGS");
                         string strPauseStatus = string.Empty;
-                        objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PAUSEBACKUP_SCH", ref strPauseStatus);//IDR-COM-Tray-140
+                        objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PAUSEBACKUP_SCH", ref strPauseStatus);
                         // PAUSEBACKUP_SCH "1" replaces the progress text with the paused text.
-                        if (strPauseStatus == "1") //IDR-COM-Tray-140
+                        if (strPauseStatus == "1")
                         {
                             strSchBalloonStatusText = LocalizationUtility.GetLocalizedMessage("MSG_BKP_PAUSE");
                         }

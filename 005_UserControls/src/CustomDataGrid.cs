@@ -633,7 +633,7 @@ namespace UserControls
             try
             {
                 PathCollectionHelper(e.item);
-                //Bug 4015:For files added from explorer after  first sort  descending case,Exception To overcome that use sortorder m_lastSortOrder,m_lastSortOrder
+                // For files added from explorer after  first sort  descending case,Exception To overcome that use sortorder m_lastSortOrder,m_lastSortOrder
                 SortAccFileType(m_lastSortOrder, m_lastSortedColumn);
                 if (this.ItemsChanged != null)
                 {
@@ -1435,7 +1435,7 @@ namespace UserControls
                 this.MnuPaste.Enabled = false;
             }
 
-            //Bug 5597/5540 - Add ArchiveCleanup Option in Context menu
+            // Add ArchiveCleanup Option in Context menu
             if (this.IsMirrorPath && this.SelectedBackupSetType == BackupSetType.Cloud)
                 this.MNUARCHIVECLEANUP.Visible = true;
             else
@@ -2191,7 +2191,7 @@ namespace UserControls
             {
                 //Get the Driveletter and compare with the Copied path in clipboard
                 if (path != path.Substring(0, 3) && objUtil.GetUNCPath(path).StartsWith(@"\\") == false
-                                && objUtil.IsRemovableDrive((path.Substring(0, 3))) == false) //Bug 4120: Check for removable drives
+                                && objUtil.IsRemovableDrive((path.Substring(0, 3))) == false) // Check for removable drives
                 {
                     IsDriveMappedCopied = false;
                     break;
@@ -2207,7 +2207,7 @@ namespace UserControls
             {
                 //Get the Driveletter and compare with the Copied path in clipboard
                 if (objUtil.GetUNCPath(path.Substring(0, 3)).StartsWith(@"\\") ||
-                    objUtil.IsRemovableDrive((path.Substring(0, 3))))//Bug 4120: Check for removable drives
+                    objUtil.IsRemovableDrive((path.Substring(0, 3))))// Check for removable drives
                 {
                     isLocalDriveCopied = false;
                     break;
