@@ -90,7 +90,7 @@ namespace BrimeRel
                 
                 // 65536 × 40 = 2621440 bytes (2.5 MB), so bursts of changes are less likely to
                 // overflow the buffer and raise OnError.
-                watcher.InternalBufferSize = 65536 * 40;//10 lacks = 2.5 MB buffer size
+                watcher.InternalBufferSize = MAX_BUFFER_SIZE * 40;//10 lacks = 2.5 MB buffer size
                 watcher.Filter = filter;
                 // Raising starts before the handlers are attached, so changes in that short window
                 // reach no handler.

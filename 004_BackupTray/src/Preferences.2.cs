@@ -360,7 +360,7 @@ namespace BackupTray
 
                 this.frmProgress.PauseResUpdated += new EventHandler<IDComponent.Utility.Util.StatusEventArgs>(frmProgress_PauseResUpdated);
                 this.frmProgress.SyncPauseUpdated += new frmbkpProgress.SyncPause(frmProgress_SyncPauseUpdated );
-                if (this.IDRIVEAPPLICATION == 1)
+                if (this.IDRIVEAPPLICATION == Applications.BriveDor)
                 {
                     InitializeSync();
                 }

@@ -327,7 +327,7 @@ namespace BackupTray
                     if (bLoadCalled == false)
                     {
                         bLoadCalled = true;
-                        if (IDRIVEAPPLICATION == 1 || IDRIVEAPPLICATION == 4)
+                        if (IDRIVEAPPLICATION == Applications.BriveDor || IDRIVEAPPLICATION == Applications.BMR)
                         {
                             Thread th = new Thread(ThreadNotifyMethod);
                             th.CurrentUICulture = new System.Globalization.CultureInfo(LocalizationResourceManager.Instance.UserChosenLanguage);
@@ -468,7 +468,7 @@ namespace BackupTray
                     // Makes the client area drag the window. Releasing capture and sending
                     // WM_NCLBUTTONDOWN with HTCAPTION (0x2) starts a native caption drag. This is
                     // disabled while maximized.
-                    SendMessage(this.Handle, 0xA1, 0x2, 0);
+                    SendMessage(this.Handle, NotificationArea.WM_NCLBUTTONDOWN, NotificationArea.HT_CAPTION, 0);
                 }
             }
             catch (Exception err)

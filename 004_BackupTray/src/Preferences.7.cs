@@ -119,7 +119,7 @@ namespace BackupTray {
                     }                    
                 }
 
-                if (IDRIVEAPPLICATION == 1)
+                if (IDRIVEAPPLICATION == Applications.BriveDor)
                 {
                     // When no status text was produced, strPortable is shown so the tooltip is
                     // never left blank.
@@ -274,7 +274,7 @@ namespace BackupTray {
                     ShowSchProgress();
                 }
 
-                if (IDRIVEAPPLICATION == 1)
+                if (IDRIVEAPPLICATION == Applications.BriveDor)
                 {
                     if (!string.IsNullOrEmpty(strFileName)) {
                         try {                            

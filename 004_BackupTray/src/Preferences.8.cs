@@ -68,7 +68,7 @@ namespace BackupTray
                     // For application type 4, pausing is blocked in two cases: when dwData is 2,
                     // and when the running scheduled set is the restore set. The set name check
                     // ignores case.
-                    if (IDRIVEAPPLICATION == 4)
+                    if (IDRIVEAPPLICATION == Applications.BMR)
                     {
                         if ((int)dt_struct.dwData == 2)
                         {
@@ -272,11 +272,11 @@ namespace BackupTray
                 }
                 else
                 {
-                    if (IDRIVEAPPLICATION == 2 || IDRIVEAPPLICATION == 3)
+                    if (IDRIVEAPPLICATION == Applications.IBiP || IDRIVEAPPLICATION == Applications.ClientBM)
                     {
                         mnuCDP.Visible = false;
                     }
-                    if(IDRIVEAPPLICATION == 1)
+                    if(IDRIVEAPPLICATION == Applications.BriveDor)
                     {
                         ShowHideSyncMenuItem();
                     }   

@@ -620,12 +620,12 @@ namespace BackupTray
                 string servername = string.Empty;
                 // IDRIVEAPPLICATION values 1 and 2 take the host from resources, and 3 and 4 take
                 // it from the user's ini file. For any other value, host stays empty.
-                if (IDRIVEAPPLICATION == 1 || IDRIVEAPPLICATION == 2)
+                if (IDRIVEAPPLICATION == Applications.BriveDor || IDRIVEAPPLICATION == Applications.IBiP)
                 {
                     if (ResourceDictionary.Resources.GetResource("TomcatServerName").Length > 0)
                         host = ResourceDictionary.Resources.GetResource("TomcatServerName");
                 }
-                else if (IDRIVEAPPLICATION == 3 || IDRIVEAPPLICATION == 4)
+                else if (IDRIVEAPPLICATION == Applications.ClientBM || IDRIVEAPPLICATION == Applications.BMR)
                 {
                     objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\" + strUserName + "\\", IBWINSERVERINI, ELMERAIDRIVE, "SERVERNAME", ref servername);
                     if (!String.IsNullOrEmpty(servername))
@@ -697,10 +697,10 @@ namespace BackupTray
                         {
                             if (ResourceDictionary.Resources.GetResource("SuccessLink").Length > 0)
                             {
-                                if (IDRIVEAPPLICATION == 3 || IDRIVEAPPLICATION == 4)
+                                if (IDRIVEAPPLICATION == Applications.ClientBM || IDRIVEAPPLICATION == Applications.BMR)
                                     IDComponent.Utility.Util.OpenLink("https://" + host + ResourceDictionary.Resources.GetResource("SuccessLink") + via);
 
-                                else if (IDRIVEAPPLICATION == 1 || IDRIVEAPPLICATION == 2)
+                                else if (IDRIVEAPPLICATION == Applications.BriveDor || IDRIVEAPPLICATION == Applications.IBiP)
                                     IDComponent.Utility.Util.OpenLink(string.Format(ResourceDictionary.Resources.GetResource("SuccessLink"), via, IDComponent.Localization.
                                               LocalizationResourceManager.Instance.UserChosenLanguage.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries)[0]));
                             }

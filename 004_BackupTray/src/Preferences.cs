@@ -625,7 +625,7 @@ namespace BackupTray
         {
             try
             {
-                if (IDRIVEAPPLICATION != 1)
+                if (IDRIVEAPPLICATION != Applications.BriveDor)
                 {
                     return;
                 }
