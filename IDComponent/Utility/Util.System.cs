@@ -54,7 +54,12 @@ namespace IDComponent.Utility
         /// </summary>
         private static string ProgramName(Process process)
         {
-            string processName = process.ProcessName;
+            // Mono starts a program by fork and exec: until the exec, a child of this process shows this process's command line.
+            int self = Process.GetCurrentProcess().Id;
+            for (int i = 0; i < 100 && process.Id != self && File.Exists("/proc/self/cmdline") && File.ReadAllText("/proc/" + process.Id + "/cmdline") == File.ReadAllText("/proc/self/cmdline")
+                && File.ReadAllText("/proc/" + process.Id + "/stat").Split(')')[1].Split(' ')[2] == self.ToString(); i++)
+                Thread.Sleep(10);
+            string processName = Path.GetFileName(process.ProcessName);
             if (processName.StartsWith("mono") && File.Exists("/proc/" + process.Id + "/cmdline"))
                 processName = Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1)
                     .FirstOrDefault(arg => !arg.StartsWith("-") && Path.GetFileNameWithoutExtension(arg) != "mono-service") ?? processName);
