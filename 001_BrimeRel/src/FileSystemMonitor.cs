@@ -459,7 +459,7 @@ namespace BrimeRel
         }
 
         /// <summary>
-        /// Returns true if the path opens as an existing file or directory with read and write
+        /// Returns true if the path opens as an existing file or directory with read
         /// access. It also returns true when an exception is thrown.
         /// </summary>
         public bool FileFolderExists(string FilePath)
@@ -467,11 +467,11 @@ namespace BrimeRel
             SafeFileHandle directoryHandle = null;
             try
             {
-                // Asking for write data means a read-only item, or one the caller cannot write to,
-                // reports false.
+                // Only read access is asked for, so a read-only item, or one the caller cannot write
+                // to, is found too.
                 directoryHandle = FileSystemMonitor.CreateFile(
                 FilePath,
-                EFileAccess.FILE_READ_DATA | EFileAccess.FILE_WRITE_DATA, // Required to get changes from file system.
+                EFileAccess.FILE_READ_DATA, // Required to get changes from file system.
                 EFileShare.Write | EFileShare.Read | EFileShare.Delete, // Allow for others readers and writers.
                 IntPtr.Zero,
                 ECreationDisposition.OpenExisting,
@@ -490,9 +490,8 @@ namespace BrimeRel
             }
             catch (Exception ex)
             {
-                // directoryHandle can still be null here if CreateFile itself threw, and then this
-                // check throws.
-                if (!directoryHandle.IsInvalid)
+                // directoryHandle is still null here if CreateFile itself threw.
+                if (directoryHandle != null && !directoryHandle.IsInvalid)
                 {
                     directoryHandle.Close();
                 }

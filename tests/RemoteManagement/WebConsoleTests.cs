@@ -411,6 +411,21 @@ namespace Tests.RemoteManagement
                 Assert.True(RelayRun.WaitFor(() => !run.Browser("state")["store"][RelayRun.User + "_browser"]["device"].HasValues, 10), "the request stayed on the server");
         }
     
+        [Fact]
+        public void ALoginAfterTheAccountWasStoppedStartsItsChannelsAgain()
+        {
+            // A cancelled account stops the profile's channels; the same user signs in again once it is back.
+            run.ServerIni("ACCSTATUS", "C");
+            run.Start(false);
+            Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("ACCSTATUS_" + RelayRun.User) == "stop", 40), "not stopped");
+            run.ServerIni("ACCSTATUS", string.Empty);
+            using (var gui = run.ConnectAsTheGui())
+                gui.Send(new IDComponent.TCP.LoginCommand { Contents = RelayRun.User, PreviousUser = RelayRun.User, ProfileName = run.Profile });
+            Assert.True(RelayRun.WaitFor(() => run.ReadServerIni("ACCSTATUS_" + RelayRun.User) == string.Empty, 20), "still stopped");
+            run.OpenBrowser("b1");
+            Assert.NotNull(run.Read(run.Channel("b1_progress"), false));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

@@ -253,7 +253,7 @@ namespace BrimeRel.RemoteManage
                         if (acctype.ToLowerInvariant() == "ibwin")
                         {
                             RemoteLog.Write_Trace(item.Value + " old user");
-                            return;
+                            continue;
                         }
                     }
                     var newChannel = GetChannelParams(item.Value.ToLowerInvariant(), item.Key);
@@ -298,7 +298,7 @@ namespace BrimeRel.RemoteManage
                         if (acctype.ToLowerInvariant() == "ibwin")
                         {
                             RemoteLog.Write_Trace(item.Value + " old user");
-                            return;
+                            continue;
                         }
                     }
                     CheckandRestartChannels(item.Value, item.Key);
@@ -584,8 +584,8 @@ namespace BrimeRel.RemoteManage
                                     RemoteLog.Write_Trace("[AFTER-COMPRESSION] : " + resultcontent);
                                     if (!string.IsNullOrEmpty(resultcontent) && isCompressed != false)
                                     {
-                                        JObject.FromObject(resultcontent);
-                                        resultcontent = "";
+                                        // The compressed content is the set's JSON list of items: its paths go on as lines.
+                                        resultcontent = string.Join(Environment.NewLine, JArray.Parse(resultcontent).Select(item => (string)item["path"]));
                                     }
                                     else
                                     {
@@ -1089,7 +1089,7 @@ namespace BrimeRel.RemoteManage
 
                     if (accStatus == "stop")
                     {
-                        if (profileChannelList[(request as TCP.TCPMessage).ProfileName] == null)
+                        if (!profileChannelList.ContainsKey((request as TCP.TCPMessage).ProfileName) || profileChannelList[(request as TCP.TCPMessage).ProfileName] == null)
                         {
                             Start((request as TCP.TCPMessage).Contents, (request as TCP.TCPMessage).ProfileName, false);
                         }
@@ -1512,7 +1512,7 @@ namespace BrimeRel.RemoteManage
                         if (acctype.ToLowerInvariant() == "ibwin")
                         {
                             RemoteLog.Write_Trace(item.Value + " old user");
-                            return;
+                            continue;
                         }
                     }
                     var channelparams = GetChannelParams(item.Value.ToLowerInvariant(), item.Key);
@@ -2593,7 +2593,8 @@ namespace BrimeRel.RemoteManage
             {
                 if (profileChannelList.ContainsKey(data.profilename))
                 {
-                    new Thread(() => profileChannelList[data.profilename].SendData(data)).Start();
+                    var channel = profileChannelList[data.profilename];
+                    new Thread(() => channel.SendData(data)).Start();
                 }
             }
             catch { }

@@ -201,9 +201,9 @@ namespace BrimeRel.RemoteManage
             }
             return returnmessage;
         }
-        private JObject GetJsonRestoreSetContent(string username)
+        private JArray GetJsonRestoreSetContent(string username)
         {
-            JObject returnmessage = null;
+            JArray returnmessage = null;
             try
             {
                 List<IDictionary<string, string>> returnDataList = new List<IDictionary<string, string>>();
@@ -215,7 +215,7 @@ namespace BrimeRel.RemoteManage
                 returnDataDictionary.Add("type", "local");
                 returnDataDictionary.Add("content", GetRestoreitemswithoutFilesize(APPPATH + IBCOMMON + "\\" + username + "\\", "LocalRestoreSet.txt"));
                 returnDataList.Add(returnDataDictionary);
-                returnmessage = JObject.FromObject(returnDataList);
+                returnmessage = JArray.FromObject(returnDataList);
             }
             catch
             {
