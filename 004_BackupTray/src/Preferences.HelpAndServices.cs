@@ -392,7 +392,9 @@ namespace BackupTray {
                 if (IniParams.ContainsKey("InteractiveRunning") && IniParams["InteractiveRunning"] == "1") {
                     IsSettingsCall = false;
                     LaunchBriveDor();
-                    while (!briveDorUserSID.Contains(IDComponent.Utility.Util.GetCurrentProfilename())) {
+                    // Up to 30 s: a GUI that doesn't start, or runs under another owner, must not hang the tray.
+                    int wait = 0;
+                    while (!briveDorUserSID.Contains(IDComponent.Utility.Util.GetCurrentProfilename()) && wait++ < 30) {
                         briveDorUserSID.Clear();
                         briveDorUserSID = IDComponent.Utility.Util.GetProcessOwners(BRIVEDOR_GUI_EXE_NAME);
                         System.Threading.Thread.Sleep(1000);

@@ -161,14 +161,20 @@ namespace BackupTray
                             {
                                 Process.Start(PsInfo);
                             }
-                            Thread.Sleep(100);
-                            Application.DoEvents();
-                            string sResponseCode = "";
-                            objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "OLWA", "ErrVal", ref sResponseCode);
                             // The helper signals its result through the ErrVal key that was reset
-                            // to "0" before launch. After only about 100 ms it may not have
-                            // written yet, and "0" or an empty value then falls through every
+                            // to "0" before launch. It is read every 100 ms while the helper runs,
+                            // for up to 10 s; "0" or an empty value then falls through every
                             // branch below, so the item stays checked.
+                            string sResponseCode = "";
+                            int wait = 0;
+                            bool helperRunning;
+                            do
+                            {
+                                helperRunning = Util.IsExeRunning(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("WEBEXE"), false);
+                                Thread.Sleep(100);
+                                Application.DoEvents();
+                                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, "OLWA", "ErrVal", ref sResponseCode);
+                            } while (helperRunning && sResponseCode == "0" && ++wait < 100);
                             if (sResponseCode == "-1")
                             {
                                 MessageBoxForm.Show(String.Format(LocalizationUtility.GetLocalizedMessage("MSG_AUTHENTICATIONFAILED"), Util.ProductName), "", MessageBoxFormButtons.OK);

@@ -609,12 +609,7 @@ namespace BackupTray
                     {
                         notifyIconTray.Visible = true;
                         notifyIconTray.BalloonTipTitle = strTitle;
-                        // The balloon text is replaced only when the message had a second field.
-                        // Otherwise the text from the previous balloon is shown again.
-                        if (messages.Length > 1 && !string.IsNullOrEmpty(messages[1]))
-                        {
-                            notifyIconTray.BalloonTipText = stemp;
-                        }
+                        notifyIconTray.BalloonTipText = stemp;
                         notifyIconTray.ShowBalloonTip(3000);
                     }
                 }

@@ -92,6 +92,23 @@ namespace Tests.BackupTray
         }
 
         [Fact]
+        public void WebManagementIsTurnedOffWhenTheWebHelperReportsAFailedSignInLate()
+        {
+            StartSignedIn("IBWIN");
+            Set("AppID", "4");
+            // The web helper (sleep, given the application id as its seconds) reports the failure after half a second.
+            Companion("WEBEXE", "Web", "/bin/sleep");
+            ToolStripMenuItem web = Get<ToolStripMenuItem>("mnuWebManagement");
+            web.Checked = false;
+            using (new System.Threading.Timer(state => util.WriteUserProfile(common, ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), "OLWA", "ErrVal", "-1"), null, 500, System.Threading.Timeout.Infinite))
+                Answering("btnOK", () => web.PerformClick());
+            Assert.False(web.Checked);
+            string webManage = string.Empty;
+            util.ReadUserProfile(common + account + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "WebManage", ref webManage);
+            Assert.Equal("0", webManage);
+        }
+
+        [Fact]
         public void TheWebHelperIsRestartedDailyUnlessAScheduledBackupRuns()
         {
             StartSignedIn("IBSYNC");
