@@ -235,11 +235,11 @@ namespace UserControls
                         _worker.ReportProgress(0);
                     }
                 }
-                // BindToGrid marshals itself to the UI thread, because this method runs on the add
-                // worker.
-                BindToGrid();
                 modifiedBkpSetItems.Clear();
                 modifiedBkpSetItems = pathcollection.Select(item => item.Path).ToList().Except(items_old).ToList();
+                // BindToGrid marshals itself to the UI thread, because this method runs on the add
+                // worker. The added paths are taken first, as its sort empties the list for a while.
+                BindToGrid();
 
             }
             catch (Exception ex)
@@ -1052,7 +1052,8 @@ namespace UserControls
             int progress_val = list.Count * 25 / 100;
             try
             {
-                foreach (FileDetails fd in list)
+                // A copy is walked, because the UI thread may sort or add to the list meanwhile.
+                foreach (FileDetails fd in list.ToList())
                 {
                     count++;
                     // When cancelled, the worker takes itself out of bck_wrkers before it stops.
@@ -1068,7 +1069,15 @@ namespace UserControls
                     // size or a missing marker are not queried again.
                     if (string.IsNullOrEmpty(fd.Size))
                     {
-                        GetFileSizeDate(fd);
+                        // An item that can't be measured doesn't stop the ones after it.
+                        try
+                        {
+                            GetFileSizeDate(fd);
+                        }
+                        catch (Exception ex)
+                        {
+                            objUtil.Write_Trace("Exception in LoadFileSizeDateItems(): " + ex.ToString());
+                        }
                     }
                     if (list.Count < 100)
                     {
@@ -1084,7 +1093,7 @@ namespace UserControls
             }
             catch (Exception ex)
             {
-
+                objUtil.Write_Trace("Exception in LoadFileSizeDateItems(): " + ex.ToString());
             }
 
         }
@@ -1490,6 +1499,11 @@ namespace UserControls
         {
             try
             {
+                // The add worker fills the same list, so it is not sorted meanwhile.
+                if (_addworker.IsBusy)
+                {
+                    return;
+                }
                 string sortcolumnstr = this.dataGridView1.Columns[e.ColumnIndex].Name;
                 SortOrder sortorder = this.GetSortOrder(e.ColumnIndex);
 
@@ -1790,11 +1804,11 @@ namespace UserControls
                             {
 
                                 // If any ancestor folder of the dropped item is already in the
-                                // set, the whole drop handler returns. Items after this one in the
-                                // drop are not processed, and the refresh below does not run.
+                                // set, this item is skipped; the items after it are still added.
                                 if (_items.Contains(parent_))
                                 {
-                                    return;
+                                    parent_ = null;
+                                    break;
                                 }
                                 else
                                 {
@@ -1805,6 +1819,10 @@ namespace UserControls
                                     }
                                     parent_ = parent_ + @"\";
                                 }
+                            }
+                            if (parent_ == null)
+                            {
+                                continue;
                             }
                         }
 

@@ -1209,16 +1209,17 @@ namespace UserControls
                     expand = true;
                     e.Cancel = true;
                 }
-                // Paths over 200 characters are only logged, and folder is left unchanged.
+                // Paths over 200 characters are only logged, and folder is left unchanged. So it is
+                // while a node is selected: expanding another one doesn't choose that one.
                 if (e.Node.FullPath.Length > 200)
                 {
                     objUtil.Write_Trace("Path length is too long." + e.Node.FullPath);
                 }
-                else if (e.Node.FullPath.Length > 12)
+                else if (trvLocalReeview.SelectedNode == null && e.Node.FullPath.Length > 12)
                 {
                     folder = new DirectoryInfo(e.Node.FullPath.Substring(e.Node.FullPath.IndexOf('\\') + 1));
                 }
-                else
+                else if (trvLocalReeview.SelectedNode == null)
                 {
                     folder = new DirectoryInfo(e.Node.FullPath);
                 }

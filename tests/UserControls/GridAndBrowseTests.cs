@@ -83,6 +83,17 @@ namespace Tests.UserControls
             Assert.Equal(new[] { data + "/notes.txt" }, grid.DataGridView.Rows.Cast<DataGridViewRow>().Select(row => ((FileDetails)row.DataBoundItem).Path));
         }
 
+        [Fact]
+        public void DroppedItemsAreAddedExceptThoseUnderAFolderOfTheSet()
+        {
+            CustomDataGrid grid = Show(new CustomDataGrid { UserName = account, BACKUPSET_NAME = "Docs" });
+            grid.Items = new ExtendedList<string>(new List<string> { data + "\\docs\\" });
+            Assert.True(Pump(() => SizesDone(grid)));
+            DataObject drop = new DataObject(DataFormats.FileDrop, new[] { data + "\\docs\\sub", data + "\\pics" });
+            Call(grid, "dataGridView1_DragDrop", grid.DataGridView, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            Assert.Equal(new[] { data + "\\docs\\", data + "\\pics\\" }, grid.Items.OrderBy(item => item));
+        }
+
         private static void Select(CustomDataGrid grid, string end)
         {
             grid.DataGridView.ClearSelection();
@@ -116,6 +127,8 @@ namespace Tests.UserControls
                 TreeNode dataNode = OpenDataFolder(folders);
                 Assert.Equal(new[] { "docs", "pics" }, dataNode.Nodes.Cast<TreeNode>().Select(node => node.Text).OrderBy(text => text));
                 Field<TreeView>(folders, "trvLocalReeview").SelectedNode = dataNode.Nodes.Cast<TreeNode>().Single(node => node.Text == "pics");
+                // Expanding another folder doesn't choose it.
+                Expand(dataNode, "docs");
                 Call(folders, "btnOK_Click", null, EventArgs.Empty);
                 Assert.Equal(DialogResult.OK, folders.DialogResult);
                 Assert.Equal(data + "/pics", folders.SelectedFolder.Replace('\\', '/'));

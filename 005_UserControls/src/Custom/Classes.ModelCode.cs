@@ -305,7 +305,7 @@ namespace UserControls.Custom
             size = Util.FormatSize((((long)wd.nFileSizeHigh) << 32) + (long)wd.nFileSizeLow);
             // The FILETIME halves are joined the same way into 100 ns ticks since 1601, then
             // converted to local time.
-            date = DateTime.FromFileTime(((long)wd.ftLastWriteTime.dwHighDateTime << 32) + (long)wd.ftLastWriteTime.dwLowDateTime).ToString();
+            date = DateTime.FromFileTime(((long)wd.ftLastWriteTime.dwHighDateTime << 32) + (long)(uint)wd.ftLastWriteTime.dwLowDateTime).ToString();
         }
 
         private void GetItemSizeDate(object parameter)

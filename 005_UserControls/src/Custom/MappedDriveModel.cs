@@ -371,7 +371,7 @@ namespace UserControls.Custom
 
             // The FILETIME halves are joined the same way. DateTime.FromFileTime turns the result
             // into local time.
-            date = DateTime.FromFileTime(((long)(dt.ftLastWriteTime.dwHighDateTime) << 32) + dt.ftLastWriteTime.dwLowDateTime).ToString();
+            date = DateTime.FromFileTime(((long)(dt.ftLastWriteTime.dwHighDateTime) << 32) + (uint)dt.ftLastWriteTime.dwLowDateTime).ToString();
         }
 
         /// <summary>
