@@ -164,6 +164,8 @@ namespace IDComponent
                 {
                     helper.WaitForExit();
                     response.IsSuccess = helper.ExitCode == 0;
+                    if (!response.IsSuccess)
+                        response.ErrorMessage = "The restore helper ended with code " + helper.ExitCode + ".";
                 }
             }
             catch (Exception ex)

@@ -68,15 +68,18 @@ namespace Tests.AdvanceBackup
             Assert.Equal(work + "\r\nselectall=false\r\n9.0\r\nweb01\b\b1111", BackupSetData("HyperV"));
         }
 
-        [Fact]
-        public void TheHyperVRestoreHasTheServiceRunTheRestoreHelperOnTheChosenVMAndReportsItsResult()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheHyperVRestoreHasTheServiceRunTheRestoreHelperOnTheChosenVMAndReportsItsResult(bool helper)
         {
             string backup = work + "/HyperVData";
             Directory.CreateDirectory(backup + "/web01_1111/Disks");
             File.WriteAllText(backup + "/web01_1111/Disks/web01.vhdx", "backed up");
             File.WriteAllText(backup + "/web01_1111/Hypervbackup.ini", string.Empty);
             File.WriteAllText(backup + "/HyperVMetadata.xml", "<HyperVMetadata><VM Name=\"web01\" VMID=\"1111\"/></HyperVMetadata>");
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe"), Path.Combine(Application.StartupPath, "HyperVBackup.exe"), true);
+            // Or a helper that fails without writing its result: the service's answer ends the wait.
+            File.Copy(helper ? Path.Combine(Path.GetDirectoryName(typeof(AdvancedBackupTests).Assembly.Location), "BriveDorAdvanceHelper.exe") : "/bin/false", Path.Combine(Application.StartupPath, "HyperVBackup.exe"), true);
             OnHyperV(page =>
             {
                 Click("pnlHyperV", "btnHyperVRestore_AdvBkpfrm");
@@ -87,6 +90,11 @@ namespace Tests.AdvanceBackup
                 vms.Nodes[0].Checked = true;
                 WithDialogs(() => Call(page, "btnResore_Click", null, EventArgs.Empty));
             });
+            if (!helper)
+            {
+                Assert.Equal("Restore completed. Below is the summary details of Virtual machines \r\n\nweb01: Failed. Reason: The restore helper ended with code 1." + Environment.NewLine, messages.Last());
+                return;
+            }
             Assert.Equal("Restore completed. Below is the summary details of Virtual machines \r\n\nweb01: Success." + Environment.NewLine, messages.Last());
             Assert.Equal("backed up", File.ReadAllText(work + "/vms/1111/Disks/web01.vhdx"));
         }

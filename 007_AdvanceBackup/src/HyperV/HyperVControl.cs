@@ -1490,12 +1490,14 @@ namespace AdvanceBackup.HyperV
                 { StopServicePolling(this, new Util.StatusEventArgs("1")); }//Start polling from GetErrorFiles()
 
                 // The file is polled every 500 ms. DoEvents keeps the window responsive while
-                // waiting. There is no timeout, so the loop ends only when hypvrest.txt appears.
+                // waiting. The loop ends when hypvrest.txt appears, or when the service reports
+                // that the helper has ended (isFinished), as it does when the helper fails to
+                // start or ends without writing the file.
                 do
                 {
                     Thread.Sleep(500);
                     Application.DoEvents();
-                } while (!File.Exists(restorePath + "\\hypvrest.txt"));
+                } while (!File.Exists(restorePath + "\\hypvrest.txt") && !isFinished);
 
                 objUtil.Write_Trace("hypvrest.txt exists inside loop. Hence breaking the loop. " + restorePath + "\\hypvrest.txt");
 
