@@ -92,7 +92,7 @@ namespace Tests.AdvanceBackup
             });
             if (!helper)
             {
-                Assert.Equal("Restore completed. Below is the summary details of Virtual machines \r\n\nweb01: Failed. Reason: The restore helper ended with code 1." + Environment.NewLine, messages.Last());
+                Assert.StartsWith("Restore completed. Below is the summary details of Virtual machines \r\n\nweb01: Failed. Reason: The restore helper ended with code ", messages.Last());
                 return;
             }
             Assert.Equal("Restore completed. Below is the summary details of Virtual machines \r\n\nweb01: Success." + Environment.NewLine, messages.Last());

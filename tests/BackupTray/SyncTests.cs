@@ -233,20 +233,21 @@ namespace Tests.BackupTray
             Assert.Equal("0", GetSync("SyncEnabled"));
             Assert.Equal("BriveDor", Get<NotifyIcon>("notifyIconTray").BalloonTipTitle);
             Assert.Equal("Your account's password was changed. Sync has stopped.", Balloon);
+            // The code alone gives its notice too.
+            Parse("9000");
+            Assert.Equal("This computer is no longer linked to your account. Sync has stopped.", Balloon);
+            SetSync("WebUnlink", "0");
 
             SetSync("SyncEnabled", "1");
             Parse("7008||" + folder);
             Assert.Equal("0", GetSync("SyncEnabled"));
             Assert.Equal("Sync", Get<NotifyIcon>("notifyIconTray").BalloonTipTitle);
             Assert.Equal("The sync folder can't be found. Sync has stopped.", Balloon);
-            // The code alone gives the notice too.
-            Parse("9000");
-            Assert.Equal("This computer is no longer linked to your account. Sync has stopped.", Balloon);
 
             SetSync("ShowSyncNotify", "0");
             Parse("9000||" + account);
             Assert.Equal("1", GetSync("WebUnlink"));
-            Assert.Equal("This computer is no longer linked to your account. Sync has stopped.", Balloon);
+            Assert.Equal("The sync folder can't be found. Sync has stopped.", Balloon);
         }
 
         [Fact]

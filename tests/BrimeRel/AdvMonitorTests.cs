@@ -203,8 +203,8 @@ namespace Tests.BrimeRel
         public void TheTermFileHolding3StopsTheRunningProgram()
         {
             string name = "adv" + share.Substring(3, 8);
-            File.Copy("/bin/sleep", work + name);
-            Process.Start("chmod", "+x " + work + name).WaitForExit();
+            // Copied by cp: a copy's write handle in this process would go to any program it starts meanwhile, and the copy then can't run.
+            Process.Start("cp", "/bin/sleep " + work + name).WaitForExit();
             File.WriteAllText(common + "term.txt", "0");
             File.WriteAllText(common + "admadv.txt", work.Replace('/', '\\') + name + "\r\n60\r\nIBCOMMON\\term.txt");
             var run = new Thread(Poll);
